@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+
+/// <summary>
+/// Request to claim all mission rewards at once.
+/// </summary>
+public class PKT_MR_CS_ACCEPT_DIRECT_MISSION_REWARD_ALL : MRProtocol_CS
+{
+    public Byte ignoreOverflow { get; set; }
+
+    public PKT_MR_CS_ACCEPT_DIRECT_MISSION_REWARD_ALL() : base((ushort)EProtocol_MR.CS_ACCEPT_DIRECT_MISSION_REWARD_ALL)
+    {
+
+    }
+
+    protected override UInt16 BodySize
+    {
+        get
+        {
+            // Declares only the 12-byte header, although one extra byte for ignoreOverflow is
+            // written after it.
+            return (ushort)(sizeof(uint) + sizeof(long));
+        }
+    }
+
+    protected override void SerializeBody(BinaryWriter bw)
+    {
+        // header
+        bw.Write(sid);
+        bw.Write(userKey);
+
+        // body
+        bw.Write(ignoreOverflow);
+    }
+}

@@ -1,0 +1,28 @@
+using System.IO;
+using Shared;
+
+/// <summary>
+/// Claims the VIP reward for one grade.
+/// </summary>
+public class PKT_MR_CS_ACCEPT_VIP_REWARD : MRProtocol_CS
+{
+	public byte rewardVipGrade { get; set; }
+
+	public PKT_MR_CS_ACCEPT_VIP_REWARD() : base((byte)PROTOCOL_ID.PKT_46_ACCEPT_VIP_REWARD) { }
+
+	protected override ushort BodySize
+	{
+		get
+		{
+			return 13;
+		}
+	}
+
+	protected override void SerializeBody(BinaryWriter bw)
+	{
+		bw.Write(this.sid);
+		bw.Write(this.userKey);
+
+		bw.Write(this.rewardVipGrade);
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using System.Text;
+
+/// <summary>
+/// Asks for a friend's cards by nickname. The name goes in a zero-padded 19-byte field, so the body
+/// is 31.
+/// </summary>
+public class PKT_MR_CS_FRIEND_CARD_INFO : MRProtocol_CS
+{
+    public string friendNickName { get; set; }
+    public PKT_MR_CS_FRIEND_CARD_INFO() : base(26)
+    {
+    }
+    protected override ushort BodySize
+    { get { return (31); } }
+    protected override void SerializeBody(BinaryWriter bw)
+    {
+        bw.Write(sid);
+        bw.Write(userKey);
+
+        byte[] nick = new byte[19];
+        byte[] temp = Encoding.UTF8.GetBytes(friendNickName);
+        Shared.UnityDebug.Log.Error(temp.Length <= 18 && temp.Length > 0, $"{friendNickName}는 4~12자 사이여야합니다");
+        // At most 18 bytes are copied, so the last byte of the field is always zero.
+        Buffer.BlockCopy(temp, 0, nick, 0, Math.Min(temp.Length, 18));
+
+        bw.Write(nick);
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.IO;
+
+/// <summary>
+/// Request that reports the score at the end of a guild defense battle.
+/// </summary>
+public class PKT_MR_CS_GUILD_DEFENSE_END : MRProtocol_CS
+{
+    public long battleKey { get; set; }
+    public int season { get; set; }
+    public int score { get; set; }
+
+    public PKT_MR_CS_GUILD_DEFENSE_END()
+        : base((ushort)EProtocol_MR.CS_GUILD_DEFENSE_END)
+    {
+    }
+
+    protected override UInt16 BodySize 
+    {
+        get
+        {
+            // 4 + 8 + 8 + 4 = 24 bytes, while the body writes only 8 + 4 + 4 after the header, 24
+            // bytes in total.
+            return sizeof(UInt32) + sizeof(long) + sizeof(long) + sizeof(int);
+        }
+    }
+
+    protected override void SerializeBody(BinaryWriter bw)
+    {
+        bw.Write(sid);
+        bw.Write(userKey);
+        bw.Write(battleKey);
+        bw.Write(season);
+        bw.Write(score);
+    }
+}

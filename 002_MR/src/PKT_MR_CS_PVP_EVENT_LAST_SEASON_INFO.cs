@@ -1,0 +1,22 @@
+using System.IO;
+
+public class PKT_MR_CS_PVP_EVENT_LAST_SEASON_INFO : MRProtocol_CS
+{
+    /// <summary>
+    /// Body is just sid and userKey, 12 bytes.
+    /// </summary>
+    public PKT_MR_CS_PVP_EVENT_LAST_SEASON_INFO() : base((ushort)MR.Protocol.PVP_EVENT_LAST_SEASON_INFO)
+    {
+    }
+
+    protected override ushort BodySize
+    {
+        get { return 12; }
+    }
+
+    protected override void SerializeBody(System.IO.BinaryWriter bw)
+    {
+        bw.Write(sid);
+        bw.Write(userKey);
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+public class PKT_MR_CS_PVP_EVENT_RANKING_LIST : MRProtocol_CS
+{
+    /// <summary>
+    /// Body is just sid and userKey, 12 bytes.
+    /// </summary>
+    public PKT_MR_CS_PVP_EVENT_RANKING_LIST() : base((ushort)MR.Protocol.PVP_EVENT_RANKING_LIST)
+    {
+    }
+
+    protected override UInt16 BodySize
+    {
+        get { return 12; }
+    }
+
+    protected override void SerializeBody(System.IO.BinaryWriter bw)
+    {
+        bw.Write(sid);
+        bw.Write(userKey);
+    }
+}

@@ -1,0 +1,28 @@
+using System.IO;
+
+public class PKT_MR_CS_REVIEW_REWARD_LIST : MRProtocol_CS
+{
+    public PKT_MR_CS_REVIEW_REWARD_LIST()
+        : base((ushort)MRProtocolIndex.MR_CS_REVIEW_REWARD_LIST)
+    {
+    }
+
+	protected override ushort BodySize
+    {
+		get
+		{
+			return 12;
+		}
+    }
+	
+    protected override void SerializeBody(BinaryWriter bw)
+    {
+		bw.Write(this.sid);
+		bw.Write(this.userKey);
+    }
+	
+    protected override void DerializeBody(BinaryReader br)
+    {
+		throw new System.NotImplementedException();
+    }
+}

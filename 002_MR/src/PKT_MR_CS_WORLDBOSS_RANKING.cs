@@ -1,0 +1,20 @@
+public class PKT_MR_CS_WORLDBOSS_RANKING : MRProtocol_CS
+{
+    /// <summary>
+    /// Body is just sid and userKey, 12 bytes.
+    /// </summary>
+    public PKT_MR_CS_WORLDBOSS_RANKING() : base((ushort)MR.Protocol.WORLDBOSS_RANKING)
+    {
+    }
+
+    protected override ushort BodySize
+    {
+        get { return 12; }
+    }
+
+    protected override void SerializeBody(System.IO.BinaryWriter bw)
+    {
+        bw.Write(sid);
+        bw.Write(userKey);
+    }
+}

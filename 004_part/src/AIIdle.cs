@@ -1,0 +1,62 @@
+using Cs;
+using SharedEngine;
+using SharedEngine.Command;
+using SharedEngine.Game;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 캐릭터AI(대기)
+/// </summary>
+public class AIIdle : ActorScript, IAIScript {
+  public Component Agent {
+    set { SetOwner(value as MRCharacter); }
+  }
+
+  public void OnNotifyFromActionState(string name) {
+  }
+
+  // AI 시작
+  public void BeginAI() {
+  }
+
+  // AI 갱신
+  public IEnumerable<CoroutinePhase> UpdateAI() {
+    // 죽은 상태이면 갱신 중지
+    if (IsDead()) {
+      // A dead actor checks once a second and does nothing else.
+      yield return Suspend.Do(1f);
+      yield break;
+    }
+
+    // 타겟이 없을 때 검색
+    if (!IsExistTarget()) {
+      // Looks in sight, sorted by SCARE.
+      SearchEnemySetTargetInSight(TargetSort.SCARE, true);
+    }
+
+    // 타겟 있으면 그 타겟 따라가기
+    if (IsExistTarget()) {
+      // 주변 동료들의 빈 타겟에 지정
+      SetFriendsEmptyTarget();
+
+      // Shown once, when the actor first notices a target.
+      PlayEffectOnce("fx_ui_exclamation_01");
+      SetAI("Battle");
+    }
+    // 타겟 없으면 대기
+    else {
+      yield return Suspend.Do(0.2f);
+    }
+  }
+
+  // AI 종료
+  public void EndAI() {
+  }
+
+  // AI 대기 상태의 전환 처리
+  public bool ChangeTransitionWhenSuspend(out string transition) {
+    transition = string.Empty;
+    return false;
+  }
+}

@@ -1,0 +1,88 @@
+using UnityEngine;
+
+/// <summary>
+/// 어쌔신 - 세트 2 암살자의 노하우, 치명타 증가, 치명타 대미지 증가
+/// </summary>
+public class Ch_Passive_Assassin : ActorBuffScript, SharedEngine.Game.IBuffScript
+{
+    public int[] Parameters { get; set; }
+
+    public SharedEngine.Tables.BuffProperty Property { get; set; }
+
+    public SharedEngine.Game.BaseCharacter Caster
+    {
+        set
+        {
+            this.SetCaster(value);
+        }
+    }
+
+    public SharedEngine.Game.BaseCharacter Subject
+    {
+        set
+        {
+            this.SetOwner(value as MRCharacter);
+        }
+    }
+
+    /// <summary>
+    /// A passive with zero lifetime; it stays until End is called.
+    /// </summary>
+    public float GetLifeTime()
+    {
+        return 0;
+    }
+
+    public float GetRepeatTime()
+    {
+        return 0;
+    }
+
+    public bool IsUpdate
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    public string PropertyName
+    {
+        get
+        {
+            return string.Empty;
+        }
+    }
+
+    public void Begin()
+    {
+        // parameter1 is critical chance and parameter2 is critical damage. No VIP rate and no cap
+        // apply here.
+        int value01 = Property.parameter1;
+        int value02 = Property.parameter2;
+        AddCritical(value01);
+        AddCriticalDamage(value02);
+    }
+
+    public void Repeat()
+    {
+    }
+
+    public void Update()
+    {
+    }
+
+    public void End()
+    {
+        // Rereads Property, so it must not change between Begin and End. Otherwise the stats
+        // drift.
+        int value01 = Property.parameter1;
+        int value02 = Property.parameter2;
+        AddCritical(-value01);
+        AddCriticalDamage(-value02);
+    }
+
+    public void Reset()
+    {
+    }
+}

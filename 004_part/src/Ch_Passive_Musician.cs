@@ -1,0 +1,82 @@
+using UnityEngine;
+
+/// <summary>
+/// 뮤지션 - 세트 2, 오라클의 의전, 체력 증가
+/// </summary>
+public class Ch_Passive_Musician : ActorBuffScript, SharedEngine.Game.IBuffScript
+{
+    public int[] Parameters { get; set; }
+
+    public SharedEngine.Tables.BuffProperty Property { get; set; }
+
+    public SharedEngine.Game.BaseCharacter Caster
+    {
+        set
+        {
+            this.SetCaster(value);
+        }
+    }
+
+    public SharedEngine.Game.BaseCharacter Subject
+    {
+        set
+        {
+            this.SetOwner(value as MRCharacter);
+        }
+    }
+
+    /// <summary>
+    /// A passive with zero lifetime; it stays until End is called.
+    /// </summary>
+    public float GetLifeTime()
+    {
+        return 0;
+    }
+
+    public float GetRepeatTime()
+    {
+        return 0;
+    }
+
+    public bool IsUpdate
+    {
+        get
+        {
+            return false;
+        }
+    }
+
+    public string PropertyName
+    {
+        get
+        {
+            return string.Empty;
+        }
+    }
+
+    public void Begin()
+    {
+        // parameter1 is the max HP ratio.
+        int value = Property.parameter1;
+        AddMaxHPRatio(value);
+    }
+
+    public void Repeat()
+    {
+    }
+
+    public void Update()
+    {
+    }
+
+    public void End()
+    {
+        // Rereads Property, so it must not change between Begin and End. Otherwise max HP drifts.
+        int value = Property.parameter1;
+        AddMaxHPRatio(-value);
+    }
+
+    public void Reset()
+    {
+    }
+}

@@ -1,0 +1,113 @@
+using UnityEngine;
+using SharedEngine.Game;
+using SharedEngine.Tables;
+
+/// <summary>
+/// Zone variant that hits only on repeat ticks, never on entry.
+/// </summary>
+class MultiHit_Trigger_cardmon : ActorScript, ITriggerScript
+{
+	#region Implement ITriggerScript
+	public	GameObject OwnerObject
+	{
+		set { SetOwner( value ); }
+	}
+	
+	public Trigger Trigger
+	{
+		get;
+		set;
+	}
+	
+	public int[] Parameters
+	{
+		get;
+		set;
+	}
+	
+	public bool IsAutoMove
+	{
+		get { return false; }
+	}
+	
+	public bool IsDestroyAtMaxVisitor
+	{
+		get { return false; }
+	}
+	
+	public float LifeTime
+	{
+		get { return (float)Parameters[(int)MultiHit.Index.LifeTime] / 10; }
+	}
+	
+	public int MaxVisitorCount
+	{
+		get { return 0; }
+	}
+	
+	public Relation Relation
+	{
+		get { return Relation.Enemy; }
+	}
+	
+	public float RepeatTime
+	{
+		get { return (float)Parameters[(int)MultiHit.Index.RefeatTime] / 10; }
+	}
+	
+	public float DelayTime
+	{
+		get { return 0; }
+	}
+	
+	public void OnBegin()
+	{
+		
+	}
+	
+	public void OnStart()
+	{
+	}
+	
+	public void OnUpdate()
+	{
+	}
+	
+	public void OnEnd()
+	{
+		StopEffect();
+	}
+	
+	public void OnEnter( GameObject visitor )
+	{
+	}
+	
+	public void OnLeave( GameObject visitor )
+	{
+	}
+	
+	public void OnRepeat( GameObject[] visitors )
+	{
+		// The zone effect plays on every tick, even when no enemy is inside, since there is no
+		// empty check.
+		int atkRatio = Parameters[(int)MultiHit.Index.DamageRatio];
+		
+		PlayEffectOnce(Trigger.gameObject, "fx_cm_skill_magicianwind_02");
+	
+		foreach(GameObject visitor in visitors)
+		{
+			MRCharacter target = visitor.GetComponent<MRCharacter>();
+			if( target.IsDead)
+				continue;
+			
+			HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+			PlayEffectOnce(visitor, Actor.HitEffect2);
+			PlaySound(Actor.HitSound);
+		}
+	}
+	
+	public void OnDestroy( GameObject[] visitors )
+	{
+	}
+	#endregion
+}

@@ -1,0 +1,197 @@
+using Shared.UnityDebug;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace SharedEngine.Game
+{
+	/// <summary>
+	/// Queries walk every sector in list order and merge their results.
+	/// </summary>
+	public abstract class SectorManager : MonoBehaviour
+	{
+		protected List<Sector> m_sectorList = new List<Sector>();
+
+		/// <summary>
+		/// Set by World.Instance on its first lookup.
+		/// </summary>
+		internal static SectorManager InternalInstance
+		{
+			get;
+			set;
+		}
+
+		public int SectorCount
+		{
+			get
+			{
+				return m_sectorList.Count;
+			}
+		}
+
+		public void ClearSectors()
+		{
+			m_sectorList.Clear();
+		}
+
+		public Sector GetFirstSector()
+		{
+			return GetSector(0);
+		}
+
+		public T GetFirstSector<T>() where T : Sector
+		{
+			return GetSector<T>(0);
+		}
+
+		/// <summary>
+		/// Only the upper bound is checked; a negative index goes straight to the list indexer.
+		/// </summary>
+		public Sector GetSector(int index)
+		{
+			Log.Error(index < m_sectorList.Count, string.Format("(World.GetSector) Sector Index {0} 가 올바르지 않습니다.", index));
+			return m_sectorList[index];
+		}
+
+		/// <summary>
+		/// Returns null when the sector at index isn't a T.
+		/// </summary>
+		public T GetSector<T>(int index) where T : Sector
+		{
+			Log.Error(index < m_sectorList.Count, string.Format("(World.GetSector) Sector Index {0} 가 올바르지 않습니다.", index));
+			return m_sectorList[index] as T;
+		}
+
+		public void AddSector(Sector sector)
+		{
+			m_sectorList.Add(sector);
+		}
+
+		public void RemoveSector(Sector sector)
+		{
+			m_sectorList.Remove(sector);
+		}
+
+		public List<SectorObject> GetAllObject(string tag)
+		{
+			List<SectorObject> list = new List<SectorObject>();
+			foreach (Sector sector in m_sectorList)
+			{
+				List<SectorObject> allObjectWithTag = sector.GetAllObjectWithTag(tag);
+				foreach (SectorObject item in allObjectWithTag)
+				{
+					list.Add(item);
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// A tag listed twice adds its objects twice; no duplicates are removed.
+		/// </summary>
+		public List<SectorObject> GetAllObject(List<string> tags)
+		{
+			List<SectorObject> list = new List<SectorObject>();
+			foreach (Sector sector in m_sectorList)
+			{
+				foreach (string tag in tags)
+				{
+					List<SectorObject> allObjectWithTag = sector.GetAllObjectWithTag(tag);
+					foreach (SectorObject item in allObjectWithTag)
+					{
+						list.Add(item);
+					}
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Range is inclusive, 3D distance. Example: origin (0,0,0), object at (3,4,0), range 5
+		/// gives distance 5, so it is included.
+		/// </summary>
+		public List<SectorObject> GetAllObject(List<string> tags, Vector3 origin, float range)
+		{
+			List<SectorObject> list = new List<SectorObject>();
+			foreach (Sector sector in m_sectorList)
+			{
+				foreach (string tag in tags)
+				{
+					List<SectorObject> allObjectWithTag = sector.GetAllObjectWithTag(tag);
+					foreach (SectorObject item in allObjectWithTag)
+					{
+						if ((item.transform.position - origin).magnitude <= range)
+						{
+							list.Add(item);
+						}
+					}
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// An Owner that isn't a T is added as a null entry.
+		/// </summary>
+		public List<T> GetAllObject<T>(List<string> tags, Vector3 origin, float range) where T : MonoBehaviour
+		{
+			List<T> list = new List<T>();
+			foreach (Sector sector in m_sectorList)
+			{
+				foreach (string tag in tags)
+				{
+					List<SectorObject> allObjectWithTag = sector.GetAllObjectWithTag(tag);
+					foreach (SectorObject item in allObjectWithTag)
+					{
+						if ((item.transform.position - origin).magnitude <= range)
+						{
+							list.Add(item.Owner as T);
+						}
+					}
+				}
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// Returns null on an empty result. Random.Range excludes its int maximum, so the index is
+		/// always 0 to Count-1.
+		/// </summary>
+		public SectorObject GetRandomObjectWithTag(string tag)
+		{
+			List<SectorObject> allObject = GetAllObject(tag);
+			if (allObject.Count == 0)
+			{
+				return null;
+			}
+			if (allObject.Count == 1)
+			{
+				return allObject[0];
+			}
+			int index = Random.Range(0, allObject.Count);
+			return allObject[index];
+		}
+	}
+
+	[AddComponentMenu("CalsaNex/World/World")]
+	public class World : SectorManager
+	{
+		private static World s_world;
+
+		public static World Instance
+		{
+			get
+			{
+				// Unity's null check also treats a destroyed World as missing. If no World exists,
+				// the search repeats on every access.
+				if (null == s_world)
+				{
+					Log.Error(GlobalInitializer.IsInitialized, "GlobalInitialize isn't initialized..!");
+					s_world = (Object.FindObjectOfType(typeof(World)) as World);
+					SectorManager.InternalInstance = s_world;
+				}
+				Log.Error(null != s_world, "World isn't existed..!");
+				return s_world;
+			}
+		}
+	}
+}
