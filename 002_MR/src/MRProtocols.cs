@@ -262,7 +262,7 @@ public class PKT_MR_SC_GUILD_SEARCH_LIST : MRProtocol
 		
 		for(int i = 0; i < listSize; ++i) 
 		{
-			GuildBaseInfo guildInfo = new GuildBaseInfo();
+			MR.GuildBaseInfo guildInfo = new MR.GuildBaseInfo();
 			guildInfo.FromStream(br);
 			searchedGuilds.Add(guildInfo);
 		}

@@ -7,15 +7,15 @@ public class PKT_MR_CS_FRIEND_REQUEST_CANCEL : MRProtocol_CS
 {
     public string friendNickName { get; set; }
 
-    public PKT_MR_CS_FRIEND_REQUEST_CANCEL() : base(MRMID.FRIEND_REQUEST_CANCEL)
+    public PKT_MR_CS_FRIEND_REQUEST_CANCEL() : base((ushort)MR_PROTOCOL.FRIEND_REQUEST_CANCEL)
     {
     }
 
     protected override UInt16 BodySize {
         get {
             return sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
-                MRConst.LEN_FRIEND_NICK_NAME + 1;
+                sizeof(long) +
+                MR.Variable.NickNameLength + 1;
         }
     }
 
@@ -28,14 +28,14 @@ public class PKT_MR_CS_FRIEND_REQUEST_CANCEL : MRProtocol_CS
 
         // The field is always LEN_FRIEND_NICK_NAME + 1 bytes on the wire, whatever the name's
         // length, so BodySize can stay a constant.
-        byte[] b2 = new byte[MRConst.LEN_FRIEND_NICK_NAME + 1];
+        byte[] b2 = new byte[MR.Variable.NickNameLength + 1];
         byte[] b = Encoding.UTF8.GetBytes(friendNickName);
         // Bytes past LEN_FRIEND_NICK_NAME are dropped, and b2 starts zero-filled, so its last byte
         // always stays zero as the terminator.
-        Shared.UnityDebug.Log.Error(b.Length <= MRConst.LEN_FRIEND_NICK_NAME && b.Length > 0, string.Format("4~12자 사이여야합니다", friendNickName));
+        Shared.UnityDebug.Log.Error(b.Length <= MR.Variable.NickNameLength && b.Length > 0, string.Format("4~12자 사이여야합니다", friendNickName));
         // The byte count is a UTF-8 length, not a character count, so a multi-byte name reaches
         // the limit with fewer characters.
-        System.Buffer.BlockCopy(b, 0, b2, 0, System.Math.Min(b.Length, MRConst.LEN_FRIEND_NICK_NAME));
+        System.Buffer.BlockCopy(b, 0, b2, 0, System.Math.Min(b.Length, MR.Variable.NickNameLength));
         bw.Write(b2);
     }
 }
@@ -45,7 +45,7 @@ public class PKT_MR_SC_FRIEND_REQUEST_CANCEL : MRProtocol
     public MR.FriendRequestCancelResult result { get; set; }
     public string friendNickName { get; set; }
 
-    public PKT_MR_SC_FRIEND_REQUEST_CANCEL() : base(MRMID.FRIEND_REQUEST_CANCEL)
+    public PKT_MR_SC_FRIEND_REQUEST_CANCEL() : base((ushort)MR_PROTOCOL.FRIEND_REQUEST_CANCEL)
     {
     }
 
@@ -53,7 +53,7 @@ public class PKT_MR_SC_FRIEND_REQUEST_CANCEL : MRProtocol
         get {
             return sizeof(UInt32) +
                 sizeof(MR.FriendRequestCancelResult) +
-                MRConst.LEN_FRIEND_NICK_NAME + 1;
+                MR.Variable.NickNameLength + 1;
         }
     }
 
@@ -62,10 +62,10 @@ public class PKT_MR_SC_FRIEND_REQUEST_CANCEL : MRProtocol
         sid = br.ReadUInt32();
         result = (MR.FriendRequestCancelResult)br.ReadByte();
         // Only a SUCCESS reply carries the name block.
-        if (result == MR.FriendRequestCancelResult.SUCCESS) {
+        if (result == MR.FriendRequestCancelResult.Success) {
             // The server pads the name into a fixed LEN_FRIEND_NICK_NAME + 1 block. When the
             // result is not SUCCESS, nothing is read and friendNickName stays null.
-            byte[] b = br.ReadBytes(MRConst.LEN_FRIEND_NICK_NAME + 1);
+            byte[] b = br.ReadBytes(MR.Variable.NickNameLength + 1);
             friendNickName = Encoding.UTF8.GetString(b);
             // This needs at least one zero byte in the block. Without one, IndexOf returns -1 and
             // Substring throws.
@@ -78,15 +78,15 @@ public class PKT_MR_CS_FRIEND_ACCEPT : MRProtocol_CS
 {
     public string friendNickName { get; set; }
 
-    public PKT_MR_CS_FRIEND_ACCEPT() : base(MRMID.FRIEND_ACCEPT)
+    public PKT_MR_CS_FRIEND_ACCEPT() : base((ushort)MR_PROTOCOL.FRIEND_ACCEPT)
     {
     }
 
     protected override UInt16 BodySize {
         get {
             return sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
-                MRConst.LEN_FRIEND_NICK_NAME + 1;
+                sizeof(long) +
+                MR.Variable.NickNameLength + 1;
         }
     }
 
@@ -94,10 +94,10 @@ public class PKT_MR_CS_FRIEND_ACCEPT : MRProtocol_CS
     {
         bw.Write(sid);
         bw.Write(userKey);
-        byte[] b2 = new byte[MRConst.LEN_FRIEND_NICK_NAME + 1];
+        byte[] b2 = new byte[MR.Variable.NickNameLength + 1];
         byte[] b = Encoding.UTF8.GetBytes(friendNickName);
-        Shared.UnityDebug.Log.Error(b.Length <= MRConst.LEN_FRIEND_NICK_NAME && b.Length > 0, string.Format("4~12자 사이여야합니다", friendNickName));
-        System.Buffer.BlockCopy(b, 0, b2, 0, System.Math.Min(b.Length, MRConst.LEN_FRIEND_NICK_NAME));
+        Shared.UnityDebug.Log.Error(b.Length <= MR.Variable.NickNameLength && b.Length > 0, string.Format("4~12자 사이여야합니다", friendNickName));
+        System.Buffer.BlockCopy(b, 0, b2, 0, System.Math.Min(b.Length, MR.Variable.NickNameLength));
         bw.Write(b2);
     }
 }
@@ -107,7 +107,7 @@ public class PKT_MR_SC_FRIEND_ACCEPT : MRProtocol
     public MR.FriendAcceptResult result { get; set; }
     public MR.FriendDetailed friendInfo { get; set; }
 
-    public PKT_MR_SC_FRIEND_ACCEPT() : base(MRMID.FRIEND_ACCEPT)
+    public PKT_MR_SC_FRIEND_ACCEPT() : base((ushort)MR_PROTOCOL.FRIEND_ACCEPT)
     {
     }
 
@@ -124,7 +124,7 @@ public class PKT_MR_SC_FRIEND_ACCEPT : MRProtocol
         sid = br.ReadUInt32();
         result = (MR.FriendAcceptResult)br.ReadByte();
         // friendInfo is only created on SUCCESS and stays null otherwise.
-        if (result == MR.FriendAcceptResult.SUCCESS) {
+        if (result == MR.FriendAcceptResult.Success) {
             friendInfo = new MR.FriendDetailed();
             friendInfo.FromStream(br);
         }
@@ -136,15 +136,15 @@ public class PKT_MR_CS_FRIEND_DELETE : MRProtocol_CS
 {
     public string friendNickName { get; set; }
 
-    public PKT_MR_CS_FRIEND_DELETE() : base(MRMID.FRIEND_DELETE)
+    public PKT_MR_CS_FRIEND_DELETE() : base((ushort)MR_PROTOCOL.FRIEND_DELETE)
     {
     }
 
     protected override UInt16 BodySize {
         get {
             return sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
-                MRConst.LEN_FRIEND_NICK_NAME + 1;
+                sizeof(long) +
+                MR.Variable.NickNameLength + 1;
         }
     }
 
@@ -153,10 +153,10 @@ public class PKT_MR_CS_FRIEND_DELETE : MRProtocol_CS
         bw.Write(sid);
         bw.Write(userKey);
 
-        byte[] b2 = new byte[MRConst.LEN_FRIEND_NICK_NAME + 1];
+        byte[] b2 = new byte[MR.Variable.NickNameLength + 1];
         byte[] b = Encoding.UTF8.GetBytes(friendNickName);
-        Shared.UnityDebug.Log.Error(b.Length <= MRConst.LEN_FRIEND_NICK_NAME && b.Length > 0, string.Format("4~12자 사이여야합니다", friendNickName));
-        System.Buffer.BlockCopy(b, 0, b2, 0, System.Math.Min(b.Length, MRConst.LEN_FRIEND_NICK_NAME));
+        Shared.UnityDebug.Log.Error(b.Length <= MR.Variable.NickNameLength && b.Length > 0, string.Format("4~12자 사이여야합니다", friendNickName));
+        System.Buffer.BlockCopy(b, 0, b2, 0, System.Math.Min(b.Length, MR.Variable.NickNameLength));
         bw.Write(b2);
     }
 }
@@ -166,7 +166,7 @@ public class PKT_MR_SC_FRIEND_DELETE : MRProtocol
     public MR.FriendDeleteResult result { get; set; }
     public string friendNickName { get; set; }
 
-    public PKT_MR_SC_FRIEND_DELETE() : base(MRMID.FRIEND_DELETE)
+    public PKT_MR_SC_FRIEND_DELETE() : base((ushort)MR_PROTOCOL.FRIEND_DELETE)
     {
     }
 
@@ -174,7 +174,7 @@ public class PKT_MR_SC_FRIEND_DELETE : MRProtocol
         get {
             return sizeof(UInt32) +
                 sizeof(MR.FriendDeleteResult) +
-                MRConst.LEN_FRIEND_NICK_NAME + 1;
+                MR.Variable.NickNameLength + 1;
         }
     }
 
@@ -182,8 +182,8 @@ public class PKT_MR_SC_FRIEND_DELETE : MRProtocol
     {
         sid = br.ReadUInt32();
         result = (MR.FriendDeleteResult)br.ReadByte();
-        if (result == MR.FriendDeleteResult.SUCCESS) {
-            byte[] b = br.ReadBytes(MRConst.LEN_FRIEND_NICK_NAME + 1);
+        if (result == MR.FriendDeleteResult.Success) {
+            byte[] b = br.ReadBytes(MR.Variable.NickNameLength + 1);
             friendNickName = Encoding.UTF8.GetString(b);
             friendNickName = friendNickName.Substring(0, friendNickName.IndexOf('\0'));
         }
@@ -192,14 +192,14 @@ public class PKT_MR_SC_FRIEND_DELETE : MRProtocol
 
 public class PKT_MR_CS_UPDATE_EP_BP : MRProtocol_CS
 {
-    public PKT_MR_CS_UPDATE_EP_BP() : base(MRMID.UPDATE_EP_BP)
+    public PKT_MR_CS_UPDATE_EP_BP() : base((ushort)MR_PROTOCOL.UPDATE_EP_BP)
     {
     }
 
     protected override UInt16 BodySize {
         get {
             return sizeof(UInt32) +
-                MRConst.LEN_USER_KEY;
+                sizeof(long);
         }
     }
 
@@ -217,7 +217,7 @@ public class PKT_MR_SC_UPDATE_EP_BP : MRProtocol
     public short bp { get; set; }
     public short bpLeftSec { get; set; }
 
-    public PKT_MR_SC_UPDATE_EP_BP() : base (MRMID.UPDATE_EP_BP)
+    public PKT_MR_SC_UPDATE_EP_BP() : base ((ushort)MR_PROTOCOL.UPDATE_EP_BP)
     {
     }
 
@@ -245,14 +245,14 @@ public class PKT_MR_CS_POST_INFO : MRProtocol_CS
 {
     public byte index { get; set; }
 
-    public PKT_MR_CS_POST_INFO() : base(MRMID.POST_INFO)
+    public PKT_MR_CS_POST_INFO() : base((ushort)MR_PROTOCOL.POST_INFO)
     {
     }
 
     protected override ushort BodySize {
         get {
             return (ushort)(sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
+                sizeof(long) +
                 sizeof(byte));
         }
     }
@@ -269,7 +269,7 @@ public class PKT_MR_SC_POST_INFO : MRProtocol
 {
     public MR.Post[] posts { get; set; }
 
-    public PKT_MR_SC_POST_INFO() : base(MRMID.POST_INFO)
+    public PKT_MR_SC_POST_INFO() : base((ushort)MR_PROTOCOL.POST_INFO)
     {
     }
 
@@ -300,14 +300,14 @@ public class PKT_MR_CS_ACCEPT_POST : MRProtocol_CS
 {
     public long postKey { get; set; }
 
-    public PKT_MR_CS_ACCEPT_POST() : base(MRMID.ACCEPT_POST)
+    public PKT_MR_CS_ACCEPT_POST() : base((ushort)MR_PROTOCOL.ACCEPT_POST)
     {
     }
 
     protected override ushort BodySize {
         get {
             return (ushort)(sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
+                sizeof(long) +
                 sizeof(long));
         }
     }
@@ -339,7 +339,7 @@ public class PKT_MR_SC_ACCEPT_POST : MRProtocol
     public int vipPoint { get; set; }
     public byte vipGrade { get; set; }
 
-    public PKT_MR_SC_ACCEPT_POST() : base(MRMID.ACCEPT_POST)
+    public PKT_MR_SC_ACCEPT_POST() : base((ushort)MR_PROTOCOL.ACCEPT_POST)
     {
     }
 
@@ -376,14 +376,14 @@ public class PKT_MR_CS_ACCEPT_POST_ALL : MRProtocol_CS
 {
     public byte ignoreOverflow { get; set; }
 
-    public PKT_MR_CS_ACCEPT_POST_ALL() : base(MRMID.ACCEPT_POST_ALL)
+    public PKT_MR_CS_ACCEPT_POST_ALL() : base((ushort)MR_PROTOCOL.ACCEPT_POST_ALL)
     {
     }
 
     protected override ushort BodySize {
         get {
             return (ushort)(sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
+                sizeof(long) +
                 sizeof(byte));
         }
     }
@@ -418,7 +418,7 @@ public class PKT_MR_SC_ACCEPT_POST_ALL : MRProtocol
     public int vipPoint { get; set; }
     public byte vipGrade { get; set; }
 
-    public PKT_MR_SC_ACCEPT_POST_ALL() : base(MRMID.ACCEPT_POST_ALL)
+    public PKT_MR_SC_ACCEPT_POST_ALL() : base((ushort)MR_PROTOCOL.ACCEPT_POST_ALL)
     {
     }
 
@@ -459,14 +459,14 @@ public class PKT_MR_SC_ACCEPT_POST_ALL : MRProtocol
 
 public class PKT_MR_CS_REFRESH_POST : MRProtocol_CS
 {
-    public PKT_MR_CS_REFRESH_POST() : base(MRMID.REFRESH_POST)
+    public PKT_MR_CS_REFRESH_POST() : base((ushort)MR_PROTOCOL.REFRESH_POST)
     {
     }
 
     protected override ushort BodySize {
         get {
             return (ushort)(sizeof(UInt32) +
-                MRConst.LEN_USER_KEY);
+                sizeof(long));
         }
     }
 
@@ -479,7 +479,7 @@ public class PKT_MR_CS_REFRESH_POST : MRProtocol_CS
 
 public class PKT_MR_SC_REFRESH_POST : MRProtocol
 {
-    public PKT_MR_SC_REFRESH_POST() : base(MRMID.REFRESH_POST)
+    public PKT_MR_SC_REFRESH_POST() : base((ushort)MR_PROTOCOL.REFRESH_POST)
     {
     }
 
@@ -497,14 +497,14 @@ public class PKT_MR_SC_REFRESH_POST : MRProtocol
 
 public class PKT_MR_CS_STAGE_INFO : MRProtocol_CS
 {
-    public PKT_MR_CS_STAGE_INFO() : base(MRMID.STAGE_INFO)
+    public PKT_MR_CS_STAGE_INFO() : base((ushort)MR_PROTOCOL.STAGE_INFO)
     {
     }
 
     protected override ushort BodySize {
         get {
             return (ushort)(sizeof(UInt32) +
-                MRConst.LEN_USER_KEY);
+                sizeof(long));
         }
     }
 
@@ -520,7 +520,7 @@ public class PKT_MR_SC_STAGE_INFO : MRProtocol
 {
     public MR.Stage[] stages { get; set; }
 
-    public PKT_MR_SC_STAGE_INFO() : base(MRMID.STAGE_INFO)
+    public PKT_MR_SC_STAGE_INFO() : base((ushort)MR_PROTOCOL.STAGE_INFO)
     {
     }
 
@@ -549,10 +549,10 @@ public class PKT_MR_CS_STAGE_START : MRProtocol_CS
 {
     public short stageID { get; set; }
     public byte deckIndex { get; set; }
-    public byte[] m_friendNickName = new byte[MRConst.LEN_FRIEND_NICK_NAME + 1];
-    public short[] m_startingItemCost = new short[MRConst.STAGE_SELECTED_ITEM_MAX_CNT];
+    public byte[] m_friendNickName = new byte[MR.Variable.NickNameLength + 1];
+    public short[] m_startingItemCost = new short[MR.Variable.StartingItemCount];
 
-    public PKT_MR_CS_STAGE_START() : base (MRMID.STAGE_START)
+    public PKT_MR_CS_STAGE_START() : base ((ushort)MR_PROTOCOL.STAGE_START)
     {
         for (int i = 0; i < m_startingItemCost.Length; ++i) {
             m_startingItemCost[i] = 0;
@@ -562,11 +562,11 @@ public class PKT_MR_CS_STAGE_START : MRProtocol_CS
     protected override ushort BodySize {
         get {
             return (ushort)(sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
+                sizeof(long) +
                 sizeof(short) +
                 sizeof(byte) +
-                MRConst.LEN_FRIEND_NICK_NAME + 1 +
-                MRConst.STAGE_SELECTED_ITEM_MAX_CNT * sizeof(short));
+                MR.Variable.NickNameLength + 1 +
+                MR.Variable.StartingItemCount * sizeof(short));
         }
     }
 
@@ -617,7 +617,7 @@ public class PKT_MR_SC_STAGE_START : MRProtocol
     public short ep { get; set; }
     public short epLeftSec { get; set; }
 
-    public PKT_MR_SC_STAGE_START () : base (MRMID.STAGE_START)
+    public PKT_MR_SC_STAGE_START () : base ((ushort)MR_PROTOCOL.STAGE_START)
     {
     }
 
@@ -629,8 +629,8 @@ public class PKT_MR_SC_STAGE_START : MRProtocol
                 sizeof(long) +
                 sizeof(short) +
                 sizeof(int) +
-                MRConst.STAGE_SELECTED_ITEM_MAX_CNT * sizeof(short) +
-                MRConst.LEN_FRIEND_NICK_NAME + 1 +
+                MR.Variable.StartingItemCount * sizeof(short) +
+                MR.Variable.NickNameLength + 1 +
                 sizeof(short) +
                 sizeof(short));
         }
@@ -645,14 +645,14 @@ public class PKT_MR_SC_STAGE_START : MRProtocol
         stageID = br.ReadInt16();
         rewardGold = br.ReadInt32();
         // Always reads STAGE_SELECTED_ITEM_MAX_CNT shorts, with no count on the wire.
-        rewards = new short[MRConst.STAGE_SELECTED_ITEM_MAX_CNT];
-        for (int i = 0; i < MRConst.STAGE_SELECTED_ITEM_MAX_CNT; ++i) {
+        rewards = new short[MR.Variable.StartingItemCount];
+        for (int i = 0; i < MR.Variable.StartingItemCount; ++i) {
             rewards[i] = 0;
             rewards[i] = br.ReadInt16();
         }
         // Unlike the friend replies, the name block is read whatever the result. It must still
         // contain a zero byte or Substring throws.
-        byte[] b = br.ReadBytes(MRConst.LEN_FRIEND_NICK_NAME + 1);
+        byte[] b = br.ReadBytes(MR.Variable.NickNameLength + 1);
         friendNickName = Encoding.UTF8.GetString(b);
         friendNickName = friendNickName.Substring(0, friendNickName.IndexOf('\0'));
         ep = br.ReadInt16();
@@ -675,16 +675,16 @@ public class PKT_MR_CS_STAGE_END : MRProtocol_CS
         get { return m_rewards; }
         set { m_rewards = value; }
     }
-    public short[] m_rewards = new short[MRConst.STAGE_SELECTED_ITEM_MAX_CNT];
+    public short[] m_rewards = new short[MR.Variable.StartingItemCount];
 
-    public PKT_MR_CS_STAGE_END () : base (MRMID.STAGE_END)
+    public PKT_MR_CS_STAGE_END () : base ((ushort)MR_PROTOCOL.STAGE_END)
     {
     }
 
     protected override ushort BodySize {
         get {
             return (ushort)(sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
+                sizeof(long) +
                 sizeof(bool) +
                 sizeof(long) +
                 sizeof(short) +
@@ -734,7 +734,7 @@ public class PKT_MR_SC_STAGE_END : MRProtocol
     public short[] newCardmon25 { get; set; }
     public short[] newCardmon40 { get; set; }
 
-    public PKT_MR_SC_STAGE_END () : base (MRMID.STAGE_END)
+    public PKT_MR_SC_STAGE_END () : base ((ushort)MR_PROTOCOL.STAGE_END)
     {
     }
 
@@ -808,15 +808,15 @@ public class PKT_MR_CS_SEND_SOCIAL_POINT : MRProtocol_CS
 {
     public string friendNickName { get; set; }
 
-    public PKT_MR_CS_SEND_SOCIAL_POINT() : base(MRMID.SEND_SOCIAL_POINT)
+    public PKT_MR_CS_SEND_SOCIAL_POINT() : base((ushort)MR_PROTOCOL.SEND_SOCIAL_POINT)
     {
     }
 
     protected override UInt16 BodySize {
         get {
             return sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
-                MRConst.LEN_FRIEND_NICK_NAME + 1;
+                sizeof(long) +
+                MR.Variable.NickNameLength + 1;
         }
     }
 
@@ -824,10 +824,10 @@ public class PKT_MR_CS_SEND_SOCIAL_POINT : MRProtocol_CS
     {
         bw.Write(sid);
         bw.Write(userKey);
-        byte[] b2 = new byte[MRConst.LEN_FRIEND_NICK_NAME + 1];
+        byte[] b2 = new byte[MR.Variable.NickNameLength + 1];
         byte[] b = Encoding.UTF8.GetBytes(friendNickName);
-        Shared.UnityDebug.Log.Error(b.Length <= MRConst.LEN_FRIEND_NICK_NAME && b.Length > 0, string.Format("4~12자 사이여야합니다", friendNickName));
-        System.Buffer.BlockCopy(b, 0, b2, 0, System.Math.Min(b.Length, MRConst.LEN_FRIEND_NICK_NAME));
+        Shared.UnityDebug.Log.Error(b.Length <= MR.Variable.NickNameLength && b.Length > 0, string.Format("4~12자 사이여야합니다", friendNickName));
+        System.Buffer.BlockCopy(b, 0, b2, 0, System.Math.Min(b.Length, MR.Variable.NickNameLength));
         bw.Write(b2);
     }
 }
@@ -837,7 +837,7 @@ public class PKT_MR_SC_SEND_SOCIAL_POINT : MRProtocol
     public MR.SendSocialPointResult result { get; set; }
     public string friendNickName { get; set; }
 
-    public PKT_MR_SC_SEND_SOCIAL_POINT() : base(MRMID.SEND_SOCIAL_POINT)
+    public PKT_MR_SC_SEND_SOCIAL_POINT() : base((ushort)MR_PROTOCOL.SEND_SOCIAL_POINT)
     {
     }
 
@@ -845,7 +845,7 @@ public class PKT_MR_SC_SEND_SOCIAL_POINT : MRProtocol
         get {
             return sizeof(UInt32) +
                 sizeof(MR.SendSocialPointResult) +
-                MRConst.LEN_FRIEND_NICK_NAME + 1;
+                MR.Variable.NickNameLength + 1;
         }
     }
 
@@ -855,7 +855,7 @@ public class PKT_MR_SC_SEND_SOCIAL_POINT : MRProtocol
         result = (MR.SendSocialPointResult)br.ReadByte();
         // The name block is read whatever the result, so it is always present in this reply. It
         // must contain a zero byte or Substring throws.
-        byte[] b = br.ReadBytes(MRConst.LEN_FRIEND_NICK_NAME + 1);
+        byte[] b = br.ReadBytes(MR.Variable.NickNameLength + 1);
         friendNickName = Encoding.UTF8.GetString(b);
         friendNickName = friendNickName.Substring(0, friendNickName.IndexOf('\0'));
     }
@@ -873,7 +873,7 @@ public class PKT_MR_CS_PAY_IOS : MRProtocol_CS
     public byte packageItemIDCount { get; set; }
     public System.Collections.Generic.List<byte> packageItemIDList { get; set; }
 
-    public PKT_MR_CS_PAY_IOS() : base(MRMID.PAY_IOS)
+    public PKT_MR_CS_PAY_IOS() : base((ushort)MR_PROTOCOL.PAY_IOS)
     {
         // Starts empty so that BodySize and SerializeBody can use Count without a null check.
         packageItemIDList = new System.Collections.Generic.List<byte>();
@@ -885,7 +885,7 @@ public class PKT_MR_CS_PAY_IOS : MRProtocol_CS
             // 4 + 4 + 2 + 1000 + 1 + 2 bytes. The cast to ushort wraps if the total goes past
             // 65535.
             return (ushort)(sizeof(UInt32) +
-            MRConst.LEN_USER_KEY +
+            sizeof(long) +
             sizeof(byte) +
             40 + 1 +
             sizeof(Int32) +
@@ -932,7 +932,7 @@ public class PKT_MR_SC_PAY_IOS : MRProtocol
     public byte vipGrade { get; set; }
     public Int32 vipPoint { get; set; }
 
-    public PKT_MR_SC_PAY_IOS() : base(MRMID.PAY_IOS)
+    public PKT_MR_SC_PAY_IOS() : base((ushort)MR_PROTOCOL.PAY_IOS)
     {
     }
 
@@ -973,7 +973,7 @@ public class PKT_MR_CS_PAY_GOOGLE : MRProtocol_CS
     public byte packageItemCount { get; set; }
     public System.Collections.Generic.List<byte> packageItemIDList { get; set; }
 
-    public PKT_MR_CS_PAY_GOOGLE() :  base(MRMID.PAY_GOOGLE)
+    public PKT_MR_CS_PAY_GOOGLE() :  base((ushort)MR_PROTOCOL.PAY_GOOGLE)
     {
         packageItemIDList = new System.Collections.Generic.List<byte>();
     }
@@ -981,7 +981,7 @@ public class PKT_MR_CS_PAY_GOOGLE : MRProtocol_CS
     protected override ushort BodySize {
         get {
             return (ushort)(sizeof(UInt32) +
-                MRConst.LEN_USER_KEY +
+                sizeof(long) +
                 sizeof(byte) +
                 40 + 1 +
                 sizeof(Int32) +
@@ -1033,7 +1033,7 @@ public class PKT_MR_SC_PAY_GOOGLE : MRProtocol
     public byte vipGrade { get; set; }
     public Int32 vipPoint { get; set; }
 
-    public PKT_MR_SC_PAY_GOOGLE() : base(MRMID.PAY_GOOGLE)
+    public PKT_MR_SC_PAY_GOOGLE() : base((ushort)MR_PROTOCOL.PAY_GOOGLE)
     {
     }
 
@@ -1069,7 +1069,7 @@ public class PKT_MR_CS_PAY_TSTORE : MRProtocol_CS
     public byte packageItemIDCount { get; set; }
     public System.Collections.Generic.List<byte> packageItemIDList { get; set; }
 
-    public PKT_MR_CS_PAY_TSTORE() : base(MRMID.PAY_TSTORE)
+    public PKT_MR_CS_PAY_TSTORE() : base((ushort)MR_PROTOCOL.PAY_TSTORE)
     {
         packageItemIDList = new System.Collections.Generic.List<byte>();
     }
@@ -1077,7 +1077,7 @@ public class PKT_MR_CS_PAY_TSTORE : MRProtocol_CS
     protected override ushort BodySize {
         get {
             return (ushort)(sizeof(UInt32) +
-            MRConst.LEN_USER_KEY +
+            sizeof(long) +
             sizeof(byte) +
             20 + 5 +
             sizeof(Int32) +

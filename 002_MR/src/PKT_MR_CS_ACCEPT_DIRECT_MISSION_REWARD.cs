@@ -8,7 +8,7 @@ public class PKT_MR_CS_ACCEPT_DIRECT_MISSION_REWARD : MRProtocol_CS
 {
     public Int16 missionID { get; set; }
 
-    public PKT_MR_CS_ACCEPT_DIRECT_MISSION_REWARD() : base((ushort)EProtocol_MR.CS_ACCEPT_DIRECT_MISSION_REWARD)
+    public PKT_MR_CS_ACCEPT_DIRECT_MISSION_REWARD() : base((ushort)MR_PROTOCOL.ACCEPT_DIRECT_MISSION_REWARD)
     {
 
     }

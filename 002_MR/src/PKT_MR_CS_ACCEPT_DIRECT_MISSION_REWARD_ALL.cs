@@ -8,7 +8,7 @@ public class PKT_MR_CS_ACCEPT_DIRECT_MISSION_REWARD_ALL : MRProtocol_CS
 {
     public Byte ignoreOverflow { get; set; }
 
-    public PKT_MR_CS_ACCEPT_DIRECT_MISSION_REWARD_ALL() : base((ushort)EProtocol_MR.CS_ACCEPT_DIRECT_MISSION_REWARD_ALL)
+    public PKT_MR_CS_ACCEPT_DIRECT_MISSION_REWARD_ALL() : base((ushort)MR_PROTOCOL.ACCEPT_DIRECT_MISSION_REWARD_ALL)
     {
 
     }

@@ -8,7 +8,7 @@ public class PKT_MR_CS_ACCEPT_MISSION_REWARD : MRProtocol_CS
 {
 	public short missionID { get; set; }
 
-	public PKT_MR_CS_ACCEPT_MISSION_REWARD() : base((byte)PROTOCOL_ID.PKT_48_ACCEPT_MISSION_REWARD) { }
+	public PKT_MR_CS_ACCEPT_MISSION_REWARD() : base((ushort)MR_PROTOCOL.ACCEPT_MISSION_REWARD) { }
 
 	protected override ushort BodySize
 	{

@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_ACCEPT_MISSION_REWARD_ALL : MRProtocol_CS
 {
-	public PKT_MR_CS_ACCEPT_MISSION_REWARD_ALL() : base((byte)PROTOCOL_ID.PKT_63_ACCEPT_MISSION_REWARD_ALL) { }
+	public PKT_MR_CS_ACCEPT_MISSION_REWARD_ALL() : base((ushort)MR_PROTOCOL.ACCEPT_MISSION_REWARD_ALL) { }
 
 	protected override ushort BodySize
 	{

@@ -5,7 +5,7 @@ public class PKT_MR_CS_ACCEPT_PART_TIME_BONUS : MRProtocol_CS
     public byte partTimeID { get; set; }
 
     public PKT_MR_CS_ACCEPT_PART_TIME_BONUS()
-        : base((ushort)MRProtocolIndex.MR_CS_ACCEPT_PART_TIME_BONUS)
+        : base((ushort)MR_PROTOCOL.ACCEPT_PART_TIME_BONUS)
     {
     }
 

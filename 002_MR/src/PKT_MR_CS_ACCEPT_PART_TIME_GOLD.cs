@@ -4,7 +4,7 @@ public class PKT_MR_CS_ACCEPT_PART_TIME_GOLD : MRProtocol_CS
 {
 	public byte partTImeID{get; set;}
 	
-    public PKT_MR_CS_ACCEPT_PART_TIME_GOLD() : base((ushort)MRProtocolIndex.MR_CS_ACCEPT_PART_TIME_GOLD)
+    public PKT_MR_CS_ACCEPT_PART_TIME_GOLD() : base((ushort)MR_PROTOCOL.ACCEPT_PART_TIME_GOLD)
 	{
 	}
 

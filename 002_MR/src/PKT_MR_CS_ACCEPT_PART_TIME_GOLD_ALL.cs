@@ -6,7 +6,7 @@ using System.IO;
 public class PKT_MR_CS_ACCEPT_PART_TIME_GOLD_ALL : MRProtocol_CS
 {
     public PKT_MR_CS_ACCEPT_PART_TIME_GOLD_ALL()
-        : base((ushort)MRProtocolIndex.MR_CS_ACCEPT_PART_TIME_GOLD_ALL)
+        : base((ushort)MR_PROTOCOL.ACCEPT_PART_TIME_GOLD_ALL)
     {
     }
 

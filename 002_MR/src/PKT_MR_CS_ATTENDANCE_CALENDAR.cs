@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_ATTENDANCE_CALENDAR : MRProtocol_CS
 {
-	public PKT_MR_CS_ATTENDANCE_CALENDAR() : base((byte)PROTOCOL_ID.PKT_44_ATTENDANCE_CALENDAR) { }
+	public PKT_MR_CS_ATTENDANCE_CALENDAR() : base((ushort)MR_PROTOCOL.ATTENDANCE_CALENDAR) { }
 
 	protected override ushort BodySize
 	{

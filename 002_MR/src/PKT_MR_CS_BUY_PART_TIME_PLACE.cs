@@ -10,7 +10,7 @@ public class PKT_MR_CS_BUY_PART_TIME_PLACE : MRProtocol_CS
     public int buyPrice { get; set; }
 
     public PKT_MR_CS_BUY_PART_TIME_PLACE()
-        : base((ushort)MRProtocolIndex.MR_CS_BUY_PART_TIME_PLACE)
+        : base((ushort)MR_PROTOCOL.BUY_PART_TIME_PLACE)
     {
     }
 

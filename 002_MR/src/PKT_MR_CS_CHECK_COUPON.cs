@@ -7,7 +7,7 @@ public class PKT_MR_CS_CHECK_COUPON : MRProtocol_CS
     public string couponSerial { get; set; }
 
     public PKT_MR_CS_CHECK_COUPON()
-        : base((ushort)MRProtocolIndex.MR_CS_COUPON)
+        : base((ushort)MR_PROTOCOL.CHECK_COUPON)
     {
     }
 

@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_COLLECTION_INFO : MRProtocol_CS
 {
-	public PKT_MR_CS_COLLECTION_INFO() : base((byte)PROTOCOL_ID.PKT_53_COLLECTION_INFO) { }
+	public PKT_MR_CS_COLLECTION_INFO() : base((ushort)MR_PROTOCOL.COLLECTION_INFO) { }
 
 	protected override ushort BodySize
 	{

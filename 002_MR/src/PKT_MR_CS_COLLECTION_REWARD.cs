@@ -8,7 +8,7 @@ public class PKT_MR_CS_COLLECTION_REWARD : MRProtocol_CS
 {
 	public short collectionID { get; set; }
 
-	public PKT_MR_CS_COLLECTION_REWARD() : base((byte)PROTOCOL_ID.PKT_65_COLLECTION_REWARD) { }
+	public PKT_MR_CS_COLLECTION_REWARD() : base((ushort)MR_PROTOCOL.COLLECTION_REWARD) { }
 
 	protected override ushort BodySize
 	{

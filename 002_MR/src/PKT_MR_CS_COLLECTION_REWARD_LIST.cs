@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_COLLECTION_REWARD_LIST : MRProtocol_CS
 {
-	public PKT_MR_CS_COLLECTION_REWARD_LIST() : base((byte)PROTOCOL_ID.PKT_66_COLLECTION_REWARD_LIST) { }
+	public PKT_MR_CS_COLLECTION_REWARD_LIST() : base((ushort)MR_PROTOCOL.COLLECTION_REWARD_LIST) { }
 
 	protected override ushort BodySize
 	{

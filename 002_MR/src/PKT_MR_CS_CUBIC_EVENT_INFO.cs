@@ -3,7 +3,7 @@ using System.IO;
 public class PKT_MR_CS_CUBIC_EVENT_INFO : MRProtocol_CS
 {
     public PKT_MR_CS_CUBIC_EVENT_INFO()
-        : base((ushort)MRProtocolIndex.MR_CS_CUBIC_EVENT_INFO)
+        : base((ushort)MR_PROTOCOL.CUBIC_EVENT_INFO)
 	{
 	}
 

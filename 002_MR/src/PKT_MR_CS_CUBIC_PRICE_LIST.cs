@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_CUBIC_PRICE_LIST : MRProtocol_CS
 {
-	public PKT_MR_CS_CUBIC_PRICE_LIST() : base((byte)PROTOCOL_ID.PKT_64_CUBIC_PRICE_LIST) { }
+	public PKT_MR_CS_CUBIC_PRICE_LIST() : base((ushort)MR_PROTOCOL.CUBIC_PRICE_LIST) { }
 
 	protected override ushort BodySize
 	{

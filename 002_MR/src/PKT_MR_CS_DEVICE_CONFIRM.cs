@@ -14,7 +14,7 @@ public class PKT_MR_CS_DEVICE_CONFIRM : MRProtocol_CS
     /// Body is 12 + 5 + 5 + 3 + 51 = 76 bytes. Each string goes into a field one byte longer than
     /// its copy limit, so it always ends in a zero byte.
     /// </summary>
-    public PKT_MR_CS_DEVICE_CONFIRM() : base((ushort)MR.Protocol.DEVICE_CONFIRM)
+    public PKT_MR_CS_DEVICE_CONFIRM() : base((ushort)MR_PROTOCOL.DEVICE_CONFIRM)
     {
     }
 

@@ -12,7 +12,7 @@ public class PKT_MR_CS_ENCHANT_GEM : MRProtocol_CS
     /// Four material slots are always created and all four are always written, so unused slots go
     /// out as default Gem values.
     /// </summary>
-    public PKT_MR_CS_ENCHANT_GEM() : base((ushort)MR.Protocol.ENCHANT_GEM)
+    public PKT_MR_CS_ENCHANT_GEM() : base((ushort)MR_PROTOCOL.ENCHANT_GEM)
     {
         this.materialGems = new MR.Gem[4];
         for (int i = 0; i < this.materialGems.Length; ++i)

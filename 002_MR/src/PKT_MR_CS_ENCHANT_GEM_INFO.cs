@@ -6,7 +6,7 @@ public class PKT_MR_CS_ENCHANT_GEM_INFO : MRProtocol_CS
     /// <summary>
     /// Body is just sid and userKey, 12 bytes.
     /// </summary>
-    public PKT_MR_CS_ENCHANT_GEM_INFO() : base((ushort)MR.Protocol.ENCHANT_GEM_INFO)
+    public PKT_MR_CS_ENCHANT_GEM_INFO() : base((ushort)MR_PROTOCOL.ENCHANT_GEM_INFO)
     {
     }
 

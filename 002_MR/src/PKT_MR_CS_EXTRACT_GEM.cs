@@ -15,7 +15,7 @@ public class PKT_MR_CS_EXTRACT_GEM : MRProtocol_CS
     public Int32 price { set; get; }
 
 
-    public PKT_MR_CS_EXTRACT_GEM() : base((ushort)EProtocol_MR.CS_EXTRACT_GEM)
+    public PKT_MR_CS_EXTRACT_GEM() : base((ushort)MR_PROTOCOL.EXTRACT_GEM)
     {
 
     }

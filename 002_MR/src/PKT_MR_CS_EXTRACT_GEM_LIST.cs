@@ -6,7 +6,7 @@ using System.IO;
 /// </summary>
 public class PKT_MR_CS_EXTRACT_GEM_LIST : MRProtocol_CS
 {
-    public PKT_MR_CS_EXTRACT_GEM_LIST() : base((ushort)EProtocol_MR.CS_EXTRACT_GEM_LIST)
+    public PKT_MR_CS_EXTRACT_GEM_LIST() : base((ushort)MR_PROTOCOL.EXTRACT_GEM_LIST)
     {
 
     }

@@ -11,7 +11,7 @@ public class PKT_MR_CS_FIND_PASS : MRProtocol_CS
     /// Fixed-size request: sid and userKey take 12 bytes, then a 51-byte email field, 63 bytes in
     /// all.
     /// </summary>
-    public PKT_MR_CS_FIND_PASS() : base((ushort)MR.Protocol.FIND_PASSWORD)
+    public PKT_MR_CS_FIND_PASS() : base((ushort)MR_PROTOCOL.FIND_PASS)
     {
     }
 

@@ -6,7 +6,7 @@ public class PKT_MR_CS_FIRST_PURCHASE_EVENT_INFO : MRProtocol_CS
     /// <summary>
     /// Body is just sid and userKey, 12 bytes.
     /// </summary>
-    public PKT_MR_CS_FIRST_PURCHASE_EVENT_INFO() : base((ushort)MR.Protocol.FIRST_PURCHASE_EVENT_INFO)
+    public PKT_MR_CS_FIRST_PURCHASE_EVENT_INFO() : base((ushort)MR_PROTOCOL.FIRST_PURCHASE_EVENT_INFO)
     {
     }
 

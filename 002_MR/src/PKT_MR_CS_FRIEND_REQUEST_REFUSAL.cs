@@ -10,7 +10,7 @@ public class PKT_MR_CS_FRIEND_REQUEST_REFUSAL : MRProtocol_CS
 {
 	public string friendNickName { get; set; }
 	
-	public PKT_MR_CS_FRIEND_REQUEST_REFUSAL() : base((byte)PROTOCOL_ID.PKT_40_FRIEND_REQUEST_REFUSAL) { }
+	public PKT_MR_CS_FRIEND_REQUEST_REFUSAL() : base((ushort)MR_PROTOCOL.FRIEND_REQUEST_REFUSAL) { }
 
 	protected override ushort BodySize
 	{

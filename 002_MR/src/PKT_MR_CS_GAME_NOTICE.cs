@@ -6,7 +6,7 @@ using System.IO;
 /// </summary>
 public class PKT_MR_CS_GAME_NOTICE : MRProtocol_CS
 {
-    public PKT_MR_CS_GAME_NOTICE() : base((ushort)EProtocol_MR.CS_GAME_NOTICE)
+    public PKT_MR_CS_GAME_NOTICE() : base((ushort)MR_PROTOCOL.GAME_NOTICE)
     {
 
     }

@@ -11,7 +11,7 @@ public class PKT_MR_CS_GUILD_DEFENSE_END : MRProtocol_CS
     public int score { get; set; }
 
     public PKT_MR_CS_GUILD_DEFENSE_END()
-        : base((ushort)EProtocol_MR.CS_GUILD_DEFENSE_END)
+        : base((ushort)MR_PROTOCOL.GUILD_DEFENSE_END)
     {
     }
 

@@ -7,7 +7,7 @@ using System.IO;
 public class PKT_MR_CS_GUILD_DEFENSE_GUILD_REWARD : MRProtocol_CS
 {
     public PKT_MR_CS_GUILD_DEFENSE_GUILD_REWARD()
-        : base((ushort)EProtocol_MR.CS_GUILD_DEFENSE_GUILD_REWARD)
+        : base((ushort)MR_PROTOCOL.GUILD_DEFENSE_GUILD_REWARD)
     {
     }
 

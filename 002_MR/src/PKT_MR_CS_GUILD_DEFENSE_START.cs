@@ -21,7 +21,7 @@ public class PKT_MR_CS_GUILD_DEFENSE_START : MRProtocol_CS
     }
 
     public PKT_MR_CS_GUILD_DEFENSE_START()
-        : base((ushort)EProtocol_MR.CS_GUILD_DEFENSE_START)
+        : base((ushort)MR_PROTOCOL.GUILD_DEFENSE_START)
     {
         for (int i = 0; i < m_startingItemCost.Length; ++i)
             m_startingItemCost[i] = 0;

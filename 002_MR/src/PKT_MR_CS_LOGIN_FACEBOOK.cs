@@ -19,7 +19,7 @@ public class PKT_MR_CS_LOGIN_FACEBOOK : MRProtocol_CS
     public string facebookToken { get; set; }
 
     public PKT_MR_CS_LOGIN_FACEBOOK()
-        : base((ushort)MRProtocolIndex.MR_CS_LOGIN_FACEBOOK)
+        : base((ushort)MR_PROTOCOL.LOGIN_FACEBOOK)
     {
     }
 

@@ -19,7 +19,7 @@ public class PKT_MR_CS_LOGIN_GOOGLE : MRProtocol_CS
     public string googleToken { get; set; }
 
     public PKT_MR_CS_LOGIN_GOOGLE()
-        : base((ushort)MRProtocolIndex.MR_CS_LOGIN_GOOGLE)
+        : base((ushort)MR_PROTOCOL.LOGIN_GOOGLE)
     {
     }
 

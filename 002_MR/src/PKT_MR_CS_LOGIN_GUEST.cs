@@ -16,7 +16,7 @@ public class PKT_MR_CS_LOGIN_GUEST : MRProtocol_CS
     public Int16 endProtocol { get; set; }
 
     public PKT_MR_CS_LOGIN_GUEST()
-        : base((ushort)MRProtocolIndex.MR_CS_LOGIN_GUEST)
+        : base((ushort)MR_PROTOCOL.LOGIN_GUEST)
     {
     }
 

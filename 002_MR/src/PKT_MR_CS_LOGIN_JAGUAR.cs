@@ -19,7 +19,7 @@ public class PKT_MR_CS_LOGIN_JAGUAR : MRProtocol_CS
     public string deviceInfo { set; get; }   // 디바이스정보(20)
     public Int16 endProtocol { set; get; }   // 프로토콜종료(2)
 
-    public PKT_MR_CS_LOGIN_JAGUAR() : base((ushort)EProtocol_MR.CS_LOGIN_JAGUAR)
+    public PKT_MR_CS_LOGIN_JAGUAR() : base((ushort)MR_PROTOCOL.LOGIN_JAGUAR)
     {
 
     }

@@ -23,7 +23,7 @@ public class PKT_MR_CS_LOGIN_PLATFORM : MRProtocol_CS
     public string facebook_id { set; get; }   // FACEBOOK_ID(30)
     public string facebook_token { set; get; }   // FACEBOOK_Token(512)
 
-    public PKT_MR_CS_LOGIN_PLATFORM() : base((ushort)EProtocol_MR.CS_LOGIN_PLATFORM)
+    public PKT_MR_CS_LOGIN_PLATFORM() : base((ushort)MR_PROTOCOL.LOGIN_PLATFORM)
     {
 
     }

@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_MiSSION_INFO : MRProtocol_CS
 {
-	public PKT_MR_CS_MiSSION_INFO() : base((byte)PROTOCOL_ID.PKT_47_MISSION_INFO) { }
+	public PKT_MR_CS_MiSSION_INFO() : base((ushort)MR_PROTOCOL.MISSION_LIST) { }
 
 	protected override ushort BodySize
 	{

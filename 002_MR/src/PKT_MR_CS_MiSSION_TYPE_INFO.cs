@@ -8,7 +8,7 @@ public class PKT_MR_CS_MiSSION_TYPE_INFO : MRProtocol_CS
 {
 	public byte index { get; set; }
 
-	public PKT_MR_CS_MiSSION_TYPE_INFO() : base((byte)PROTOCOL_ID.PKT_58_MISSION_TYPE_INFO)
+	public PKT_MR_CS_MiSSION_TYPE_INFO() : base((ushort)MR_PROTOCOL.MISSION_TYPE_LIST)
 	{
 		index = 1;
 	}

@@ -6,7 +6,7 @@ using System.IO;
 public class PKT_MR_CS_PART_TIME_LIST : MRProtocol_CS
 {
     public PKT_MR_CS_PART_TIME_LIST()
-        : base((ushort)MRProtocolIndex.MR_CS_PART_TIME_LIST)
+        : base((ushort)MR_PROTOCOL.PART_TIME_LIST)
     {
     }
 

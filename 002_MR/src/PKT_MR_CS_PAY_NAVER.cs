@@ -19,7 +19,7 @@ public class PKT_MR_CS_PAY_NAVER : MRProtocol_CS
 	public byte packageItemCount { get; set; }
 	public List<byte> packageItemIDList { get; set; }
 	
-	public PKT_MR_CS_PAY_NAVER() : base((byte)PROTOCOL_ID.PKT_113_PAY_NAVER)
+	public PKT_MR_CS_PAY_NAVER() : base((ushort)MR_PROTOCOL.PAY_NAVER)
 	{
 		this.packageItemIDList = new List<byte>();
 	}

@@ -19,7 +19,7 @@ public class PKT_MR_CS_PAY_PLATFORM : MRProtocol_CS
     public string googlePrice { set; get; }
     public string googleCurrencyCode { set; get; }
 
-    public PKT_MR_CS_PAY_PLATFORM() : base((ushort)EProtocol_MR.CS_PAY_PLATFORM)
+    public PKT_MR_CS_PAY_PLATFORM() : base((ushort)MR_PROTOCOL.PAY_PLATFORM)
     {
         packageItemIDs = new List<byte>();
     }

@@ -8,7 +8,7 @@ public class PKT_MR_CS_PVP_EVENT_BATTLE_END : MRProtocol_CS
     /// <summary>
     /// Body holds sid, userKey and a one-byte bool.
     /// </summary>
-    public PKT_MR_CS_PVP_EVENT_BATTLE_END() : base((ushort)MR.Protocol.PVP_EVENT_BATTLE_END)
+    public PKT_MR_CS_PVP_EVENT_BATTLE_END() : base((ushort)MR_PROTOCOL.PVP_EVENT_BATTLE_END)
     {
     }
 

@@ -6,7 +6,7 @@ public class PKT_MR_CS_PVP_EVENT_BATTLE_START : MRProtocol_CS
     /// <summary>
     /// Body is just sid and userKey, 12 bytes.
     /// </summary>
-    public PKT_MR_CS_PVP_EVENT_BATTLE_START() : base((ushort)MR.Protocol.PVP_EVENT_BATTLE_START)
+    public PKT_MR_CS_PVP_EVENT_BATTLE_START() : base((ushort)MR_PROTOCOL.PVP_EVENT_BATTLE_START)
     {
     }
 

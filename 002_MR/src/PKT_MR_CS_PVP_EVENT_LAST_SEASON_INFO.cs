@@ -5,7 +5,7 @@ public class PKT_MR_CS_PVP_EVENT_LAST_SEASON_INFO : MRProtocol_CS
     /// <summary>
     /// Body is just sid and userKey, 12 bytes.
     /// </summary>
-    public PKT_MR_CS_PVP_EVENT_LAST_SEASON_INFO() : base((ushort)MR.Protocol.PVP_EVENT_LAST_SEASON_INFO)
+    public PKT_MR_CS_PVP_EVENT_LAST_SEASON_INFO() : base((ushort)MR_PROTOCOL.PVP_EVENT_LAST_SEASON_INFO)
     {
     }
 

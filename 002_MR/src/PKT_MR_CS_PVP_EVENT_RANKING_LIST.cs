@@ -5,7 +5,7 @@ public class PKT_MR_CS_PVP_EVENT_RANKING_LIST : MRProtocol_CS
     /// <summary>
     /// Body is just sid and userKey, 12 bytes.
     /// </summary>
-    public PKT_MR_CS_PVP_EVENT_RANKING_LIST() : base((ushort)MR.Protocol.PVP_EVENT_RANKING_LIST)
+    public PKT_MR_CS_PVP_EVENT_RANKING_LIST() : base((ushort)MR_PROTOCOL.PVP_EVENT_RANKING_LIST)
     {
     }
 

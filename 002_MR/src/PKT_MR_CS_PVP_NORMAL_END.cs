@@ -9,7 +9,7 @@ public class PKT_MR_CS_PVP_NORMAL_END : MRProtocol_CS
 	public long pvpKey { get; set; }
 	public bool win { get; set; }
 
-	public PKT_MR_CS_PVP_NORMAL_END() : base((byte)PROTOCOL_ID.PKT_52_PVP_NORMAL_END) { }
+	public PKT_MR_CS_PVP_NORMAL_END() : base((ushort)MR_PROTOCOL.PVP_NORMAL_END) { }
 
 	protected override ushort BodySize
 	{

@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_PVP_NORMAL_INFO : MRProtocol_CS
 {
-	public PKT_MR_CS_PVP_NORMAL_INFO() : base((byte)PROTOCOL_ID.PKT_42_PVP_NORMAL_INFO) { }
+	public PKT_MR_CS_PVP_NORMAL_INFO() : base((ushort)MR_PROTOCOL.PVP_NORMAL_INFO) { }
 
 	protected override ushort BodySize
 	{

@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_PVP_NORMAL_REWARD : MRProtocol_CS
 {
-	public PKT_MR_CS_PVP_NORMAL_REWARD() : base((byte)PROTOCOL_ID.PKT_55_PVP_NORMAL_REWARD) { }
+	public PKT_MR_CS_PVP_NORMAL_REWARD() : base((ushort)MR_PROTOCOL.PVP_NORMAL_REWARD) { }
 
 	protected override ushort BodySize
 	{

@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_PVP_NORMAL_START : MRProtocol_CS
 {
-	public PKT_MR_CS_PVP_NORMAL_START() : base((byte)PROTOCOL_ID.PKT_43_PVP_NORMAL_START) { }
+	public PKT_MR_CS_PVP_NORMAL_START() : base((ushort)MR_PROTOCOL.PVP_NORMAL_START) { }
 
 	protected override ushort BodySize
 	{

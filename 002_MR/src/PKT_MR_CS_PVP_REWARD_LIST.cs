@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_PVP_REWARD_LIST : MRProtocol_CS
 {
-	public PKT_MR_CS_PVP_REWARD_LIST() : base((byte)PROTOCOL_ID.PKT_41_PVP_REWARD_LIST) { }
+	public PKT_MR_CS_PVP_REWARD_LIST() : base((ushort)MR_PROTOCOL.PVP_REWARD_LIST) { }
 
 	protected override ushort BodySize
 	{

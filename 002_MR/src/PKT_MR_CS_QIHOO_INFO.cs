@@ -7,7 +7,7 @@ using System.IO;
 /// </summary>
 public class PKT_MR_CS_QIHOO_INFO : MRProtocol_CS
 {
-    public PKT_MR_CS_QIHOO_INFO() : base((ushort)EProtocol_MR.CS_QIHOO_INFO)
+    public PKT_MR_CS_QIHOO_INFO() : base((ushort)MR_PROTOCOL.QIHOO_INFO)
     {
 
     }

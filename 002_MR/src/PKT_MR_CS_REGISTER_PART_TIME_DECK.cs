@@ -10,7 +10,7 @@ public class PKT_MR_CS_REGISTER_PART_TIME_DECK : MRProtocol_CS
     public MR.SlotInfo[] newDeck { get; set; }
 
     public PKT_MR_CS_REGISTER_PART_TIME_DECK()
-        : base((ushort)MRProtocolIndex.MR_CS_REGISTER_PART_TIME_DECK)
+        : base((ushort)MR_PROTOCOL.REGISTER_PART_TIME_DECK)
     {
     }
 

@@ -12,7 +12,7 @@ public class PKT_MR_CS_REG_PUSHID_AND : MRProtocol_CS
     /// <summary>
     /// Body is 12 + 257 + 1 = 270 bytes.
     /// </summary>
-    public PKT_MR_CS_REG_PUSHID_AND() : base((ushort)MR.Protocol.REG_PUSHID_AND)
+    public PKT_MR_CS_REG_PUSHID_AND() : base((ushort)MR_PROTOCOL.REG_PUSHID_AND)
     {
     }
 

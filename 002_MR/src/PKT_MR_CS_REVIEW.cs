@@ -3,7 +3,7 @@ using System.IO;
 public class PKT_MR_CS_REVIEW : MRProtocol_CS
 {
     public PKT_MR_CS_REVIEW()
-        : base((ushort)MRProtocolIndex.MR_CS_REVIEW)
+        : base((ushort)MR_PROTOCOL.REVIEW)
     {
         
     }

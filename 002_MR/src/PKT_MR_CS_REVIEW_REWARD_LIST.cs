@@ -3,7 +3,7 @@ using System.IO;
 public class PKT_MR_CS_REVIEW_REWARD_LIST : MRProtocol_CS
 {
     public PKT_MR_CS_REVIEW_REWARD_LIST()
-        : base((ushort)MRProtocolIndex.MR_CS_REVIEW_REWARD_LIST)
+        : base((ushort)MR_PROTOCOL.REVIEW_REWARD_LIST)
     {
     }
 

@@ -16,7 +16,7 @@ public class PKT_MR_CS_SELL_ITEMS : MRProtocol_CS
     public System.Collections.Generic.List<Int32> sellingPriceList { get; set; }
 
     public PKT_MR_CS_SELL_ITEMS()
-        : base((ushort)MRProtocolIndex.MR_CS_SELL_ITEMS)
+        : base((ushort)MR_PROTOCOL.SELL_ITEMS)
     {
         this.itemUIDList        = new System.Collections.Generic.List<long>();
         this.itemIDList         = new System.Collections.Generic.List<short>();

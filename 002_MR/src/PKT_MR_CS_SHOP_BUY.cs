@@ -14,7 +14,7 @@ public class PKT_MR_CS_SHOP_BUY : MRProtocol_CS
 	public ItemType itemType { get; set; }
 	public int itemCount { get; set; }
 
-	public PKT_MR_CS_SHOP_BUY() : base((byte)PROTOCOL_ID.PKT_68_SHOP_BUY) { }
+	public PKT_MR_CS_SHOP_BUY() : base((ushort)MR_PROTOCOL.SHOP_BUY) { }
 
 	protected override ushort BodySize
 	{

@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_SHOP_LIST : MRProtocol_CS
 {
-	public PKT_MR_CS_SHOP_LIST() : base((byte)PROTOCOL_ID.PKT_67_SHOP_LIST) { }
+	public PKT_MR_CS_SHOP_LIST() : base((ushort)MR_PROTOCOL.SHOP_LIST) { }
 
 	protected override ushort BodySize
 	{

@@ -11,7 +11,7 @@ public class PKT_MR_CS_TRANSFORM : MRProtocol_CS
     /// <summary>
     /// Body is 12 + 2 + 8 + 1 + 4 = 27 bytes.
     /// </summary>
-    public PKT_MR_CS_TRANSFORM() : base((ushort)MR.Protocol.TRANSFORM)
+    public PKT_MR_CS_TRANSFORM() : base((ushort)MR_PROTOCOL.TRANSFORM)
     {
     }
 

@@ -5,7 +5,7 @@ public class PKT_MR_CS_UPDATE_PART_TIME_GOLD : MRProtocol_CS
 	public byte partTImeID{get; set;}
 	
     public PKT_MR_CS_UPDATE_PART_TIME_GOLD()
-        : base((ushort)MRProtocolIndex.MR_CS_UPDATE_PART_TIME_GOLD)
+        : base((ushort)MR_PROTOCOL.UPDATE_PART_TIME_GOLD)
 	{
 	}
 

@@ -3,7 +3,7 @@ using System.IO;
 public class PKT_MR_CS_UPDATE_RP : MRProtocol_CS
 {
     public PKT_MR_CS_UPDATE_RP()
-        : base((ushort)MRProtocolIndex.MR_CS_UPDATE_RP)
+        : base((ushort)MR_PROTOCOL.UPDATE_RP)
 	{
 	}
 

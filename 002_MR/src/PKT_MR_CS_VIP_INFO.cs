@@ -3,7 +3,7 @@ using Shared;
 
 public class PKT_MR_CS_VIP_INFO : MRProtocol_CS
 {
-	public PKT_MR_CS_VIP_INFO() : base((byte)PROTOCOL_ID.PKT_45_VIP_INFO) { }
+	public PKT_MR_CS_VIP_INFO() : base((ushort)MR_PROTOCOL.VIP_LIST) { }
 
 	protected override ushort BodySize
 	{

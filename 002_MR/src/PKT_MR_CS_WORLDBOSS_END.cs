@@ -5,7 +5,7 @@ public class PKT_MR_CS_WORLDBOSS_END : MRProtocol_CS
     public long worldBossKey { get; set; }
     public int score { get; set; }
 
-    public PKT_MR_CS_WORLDBOSS_END() : base((ushort)MR.Protocol.WORLDBOSS_END)
+    public PKT_MR_CS_WORLDBOSS_END() : base((ushort)MR_PROTOCOL.WORLDBOSS_END)
     {
     }
 

@@ -3,7 +3,7 @@ public class PKT_MR_CS_WORLDBOSS_INFO : MRProtocol_CS
     /// <summary>
     /// Request carries only sid and userKey, which is why the body is 12 bytes.
     /// </summary>
-    public PKT_MR_CS_WORLDBOSS_INFO() : base((ushort)MR.Protocol.WORLDBOSS_INFO)
+    public PKT_MR_CS_WORLDBOSS_INFO() : base((ushort)MR_PROTOCOL.WORLDBOSS_INFO)
     {
     }
 

@@ -3,7 +3,7 @@ public class PKT_MR_CS_WORLDBOSS_RANKING : MRProtocol_CS
     /// <summary>
     /// Body is just sid and userKey, 12 bytes.
     /// </summary>
-    public PKT_MR_CS_WORLDBOSS_RANKING() : base((ushort)MR.Protocol.WORLDBOSS_RANKING)
+    public PKT_MR_CS_WORLDBOSS_RANKING() : base((ushort)MR_PROTOCOL.WORLDBOSS_RANKING)
     {
     }
 

@@ -5,7 +5,7 @@ public class PKT_MR_CS_WORLDBOSS_REWARDINFO : MRProtocol_CS
     /// <summary>
     /// Body is just sid and userKey, 12 bytes.
     /// </summary>
-    public PKT_MR_CS_WORLDBOSS_REWARDINFO() : base((ushort)MR.Protocol.WORLDBOSS_REWARDINFO)
+    public PKT_MR_CS_WORLDBOSS_REWARDINFO() : base((ushort)MR_PROTOCOL.WORLDBOSS_REWARDINFO)
     {
     }
 

@@ -9,7 +9,7 @@ public class PKT_MR_CS_WORLDBOSS_START : MRProtocol_CS
     /// <summary>
     /// The array length fixes the request size, so three slots give 12 + 2 * 3 = 18 bytes.
     /// </summary>
-    public PKT_MR_CS_WORLDBOSS_START() : base((ushort)MR.Protocol.WORLDBOSS_START)
+    public PKT_MR_CS_WORLDBOSS_START() : base((ushort)MR_PROTOCOL.WORLDBOSS_START)
     {
         startItem = new Int16[3];
     }

@@ -21,7 +21,7 @@ public class PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD : MRProtocol
     public short rp { get; set; }
     public short rpLeftSec { get; set; }
 
-    public PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD() : base((ushort)EProtocol_MR.SC_ACCEPT_DIRECT_MISSION_REWARD)
+    public PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD() : base((ushort)MR_PROTOCOL.ACCEPT_DIRECT_MISSION_REWARD)
     {
 
     }

@@ -24,7 +24,7 @@ public class PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD_ALL : MRProtocol
     public short addRP { get; set; }
     public short rpLeftSec { get; set; }
 
-    public PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD_ALL() : base((ushort)EProtocol_MR.SC_ACCEPT_DIRECT_MISSION_REWARD_ALL)
+    public PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD_ALL() : base((ushort)MR_PROTOCOL.ACCEPT_DIRECT_MISSION_REWARD_ALL)
     {
 
     }

@@ -3,7 +3,7 @@ using MR;
 
 public class PKT_MR_SC_ACCEPT_MISSION_REWARD : MRProtocol
 {
-	public PKT_MR_SC_ACCEPT_MISSION_REWARD() : base((byte)PROTOCOL_ID.PKT_48_ACCEPT_MISSION_REWARD) { }
+	public PKT_MR_SC_ACCEPT_MISSION_REWARD() : base((ushort)MR_PROTOCOL.ACCEPT_MISSION_REWARD) { }
 
 	protected override ushort BodySize
 	{

@@ -3,7 +3,7 @@ using MR;
 
 public class PKT_MR_SC_ACCEPT_MISSION_REWARD_ALL : MRProtocol
 {
-	public PKT_MR_SC_ACCEPT_MISSION_REWARD_ALL() : base((byte)PROTOCOL_ID.PKT_63_ACCEPT_MISSION_REWARD_ALL) { }
+	public PKT_MR_SC_ACCEPT_MISSION_REWARD_ALL() : base((ushort)MR_PROTOCOL.ACCEPT_MISSION_REWARD_ALL) { }
 
 	protected override ushort BodySize
 	{

@@ -6,7 +6,7 @@ public class PKT_MR_SC_ACCEPT_PART_TIME_BONUS : MRProtocol
 	public short[] getBonusTime{get;set;}
 
     public PKT_MR_SC_ACCEPT_PART_TIME_BONUS()
-        : base((ushort)MRProtocolIndex.MR_SC_ACCEPT_PART_TIME_BONUS)
+        : base((ushort)MR_PROTOCOL.ACCEPT_PART_TIME_BONUS)
 	{
 	}
 

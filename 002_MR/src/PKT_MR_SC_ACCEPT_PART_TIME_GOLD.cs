@@ -6,7 +6,7 @@ public class PKT_MR_SC_ACCEPT_PART_TIME_GOLD : MRProtocol
 	public MR.PartTimeGoldInfo partTimeGoldInfo {get; set;}
 	
     public PKT_MR_SC_ACCEPT_PART_TIME_GOLD()
-        : base((ushort)MRProtocolIndex.MR_SC_ACCEPT_PART_TIME_GOLD)
+        : base((ushort)MR_PROTOCOL.ACCEPT_PART_TIME_GOLD)
 	{
 	}
 

@@ -7,7 +7,7 @@ public class PKT_MR_SC_ACCEPT_PART_TIME_GOLD_ALL : MRProtocol
 	public MR.PartTimeGoldInfo[] partTimeGoldInfoList {get; set;}
 
     public PKT_MR_SC_ACCEPT_PART_TIME_GOLD_ALL()
-        : base((ushort)MRProtocolIndex.MR_SC_ACCEPT_PART_TIME_GOLD_ALL)
+        : base((ushort)MR_PROTOCOL.ACCEPT_PART_TIME_GOLD_ALL)
 	{
 	}
 

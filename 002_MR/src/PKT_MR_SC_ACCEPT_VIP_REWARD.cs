@@ -5,7 +5,7 @@ public class PKT_MR_SC_ACCEPT_VIP_REWARD : MRProtocol
 {
 	public byte rewardVipGrade { get; set; }
 
-	public PKT_MR_SC_ACCEPT_VIP_REWARD() : base((byte)PROTOCOL_ID.PKT_46_ACCEPT_VIP_REWARD) { }
+	public PKT_MR_SC_ACCEPT_VIP_REWARD() : base((ushort)MR_PROTOCOL.ACCEPT_VIP_REWARD) { }
 
 	protected override ushort BodySize
 	{

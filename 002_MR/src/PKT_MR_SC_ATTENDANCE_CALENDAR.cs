@@ -11,7 +11,7 @@ public class PKT_MR_SC_ATTENDANCE_CALENDAR : MRProtocol
 	public byte attendanceCount { get; set; }
 	public RewardSet[] rewardList { get; set; }
 
-	public PKT_MR_SC_ATTENDANCE_CALENDAR() : base((byte)PROTOCOL_ID.PKT_44_ATTENDANCE_CALENDAR) { }
+	public PKT_MR_SC_ATTENDANCE_CALENDAR() : base((ushort)MR_PROTOCOL.ATTENDANCE_CALENDAR) { }
 
 	protected override ushort BodySize
 	{

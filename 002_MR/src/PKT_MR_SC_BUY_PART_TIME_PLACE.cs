@@ -7,7 +7,7 @@ public class PKT_MR_SC_BUY_PART_TIME_PLACE : MRProtocol
 	public int remainingValue{get;set;}
 	
 	public PKT_MR_SC_BUY_PART_TIME_PLACE()
-        : base((ushort)MRProtocolIndex.MR_SC_BUY_PART_TIME_PLACE)
+        : base((ushort)MR_PROTOCOL.BUY_PART_TIME_PLACE)
 	{
 	}
 

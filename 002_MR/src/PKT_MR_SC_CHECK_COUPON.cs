@@ -6,7 +6,7 @@ public class PKT_MR_SC_CHECK_COUPON : MRProtocol
     public MR.CheckCouponResult result { get; set; }
 
     public PKT_MR_SC_CHECK_COUPON()
-        : base((ushort)MRProtocolIndex.MR_SC_COUPON)
+        : base((ushort)MR_PROTOCOL.CHECK_COUPON)
     {
     }
 

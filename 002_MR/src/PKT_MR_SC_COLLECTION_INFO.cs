@@ -11,7 +11,7 @@ public class PKT_MR_SC_COLLECTION_INFO : MRProtocol
 	public Collection collection25 { get; set; }
 	public Collection collection40 { get; set; }
 
-	public PKT_MR_SC_COLLECTION_INFO() : base((byte)PROTOCOL_ID.PKT_53_COLLECTION_INFO) { }
+	public PKT_MR_SC_COLLECTION_INFO() : base((ushort)MR_PROTOCOL.COLLECTION_INFO) { }
 
 	protected override ushort BodySize
 	{

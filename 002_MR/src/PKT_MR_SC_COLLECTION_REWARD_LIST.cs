@@ -8,7 +8,7 @@ public class PKT_MR_SC_COLLECTION_REWARD_LIST : MRProtocol
 {
 	public short[] collectionIDs { get; set; }
 
-	public PKT_MR_SC_COLLECTION_REWARD_LIST() : base((byte)PROTOCOL_ID.PKT_66_COLLECTION_REWARD_LIST) { }
+	public PKT_MR_SC_COLLECTION_REWARD_LIST() : base((ushort)MR_PROTOCOL.COLLECTION_REWARD_LIST) { }
 
 	protected override ushort BodySize
 	{

@@ -7,7 +7,7 @@ public class PKT_MR_SC_CUBIC_EVENT_INFO : MRProtocol
 	public byte addCubicRate { get; set; }
 	public Int16[] endTime { get; set; }
     public PKT_MR_SC_CUBIC_EVENT_INFO()
-        : base((ushort)MRProtocolIndex.MR_SC_CUBIC_EVENT_INFO)
+        : base((ushort)MR_PROTOCOL.CUBIC_EVENT_INFO)
 	{
 	}
 

@@ -10,7 +10,7 @@ public class PKT_MR_SC_CUBIC_PRICE_LIST : MRProtocol
 	public CubicPrice[] cubicPriceList { get; set; }
 	public CubicPurchasePackageItem[] packageItemList { get; set; }
 
-	public PKT_MR_SC_CUBIC_PRICE_LIST() : base((byte)PROTOCOL_ID.PKT_64_CUBIC_PRICE_LIST) { }
+	public PKT_MR_SC_CUBIC_PRICE_LIST() : base((ushort)MR_PROTOCOL.CUBIC_PRICE_LIST) { }
 
 	protected override ushort BodySize
 	{

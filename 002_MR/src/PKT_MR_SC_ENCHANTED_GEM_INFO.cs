@@ -5,7 +5,7 @@ public class PKT_MR_SC_ENCHANTED_GEM_INFO : MRProtocol
 {
     public MR.EnchantedGemInfo[] enchantedGemInfo { get; set; }
 
-    public PKT_MR_SC_ENCHANTED_GEM_INFO() : base((ushort)MR.Protocol.ENCHANTED_GEM_INFO)
+    public PKT_MR_SC_ENCHANTED_GEM_INFO() : base((ushort)MR_PROTOCOL.ENCHANTED_GEM_INFO)
     {
     }
 

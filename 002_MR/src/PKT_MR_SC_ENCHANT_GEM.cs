@@ -10,7 +10,7 @@ public class PKT_MR_SC_ENCHANT_GEM : MRProtocol
     public Int32 useGold { get; set; }
     public Int32 gold { get; set; }
 
-    public PKT_MR_SC_ENCHANT_GEM() : base((ushort)MR.Protocol.ENCHANT_GEM)
+    public PKT_MR_SC_ENCHANT_GEM() : base((ushort)MR_PROTOCOL.ENCHANT_GEM)
     {
     }
 

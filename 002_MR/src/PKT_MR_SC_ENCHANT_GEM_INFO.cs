@@ -6,7 +6,7 @@ public class PKT_MR_SC_ENCHANT_GEM_INFO : MRProtocol
     public byte[] rates { get; set; }
     public Int32[] prices { get; set; }
 
-    public PKT_MR_SC_ENCHANT_GEM_INFO() : base((ushort)MR.Protocol.ENCHANT_GEM_INFO)
+    public PKT_MR_SC_ENCHANT_GEM_INFO() : base((ushort)MR_PROTOCOL.ENCHANT_GEM_INFO)
     {
     }
 

@@ -16,7 +16,7 @@ public class PKT_MR_SC_EXTRACT_GEM : MRProtocol
     public MR.BuyType buyType { get; set; }
     public Int32 userTotal { get; set; }
 
-    public PKT_MR_SC_EXTRACT_GEM() : base((ushort)EProtocol_MR.SC_EXTRACT_GEM)
+    public PKT_MR_SC_EXTRACT_GEM() : base((ushort)MR_PROTOCOL.EXTRACT_GEM)
     {
 
     }

@@ -8,7 +8,7 @@ public class PKT_MR_SC_EXTRACT_GEM_LIST : MRProtocol
 {
     public MR.ExtractGem[] extractGemList { get; set; }   // 탈착가능보석리스트(34*N)
 
-    public PKT_MR_SC_EXTRACT_GEM_LIST() : base((ushort)EProtocol_MR.SC_EXTRACT_GEM_LIST)
+    public PKT_MR_SC_EXTRACT_GEM_LIST() : base((ushort)MR_PROTOCOL.EXTRACT_GEM_LIST)
     {
 
     }

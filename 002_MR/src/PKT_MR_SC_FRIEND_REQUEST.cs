@@ -18,7 +18,7 @@ public class PKT_MR_SC_FRIEND_REQUEST : MRProtocol
     {
         sid = br.ReadUInt32();
         result = (MR.FriendRequestResult)br.ReadByte();
-        if (result == MR.FriendRequestResult.SUCCESS)
+        if (result == MR.FriendRequestResult.Success)
         {
             friendInfo = new MR.FriendSimple();
             friendInfo.FromStream(br);

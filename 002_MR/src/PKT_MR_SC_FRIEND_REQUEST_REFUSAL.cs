@@ -12,7 +12,7 @@ public class PKT_MR_SC_FRIEND_REQUEST_REFUSAL : MRProtocol
 	public MR.FriendRequestRefusalResult result { get; set; }
 	public string friendNickName { get; set; }
 	
-	public PKT_MR_SC_FRIEND_REQUEST_REFUSAL() : base((byte)PROTOCOL_ID.PKT_40_FRIEND_REQUEST_REFUSAL) { }
+	public PKT_MR_SC_FRIEND_REQUEST_REFUSAL() : base((ushort)MR_PROTOCOL.FRIEND_REQUEST_REFUSAL) { }
 
 	protected override ushort BodySize
 	{

@@ -19,7 +19,7 @@ public class PKT_MR_SC_FRIEND_SEARCH : MRProtocol
         sid = br.ReadUInt32();
         result = (MR.FriendSearchResult)br.ReadByte();
 
-        if (result == MR.FriendSearchResult.SUCCESS)
+        if (result == MR.FriendSearchResult.Success)
         {
             friendInfo = new MR.FriendSimple();
             friendInfo.FromStream(br);

@@ -8,7 +8,7 @@ public class PKT_MR_SC_GAME_NOTICE : MRProtocol
 {
     public MR.LineInfo[] lineList { get; set; }
 
-    public PKT_MR_SC_GAME_NOTICE() : base((ushort)EProtocol_MR.SC_GAME_NOTICE)
+    public PKT_MR_SC_GAME_NOTICE() : base((ushort)MR_PROTOCOL.GAME_NOTICE)
     {
 
     }

@@ -12,7 +12,7 @@ public class PKT_MR_SC_GUILD_DEFENSE_END : MRProtocol
     public int totalGuildScore { get; set; }
 
     public PKT_MR_SC_GUILD_DEFENSE_END()
-        : base((ushort)EProtocol_MR.SC_GUILD_DEFENSE_END)
+        : base((ushort)MR_PROTOCOL.GUILD_DEFENSE_END)
     {
     }
 

@@ -9,7 +9,7 @@ public class PKT_MR_SC_GUILD_DEFENSE_GUILD_REWARD : MRProtocol
     public MR.GuildReward[] guildRewardList { get; set; }
 
     public PKT_MR_SC_GUILD_DEFENSE_GUILD_REWARD()
-        : base((ushort)EProtocol_MR.SC_GUILD_DEFENSE_GUILD_REWARD)
+        : base((ushort)MR_PROTOCOL.GUILD_DEFENSE_GUILD_REWARD)
     {
     }
 

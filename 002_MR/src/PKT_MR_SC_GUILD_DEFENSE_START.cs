@@ -14,7 +14,7 @@ public class PKT_MR_SC_GUILD_DEFENSE_START : MRProtocol
     public int totalGold { get; set; }
 
     public PKT_MR_SC_GUILD_DEFENSE_START()
-        : base((ushort)EProtocol_MR.SC_GUILD_DEFENSE_START)
+        : base((ushort)MR_PROTOCOL.GUILD_DEFENSE_START)
     {
     }
 

@@ -26,7 +26,7 @@ public class PKT_MR_SC_GUILD_DONATE : MRProtocol
     public int remainingGold { get; set; }
 
     public PKT_MR_SC_GUILD_DONATE()
-        : base((ushort)EProtocol_MR.SC_GUILD_DONATE)
+        : base((ushort)MR_PROTOCOL.GUILD_DONATE)
     {
     }
 

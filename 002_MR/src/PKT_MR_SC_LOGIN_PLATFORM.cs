@@ -39,7 +39,7 @@ public class PKT_MR_SC_LOGIN_PLATFORM : MRProtocol
     public short[] serverTime { get; set; }
     public string NickName { get; set; }
 
-    public PKT_MR_SC_LOGIN_PLATFORM() : base((ushort)EProtocol_MR.SC_LOGIN_PLATFORM)
+    public PKT_MR_SC_LOGIN_PLATFORM() : base((ushort)MR_PROTOCOL.LOGIN_PLATFORM)
     {
 
     }

@@ -8,7 +8,7 @@ public class PKT_MR_SC_MISSION_INFO : MRProtocol
 {
 	public MissionInfo[] missionList { get; set; }
 
-	public PKT_MR_SC_MISSION_INFO() : base((byte)PROTOCOL_ID.PKT_47_MISSION_INFO) { }
+	public PKT_MR_SC_MISSION_INFO() : base((ushort)MR_PROTOCOL.MISSION_LIST) { }
 
 	protected override ushort BodySize
 	{

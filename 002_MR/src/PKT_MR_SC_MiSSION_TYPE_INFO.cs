@@ -9,7 +9,7 @@ public class PKT_MR_SC_MiSSION_TYPE_INFO : MRProtocol
 	public byte maxCount {get; set;}
 	public MissionTypeInfo[] missionTypeList { get; set; }
 
-	public PKT_MR_SC_MiSSION_TYPE_INFO() : base((byte)PROTOCOL_ID.PKT_58_MISSION_TYPE_INFO) { }
+	public PKT_MR_SC_MiSSION_TYPE_INFO() : base((ushort)MR_PROTOCOL.MISSION_TYPE_LIST) { }
 
 	protected override ushort BodySize
 	{

@@ -9,7 +9,7 @@ public class PKT_MR_SC_PART_TIME_LIST : MRProtocol
     public PartTimeInfo[] partTimeList { get; set; }
 
     public PKT_MR_SC_PART_TIME_LIST()
-        : base((ushort)MRProtocolIndex.MR_SC_PART_TIME_LIST)
+        : base((ushort)MR_PROTOCOL.PART_TIME_LIST)
     {
     }
 

@@ -12,7 +12,7 @@ public class PKT_MR_SC_PAY_NAVER : MRProtocol
 	public byte vipGrade { get; set; }
 	public int vipPoint { get; set; }
 	
-	public PKT_MR_SC_PAY_NAVER() : base((byte)PROTOCOL_ID.PKT_113_PAY_NAVER) { }
+	public PKT_MR_SC_PAY_NAVER() : base((ushort)MR_PROTOCOL.PAY_NAVER) { }
 
 	protected override ushort BodySize
 	{

@@ -11,7 +11,7 @@ public class PKT_MR_SC_PAY_PLATFORM : MRProtocol
     public byte vipGrade { get; set; }
     public int vipPoint { get; set; }
 
-    public PKT_MR_SC_PAY_PLATFORM() : base((ushort)EProtocol_MR.SC_PAY_PLATFORM)
+    public PKT_MR_SC_PAY_PLATFORM() : base((ushort)MR_PROTOCOL.PAY_PLATFORM)
     {
 
     }

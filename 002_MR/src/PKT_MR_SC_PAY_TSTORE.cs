@@ -13,7 +13,7 @@ public class PKT_MR_SC_PAY_TSTORE : MRProtocol
 	public byte vipGrade { get; set; }
 	public int vipPoint { get; set; }
 	
-	public PKT_MR_SC_PAY_TSTORE() : base((byte)PROTOCOL_ID.PKT_51_PAY_TSTORE) { }
+	public PKT_MR_SC_PAY_TSTORE() : base((ushort)MR_PROTOCOL.PAY_TSTORE) { }
 
 	protected override ushort BodySize
 	{

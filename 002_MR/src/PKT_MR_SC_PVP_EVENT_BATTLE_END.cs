@@ -10,7 +10,7 @@ public class PKT_MR_SC_PVP_EVENT_BATTLE_END : MRProtocol
     public Int16 winCount { get; set; }
     public Int16 loseCount { get; set; }
 
-    public PKT_MR_SC_PVP_EVENT_BATTLE_END() : base((ushort)MR.Protocol.PVP_EVENT_BATTLE_END)
+    public PKT_MR_SC_PVP_EVENT_BATTLE_END() : base((ushort)MR_PROTOCOL.PVP_EVENT_BATTLE_END)
     {
     }
 

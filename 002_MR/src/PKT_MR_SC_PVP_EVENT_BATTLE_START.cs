@@ -10,7 +10,7 @@ public class PKT_MR_SC_PVP_EVENT_BATTLE_START : MRProtocol
     public int rivalScore { get; set; }
     public MR.CardInfo[] rivalCardList { get; set; }
 
-    public PKT_MR_SC_PVP_EVENT_BATTLE_START() : base((ushort)MR.Protocol.PVP_EVENT_BATTLE_START)
+    public PKT_MR_SC_PVP_EVENT_BATTLE_START() : base((ushort)MR_PROTOCOL.PVP_EVENT_BATTLE_START)
     {
     }
 

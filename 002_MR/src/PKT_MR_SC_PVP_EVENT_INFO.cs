@@ -15,7 +15,7 @@ public class PKT_MR_SC_PVP_EVENT_INFO : MRProtocol
     public Int16 loseCount { get; set; }
 
 
-    public PKT_MR_SC_PVP_EVENT_INFO() : base((ushort)MR.Protocol.PVP_EVENT_INFO)
+    public PKT_MR_SC_PVP_EVENT_INFO() : base((ushort)MR_PROTOCOL.PVP_EVENT_INFO)
     {
     }
 

@@ -14,7 +14,7 @@ public class PKT_MR_SC_PVP_EVENT_LAST_SEASON_INFO : MRProtocol
     public MR.Element lastSeasonElement { get; set; }
     public MR.PVPEventRankingInfo[] lastSeasonRankingList { get; set; }
 
-    public PKT_MR_SC_PVP_EVENT_LAST_SEASON_INFO() : base((ushort)MR.Protocol.PVP_EVENT_LAST_SEASON_INFO)
+    public PKT_MR_SC_PVP_EVENT_LAST_SEASON_INFO() : base((ushort)MR_PROTOCOL.PVP_EVENT_LAST_SEASON_INFO)
     {
     }
 

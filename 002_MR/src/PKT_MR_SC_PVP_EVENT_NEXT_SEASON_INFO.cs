@@ -7,7 +7,7 @@ public class PKT_MR_SC_PVP_EVENT_NEXT_SEASON_INFO : MRProtocol
     public MR.Element nextSeasonElement { get; set; }
     public Int16[] nextSeasonStartTime { get; set; }
     
-    public PKT_MR_SC_PVP_EVENT_NEXT_SEASON_INFO() : base((ushort)MR.Protocol.PVP_EVENT_NEXT_SEASON_INFO)
+    public PKT_MR_SC_PVP_EVENT_NEXT_SEASON_INFO() : base((ushort)MR_PROTOCOL.PVP_EVENT_NEXT_SEASON_INFO)
     {
     }
 

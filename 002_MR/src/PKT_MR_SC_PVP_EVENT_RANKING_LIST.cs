@@ -6,7 +6,7 @@ public class PKT_MR_SC_PVP_EVENT_RANKING_LIST : MRProtocol
     public Boolean notOpened { get; set; }
     public MR.PVPEventRankingInfo[] rankingList { get; set; }
 
-    public PKT_MR_SC_PVP_EVENT_RANKING_LIST() : base((ushort)MR.Protocol.PVP_EVENT_RANKING_LIST)
+    public PKT_MR_SC_PVP_EVENT_RANKING_LIST() : base((ushort)MR_PROTOCOL.PVP_EVENT_RANKING_LIST)
     {
     }
 

@@ -5,7 +5,7 @@ public class PKT_MR_SC_PVP_EVENT_REWARD_LIST : MRProtocol
 {
     public MR.PVPReward[] pvpEventRewardList { get; set; }
 
-    public PKT_MR_SC_PVP_EVENT_REWARD_LIST() : base((ushort)MR.Protocol.PVP_EVENT_REWARD_LIST)
+    public PKT_MR_SC_PVP_EVENT_REWARD_LIST() : base((ushort)MR_PROTOCOL.PVP_EVENT_REWARD_LIST)
     {
     }
 

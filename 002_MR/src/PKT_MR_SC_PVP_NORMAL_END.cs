@@ -10,7 +10,7 @@ public class PKT_MR_SC_PVP_NORMAL_END : MRProtocol
 	public short battleCount { get; set; }
 	public short totalSocialPoint { get; set; }
 
-	public PKT_MR_SC_PVP_NORMAL_END() : base((byte)PROTOCOL_ID.PKT_52_PVP_NORMAL_END) { }
+	public PKT_MR_SC_PVP_NORMAL_END() : base((ushort)MR_PROTOCOL.PVP_NORMAL_END) { }
 
 	protected override ushort BodySize
 	{

@@ -8,7 +8,7 @@ public class PKT_MR_SC_PVP_NORMAL_INFO : MRProtocol
 {
 	public PVPInfo pvpNormalInfo { get; set; }
 
-	public PKT_MR_SC_PVP_NORMAL_INFO() : base((byte)PROTOCOL_ID.PKT_42_PVP_NORMAL_INFO) { }
+	public PKT_MR_SC_PVP_NORMAL_INFO() : base((ushort)MR_PROTOCOL.PVP_NORMAL_INFO) { }
 
 	protected override ushort BodySize
 	{

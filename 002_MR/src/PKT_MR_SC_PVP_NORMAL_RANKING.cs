@@ -8,7 +8,7 @@ public class PKT_MR_SC_PVP_NORMAL_RANKING : MRProtocol
 {
 	public PVPRankingInfo[] rankingInfoList { get; set; }
 
-	public PKT_MR_SC_PVP_NORMAL_RANKING() : base((byte)PROTOCOL_ID.PKT_54_PVP_NORMAL_RANKING) { }
+	public PKT_MR_SC_PVP_NORMAL_RANKING() : base((ushort)MR_PROTOCOL.PVP_NORMAL_RANKING) { }
 
 	protected override ushort BodySize
 	{

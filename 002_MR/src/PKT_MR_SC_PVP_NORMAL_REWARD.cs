@@ -10,7 +10,7 @@ public class PKT_MR_SC_PVP_NORMAL_REWARD : MRProtocol
 	public byte lastSeasonRankingPercentage { get; set; }
 	public short lastSeasonBattleCount { get; set; }
 
-	public PKT_MR_SC_PVP_NORMAL_REWARD() : base((byte)PROTOCOL_ID.PKT_55_PVP_NORMAL_REWARD) { }
+	public PKT_MR_SC_PVP_NORMAL_REWARD() : base((ushort)MR_PROTOCOL.PVP_NORMAL_REWARD) { }
 
 	protected override ushort BodySize
 	{

@@ -16,7 +16,7 @@ public class PKT_MR_SC_PVP_NORMAL_START : MRProtocol
 	public int rivalRanking { get; set; }
 	public CardInfo[] cardList { get; set; }
 
-	public PKT_MR_SC_PVP_NORMAL_START() : base((byte)PROTOCOL_ID.PKT_43_PVP_NORMAL_START) { }
+	public PKT_MR_SC_PVP_NORMAL_START() : base((ushort)MR_PROTOCOL.PVP_NORMAL_START) { }
 
 	protected override ushort BodySize
 	{

@@ -9,7 +9,7 @@ public class PKT_MR_SC_PVP_REWARD_LIST : MRProtocol
 {
 	public PVPReward[] pvpRewardList { get; set; }
 
-	public PKT_MR_SC_PVP_REWARD_LIST() : base((byte)PROTOCOL_ID.PKT_41_PVP_REWARD_LIST) { }
+	public PKT_MR_SC_PVP_REWARD_LIST() : base((ushort)MR_PROTOCOL.PVP_REWARD_LIST) { }
 
 	protected override ushort BodySize
 	{

@@ -9,7 +9,7 @@ public class PKT_MR_SC_QIHOO_INFO : MRProtocol
     public string id { set; get; }
     public string accessToken { set; get; }
 
-    public PKT_MR_SC_QIHOO_INFO() : base((ushort)EProtocol_MR.SC_QIHOO_INFO)
+    public PKT_MR_SC_QIHOO_INFO() : base((ushort)MR_PROTOCOL.QIHOO_INFO)
     {
 
     }

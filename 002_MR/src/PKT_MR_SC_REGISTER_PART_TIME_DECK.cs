@@ -11,7 +11,7 @@ public class PKT_MR_SC_REGISTER_PART_TIME_DECK : MRProtocol
     public MR.SlotInfo[] registeredDeck { get; set; }
 
     public PKT_MR_SC_REGISTER_PART_TIME_DECK()
-        : base((ushort)MRProtocolIndex.MR_SC_REGISTER_PART_TIME_DECK)
+        : base((ushort)MR_PROTOCOL.REGISTER_PART_TIME_DECK)
     {
     }
 

@@ -6,7 +6,7 @@ public class PKT_MR_SC_REG_PUSHID_AND : MRProtocol
     /// <summary>
     /// Reply holds only the sid. Any data after it is not read here.
     /// </summary>
-    public PKT_MR_SC_REG_PUSHID_AND() : base((ushort)MR.Protocol.REG_PUSHID_AND)
+    public PKT_MR_SC_REG_PUSHID_AND() : base((ushort)MR_PROTOCOL.REG_PUSHID_AND)
     {
     }
 

@@ -6,7 +6,7 @@ public class PKT_MR_SC_REVIEW : MRProtocol
     public MR.Post post { get; set; }
 
     public PKT_MR_SC_REVIEW()
-        : base((ushort)MRProtocolIndex.MR_SC_REVIEW)
+        : base((ushort)MR_PROTOCOL.REVIEW)
     {
         
     }

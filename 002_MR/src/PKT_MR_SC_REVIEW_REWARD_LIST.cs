@@ -7,7 +7,7 @@ public class PKT_MR_SC_REVIEW_REWARD_LIST : MRProtocol
 	public Int16 itemID { get; set; }
 	public Int32 itemCount { get; set; }
     public PKT_MR_SC_REVIEW_REWARD_LIST()
-        : base((ushort)MRProtocolIndex.MR_SC_REVIEW_REWARD_LIST)
+        : base((ushort)MR_PROTOCOL.REVIEW_REWARD_LIST)
     {
     }
 

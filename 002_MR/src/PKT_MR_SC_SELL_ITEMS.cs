@@ -9,7 +9,7 @@ public class PKT_MR_SC_SELL_ITEMS : MRProtocol
     public long[] deleteItemUIDList { get; set; }
 
     public PKT_MR_SC_SELL_ITEMS()
-        : base((ushort)MRProtocolIndex.MR_SC_SELL_ITEMS)
+        : base((ushort)MR_PROTOCOL.SELL_ITEMS)
     {
     }
 

@@ -11,7 +11,7 @@ public class PKT_MR_SC_SHOP_BUY : MRProtocol
 	public ItemType itemType { get; set; }
 	public int currentItemCount { get; set; }
 
-	public PKT_MR_SC_SHOP_BUY() : base((byte)PROTOCOL_ID.PKT_68_SHOP_BUY) { }
+	public PKT_MR_SC_SHOP_BUY() : base((ushort)MR_PROTOCOL.SHOP_BUY) { }
 
 	protected override ushort BodySize
 	{

@@ -8,7 +8,7 @@ public class PKT_MR_SC_SHOP_LIST : MRProtocol
 {
 	public Shop[] shopList { get; set; }
 
-	public PKT_MR_SC_SHOP_LIST() : base((byte)PROTOCOL_ID.PKT_67_SHOP_LIST) { }
+	public PKT_MR_SC_SHOP_LIST() : base((ushort)MR_PROTOCOL.SHOP_LIST) { }
 
 	protected override ushort BodySize
 	{

@@ -10,7 +10,7 @@ public class PKT_MR_SC_TIME_EVENT_INFO : MRProtocol
 	public Int16 stageGoldRate { get; set; }
 
     public PKT_MR_SC_TIME_EVENT_INFO()
-        : base((ushort)MRProtocolIndex.MR_SC_TIME_EVENT_INFO)
+        : base((ushort)MR_PROTOCOL.TIME_EVENT_INFO)
     {
     }
 

@@ -10,7 +10,7 @@ public class PKT_MR_SC_TRANSFORM : MRProtocol
     public MR.BuyType buyType { get; set; }
     public Int32 remainingValue { get; set; }
 
-    public PKT_MR_SC_TRANSFORM() : base((ushort)MR.Protocol.TRANSFORM)
+    public PKT_MR_SC_TRANSFORM() : base((ushort)MR_PROTOCOL.TRANSFORM)
     {
     }
 

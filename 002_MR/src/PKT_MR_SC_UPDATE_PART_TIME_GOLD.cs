@@ -4,7 +4,7 @@ public class PKT_MR_SC_UPDATE_PART_TIME_GOLD : MRProtocol
 {
 	public MR.PartTimeGoldInfo partTimeGoldInfo {get; set;}
 	
-    public PKT_MR_SC_UPDATE_PART_TIME_GOLD() : base((ushort)MRProtocolIndex.MR_SC_UPDATE_PART_TIME_GOLD)
+    public PKT_MR_SC_UPDATE_PART_TIME_GOLD() : base((ushort)MR_PROTOCOL.UPDATE_PART_TIME_GOLD)
 	{
 	}
 

@@ -6,7 +6,7 @@ public class PKT_MR_SC_UPDATE_RP : MRProtocol
 	public Int16 rp {get; set;}
 	public Int16 rpLeftSec { get; set; }
     public PKT_MR_SC_UPDATE_RP()
-        : base((ushort)MRProtocolIndex.MR_SC_UPDATE_RP)
+        : base((ushort)MR_PROTOCOL.UPDATE_RP)
     {
        
     }

@@ -10,7 +10,7 @@ public class PKT_MR_SC_VIP_INFO : MRProtocol
 	public VipInfo[] infoList { get; set; }
 	public byte[] acceptedList { get; set; }
 
-	public PKT_MR_SC_VIP_INFO() : base((byte)PROTOCOL_ID.PKT_45_VIP_INFO) { }
+	public PKT_MR_SC_VIP_INFO() : base((ushort)MR_PROTOCOL.VIP_LIST) { }
 
 	protected override ushort BodySize
 	{

@@ -11,7 +11,7 @@ public class PKT_MR_SC_WORLDBOSS_END : MRProtocol
     public Int32 ranking { get; set; }
     public Int32 userCount { get; set; }
 
-    public PKT_MR_SC_WORLDBOSS_END() : base((ushort)MR.Protocol.WORLDBOSS_END)
+    public PKT_MR_SC_WORLDBOSS_END() : base((ushort)MR_PROTOCOL.WORLDBOSS_END)
     {
     }
 

@@ -19,7 +19,7 @@ public class PKT_MR_SC_WORLDBOSS_INFO : MRProtocol
     public Int16 comingSoonWorldBossID { get; set; }
     public Int32 comingSoonWorldBossStartSec { get; set; }
 
-    public PKT_MR_SC_WORLDBOSS_INFO() : base((ushort)MR.Protocol.WORLDBOSS_INFO)
+    public PKT_MR_SC_WORLDBOSS_INFO() : base((ushort)MR_PROTOCOL.WORLDBOSS_INFO)
     {
     }
 

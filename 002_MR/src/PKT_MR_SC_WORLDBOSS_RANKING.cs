@@ -4,7 +4,7 @@ public class PKT_MR_SC_WORLDBOSS_RANKING : MRProtocol
 {
     public MR.WorldBossRankingInfo[] rankingInfo { get; set; }
 
-    public PKT_MR_SC_WORLDBOSS_RANKING() : base((ushort)MR.Protocol.WORLDBOSS_RANKING)
+    public PKT_MR_SC_WORLDBOSS_RANKING() : base((ushort)MR_PROTOCOL.WORLDBOSS_RANKING)
     {
     }
 

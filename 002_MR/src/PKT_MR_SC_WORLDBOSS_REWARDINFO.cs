@@ -4,7 +4,7 @@ public class PKT_MR_SC_WORLDBOSS_REWARDINFO : MRProtocol
 {
     public MR.WorldBossReward[] rewards { get; set; }
 
-    public PKT_MR_SC_WORLDBOSS_REWARDINFO() : base((ushort)MR.Protocol.WORLDBOSS_REWARDINFO)
+    public PKT_MR_SC_WORLDBOSS_REWARDINFO() : base((ushort)MR_PROTOCOL.WORLDBOSS_REWARDINFO)
     {
     }
 

@@ -11,7 +11,7 @@ public class PKT_MR_SC_WORLDBOSS_START : MRProtocol
     public Int32 useGold { get; set; }
     public Int32 totalGold { get; set; }
 
-    public PKT_MR_SC_WORLDBOSS_START() : base((ushort)MR.Protocol.WORLDBOSS_START)
+    public PKT_MR_SC_WORLDBOSS_START() : base((ushort)MR_PROTOCOL.WORLDBOSS_START)
     {
     }
 

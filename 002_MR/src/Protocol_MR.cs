@@ -15,7 +15,7 @@ public class PKT_MR_SC_FIRST_PURCHASE_EVENT_INFO : MRProtocol
     public bool existsPurchaseInfo { get; set; }
     public short[] endTime { get; set; }
         
-    public PKT_MR_SC_FIRST_PURCHASE_EVENT_INFO() : base(MessageID.FirstPurchaseEventInfo) { }
+    public PKT_MR_SC_FIRST_PURCHASE_EVENT_INFO() : base((ushort)MR_PROTOCOL.FIRST_PURCHASE_EVENT_INFO) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -57,7 +57,7 @@ public class PKT_MR_CS_PAY_KT_OLLEH : MRProtocol_CS
     public int addEventCubic { get; set; }
     public System.Collections.Generic.List<byte> packageItemIDList { get; set; }
 
-    public PKT_MR_CS_PAY_KT_OLLEH() : base(MessageID.PayKTOlleh)
+    public PKT_MR_CS_PAY_KT_OLLEH() : base((ushort)MR_PROTOCOL.PAY_KT_OLLEH)
     {
         packageItemIDList = new System.Collections.Generic.List<byte>();
     }
@@ -117,7 +117,7 @@ public class PKT_MR_SC_PAY_KT_OLLEH : MRProtocol
 	public byte vipGrade { get; set; }
 	public int vipPoint { get; set; }
 
-	public PKT_MR_SC_PAY_KT_OLLEH() : base(MessageID.PayKTOlleh) { }
+	public PKT_MR_SC_PAY_KT_OLLEH() : base((ushort)MR_PROTOCOL.PAY_KT_OLLEH) { }
 	protected override ushort BodySize
 	{ get { return 0; } }
 
@@ -142,7 +142,7 @@ public class PKT_MR_CS_NOTE_INFO : MRProtocol_CS
 {
     public int index { get; set; }
 
-    public PKT_MR_CS_NOTE_INFO() : base( MessageID.NoteInfo ) { }
+    public PKT_MR_CS_NOTE_INFO() : base( (ushort)MR_PROTOCOL.NOTE_INFO ) { }
     protected override ushort BodySize
     { get { return ( ushort )( 4 + 8 ); } }
 
@@ -161,7 +161,7 @@ public class PKT_MR_CS_NOTE_INFO : MRProtocol_CS
 public class PKT_MR_SC_NOTE_INFO : MRProtocol
 {
     public MR.Note[] notes { get; set; }
-    public PKT_MR_SC_NOTE_INFO() : base( MessageID.NoteInfo ) { }
+    public PKT_MR_SC_NOTE_INFO() : base( (ushort)MR_PROTOCOL.NOTE_INFO ) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -178,7 +178,7 @@ public class PKT_MR_SC_NOTE_INFO : MRProtocol
         notes = new MR.Note[ ( int )count ];
         for(int i=0; i< count; ++i)
         {
-            MR.Note note = new Note();           
+            MR.Note note = new MR.Note();           
             note.FromStream( br );
             notes[ i ] = note;
         }
@@ -189,7 +189,7 @@ public class PKT_MR_CS_DELETE_NOTE : MRProtocol_CS
 {
     public long noteKey { get; set; }
 
-    public PKT_MR_CS_DELETE_NOTE() : base( MessageID.DeleteNote ) { }
+    public PKT_MR_CS_DELETE_NOTE() : base( (ushort)MR_PROTOCOL.DELETE_NOTE ) { }
     protected override ushort BodySize
     { get { return ( ushort )( 4 + 8 + 8 ); } }
 
@@ -209,7 +209,7 @@ public class PKT_MR_SC_DELETE_NOTE : MRProtocol
     public bool success { get; set; }
     public long noteKey { get; set; }   
 
-    public PKT_MR_SC_DELETE_NOTE() : base( MessageID.DeleteNote ) { }
+    public PKT_MR_SC_DELETE_NOTE() : base( (ushort)MR_PROTOCOL.DELETE_NOTE ) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -227,7 +227,7 @@ public class PKT_MR_CS_SEND_NOTE : MRProtocol_CS
     public string recipient { get; set; }
     public string message { get; set; }
 
-    public PKT_MR_CS_SEND_NOTE() : base( MessageID.SendNote ) { }
+    public PKT_MR_CS_SEND_NOTE() : base( (ushort)MR_PROTOCOL.SEND_NOTE ) { }
     protected override ushort BodySize
     { get { return ( ushort )( 4 + 8 + 19 + 101 ); } }
 
@@ -262,7 +262,7 @@ public class PKT_MR_SC_SEND_NOTE : MRProtocol
 {
     public MR.SendNoteResult result { get; set; }
 
-    public PKT_MR_SC_SEND_NOTE() : base( MessageID.SendNote ) { }
+    public PKT_MR_SC_SEND_NOTE() : base( (ushort)MR_PROTOCOL.SEND_NOTE ) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -277,7 +277,7 @@ public class PKT_MR_SC_SEND_NOTE : MRProtocol
 
 public class PKT_MR_CS_REFRESH_NOTE : MRProtocol_CS
 {
-    public PKT_MR_CS_REFRESH_NOTE() : base( MessageID.RefreshNote ) { }
+    public PKT_MR_CS_REFRESH_NOTE() : base( (ushort)MR_PROTOCOL.REFRESH_NOTE ) { }
     protected override ushort BodySize
     { get { return ( ushort )( 4 + 8 ); } }
 
@@ -293,7 +293,7 @@ public class PKT_MR_CS_REFRESH_NOTE : MRProtocol_CS
 
 public class PKT_MR_SC_REFRESH_NOTE : MRProtocol
 {
-    public PKT_MR_SC_REFRESH_NOTE() : base(MessageID.RefreshNote) { }
+    public PKT_MR_SC_REFRESH_NOTE() : base((ushort)MR_PROTOCOL.REFRESH_NOTE) { }
     /// <summary>
     /// This is the only server-to-client packet here that reports a nonzero size: the 4-byte sid it
     /// reads.
@@ -317,7 +317,7 @@ public class PKT_MR_CS_WORLD_RAID_LIST : MRProtocol_CS
 {
     public bool manualRefresh { get; set; }
 
-    public PKT_MR_CS_WORLD_RAID_LIST() : base(MessageID.WorldRaidList) { }
+    public PKT_MR_CS_WORLD_RAID_LIST() : base((ushort)MR_PROTOCOL.WORLD_RAID_LIST) { }
     protected override ushort BodySize
     { get { return 13; } }
 
@@ -341,7 +341,7 @@ public class PKT_MR_SC_WORLD_RAID_LIST : MRProtocol
 
     public MR.WorldRaidBoss[] list { get; set; }
 
-    public PKT_MR_SC_WORLD_RAID_LIST() : base(MessageID.WorldRaidList) { }
+    public PKT_MR_SC_WORLD_RAID_LIST() : base((ushort)MR_PROTOCOL.WORLD_RAID_LIST) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -380,7 +380,7 @@ public class PKT_MR_CS_WORLD_RAID_INFO : MRProtocol_CS
 {
     public int bossUID { get; set; }
 
-    public PKT_MR_CS_WORLD_RAID_INFO() : base(MessageID.WorldRaidInfo) { }
+    public PKT_MR_CS_WORLD_RAID_INFO() : base((ushort)MR_PROTOCOL.WORLD_RAID_INFO) { }
     protected override ushort BodySize
     { get { return 16; } }
 
@@ -406,7 +406,7 @@ public class PKT_MR_SC_WORLD_RAID_INFO : MRProtocol
     public MR.WorldRaidReward[] worldRaidRewardList { get; set; }
     public MR.WorldRaidBattleRecord[] battleRecordList { get; set; }
 
-    public PKT_MR_SC_WORLD_RAID_INFO() : base(MessageID.WorldRaidInfo) { }
+    public PKT_MR_SC_WORLD_RAID_INFO() : base((ushort)MR_PROTOCOL.WORLD_RAID_INFO) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -447,7 +447,7 @@ public class PKT_MR_CS_WORLD_RAID_BATTLE_START : MRProtocol_CS
     /// Exactly three Int16 costs are expected. BodySize assumes this length.
     /// </summary>
     public Int16[] m_startingItemCost = new Int16[3];
-    public PKT_MR_CS_WORLD_RAID_BATTLE_START() : base(MessageID.WorldRaidBattleStart)
+    public PKT_MR_CS_WORLD_RAID_BATTLE_START() : base((ushort)MR_PROTOCOL.WORLD_RAID_BATTLE_START)
     {
         for(int i = 0; i < m_startingItemCost.Length; i++)
         {
@@ -503,7 +503,7 @@ public class PKT_MR_SC_WORLD_RAID_BATTLE_START : MRProtocol
     public Int16 remainingRP { get; set; }
     public Int16 remainingRPSeconds { get; set; }
         
-    public PKT_MR_SC_WORLD_RAID_BATTLE_START() : base(MessageID.WorldRaidBattleStart) { }
+    public PKT_MR_SC_WORLD_RAID_BATTLE_START() : base((ushort)MR_PROTOCOL.WORLD_RAID_BATTLE_START) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -526,7 +526,7 @@ public class PKT_MR_CS_WORLD_RAID_BATTLE_UPDATE : MRProtocol_CS
     public int bossUID { get; set; }
     public int damage { get; set; }
 
-    public PKT_MR_CS_WORLD_RAID_BATTLE_UPDATE() : base(MessageID.WorldRaidBattleUpdate) { }
+    public PKT_MR_CS_WORLD_RAID_BATTLE_UPDATE() : base((ushort)MR_PROTOCOL.WORLD_RAID_BATTLE_UPDATE) { }
     protected override ushort BodySize
     { get { return 20; } }
 
@@ -549,7 +549,7 @@ public class PKT_MR_SC_WORLD_RAID_BATTLE_UPDATE : MRProtocol
     public int bossCurrentHP { get; set; }
     public WorldRaidBattleRecord[] battleRecordList { get; set; }
 
-    public PKT_MR_SC_WORLD_RAID_BATTLE_UPDATE() : base(MessageID.WorldRaidBattleUpdate) { }
+    public PKT_MR_SC_WORLD_RAID_BATTLE_UPDATE() : base((ushort)MR_PROTOCOL.WORLD_RAID_BATTLE_UPDATE) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -577,7 +577,7 @@ public class PKT_MR_CS_WORLD_RAID_BATTLE_END : MRProtocol_CS
     public int bossUID { get; set; }
     public int damage { get; set; }
 
-    public PKT_MR_CS_WORLD_RAID_BATTLE_END() : base(MessageID.WorldRaidBattleEnd) { }
+    public PKT_MR_CS_WORLD_RAID_BATTLE_END() : base((ushort)MR_PROTOCOL.WORLD_RAID_BATTLE_END) { }
     protected override ushort BodySize
     { get { return 20; } }
 
@@ -600,7 +600,7 @@ public class PKT_MR_SC_WORLD_RAID_BATTLE_END : MRProtocol
     public int bossCurrentHP { get; set; }
     public int thisTurnTotalDamage { get; set; }
 
-    public PKT_MR_SC_WORLD_RAID_BATTLE_END() : base(MessageID.WorldRaidBattleEnd) { }
+    public PKT_MR_SC_WORLD_RAID_BATTLE_END() : base((ushort)MR_PROTOCOL.WORLD_RAID_BATTLE_END) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -626,7 +626,7 @@ public class PKT_MR_CS_CONVERSION : MRProtocol_CS
     public MR.BuyType buyType { get; set; }
     public int buyPrice { get; set; }
 
-    public PKT_MR_CS_CONVERSION() : base(MessageID.Conversion) { }
+    public PKT_MR_CS_CONVERSION() : base((ushort)MR_PROTOCOL.CONVERSION) { }
 
     protected override ushort BodySize
     { get { return ( ushort )( 4 + 8 + 1 + 8 + 2 + 1 + 4 ); } }
@@ -656,7 +656,7 @@ public class PKT_MR_SC_CONVERSION : MRProtocol
     public MR.BuyType buyType { get; set; }
     public int remainingValue { get; set; }
 
-    public PKT_MR_SC_CONVERSION() : base(MessageID.Conversion) { }
+    public PKT_MR_SC_CONVERSION() : base((ushort)MR_PROTOCOL.CONVERSION) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -675,7 +675,7 @@ public class PKT_MR_SC_CONVERSION : MRProtocol
 
 public class PKT_MR_CS_CONVERSION_LIST : MRProtocol_CS
 {
-    public PKT_MR_CS_CONVERSION_LIST() : base(MessageID.ConversionList) { }
+    public PKT_MR_CS_CONVERSION_LIST() : base((ushort)MR_PROTOCOL.CONVERSION_LIST) { }
 
     protected override ushort BodySize
     { get { return 12; } }
@@ -694,7 +694,7 @@ public class PKT_MR_SC_CONVERSION_LIST : MRProtocol
 {
     public MR.Conversion[] conversionList { get; set; }
 
-    public PKT_MR_SC_CONVERSION_LIST() : base(MessageID.ConversionList) { }
+    public PKT_MR_SC_CONVERSION_LIST() : base((ushort)MR_PROTOCOL.CONVERSION_LIST) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -720,7 +720,7 @@ public class PKT_MR_SC_CONVERSION_LIST : MRProtocol
 
 public class PKT_MR_CS_FACEBOOK_FRIEND_REWARD_INFO : MRProtocol_CS
 {
-    public PKT_MR_CS_FACEBOOK_FRIEND_REWARD_INFO() : base( MessageID.FacebookFriendRewardInfo ) { }
+    public PKT_MR_CS_FACEBOOK_FRIEND_REWARD_INFO() : base( (ushort)MR_PROTOCOL.FACEBOOK_FRIEND_REWARD_INFO ) { }
     /// <summary>
     /// Only sid and userKey: 4 + 8.
     /// </summary>
@@ -738,7 +738,7 @@ public class PKT_MR_SC_FACEBOOK_FRIEND_REWARD_INFO : MRProtocol
 {
     public MR.FacebookInvitationReward[] invitationRewards { get; set; }
 
-    public PKT_MR_SC_FACEBOOK_FRIEND_REWARD_INFO() : base( MessageID.FacebookFriendRewardInfo ) { }
+    public PKT_MR_SC_FACEBOOK_FRIEND_REWARD_INFO() : base( (ushort)MR_PROTOCOL.FACEBOOK_FRIEND_REWARD_INFO ) { }
     protected override ushort BodySize => 0;
     protected override void SerializeBody( BinaryWriter bw ) { throw new System.NotSupportedException(); }
     protected override void DerializeBody( BinaryReader br )
@@ -761,7 +761,7 @@ public class PKT_MR_SC_FACEBOOK_FRIEND_REWARD_INFO : MRProtocol
 
 public class PKT_MR_CS_FACEBOOK_FRIEND_INVITED_FBID_LIST : MRProtocol_CS
 {
-    public PKT_MR_CS_FACEBOOK_FRIEND_INVITED_FBID_LIST() : base( MessageID.FacebookFriendInvitedFbIdList ) { }
+    public PKT_MR_CS_FACEBOOK_FRIEND_INVITED_FBID_LIST() : base( (ushort)MR_PROTOCOL.FACEBOOK_FRIEND_INVITED_FBID_LIST ) { }
     protected override ushort BodySize => ( ushort )( 12 );
     protected override void SerializeBody( BinaryWriter bw )
     {
@@ -776,7 +776,7 @@ public class PKT_MR_SC_FACEBOOK_FRIEND_INVITED_FBID_LIST : MRProtocol
 {    
     public System.Collections.Generic.List<byte[]> fbIDList { get; set; }
 
-    public PKT_MR_SC_FACEBOOK_FRIEND_INVITED_FBID_LIST() : base( MessageID.FacebookFriendInvitedFbIdList ) { }
+    public PKT_MR_SC_FACEBOOK_FRIEND_INVITED_FBID_LIST() : base( (ushort)MR_PROTOCOL.FACEBOOK_FRIEND_INVITED_FBID_LIST ) { }
     protected override ushort BodySize => 0;
     protected override void SerializeBody( BinaryWriter bw ) { throw new System.NotSupportedException(); }
     /// <summary>
@@ -806,7 +806,7 @@ public class PKT_MR_CS_FACEBOOK_FRIEND_INVITE : MRProtocol_CS
 {
     public string facebookTokenMD5 { get; set; }
 
-    public PKT_MR_CS_FACEBOOK_FRIEND_INVITE() : base(MessageID.FacebookFriendInvite) { }
+    public PKT_MR_CS_FACEBOOK_FRIEND_INVITE() : base((ushort)MR_PROTOCOL.FACEBOOK_FRIEND_INVITE) { }
     /// <summary>
     /// sid and userKey 12 + a 17-byte digest slot: 16 digest bytes and one trailing zero.
     /// </summary>
@@ -851,7 +851,7 @@ public class PKT_MR_SC_FACEBOOK_FRIEND_INVITE : MRProtocol
 
     public byte postCount { get; set; }
         
-    public PKT_MR_SC_FACEBOOK_FRIEND_INVITE() : base(MessageID.FacebookFriendInvite) { }
+    public PKT_MR_SC_FACEBOOK_FRIEND_INVITE() : base((ushort)MR_PROTOCOL.FACEBOOK_FRIEND_INVITE) { }
     protected override ushort BodySize
     { get { return 0; } }
 
@@ -868,7 +868,7 @@ public class PKT_MR_SC_FACEBOOK_FRIEND_INVITE : MRProtocol
 
 public class PKT_MR_CS_GUILD_CONTENTS_INFO : MRProtocol_CS
 {
-    public PKT_MR_CS_GUILD_CONTENTS_INFO() : base(MessageID.GuildContentsInfo) { }
+    public PKT_MR_CS_GUILD_CONTENTS_INFO() : base((ushort)MR_PROTOCOL.GUILD_CONTENTS_INFO) { }
     protected override ushort BodySize => (ushort) (12);
     protected override void SerializeBody(BinaryWriter bw)
     {
@@ -888,7 +888,7 @@ public class PKT_MR_SC_GUILD_CONTENTS_INFO : MRProtocol
     public byte maxJoinRequestCount { get; set; }
     public byte maxDonationCountPerDay { get; set; }
     public System.Collections.Generic.List<int> donationList { get; set; }
-    public PKT_MR_SC_GUILD_CONTENTS_INFO() : base(MessageID.GuildContentsInfo) { }
+    public PKT_MR_SC_GUILD_CONTENTS_INFO() : base((ushort)MR_PROTOCOL.GUILD_CONTENTS_INFO) { }
 	protected override ushort BodySize => 0;
 	protected override void SerializeBody(BinaryWriter bw) { throw new System.NotSupportedException(); }
 	protected override void DerializeBody(BinaryReader br)
@@ -919,7 +919,7 @@ public class PKT_MR_CS_GUILD_LIST : MRProtocol_CS
 {
     public Int16 page { get; set; }
 
-	public PKT_MR_CS_GUILD_LIST() : base(MessageID.GuildList)
+	public PKT_MR_CS_GUILD_LIST() : base((ushort)MR_PROTOCOL.GUILD_LIST)
 	{
         // Paging starts at 1 by default.
         page = 1;
@@ -944,7 +944,7 @@ public class PKT_MR_SC_GUILD_LIST : MRProtocol
     public int curPage { get; set; }
     public MR.GuildBaseInfo[] guildList { get; set; }
 
-	public PKT_MR_SC_GUILD_LIST() : base(MessageID.GuildList)
+	public PKT_MR_SC_GUILD_LIST() : base((ushort)MR_PROTOCOL.GUILD_LIST)
 	{
 		
 	}
@@ -958,10 +958,10 @@ public class PKT_MR_SC_GUILD_LIST : MRProtocol
         totalPage = br.ReadInt32();
         curPage = br.ReadInt32();
         byte guildListCount = br.ReadByte();
-        guildList = new GuildBaseInfo[ (int)guildListCount ];
+        guildList = new MR.GuildBaseInfo[ (int)guildListCount ];
         for(int i=0; i< guildListCount; ++i)
         {
-            guildList[ i ] = new GuildBaseInfo();
+            guildList[ i ] = new MR.GuildBaseInfo();
             guildList[ i ].FromStream( br );
         }
         
@@ -974,7 +974,7 @@ public class PKT_MR_CS_GUILD_SEARCH : MRProtocol_CS
 {
 	public string guildName { get; set; }
 
-	public PKT_MR_CS_GUILD_SEARCH() : base(MessageID.GuildSearch)
+	public PKT_MR_CS_GUILD_SEARCH() : base((ushort)MR_PROTOCOL.GUILD_SEARCH)
 	{
 	}
 	/// <summary>

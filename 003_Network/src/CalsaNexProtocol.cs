@@ -69,9 +69,9 @@ namespace Network
 			br.Close();
 		}
 
-		protected abstract void SerializeBody(BinaryWriter bw);
+		protected virtual void SerializeBody(BinaryWriter bw) { }
 
-		protected abstract void DerializeBody(BinaryReader br);
+		protected virtual void DerializeBody(BinaryReader br) { }
 
 		public void SerializeCrypto(out byte[] stream, byte[] key, byte[] iv)
 		{

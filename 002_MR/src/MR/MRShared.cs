@@ -614,7 +614,7 @@ public abstract class MRProtocol_CS : MRProtocol
 public class PKT_MR_CS_CREATE_WELDATO_ACCOUNT : MRProtocol_CS
 {
     public PKT_MR_CS_CREATE_WELDATO_ACCOUNT()
-        : base((ushort)PacketID.S_CREATE_WELDATO_ACCOUNT)
+        : base((ushort)MR_PROTOCOL.CREATE_WELDATO_ACCOUNT)
     {
     }
 
@@ -685,7 +685,7 @@ public class PKT_MR_CS_CREATE_WELDATO_ACCOUNT : MRProtocol_CS
 public class PKT_MR_CS_LOGIN_WELDATO : MRProtocol_CS
 {
     public PKT_MR_CS_LOGIN_WELDATO()
-        : base((ushort)PacketID.S_LOGIN_WELDATO)// 3
+        : base((ushort)MR_PROTOCOL.LOGIN_WELDATO)// 3
     {
     }
 
@@ -797,7 +797,7 @@ public class PKT_MR_CS_LOGIN_WELDATO : MRProtocol_CS
 public class PKT_MR_SC_LOGIN : MRProtocol
 {
     public PKT_MR_SC_LOGIN()
-        : base((ushort)PacketID.R_LOGIN)// 2
+        : base((ushort)MR_PROTOCOL.LOGIN)// 2
     {
     }
 
@@ -893,7 +893,7 @@ public class PKT_MR_SC_LOGIN : MRProtocol
 public class PKT_MR_CS_TUTORIAL_CLEAR : MRProtocol_CS
 {
     public PKT_MR_CS_TUTORIAL_CLEAR()
-        : base((ushort)PacketID.S_TUTORIAL_CLEAR)
+        : base((ushort)MR_PROTOCOL.TUTORIAL_CLEAR)
     {
         characters = new List<Int16>();
         cardmons = new List<Int16>();
@@ -952,7 +952,7 @@ public class PKT_MR_CS_TUTORIAL_CLEAR : MRProtocol_CS
 public class PKT_MR_SC_TUTORIAL_CLEAR : MRProtocol
 {
     public PKT_MR_SC_TUTORIAL_CLEAR()
-        : base((ushort)PacketID.R_TUTORIAL_CLEAR)
+        : base((ushort)MR_PROTOCOL.TUTORIAL_CLEAR)
     {
     }
 
@@ -978,7 +978,7 @@ public class PKT_MR_SC_TUTORIAL_CLEAR : MRProtocol
 public class PKT_MR_SC_DISCONNECT : MRProtocol
 {
     public PKT_MR_SC_DISCONNECT()
-        : base((ushort)PacketID.R_DISCONNECT)
+        : base((ushort)MR_PROTOCOL.DISCONNECT)
     {
 
     }
@@ -1009,7 +1009,7 @@ public class PKT_MR_SC_DISCONNECT : MRProtocol
 public class PKT_MR_CS_TUTORIAL_INFO : MRProtocol_CS
 {
     public PKT_MR_CS_TUTORIAL_INFO()
-        : base((ushort)PacketID.S_TUTORIAL_INFO)
+        : base((ushort)MR_PROTOCOL.TUTORIAL_INFO)
     {
     }
 
@@ -1033,7 +1033,7 @@ public class PKT_MR_CS_TUTORIAL_INFO : MRProtocol_CS
 public class PKT_MR_SC_TUTORIAL_INFO : MRProtocol
 {
     public PKT_MR_SC_TUTORIAL_INFO()
-        : base((ushort)PacketID.R_TUTORIAL_INFO)
+        : base((ushort)MR_PROTOCOL.TUTORIAL_INFO)
     {
     }
 
@@ -1087,7 +1087,7 @@ public class PKT_MR_SC_TUTORIAL_INFO : MRProtocol
 public class PKT_MR_CS_CHARACTER_INFO : MRProtocol_CS
 {
     public PKT_MR_CS_CHARACTER_INFO()
-        : base((ushort)PacketID.S_CHARACTER_INFO)
+        : base((ushort)MR_PROTOCOL.CHARACTER_INFO)
     {
     }
 
@@ -1112,7 +1112,7 @@ public class PKT_MR_CS_CHARACTER_INFO : MRProtocol_CS
 public class PKT_MR_SC_CHARACTER_INFO : MRProtocol
 {
     public PKT_MR_SC_CHARACTER_INFO()
-        : base((ushort)PacketID.R_CHARACTER_INFO)
+        : base((ushort)MR_PROTOCOL.CHARACTER_INFO)
     {
     }
 
@@ -1143,7 +1143,7 @@ public class PKT_MR_SC_CHARACTER_INFO : MRProtocol
 public class PKT_MR_CS_CARDMON_INFO : MRProtocol_CS
 {
     public PKT_MR_CS_CARDMON_INFO()
-        : base((ushort)PacketID.S_CARDMON_INFO)
+        : base((ushort)MR_PROTOCOL.CARDMON_INFO)
     {
     }
 
@@ -1167,7 +1167,7 @@ public class PKT_MR_CS_CARDMON_INFO : MRProtocol_CS
 public class PKT_MR_SC_CARDMON_INFO : MRProtocol
 {
     public PKT_MR_SC_CARDMON_INFO()
-        : base((ushort)PacketID.R_CARDMON_INFO)
+        : base((ushort)MR_PROTOCOL.CARDMON_INFO)
     {
     }
 
@@ -1198,7 +1198,7 @@ public class PKT_MR_SC_CARDMON_INFO : MRProtocol
 public class PKT_MR_CS_GEM_INFO : MRProtocol_CS
 {
     public PKT_MR_CS_GEM_INFO()
-        : base((ushort)PacketID.S_GEM_INFO)
+        : base((ushort)MR_PROTOCOL.GEM_INFO)
     {
     }
 
@@ -1222,7 +1222,7 @@ public class PKT_MR_CS_GEM_INFO : MRProtocol_CS
 public class PKT_MR_SC_GEM_INFO : MRProtocol
 {
     public PKT_MR_SC_GEM_INFO()
-        : base((ushort)PacketID.R_GEM_INFO)
+        : base((ushort)MR_PROTOCOL.GEM_INFO)
     {
     }
 
@@ -1253,7 +1253,7 @@ public class PKT_MR_SC_GEM_INFO : MRProtocol
 public class PKT_MR_CS_GAMBLE_LIST : MRProtocol_CS
 {
     public PKT_MR_CS_GAMBLE_LIST()
-        : base((ushort)PacketID.S_GAMBLE_LIST)
+        : base((ushort)MR_PROTOCOL.GAMBLE_LIST)
     {
     }
 

@@ -51,12 +51,12 @@ namespace Shared.Security
 
         byte[] LoadUniqueKey(string dataPath)
         {
-            if (!File.Exists(dataPath))
+            if (!System.IO.File.Exists(dataPath))
             {
                 SaveUniqueKey(dataPath);
             }
 
-            FileStream fs = File.Open(dataPath, FileMode.Open);
+            FileStream fs = System.IO.File.Open(dataPath, FileMode.Open);
             byte[] uniqueid = new byte[UniqueKeyLength];
             fs.Read(uniqueid, 0, UniqueKeyLength);
             fs.Close();
@@ -66,7 +66,7 @@ namespace Shared.Security
 
         void SaveUniqueKey(string dataPath)
         {
-            FileStream fs = File.Create(dataPath);
+            FileStream fs = System.IO.File.Create(dataPath);
             Guid guid = Guid.NewGuid();
             byte[] uniqueid = guid.ToByteArray();
             fs.Write(uniqueid, 0, UniqueKeyLength);
