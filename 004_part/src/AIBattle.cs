@@ -1,4 +1,3 @@
-using Cs;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -69,7 +68,7 @@ public class AIBattle : ActorScript, IAIScript {
       }
 
       // 추적 대상이 적군이 아니면 계속
-      if (Actor.TargetCharacter.Role != Role.ENEMY) {
+      if (Actor.TargetCharacter.Role != Role.Monster) {
         transition = string.Empty;
         return false;
       }
@@ -80,7 +79,7 @@ public class AIBattle : ActorScript, IAIScript {
       if (m_moveElapsedTime >= 1f) {
         m_moveElapsedTime = 0f;
 
-        MRCharacter enemyCharacter = FindEnemy(20f, TargetSort.DISTANCE, true, Actor.TargetCharacter);
+        MRCharacter enemyCharacter = FindEnemy(20f, TargetSort.Distance, true, Actor.TargetCharacter);
         if (enemyCharacter != null) {
           Actor.TargetCharacter = enemyCharacter;
         } else {

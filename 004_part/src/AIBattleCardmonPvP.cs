@@ -1,4 +1,3 @@
-using Cs;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -25,7 +24,7 @@ public class AIBattleCardmonPvP : ActorScript, IAIScript {
     if (!IsExistTarget()) {
       // In PvP a target is sought over a range of 5000, in effect the whole field, rather than
       // falling back to Idle.
-      SearchEnemySetTarget(5000f, TargetSort.DISTANCE);
+      SearchEnemySetTarget(5000f, TargetSort.Distance);
     }
 
     // 타겟 지정 못하면 대기

@@ -1,4 +1,3 @@
-using Cs;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -48,7 +47,7 @@ public class AIBattleCardmonPvPTank : ActorScript, IAIScript {
   public IEnumerable<CoroutinePhase> UpdateAI() {
     // 타겟이 없으면 타겟 설정
     if (!IsExistTarget()) {
-      SearchEnemySetTarget(5000f, TargetSort.DISTANCE);
+      SearchEnemySetTarget(5000f, TargetSort.Distance);
     }
 
     // 타겟 지정 못하면 대기

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SharedEngine.Game;
 using SharedEngine.Command;
 using Table = SharedEngine.Tables;
-using MRShared;
 
 /// <summary>
 /// 몬스터의 전투 AI.
@@ -98,7 +97,7 @@ public class AIBattleChef : ActorScript, IAIScript {
             }
 
             // 타겟이 건물이 아닐 경우 무시
-            if (Actor.TargetCharacter.Role != Table.GameTable.MonsterType.Role.BUILDING) {
+            if (Actor.TargetCharacter.Role != Role.Building) {
                 transition = string.Empty;
                 return false;
             }
@@ -111,7 +110,7 @@ public class AIBattleChef : ActorScript, IAIScript {
 
                 // 타겟을 찾아 소리 기준 20 Unit로 최단 거리의 타겟으로 설정함.
                 // 현재 타겟은 제외
-                MRCharacter newTarget = FindEnemy(20.0f, TargetSort.NEAREST, true, Actor.TargetCharacter);
+                MRCharacter newTarget = FindEnemy(20.0f, TargetSort.Distance, true, Actor.TargetCharacter);
                 if (null != newTarget) {
                     Actor.TargetCharacter = newTarget;
                 } else {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using SharedEngine.Game;
 using SharedEngine.Command;
 using Table = SharedEngine.Tables;
-using MRShared;
-using SharedEngine.Formula;
 
 /// <summary>
 /// 몬스터의 전투 AI.
@@ -96,7 +94,7 @@ public class AIBattleHulkBug : ActorScript, IAIScript {
             }
 
             // 타겟이 건물이 아닐 경우 무시
-            if (Actor.TargetCharacter.Role != Table.GameTable.MonsterType.Role.BUILDING) {
+            if (Actor.TargetCharacter.Role != Role.Building) {
                 transition = string.Empty;
                 return false;
             }
@@ -109,7 +107,7 @@ public class AIBattleHulkBug : ActorScript, IAIScript {
 
                 // 타겟을 찾아 소리 기준 20 Unit로 최단 거리의 타겟으로 설정함.
                 // 현재 타겟은 제외
-                MRCharacter newTarget = FindEnemy(20.0f, TargetSort.NEAREST, true, Actor.TargetCharacter);
+                MRCharacter newTarget = FindEnemy(20.0f, TargetSort.Distance, true, Actor.TargetCharacter);
                 if (null != newTarget) {
                     Actor.TargetCharacter = newTarget;
                 } else {

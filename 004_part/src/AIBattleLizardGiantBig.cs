@@ -84,7 +84,7 @@ public class AIBattleLizardGiantBig : ActorScript, IAIScript {
                 return false;
             }
             
-            if (Actor.TargetCharacter.Role != Role.Boss) {
+            if (Actor.TargetCharacter.Role != Role.Monster) {
                 transition = string.Empty;
                 return false;
             }

@@ -1,6 +1,5 @@
 using SharedEngine.Command;
 using SharedEngine.Game;
-using SharedEngine.Message;
 using UnityEngine;
 
 /// <summary>

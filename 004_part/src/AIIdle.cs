@@ -1,4 +1,3 @@
-using Cs;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -31,8 +30,8 @@ public class AIIdle : ActorScript, IAIScript {
 
     // 타겟이 없을 때 검색
     if (!IsExistTarget()) {
-      // Looks in sight, sorted by SCARE.
-      SearchEnemySetTargetInSight(TargetSort.SCARE, true);
+      // Looks in sight, nearest first.
+      SearchEnemySetTargetInSight(TargetSort.Distance, true);
     }
 
     // 타겟 있으면 그 타겟 따라가기

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SharedEngine.Game;
 using SharedEngine.Command;
 using Table = SharedEngine.Tables;
-using MRShared;
 
 /// <summary>
 /// 몬스터의 대기 AI.
@@ -21,7 +20,7 @@ public class AIIdleBoss : ActorScript, IAIScript {
     public IEnumerable<CoroutinePhase> UpdateAI() {
         // 타겟을 찾아 최단 거리의 타겟으로 설정함.
         if (!IsExistTarget()) {
-            SearchEnemySetTargetInSight(TargetSort.NEAREST);
+            SearchEnemySetTargetInSight(TargetSort.Distance);
         }
 
         // 찾아온 타겟이 있다면

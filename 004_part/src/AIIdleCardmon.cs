@@ -1,4 +1,3 @@
-using Cs;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -23,11 +22,11 @@ public class AIIdleCardmon : ActorScript, IAIScript {
   // AI 갱신
   public IEnumerable<CoroutinePhase> UpdateAI() {
     if (!IsExistTarget()) {
-      SearchEnemySetTargetInSight(TargetSort.DISTANCE, true);
+      SearchEnemySetTargetInSight(TargetSort.Distance, true);
     }
     
     // 일반 공격 제외 스킬 사용
-    if (Actor.BattleType == MR.BattleType.Type3) {
+    if (Actor.BattleType == MR.BattleType.Range) {
       Skill skill = GetAIAvailableSkill();
 
       if (skill != null && Time.realtimeSinceStartup - m_lastSkillTime >= 1f && UseSkill(skill)) {

@@ -1,4 +1,3 @@
-using Cs;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -31,7 +30,7 @@ public class AIIdleScout : ActorScript, IAIScript {
 
     // 타겟이 없을 때 검색
     if (!IsExistTarget()) {
-      SearchEnemySetTargetInSight(TargetSort.SCARE, true);
+      SearchEnemySetTargetInSight(TargetSort.Distance, true);
     }
 
     // 타겟 있으면 그 타겟 따라가기

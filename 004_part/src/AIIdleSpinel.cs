@@ -1,6 +1,5 @@
 using SharedEngine.Command;
 using SharedEngine.Game;
-using SharedEngine.Message;
 using UnityEngine;
 
 /// <summary>
@@ -38,7 +37,7 @@ public class AIIdleSpinel : ActorScript, IAIScript
         if (!IsExistTarget())
         {
             // Search only when there is no target, so an existing one is kept.
-            var enemy = FindEnemy(30f, TargetSort.Nearest, false);
+            var enemy = FindEnemy(30f, TargetSort.Distance, false);
             Actor.TargetCharacter = enemy;
         }
 

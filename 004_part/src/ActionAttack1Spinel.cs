@@ -49,10 +49,10 @@ public class ActionAttack1Spinel : ActorScript, IActionScript
             // The hit fires on the first frame past 1.5 seconds, not exactly at it.
             if (m_deltaTime >= 1.5f)
             {
-                var enemies = base.FindEnemies(15f, TargetSort.Nearest, false);
+                var enemies = base.FindEnemies(15f, TargetSort.Distance, false);
                 foreach (var enemy in enemies)
                 {
-                    base.HitTarget(enemy, 100, HitReason.Knockback);
+                    base.HitTarget(enemy, 100, HitReason.Normal);
 
                     enemy.DownTime = 0.5f;
                     enemy.ActionStateManager.SetTransition("Down");

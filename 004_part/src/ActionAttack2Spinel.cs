@@ -48,10 +48,10 @@ public class ActionAttack2Spinel : ActorScript, IActionScript
             m_deltaTime += Time.deltaTime;
             if (m_deltaTime >= 3.5f)
             {
-                var enemies = base.FindEnemies(50f, TargetSort.Nearest, false);
+                var enemies = base.FindEnemies(50f, TargetSort.Distance, false);
                 foreach (var enemy in enemies)
                 {
-                    base.HitTarget(enemy, 100, HitReason.Knockback);
+                    base.HitTarget(enemy, 100, HitReason.Normal);
 
                     // Turning the enemy toward the attacker makes the (0,0,-1) move push it away.
                     enemy.transform.forward = base.Actor.transform.position - enemy.transform.position;

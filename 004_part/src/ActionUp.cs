@@ -1,7 +1,6 @@
 using SharedEngine;
 using SharedEngine.Game;
 using UnityEngine;
-using Cs;
 
 /// <summary>
 /// 캐릭터상태(다운 기립)

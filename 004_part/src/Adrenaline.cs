@@ -59,12 +59,12 @@ public class Adrenaline : ActorScript, ISkillScript
 
   public Skill.Condition GetCondition()
   {
-    return Skill.Condition.ENEMY;
+    return Skill.Condition.Available;
   }
   
   public Skill.Condition GetAICondition()
   {
-    return IsTargetInRange(Property.range) ? Skill.Condition.ENEMY : Skill.Condition.NONE;
+    return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
   }
 
   public void Begin() {}

@@ -18,7 +18,7 @@ public class ArrowRain : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.Attack : Skill.Condition.Move;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

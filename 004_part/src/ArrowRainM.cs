@@ -19,7 +19,7 @@ public class ArrowRainM : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.Attack : Skill.Condition.Move;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

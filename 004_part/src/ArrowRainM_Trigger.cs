@@ -33,7 +33,7 @@ class ArrowRainM_Trigger : ActorScript, ITriggerScript
     public void OnEnter(GameObject visitor)
     {
         var d = Parameters[(int)ArrowRain.Index.DamageRatio];
-        HitTarget(visitor, d, HitReason.Script);
+        HitTarget(visitor, d, HitReason.Skill);
         PlayEffectOnce(visitor, Actor.HitEffect2);
         PlaySound(Actor.HitSound);
     }
@@ -50,7 +50,7 @@ class ArrowRainM_Trigger : ActorScript, ITriggerScript
             // Dead visitors are skipped on repeat ticks. OnEnter has no such check.
             if (character.IsDead)
                 continue;
-            HitTarget(visitor, d, HitReason.Script); 
+            HitTarget(visitor, d, HitReason.Skill); 
             PlayEffectOnce(visitor, Actor.HitEffect2);
             PlaySound(Actor.HitSound);
         }

@@ -29,7 +29,7 @@ class ArrowRain_Trigger : ActorScript, ITriggerScript
     public void OnEnter(GameObject visitor)
     {
         var d = Parameters[(int)ArrowRain.Index.DamageRatio];
-        HitTarget(visitor, d, HitReason.Script);
+        HitTarget(visitor, d, HitReason.Skill);
         PlayEffectOnce(visitor, Actor.HitEffect2);
         PlaySound(Actor.HitSound);
     }
@@ -47,7 +47,7 @@ class ArrowRain_Trigger : ActorScript, ITriggerScript
             // Skip visitors already dead so they take no further damage, effects or sound.
             if (character.IsDead)
                 continue;
-            HitTarget(visitor, d, HitReason.Script);
+            HitTarget(visitor, d, HitReason.Skill);
             PlayEffectOnce(visitor, Actor.HitEffect2);
             PlaySound(Actor.HitSound);
         }

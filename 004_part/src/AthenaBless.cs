@@ -20,12 +20,12 @@ public class AthenaBless : ActorScript, ISkillScript
     /// </summary>
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.Attack;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.Attack : Skill.Condition.Move;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property { get; set; }

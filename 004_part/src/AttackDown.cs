@@ -17,7 +17,7 @@ public class AttackDown : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.Attack : Skill.Condition.Move;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()
@@ -60,7 +60,7 @@ public class AttackDown : ActorScript, ISkillScript
             yield break;
 
         PlaySound(Property.castingSFX);
-        HitTarget(currentTarget, p1, HitReason.Script);
+        HitTarget(currentTarget, p1, HitReason.Skill);
         // The Down action is set after the hit, and the down time is a fixed 0.5 seconds.
         SetTargetAction(currentTarget, "Down");
         SetTargetDownTime(currentTarget, 0.5f);
@@ -83,7 +83,7 @@ public class AttackPowerDown : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.Attack : Skill.Condition.Move;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()
@@ -122,7 +122,7 @@ public class AttackPowerDown : ActorScript, ISkillScript
 
         // Enemies are searched only after the cast delay and the death check, so the list reflects
         // who is present at that moment.
-        var targets = FindEnemies(10f, TargetSort.AscendingHP, true);
+        var targets = FindEnemies(10f, TargetSort.HP, true);
         foreach (var item in targets) 
             AddBuff(item, "AttackPowerDown_Buff", Property.parameters);
     }

@@ -13,7 +13,7 @@ public class AttackHeal : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        var condition = IsTargetInRange(Property.range) ? Skill.Condition.Proper : Skill.Condition.Proper_BadTiming;
+        var condition = IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
         return condition;
     }
 
@@ -79,7 +79,7 @@ public class AttackHeal : ActorScript, ISkillScript
         int healRatio = Property.parameters[(int)Index.HealRatio];
         HitTarget(currentTarget, damageRatio);
         // The heal runs after the hit and uses HealRatio from parameter slot 1.
-        HealSelf(HealType.Normal, healRatio);
+        HealSelf(HealType.Atk, healRatio);
         PlayEffectOnce("fx_common_buff_heal_01");
     }
 }

@@ -17,7 +17,7 @@ public class AttackSpeedDown : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        var condition = IsTargetInRange(Property.range) ? Skill.Condition.Proper : Skill.Condition.Proper_BadTiming;
+        var condition = IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
         return condition;
     }
 

@@ -17,7 +17,7 @@ public class AttackSpeedUp : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         var targets = FindFriends(Property.range);
-        var condition = targets.Length > 0 ? Skill.Condition.Proper : Skill.Condition.Proper_BadTiming;
+        var condition = targets.Length > 0 ? Skill.Condition.Available : Skill.Condition.NoTarget;
         return condition;
     }
 

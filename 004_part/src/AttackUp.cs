@@ -14,8 +14,8 @@ public class AttackUp : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        var targets = FindFriends(Property.range, TargetSort.Collect, false);
-        var condition = targets.Length > 0 ? Skill.Condition.Proper : Skill.Condition.Proper_BadTiming;
+        var targets = FindFriends(Property.range, TargetSort.Invalid, false);
+        var condition = targets.Length > 0 ? Skill.Condition.Available : Skill.Condition.NoTarget;
         return condition;
     }
 
@@ -79,7 +79,7 @@ public class AttackUp : ActorScript, ISkillScript
         // The caster fills one of the TargetCount slots, so only TargetCount - 1 random friends
         // are requested. TargetCount 3 means the caster plus two friends.
         AddBuff("AttackUp_Buff", Property.parameters);
-        var friends = FindFriends(Property.range, TargetSort.Random, true, tragetCount - 1);
+        var friends = FindFriends(Property.range, TargetSort.Invalid, true, tragetCount - 1);
         foreach (var friend in friends)
         {
             AddBuff(friend, "AttackUp_Buff", Property.parameters);

@@ -19,9 +19,9 @@ public class Auspice : ActorScript, ISkillScript
     {
         var targets = FindFriends(Property.range);
         if (targets.Length > 0)
-            return Skill.Condition.FAIL_CHECK;
+            return Skill.Condition.NoSituation;
         else
-            return Skill.Condition.SUCCESS;
+            return Skill.Condition.Available;
     }
 
     /// <summary>
@@ -32,7 +32,7 @@ public class Auspice : ActorScript, ISkillScript
         return GetCondition();
     }
 
-    public SharedEngine.Tables.SkillProperty Property
+    public SkillProperty Property
     {
         get;
         set;

@@ -68,7 +68,7 @@ public class Bless : ActorScript, ISkillScript
 
   public Skill.Condition GetCondition()
   {
-    return Skill.Condition.ENEMY;
+    return Skill.Condition.Available;
   }
   
   /// <summary>
@@ -76,7 +76,7 @@ public class Bless : ActorScript, ISkillScript
   /// </summary>
   public Skill.Condition GetAICondition()
   {
-    return IsTargetInRange(Property.range) ? Skill.Condition.ENEMY : Skill.Condition.NONE;
+    return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
   }
 
     public void Begin() {}
@@ -93,7 +93,7 @@ public class Bless : ActorScript, ISkillScript
     if(IsDead()) yield break;
 
 	// Buffs all allies in range, the caster included, with no cap on count.
-	MRCharacter[] friends = FindFriends(Property.range, TargetSort.INDEX, true, -1); // 아군
+	MRCharacter[] friends = FindFriends(Property.range, TargetSort.Invalid, true, -1); // 아군
     foreach(MRCharacter friend in friends)
       AddBuff(friend, "Bless_Buff", Property.parameters);
   }

@@ -64,16 +64,16 @@ public class BloodDesire : ActorScript, ISkillScript
 
   public Skill.Condition GetCondition()
   {
-    return Skill.Condition.ENEMY;
+    return Skill.Condition.Available;
   }
 
   public Skill.Condition GetAICondition()
   {
     // AI avoids the skill below 20% health, for example under 200 of 1000 max HP.
     if(Actor.Status.HP < Actor.Status.MaxHP * 0.2f)
-      return Skill.Condition.NONE;
+      return Skill.Condition.NoSituation;
 
-    return Skill.Condition.ENEMY;
+    return Skill.Condition.Available;
   }
 
   public void Begin() {}

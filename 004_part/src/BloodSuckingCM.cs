@@ -2,15 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Skill = SharedEngine.Game.Skill;
-using SkillProperty = SharedEngine.Tables.SkillProperty;
-using BuffProperty = SharedEngine.Tables.BuffProperty;
-using SkillAccessory = SharedEngine.Tables.SkillAccessory;
-using SkillFlags = SharedEngine.Game.SkillFlags;
-using HitReason = SharedEngine.Game.HitReason;
-using TargetSort = SharedEngine.Game.TargetSort;
-using AttachType = SharedEngine.Game.AttachType;
-using ATTACH_NODE = SharedEngine.Game.MR_ATTACH_NODE;
 using CoroutinePhase = SharedEngine.Command.CoroutinePhase;
 using Suspend = SharedEngine.Command.Suspend;
 
@@ -33,7 +24,7 @@ public class BloodSuckingCM : ActorScript, ISkillScript
     //-----------------------------------
     public Skill.Condition GetCondition() 
     { 
-        return IsTargetInRange(Property.range) ? Skill.Condition.Success : Skill.Condition.NoTarget; 
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget; 
     }
     public Skill.Condition GetAICondition() { return GetCondition(); }
     public SkillProperty Property { get; set; }
@@ -78,7 +69,7 @@ public class BloodSuckingCM : ActorScript, ISkillScript
             HitTarget(enemy, damageRatio, HitReason.Skill, true);
 
             // 아군 선정
-            var clientFriend = FindFriend(Property.range, TargetSort.Power, false);
+            var clientFriend = FindFriend(Property.range, TargetSort.Invalid, false);
             if (clientFriend == null || IsDead())
                 yield break;
 

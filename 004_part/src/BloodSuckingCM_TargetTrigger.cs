@@ -1,13 +1,4 @@
 using UnityEngine;
-using SkillProperty = SharedEngine.Tables.SkillProperty;
-using SkillBasicProperty = SharedEngine.Tables.SkillBasicProperty;
-using SkillParameters = SharedEngine.Tables.SkillParameters;
-using TargetProc = SharedEngine.Game.TargetProc;
-using TargetKind = SharedEngine.Game.TargetKind;
-using StatusKind = SharedEngine.Game.StatusKind;
-using TargetSort = SharedEngine.Game.TargetSort;
-using HitReason = SharedEngine.Game.HitReason;
-using AttachType = SharedEngine.Game.AttachType;
 using TargetTrigger = SharedEngine.Game.TargetTrigger;
 
 /// <summary>

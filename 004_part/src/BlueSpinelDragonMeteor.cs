@@ -20,7 +20,7 @@ public class BlueSpinelDragonMeteor : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.PossibleAttack;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

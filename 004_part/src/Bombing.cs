@@ -38,7 +38,7 @@ public class Bombing_TargetTrigger : TargetTriggerScript, ITargetTriggerScript
 	int damageRatio = Parameters[(int) Bombing.Index.DamageRatio];
 	// DownTime is in tenths of a second, for example 20 gives 2 seconds.
 	float downTime = Parameters[(int) Bombing.Index.DownTime] / 10.0f;
-	HitTarget(Target,damageRatio, HitReason.SKILL);
+	HitTarget(Target,damageRatio, HitReason.Skill);
 	PlayEffectOnce(Target.gameObject, "fx_pc_launcher_bombing_explo_01");
 	PlayEffectOnce(Target.gameObject, "fx_common_hit_bomb_01");
 	PlaySound("sfx_pc_launcher_bombing_02");
@@ -46,10 +46,10 @@ public class Bombing_TargetTrigger : TargetTriggerScript, ITargetTriggerScript
 	SetTargetAction(Target, "Down");
 
     // Main target is excluded so it is not hit twice.
-    MRCharacter[] targets = FindEnemies(5.0f, TargetSort.NEAREST, TargetTrigger.transform.position, false, -1, new MRCharacter[]{ Target });
+    MRCharacter[] targets = FindEnemies(5.0f, TargetSort.Distance, TargetTrigger.transform.position, false, -1, new MRCharacter[]{ Target });
       foreach(MRCharacter character in targets)
       {
-       	HitTarget(character, damageRatio, HitReason.SKILL);
+       	HitTarget(character, damageRatio, HitReason.Skill);
 		PlayEffectOnce(character.gameObject, "fx_pc_launcher_bombing_explo_01");
 		PlayEffectOnce(character.gameObject, "fx_common_hit_bomb_01");
 		PlaySound("sfx_pc_launcher_bombing_02");
@@ -80,7 +80,7 @@ public class Bombing : ActorScript, ISkillScript
 
   public Skill.Condition GetCondition()
   {
-    return IsTargetInRange(Property.range) ? Skill.Condition.ENEMY : Skill.Condition.NONE;
+    return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
   }
 
   public Skill.Condition GetAICondition()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using SharedEngine.Game;
 using SharedEngine.UI;
 
@@ -47,7 +46,7 @@ class BossAreaScript : ITriggerScript
 
     public Relation Relation
     {
-        get { return Relation.Ally; }
+        get { return Relation.Friend; }
     }
 
     public float RepeatTime

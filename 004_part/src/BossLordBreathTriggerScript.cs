@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using SharedEngine.Game;
 
 /// <summary>
@@ -101,7 +100,7 @@ class BossLordBreathTriggerScript : ActorScript, ITriggerScript
             if (true == target.IsDead)
                 continue;
 
-            HitTarget(target, 100, HitReason.Knockback);
+            HitTarget(target, 100, HitReason.Normal);
 
             PlayEffect(target.gameObject, "fx_pc_warlock_normal_hit_01");
         }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Boss breath: it casts, waits startTime, then spawns the damage trigger unless the caster died
@@ -23,7 +22,7 @@ public class Breath : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.AiReady : Skill.Condition.TargetNone;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()

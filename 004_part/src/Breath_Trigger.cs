@@ -2,7 +2,6 @@ using UnityEngine;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// One-second enemy zone that hits each visitor once as it enters, with no repeat ticks.
@@ -19,7 +18,7 @@ class Breath_Trigger : ActorScript, ITriggerScript
 	public bool IsDestroyAtMaxVisitor { get { return false; } }
 	public float LifeTime { get { return 1.0f; } }
 	public int MaxVisitorCount { get { return 0; } }
-	public Relation Relation { get { return Relation.ENEMY; } }
+	public Relation Relation { get { return Relation.Enemy; } }
 	public float RepeatTime { get { return 0.0f; } }
 	public float DelayTime { get { return 0.0f; } }
 
@@ -45,7 +44,7 @@ class Breath_Trigger : ActorScript, ITriggerScript
 		// entry.
 		int damage = Parameters[ (int)Breath.Index.DamageRatio ];
 
-		HitTarget(visitor, damage, HitReason.B_SKILL, true);
+		HitTarget(visitor, damage, HitReason.Skill, true);
 		PlayEffectOnce(visitor, "fx_common_hit_fire_01");
 	}
 

@@ -4,7 +4,6 @@ using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -24,7 +23,7 @@ public class BulletStorm : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return (base.IsTargetInRange(this.Property.range) ? Skill.Condition.Success : Skill.Condition.CannotApplyTargetNotInRange);
+		return (base.IsTargetInRange(this.Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget);
 	}
 
 	public Skill.Condition GetAICondition()

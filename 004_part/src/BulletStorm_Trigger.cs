@@ -1,7 +1,6 @@
 using SharedEngine;
 using SharedEngine.Game;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -70,7 +69,7 @@ internal class BulletStorm_Trigger : ActorScript, ITriggerScript
 	{
 		get
 		{
-			return Relation.enemy;
+			return Relation.Enemy;
 		}
 	}
 
@@ -114,7 +113,7 @@ internal class BulletStorm_Trigger : ActorScript, ITriggerScript
 		int num = this.Parameters[0];
 		// Hit is applied on entry only, and RepeatTime is zero, so each trigger hits a visitor at
 		// most once.
-		base.HitTarget(visitor, num, HitReason.SkillDirect, true);
+		base.HitTarget(visitor, num, HitReason.Skill, true);
 		base.PlayEffectOnce(visitor, "fx_pc_gunner_normal_hit_01");
 		base.PlaySound("sfx_common_hit_bow_01");
 	}

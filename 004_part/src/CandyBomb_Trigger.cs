@@ -2,7 +2,6 @@ using System;
 using SharedEngine;
 using SharedEngine.Game;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -74,7 +73,7 @@ internal class CandyBomb_Trigger : ActorScript, ITriggerScript
 	{
 		get
 		{
-			return Relation.enemy;
+			return Relation.Enemy;
 		}
 	}
 
@@ -168,7 +167,7 @@ internal class CandyBomb_Trigger : ActorScript, ITriggerScript
 		for (int i = 0; i < visitors.Length; i++)
 		{
 			GameObject gameObject = visitors[i];
-			base.HitTarget(gameObject, num, HitReason.SkillDirect, true);
+			base.HitTarget(gameObject, num, HitReason.Skill, true);
 			base.PlayEffectOnce(gameObject, "fx_common_hit_bomb_01");
 			// Re-enables AI for everyone still inside, because OnLeave does not run for them.
 			base.EnableTargetAI(gameObject);

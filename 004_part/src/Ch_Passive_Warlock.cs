@@ -2,7 +2,6 @@ using UnityEngine;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Passive buff with zero lifetime and repeat time; it adds attack ratio on Begin and removes it on

@@ -2,7 +2,6 @@ using UnityEngine;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Passive buff that raises attack ratio by parameter1 and critical damage by parameter2 for as

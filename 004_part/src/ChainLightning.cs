@@ -4,7 +4,6 @@ using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -25,7 +24,7 @@ public class ChainLightning : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return (this.IsTargetInRange(this.Property.range) ? Skill.Condition.Success : Skill.Condition.CannotApplyTargetNotInRange);
+		return (this.IsTargetInRange(this.Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget);
 	}
 
 	public Skill.Condition GetAICondition()
@@ -98,7 +97,7 @@ public class ChainLightning : ActorScript, ISkillScript
 		targets.Add(base.Actor.TargetCharacter);
 		// Search is centred on the main target, not the caster, and excludes it so it is not added
 		// twice.
-		MRCharacter[] enemies = base.FindEnemies(this.Property.range, TargetSort.DISTANCE, base.Actor.TargetCharacter.transform.position, true, count - 1, new MRCharacter[]
+		MRCharacter[] enemies = base.FindEnemies(this.Property.range, TargetSort.Distance, base.Actor.TargetCharacter.transform.position, true, count - 1, new MRCharacter[]
 		{
 			base.Actor.TargetCharacter
 		});
@@ -134,7 +133,7 @@ public class ChainLightning : ActorScript, ISkillScript
 			enemy.transform.forward = base.Actor.transform.position - enemy.transform.position;
 			// Damage is split into two integer halves; an odd ratio loses 1, for example 151
 			// becomes 75 + 75.
-			base.HitTarget(enemy, damageRatio / 2, HitReason.SkillDirect, true);
+			base.HitTarget(enemy, damageRatio / 2, HitReason.Skill, true);
 			base.CreateMoveEvent(enemy.gameObject, new Vector3(0f, 0f, -1f), 4f, 0.5f, 0f);
 			base.PlayEffectOnce(enemy.gameObject, "fx_pc_wizard_normal_hit_01");
 		}
@@ -142,7 +141,7 @@ public class ChainLightning : ActorScript, ISkillScript
 		foreach (MRCharacter enemy in targets)
 		{
 			MRUtil.ShakeCamera("strong");
-			base.HitTarget(enemy, damageRatio / 2, HitReason.SkillDirect, true);
+			base.HitTarget(enemy, damageRatio / 2, HitReason.Skill, true);
 			base.PlayEffectOnce(enemy.gameObject, "fx_pc_wizard_normal_hit_01");
 		}
 		yield break;

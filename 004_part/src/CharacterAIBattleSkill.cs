@@ -49,7 +49,7 @@ public class CharacterAIBattleSkill : CharacterScript, IAIScript {
             if (UseSkill(skill)) {
                 m_lastSkillTime = Time.realtimeSinceStartup;
                 // Only Buff skills call SetFriendsEmptyTarget after a successful skill.
-                if (skill.Property.skillType == SkillType.Buff) {
+                if (skill.Property.skillType == SkillType.Defensive) {
                     SetFriendsEmptyTarget();
                 }
                 yield return Suspend.Do();

@@ -87,7 +87,7 @@ public class CharacterActionAttack : CharacterScript, IActionScript {
     }
 
     private bool IsPressAttackButton() {
-        VirtualSignal buttonSignal = VirtualInput.GetSignal(SignalCode.PlayerBtnAttackBasic);
-        return buttonSignal.CurrentState == SignalState.Press ? true : false;
+        VirtualSignal buttonSignal = VirtualInput.GetSignal(SignalCode.Button1);
+        return buttonSignal.CurrentState == SignalState.Active ? true : false;
     }
 }

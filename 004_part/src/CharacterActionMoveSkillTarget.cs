@@ -50,7 +50,7 @@ public class CharacterActionMoveSkillTarget : CharacterScript, IActionScript {
         if (IsExistTarget()) {
             // Range-condition skills are used at once; other skills make the actor keep moving
             // toward the target.
-            if (ReserveSkill.GetCondition() == Skill.Condition.Range) {
+            if (ReserveSkill.GetCondition() == Skill.Condition.Available) {
                 UseSkill(ReserveSkill);
             } else {
                 GoToTargetCharacter(m_randomIndex);

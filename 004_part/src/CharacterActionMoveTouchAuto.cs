@@ -1,4 +1,3 @@
-using Cs;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -34,7 +33,7 @@ public class CharacterActionMoveTouchAuto : CharacterScript, IActionScript {
     // Once the touch move reaches its point, look for an enemy within FindEnemyRange and attack it
     // if found, otherwise go idle.
     if (!IsMoveTargetPos()) {
-      SearchEnemySetTarget(Const.FindEnemyRange, TargetSort.DISTANCE);
+      SearchEnemySetTarget(Const.FindEnemyRange, TargetSort.Distance);
 
       if (IsExistTarget()) SetAction("AttackTarget");
       else SetAction("Idle");

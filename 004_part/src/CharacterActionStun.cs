@@ -1,4 +1,3 @@
-using Cs;
 using SharedEngine;
 using SharedEngine.Game;
 using UnityEngine;

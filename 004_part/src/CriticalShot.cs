@@ -1,13 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Skill = SharedEngine.Game.Skill;
-using SkillProperty = SharedEngine.Tables.SkillProperty;
-using BuffProperty = SharedEngine.Tables.BuffProperty;
-using SkillAccessory = SharedEngine.Tables.SkillAccessory;
-using HitReason = SharedEngine.Game.HitReason;
-using AttachType = SharedEngine.Game.AttachType;
-using ATTACH_NODE = SharedEngine.Game.MR_ATTACH_NODE;
 using CoroutinePhase = SharedEngine.Command.CoroutinePhase;
 using Suspend = SharedEngine.Command.Suspend;
 using SharedEngine;
@@ -23,7 +16,7 @@ public class CriticalShot : ActorScript, ISkillScript
     };
     //-----------------------------------
 
-    public Skill.Condition GetCondition() { return IsTargetInRange(Property.range) ? Skill.Condition.Success : Skill.Condition.NoTarget; }
+    public Skill.Condition GetCondition() { return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget; }
     public Skill.Condition GetAICondition() { return GetCondition(); }
     public SkillProperty Property { get; set; }
     public MRCharacter Caster { set { SetOwner(value); } }

@@ -4,7 +4,6 @@ using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -25,13 +24,13 @@ public class DamageReflector : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.Success;
+		return Skill.Condition.Available;
 	}
 
 	public Skill.Condition GetAICondition()
 	{
 		// Casting by the player is unconditional; the AI only casts with its target in range.
-		return (base.IsTargetInRange(this.Property.range) ? Skill.Condition.Success : Skill.Condition.CannotApplyTargetNotInRange);
+		return (base.IsTargetInRange(this.Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget);
 	}
 
 	public SkillProperty Property

@@ -4,7 +4,6 @@ using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -100,7 +99,7 @@ public class DamageReflector_Buff : ActorBuffScript, IBuffScript
 			return;
 		}
 		// The final false flag differs from the true used by direct skill hits.
-		base.HitTarget(hitInfo.attacker, num, HitReason.SkillDirect, false);
+		base.HitTarget(hitInfo.attacker, num, HitReason.Skill, false);
 		this.ShowEffect(num);
 	}
 

@@ -57,7 +57,7 @@ public class DamageTargetLauncher : TargetTriggerScript, ITargetTriggerScript
         PlaySound(HitSound);
 
         // The 5-unit search is centred on the actor's current target character.
-        var enemies = FindEnemies(5f, TargetSort.Farthest, true, -1, Actor.TargetCharacter);
+        var enemies = FindEnemies(5f, TargetSort.Distance | TargetSort.Inverse, true, -1, Actor.TargetCharacter);
         foreach (var enemy in enemies)
         {
             PlayEffectOnce(enemy.gameObject, HitEffect2);

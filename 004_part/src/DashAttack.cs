@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Dash skill that locks the character target, then spawns a moving damage trigger after startTime.
@@ -23,7 +22,7 @@ public class DashAttack : ActorScript, ISkillScript
 	{
 		// The loop does not break, so with distance ascending the last Character assigned is the
 		// farthest one within 100.
-		MRCharacter[] enemies = FindEnemies(100f,TargetSort.DISTANCE_ASC,true);
+		MRCharacter[] enemies = FindEnemies(100f,TargetSort.Distance,true);
 
 		MRCharacter target = null;
 		foreach (var enemy in enemies)
@@ -38,10 +37,10 @@ public class DashAttack : ActorScript, ISkillScript
 		{
 	
 			// Unlike range-based skills this returns Success rather than AiReady.
-			return Skill.Condition.Success;
+			return Skill.Condition.Available;
 		}
 
-		return Skill.Condition.TargetNone;
+		return Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()

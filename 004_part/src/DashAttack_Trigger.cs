@@ -2,7 +2,6 @@ using UnityEngine;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Half-second trigger that carries the owner forward and deals damage to its visitors every 0.1
@@ -20,7 +19,7 @@ class DashAttack_Trigger : ActorScript, ITriggerScript
 	public bool IsDestroyAtMaxVisitor { get { return false; } }
 	public float LifeTime { get { return 0.5f; } }
 	public int MaxVisitorCount { get { return 0; } }
-	public Relation Relation { get { return Relation.ENEMY; } }
+	public Relation Relation { get { return Relation.Enemy; } }
 	public float RepeatTime { get { return 0.1f; } }
 	public float DelayTime { get { return 0.0f; } }
 
@@ -78,7 +77,7 @@ class DashAttack_Trigger : ActorScript, ITriggerScript
 				continue;
 			}
 
-			HitTarget(enemy, damage, HitReason.B_SKILL, true);
+			HitTarget(enemy, damage, HitReason.Skill, true);
 
 		}
 	}

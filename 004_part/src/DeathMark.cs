@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Marks a Character within 30 units by applying DeathMark_Buff to the caster after the wind-up.
@@ -21,7 +20,7 @@ public class DeathMark : ActorScript, ISkillScript
     {
         // Without a break, the last Character found wins, which is the farthest given the
         // ascending sort.
-        MRCharacter[] enemies = FindEnemies(30f, TargetSort.DISTANCE_ASC, true);
+        MRCharacter[] enemies = FindEnemies(30f, TargetSort.Distance, true);
 
         foreach (MRCharacter each in enemies)
         {
@@ -35,10 +34,10 @@ public class DeathMark : ActorScript, ISkillScript
         // search found nothing.
         if (null != this.Actor.TargetCharacter)
         {
-            return Skill.Condition.Success;
+            return Skill.Condition.Available;
         }
 
-        return Skill.Condition.TargetNone;
+        return Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

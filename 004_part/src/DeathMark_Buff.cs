@@ -2,7 +2,6 @@ using UnityEngine;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Timed buff that shows the mark on the caster's target and clears that target when it ends.
@@ -45,7 +44,7 @@ public class DeathMark_Buff : ActorBuffScript, IBuffScript
 	public void Begin()
 	{
 		//타겟이 30미터 내에 존재
-		MRCharacter[] enemies = FindEnemies(30f, TargetSort.DISTANCE_ASC, true);
+		MRCharacter[] enemies = FindEnemies(30f, TargetSort.Distance, true);
 
 		foreach (MRCharacter each in enemies)
 		{

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Turns up to TargetCount nearby non-Character enemies to the monster side with DemonPower_Buff.
@@ -19,7 +18,7 @@ public class DemonPower : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.Success : Skill.Condition.TargetNone;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -73,7 +72,7 @@ public class DemonPower : ActorScript, ISkillScript
 		// so fewer may be buffed.
 		int targetCount = Property.parameters[(int)Index.TargetCount];
 
-		MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.DISTANCE_ASC, true, targetCount);
+		MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.Distance, true, targetCount);
 
 		foreach(MRCharacter enemy in enemies)
 		{

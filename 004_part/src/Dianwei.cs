@@ -2,13 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using SkillProperty = SharedEngine.Tables.SkillProperty;
-using BuffProperty = SharedEngine.Tables.BuffProperty;
-using SkillAccessory = SharedEngine.Tables.SkillAccessory;
-using Skill = SharedEngine.Game.Skill;
-using HitReason = SharedEngine.Game.HitReason;
-using AttachType = SharedEngine.Game.AttachType;
-using ATTACH_NODE = SharedEngine.Game.MR_ATTACH_NODE;
 using CoroutinePhase = SharedEngine.Command.CoroutinePhase;
 using Suspend = SharedEngine.Command.Suspend;
 
@@ -27,7 +20,7 @@ public class Dianwei : ActorScript, ISkillScript
 	{
         // Usable only below 20% HP; with MaxHP 1000 that means HP under 200.
         if (Actor.Status.HP < Actor.Status.MaxHP * 0.2f)
-            return Skill.Condition.Success;
+            return Skill.Condition.Available;
 
         return Skill.Condition.NoTarget; 
     }
@@ -69,7 +62,7 @@ public class Dianwei : ActorScript, ISkillScript
             yield break;
 
         // Happens only if the caster is still alive after startTime.
-        HealSelf(HealType.SelfMPPer, 50); 
+        HealSelf(HealType.MaxHP, 50); 
 
         // Property.parameters is passed on, and the buff reads its first value as its lifetime.
         AddBuff("Dianwei_Buff", Property.parameters);

@@ -3,7 +3,6 @@ using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 using SharedEngine;
-using StatusKind = SharedEngine.Game.StatusKind;
 
 /// <summary>
 /// While active, every hit the holder takes is reduced to zero damage.

@@ -3,7 +3,6 @@ using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -18,13 +17,13 @@ public class Dispell : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.Success;
+		return Skill.Condition.Available;
 	}
 
 	public Skill.Condition GetAICondition()
 	{
 		// The AI needs its target in range; a player cast always succeeds.
-		return (base.IsTargetInRange(this.Property.range) ? Skill.Condition.Success : Skill.Condition.CannotApplyTargetNotInRange);
+		return (base.IsTargetInRange(this.Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget);
 	}
 
 	public SkillProperty Property
@@ -87,7 +86,7 @@ public class Dispell : ActorScript, ISkillScript
 		{
 			yield break;
 		}
-		MRCharacter[] enemies = base.FindEnemies(30f, TargetSort.DISTANCE, true, -1, new MRCharacter[0]);
+		MRCharacter[] enemies = base.FindEnemies(30f, TargetSort.Distance, true, -1, new MRCharacter[0]);
 		foreach (MRCharacter enemy in enemies)
 		{
 			// Reaching a boss ends the whole loop, so that boss and every enemy farther away keep

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using SharedEngine.Game;
 
 
@@ -93,7 +92,7 @@ class DownTriggerScript : ActorScript, ITriggerScript
         // Local backward direction for the slide.
         vec.z = -1f;
 
-        HitTarget(visitor, target_damage, HitReason.Knockback);
+        HitTarget(visitor, target_damage, HitReason.Normal);
         // Down is set before its duration so the 0.3-second down time applies to this fall.
         SetTargetAction(visitor, "Down");
         SetTargetDownTime(visitor, 0.3f);

@@ -4,7 +4,6 @@ using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -27,7 +26,7 @@ public class DragonAdvent : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.Success;
+		return Skill.Condition.Available;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -36,9 +35,9 @@ public class DragonAdvent : ActorScript, ISkillScript
 		// MaxHP 1000 it stops under 200.
 		if (base.Actor.Status.HP < (float)base.Actor.Status.MaxHP * 0.2f)
 		{
-			return Skill.Condition.CannotApplyTargetNotInRange;
+			return Skill.Condition.NoSituation;
 		}
-		return Skill.Condition.Success;
+		return Skill.Condition.Available;
 	}
 
 	public SkillProperty Property

@@ -3,7 +3,6 @@ using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 

@@ -3,7 +3,6 @@ using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -84,7 +83,7 @@ public class DragonBreath_Buff : ActorBuffScript, IBuffScript
 			return;
 		}
 		this.hitInfo.CalcCritical();
-		this.hitInfo.hitReason = HitReason.SkillDirect;
+		this.hitInfo.hitReason = HitReason.Skill;
 		int num = this.Parameters[3];
 		// Parameters[3] is the damage ratio for each tick.
 		base.HitSelf(this.hitInfo, num, true);

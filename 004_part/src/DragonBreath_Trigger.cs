@@ -1,7 +1,6 @@
 using SharedEngine;
 using SharedEngine.Game;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -70,7 +69,7 @@ internal class DragonBreath_Trigger : ActorScript, ITriggerScript
 	{
 		get
 		{
-			return Relation.enemy;
+			return Relation.Enemy;
 		}
 	}
 
@@ -110,7 +109,7 @@ internal class DragonBreath_Trigger : ActorScript, ITriggerScript
 	{
 		int num = this.Parameters[0];
 		// Parameters[0] is the initial hit ratio; the burn ticks use Parameters[3] instead.
-		base.HitTarget(visitor, num, HitReason.SkillDirect, true);
+		base.HitTarget(visitor, num, HitReason.Skill, true);
 		base.PlayEffectOnce(visitor, "fx_common_hit_fire_01");
 		// Hands the whole parameters array on, so the buff reads lifetime, interval and ratio from
 		// indices 1 to 3.

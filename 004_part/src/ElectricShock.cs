@@ -4,7 +4,6 @@ using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using Shared;
-using MRShared;
 using UnityEngine;
 
 
@@ -26,12 +25,12 @@ public class ElectricShock : ActorScript, ISkillScript
 	public Skill.Condition GetCondition()
 	{
 		// Player cast always succeeds; only the AI checks range.
-		return Skill.Condition.Success;
+		return Skill.Condition.Available;
 	}
 
 	public Skill.Condition GetAICondition()
 	{
-		return (base.IsTargetInRange(this.Property.range) ? Skill.Condition.Success : Skill.Condition.CannotApplyTargetNotInRange);
+		return (base.IsTargetInRange(this.Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget);
 	}
 
 	public SkillProperty Property

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Shields the current target and up to six allies near it with ElementalShield_Buff.
@@ -18,7 +17,7 @@ public class ElementalShield : ActorScript, ISkillScript
 	private const int CardMonCount = 6;
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.AiReady : Skill.Condition.TargetNone;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -75,7 +74,7 @@ public class ElementalShield : ActorScript, ISkillScript
 
 		// currentTarget is passed to the search as the extra argument, and CardMonCount caps the
 		// result at 6.
-		MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.DISTANCE_ASC, true, CardMonCount, currentTarget);
+		MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.Distance, true, CardMonCount, currentTarget);
 
 		foreach(MRCharacter enemy in enemies)
 		{

@@ -2,7 +2,6 @@ using UnityEngine;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Fire column zone that deals damage only when it is destroyed, to whoever is still inside.
@@ -22,7 +21,7 @@ class FireColumn_Trigger : ActorScript, ITriggerScript
 	/// </summary>
 	public float LifeTime { get { return 1.1f; } }
 	public int MaxVisitorCount { get { return 0; } }
-	public Relation Relation { get { return Relation.ENEMY; } }
+	public Relation Relation { get { return Relation.Enemy; } }
 	public float RepeatTime { get { return 0.0f; } }
 	public float DelayTime { get { return 0.0f; } }
 
@@ -66,7 +65,7 @@ class FireColumn_Trigger : ActorScript, ITriggerScript
 
 		foreach (GameObject visitor in visitors)
 		{
-			HitTarget(visitor, damage, HitReason.B_SKILL, true);
+			HitTarget(visitor, damage, HitReason.Skill, true);
 			PlayEffect(visitor.gameObject, "fx_common_hit_fire_01");
 		}
 	}

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Targets the nearest Character within 100 units and places a fire field at its position.
@@ -21,7 +20,7 @@ public class FireField : ActorScript, ISkillScript
 	public Skill.Condition GetCondition()
 	{
 		//타겟 100미터 내탐색
-		MRCharacter[] enemies = FindEnemies(100f, TargetSort.DISTANCE_ASC, true);
+		MRCharacter[] enemies = FindEnemies(100f, TargetSort.Distance, true);
 
 		foreach (MRCharacter each in enemies)
 		{
@@ -30,11 +29,11 @@ public class FireField : ActorScript, ISkillScript
 				this.Actor.TargetCharacter = each;
 				// Returns on the first match, which is the nearest Character given the ascending
 				// sort.
-				return Skill.Condition.Success;
+				return Skill.Condition.Available;
 			}
 		}
 
-		return Skill.Condition.TargetNone;
+		return Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 
 /// <summary>
 /// Fire field that hits visitors every RepeatTime seconds at one third of DamageRatio.
@@ -23,7 +22,7 @@ class FireField_Trigger : ActorScript, ITriggerScript
 	/// </summary>
 	public float LifeTime { get { return Parameters[ (int)FireField.Index.TriggerLifeTime]; } }
 	public int MaxVisitorCount { get { return 0; } }
-	public Relation Relation { get { return Relation.ENEMY; } }
+	public Relation Relation { get { return Relation.Enemy; } }
 	/// <summary>
 	/// The repeat time is stored in tenths of a second, so a value of 5 gives a 0.5 second tick.
 	/// </summary>
@@ -39,7 +38,7 @@ class FireField_Trigger : ActorScript, ITriggerScript
 		foreach (GameObject visitor in m_visitors)
 		{
 			int damage = Parameters [(int)FireField.Index.DamageRatio];
-			HitTarget(visitor, damage, HitReason.B_SKILL, true);
+			HitTarget(visitor, damage, HitReason.Skill, true);
 		}
 	}
 
@@ -88,7 +87,7 @@ class FireField_Trigger : ActorScript, ITriggerScript
 			}
 
 			// Integer division: a DamageRatio of 100 deals 33 per tick, and values under 3 deal 0.
-			HitTarget(visitor, damage/3, HitReason.B_SKILL, true);
+			HitTarget(visitor, damage/3, HitReason.Skill, true);
 
 			PlayEffectOnce(visitor, Actor.HitEffect2);
 			PlaySound(Actor.HitSound);

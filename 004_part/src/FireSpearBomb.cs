@@ -19,7 +19,7 @@ public class FireSpearBomb : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return base.IsTargetInRange(Property.range) ? Skill.Condition.LockAndUnit : Skill.Condition.Self;
+		return base.IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -173,7 +173,7 @@ internal class FireSpearBomb_Trigger : ActorScript, ITriggerScript
 	{
 		get
 		{
-			return Relation.ENEMY;
+			return Relation.Enemy;
 		}
 	}
 

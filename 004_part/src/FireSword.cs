@@ -23,12 +23,12 @@ public class FireSword : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-        return Skill.Condition.Complete;
+        return Skill.Condition.Available;
     }
 
 	public Skill.Condition GetAICondition()
 	{
-        return IsTargetInRange(Property.range) ? Skill.Condition.Complete : Skill.Condition.NeedTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property { get; set; }

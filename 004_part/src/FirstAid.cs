@@ -23,7 +23,7 @@ public class FirstAid : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.Complete;
+		return Skill.Condition.Available;
 	}
 
 	/// <summary>
@@ -32,15 +32,15 @@ public class FirstAid : ActorScript, ISkillScript
 	/// </summary>
 	public Skill.Condition GetAICondition()
 	{
-		var friends = FindFriends(Property.range, TargetSort.Health);
+		var friends = FindFriends(Property.range, TargetSort.HP);
 		foreach (MRCharacter friend in friends)
 		{
 			if (friend.Status.HP < (friend.Status.MaxHP * 0.99f))
 			{
-				return Skill.Condition.Complete;
+				return Skill.Condition.Available;
 			}
 		}
-		return Skill.Condition.NeedTarget;
+		return Skill.Condition.NoTarget;
 	}
 
 	public SkillProperty Property { get; set; }
@@ -80,14 +80,14 @@ public class FirstAid : ActorScript, ISkillScript
 
 		var atkRatio = Property.parameters[(int)Index.AtkRatio];
 		var targetCount = Property.parameters[(int)Index.TargetCount];
-		var friends = FindFriends(Property.range, TargetSort.Health);
+		var friends = FindFriends(Property.range, TargetSort.HP);
 		var healCount = 0;
 		// The list is sorted by health, so the first TargetCount friends get the heal. With
 		// TargetCount 2 and three wounded allies, the healthiest one gets nothing.
 		foreach (MRCharacter friend in friends)
 		{
 			if (healCount >= targetCount) break;
-			HealTarget(friend, HealType.AtkRatio, atkRatio);
+			HealTarget(friend, HealType.Atk, atkRatio);
 			PlayEffectOnce(friend.gameObject, Property.applyFX);
 			healCount++;
 		}

@@ -26,7 +26,7 @@ public class FuriousPunch : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-        return IsTargetInRange(Property.range) ? Skill.Condition.Complete : Skill.Condition.NeedTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()

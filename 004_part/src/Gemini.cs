@@ -13,7 +13,7 @@ public class Gemini : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return base.IsTargetInRange(Property.range) ? Skill.Condition.LockAndUnit : Skill.Condition.Self;
+		return base.IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()

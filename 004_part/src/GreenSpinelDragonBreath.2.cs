@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 using SharedEngine.Tables;
 
 /// <summary>
@@ -28,7 +27,7 @@ public class GreenSpinelDragonBreath_Trigger02 : ActorScript, ITriggerScript {
     /// </summary>
     public float LifeTime { get { return 4.0f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.0f; } }
     public float DelayTime { get { return 0.0f; } }
 
@@ -65,7 +64,7 @@ public class GreenSpinelDragonBreath_Trigger03 : ActorScript, ITriggerScript {
     /// ends this trigger early.
     /// </summary>
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.0f; } }
     public float DelayTime { get { return 0.0f; } }
     
@@ -91,7 +90,7 @@ public class GreenSpinelDragonMeteor : ActorScript, ISkillScript {
     }
 
     #region ISkillScript implementation
-    public Skill.Condition GetCondition() { return Skill.Condition.OFFENSE; }
+    public Skill.Condition GetCondition() { return Skill.Condition.Available; }
     public Skill.Condition GetAICondition() { return GetCondition(); }
     public SkillProperty Property { get; set; }
     public MRCharacter Caster { set { SetOwner(value); } }
@@ -180,7 +179,7 @@ public class GreenSpinelDragonMeteor_Trigger : ActorScript, ITriggerScript {
     public bool IsDestroyAtMaxVisitor { get { return false; } }
     public float LifeTime { get { return 1.3f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.0f; } }
     /// <summary>
     /// The 0.3 second delay separates the OnBegin warning effect from OnStart. Damage is applied in
@@ -226,7 +225,7 @@ public class GreenSpinelDragonMeteor_Trigger : ActorScript, ITriggerScript {
         // over 0.2 seconds after being knocked down for 0.3 seconds.
         pos.z = -1.0f;
         foreach (GameObject visitor in visitors) {
-            HitTarget(visitor, damageRatio, HitReason.BUFF);
+            HitTarget(visitor, damageRatio, HitReason.Skill);
             
             // 쓰러진 상태로 넣어준다.
             SetTargetAction(visitor, "Down");

@@ -21,21 +21,21 @@ public class HealingRain : ActorScript, ISkillScript
 	}
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.CanUseAlways;
+		return Skill.Condition.Available;
 	}
     public Skill.Condition GetAICondition()
     {
         // Casts once any friend in range is under 90% of max HP, e.g. 899 of 1000.
-        var friends = FindFriends(Property.range, TargetSort.Random);
+        var friends = FindFriends(Property.range, TargetSort.Invalid);
 
         foreach( var friend in friends )
         {
             // 10% 초과 피가 채워진 캐릭은 제외
             if( friend.Status.HP < friend.Status.MaxHP*0.9f )
-                return Skill.Condition.CanUseAlways;
+                return Skill.Condition.Available;
         }
 
-        return Skill.Condition.CastingFail;
+        return Skill.Condition.NoTarget;
     }    
 	public SkillProperty Property { get; set; }
 	public MRCharacter Caster { set { SetOwner(value); } }
@@ -71,10 +71,10 @@ public class HealingRain : ActorScript, ISkillScript
             
         int atkRatio     = Property.parameters[(int)Index.AtkRatio];        
         // All friends in range get the same heal, so the sort order does not change the result.
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Order);
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Invalid);
         foreach( var friend in friends )
         {
-            HealTarget(friend, HealType.Character, atkRatio);
+            HealTarget(friend, HealType.Atk, atkRatio);
             PlayEffectOnce(friend.gameObject, Property.applyFX);
         }
 	}

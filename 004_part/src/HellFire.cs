@@ -15,7 +15,7 @@ public class HellFire : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return base.IsTargetInRange(Property.range) ? Skill.Condition.LockAndUnit : Skill.Condition.Self;
+		return base.IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -154,7 +154,7 @@ internal class HellFire_Trigger : ActorScript, ITriggerScript
 	{
 		get
 		{
-			return Relation.ENEMY;
+			return Relation.Enemy;
 		}
 	}
 

@@ -17,9 +17,9 @@ public class HeroBuff : ActorScript, ISkillScript
 		MRCharacter[] array = base.FindFriends(Property.range);
 		if (array.Length == 0)
 		{
-			return Skill.Condition.Self;
+			return Skill.Condition.NoTarget;
 		}
-		return Skill.Condition.LockAndUnit;
+		return Skill.Condition.Available;
 	}
 
 	public Skill.Condition GetAICondition()

@@ -19,13 +19,13 @@ public class Heroic : ActorScript, ISkillScript
 	}
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.CanUseAlways;
+		return Skill.Condition.Available;
 	}
     public Skill.Condition GetAICondition()
     {
         return IsTargetInRange(Property.range) ?
-                Skill.Condition.CanUseAlways :
-                Skill.Condition.CastingFail;
+                Skill.Condition.Available :
+                Skill.Condition.NoTarget;
     }    
 	public SkillProperty Property { get; set; }
 	public MRCharacter Caster { set { SetOwner(value); } }
@@ -51,7 +51,7 @@ public class Heroic : ActorScript, ISkillScript
 
         // The taunt radius is a fixed 15, not Property.range, and it takes hold at cast start,
         // before the wait.
-        var enemies = FindEnemies(15f, TargetSort.Random);
+        var enemies = FindEnemies(15f, TargetSort.Invalid);
         foreach (var enemy in enemies)
         {
             // 시전 대상자는 목표로 하지 않도록 한다.

@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -23,10 +22,10 @@ public class HideHeal : ActorScript, ISkillScript
     {
         // Below 20% of max HP, for example under 200 of 1000.
         if (Actor.Status.HP < Actor.Status.MaxHP * 0.2f)
-            return Skill.Condition.ABLE;
+            return Skill.Condition.Available;
 
-        // CASTING is returned whenever the skill should not start.
-        return Skill.Condition.CASTING;
+        // NoSituation is returned whenever the skill should not start.
+        return Skill.Condition.NoSituation;
     }
 
     public Skill.Condition GetAICondition()
@@ -70,7 +69,7 @@ public class HideHeal : ActorScript, ISkillScript
 
         int damageRatio = Property.parameters[(int)Index.DamageRatio];
         // Heals by a ratio of max HP, taken from parameter 0 even though it is named DamageRatio.
-        HealSelf(HealType.HP_RATIO, damageRatio);
+        HealSelf(HealType.MaxHP, damageRatio);
 
         PlaySound(Property.applySFX);
 

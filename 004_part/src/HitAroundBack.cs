@@ -23,7 +23,7 @@ public class HitAroundBack : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return base.IsTargetInRange(Property.range) ? Skill.Condition.LockAndUnit : Skill.Condition.Self;
+		return base.IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -109,7 +109,7 @@ public class HitAroundBack : ActorScript, ISkillScript
 		base.PlayEffectOnce(currentTarget.gameObject, Property.applyFX);
 		// The current target is excluded so it is not hit twice; a TargetCount of 1 asks for zero
 		// extra enemies.
-		MRCharacter[] enemies = base.FindEnemies(Property.range, TargetSort.RANDOM, true, targetCount - 1, new MRCharacter[]
+		MRCharacter[] enemies = base.FindEnemies(Property.range, TargetSort.Invalid, true, targetCount - 1, new MRCharacter[]
 		{
 			currentTarget
 		});

@@ -18,7 +18,7 @@ public class HitAroundDown : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return base.IsTargetInRange(Property.range) ? Skill.Condition.LockAndUnit : Skill.Condition.Self;
+		return base.IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -109,7 +109,7 @@ public class HitAroundDown : ActorScript, ISkillScript
 		base.CreateMoveEvent(currentTarget.gameObject, back, distance, 0.3f);
 		// This is PlayEffect, not PlayEffectOnce; it is stopped by End through StopEffect.
 		base.PlayEffect(currentTarget.gameObject, Property.applyFX);
-		MRCharacter[] enemies = base.FindEnemies(Property.range, TargetSort.NEAR, true, targetCount - 1, new MRCharacter[]
+		MRCharacter[] enemies = base.FindEnemies(Property.range, TargetSort.Distance, true, targetCount - 1, new MRCharacter[]
 		{
 			currentTarget
 		});

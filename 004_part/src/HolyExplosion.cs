@@ -19,13 +19,13 @@ public class HolyExplosion : ActorScript, ISkillScript
 	}
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.CanUseAlways;
+		return Skill.Condition.Available;
 	}
     public Skill.Condition GetAICondition()
     {
         return IsTargetInRange(Property.range) ?
-                Skill.Condition.CanUseAlways :
-                Skill.Condition.CastingFail;
+                Skill.Condition.Available :
+                Skill.Condition.NoTarget;
     }
 	public SkillProperty Property { get; set; }
 	public MRCharacter Caster { set { SetOwner(value); } }
@@ -51,7 +51,7 @@ public class HolyExplosion : ActorScript, ISkillScript
         PlayEffectOnce(Property.castingFX2);
         PlaySound(Property.castingSFX);
 
-        var enemies = FindEnemies(15f, TargetSort.Random);
+        var enemies = FindEnemies(15f, TargetSort.Invalid);
         foreach (var enemy in enemies)
         {
             // 시전 대상자는 목표로 하지 않도록 한다.
@@ -79,16 +79,16 @@ public class HolyExplosion : ActorScript, ISkillScript
         // skipped by the taunt above.
         foreach(var enemy in enemies)
         {
-            HitTarget(enemy, damageRatio, HitReason.Skill, bMortified:true);
+            HitTarget(enemy, damageRatio, HitReason.Skill, isNotify:true);
             PlayEffectOnce(enemy.gameObject, "fx_pc_paladin_normal_hit_01");
             PlaySound("sfx_common_hit_magic_01");
         }
 
         // Friends are found after the wait and within Property.range, unlike enemies.
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Random);
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Invalid);
         foreach( var friend in friends )
         {
-            HealTarget(friend, HealType.Character, healRatio);
+            HealTarget(friend, HealType.Atk, healRatio);
             PlayEffectOnce(friend.gameObject, "fx_common_buff_heal_01");
         }
 	}

@@ -11,7 +11,7 @@ public class HolyHammer : ActorScript, ISkillScript
 	
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range)? Skill.Condition.OK : Skill.Condition.NEED_TARGET;
+		return IsTargetInRange(Property.range)? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -29,7 +29,7 @@ public class HolyHammer : ActorScript, ISkillScript
 	{
 		// The scepter fades out here and fades back in after the trigger is created, so it stays
 		// hidden through the swing.
-		Actor.PartsSystem.GetParts(SlotType.Scepter).FadeOut(0.5f);
+		Actor.PartsSystem.GetParts(SlotType.RightHand).FadeOut(0.5f);
 	}
 	
 	public void Update()
@@ -62,21 +62,20 @@ public class HolyHammer : ActorScript, ISkillScript
 		if(IsDead())
 			yield break;
 		
-		// Integer product of the caster's Def and HealRatio. For example, Def 40 and ratio 3 heal
-		// each friend for 120.
-		int healRatio = Actor.Status.Def * Property.parameters[(int)Index.HealRatio];
+		// HealRatio is applied to the caster's Def by HealType.Def.
+		int healRatio = Property.parameters[(int)Index.HealRatio];
 		
 		// Friends are collected before the half-second wait, so anyone entering range during it is
 		// not healed.
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.DISTANCE);
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.Distance);
 		CreateTrigger(Property.trigger, Property.parameters);
-		Actor.PartsSystem.GetParts(SlotType.Scepter).FadeIn(0.5f);
+		Actor.PartsSystem.GetParts(SlotType.RightHand).FadeIn(0.5f);
 		
 		yield return Suspend.Do(0.5f);
 		
 		foreach(MRCharacter friend in friends)
 		{
-			HealTarget(friend, HealType.FIXED, healRatio);
+			HealTarget(friend, HealType.Def, healRatio);
 			PlayEffectOnce(friend.gameObject, "fx_common_buff_heal_01");
 		}
 	}

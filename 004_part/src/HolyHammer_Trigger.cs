@@ -15,7 +15,7 @@ class HolyHammer_Trigger : ActorScript, ITriggerScript
 	public bool IsDestroyAtMaxVisitor { get { return true; } }
 	public float LifeTime { get { return 0.1f; } }
 	public int MaxVisitorCount { get { return 0; } }
-	public Relation Relation { get { return Relation.ENEMY; } }
+	public Relation Relation { get { return Relation.Enemy; } }
 	public float RepeatTime { get { return 0; } }
 	public float DelayTime { get { return 0; } }
 
@@ -42,7 +42,7 @@ class HolyHammer_Trigger : ActorScript, ITriggerScript
 		// HolyHammer.Index. For example, Def 40 and DamageRatio 5 deal 200.
 		int damage = Actor.Status.Def * Parameters[(int)HolyHammer.Index.DamageRatio];
 	
-		HitTarget(visitor, damage, HitReason.KIND, true);
+		HitTarget(visitor, damage, HitReason.Skill, true);
 		
 		PlaySound(Actor.HitSound);
 		PlayEffectOnce(visitor, "fx_pc_paladin_normal_hit_01");

@@ -16,12 +16,12 @@ public class HolyShield : ActorScript, ISkillScript
 	/// </summary>
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.OK;
+		return Skill.Condition.Available;
 	}
 
 	public Skill.Condition GetAICondition()
 	{
-		return IsTargetInRange(Property.range)? Skill.Condition.OK : Skill.Condition.NEED_TARGET;
+		return IsTargetInRange(Property.range)? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public SkillProperty Property{ get; set; }
@@ -50,7 +50,7 @@ public class HolyShield : ActorScript, ISkillScript
 		
 		// The taunt radius is fixed at 15, not Property.range. Enemies already targeting the
 		// caster are skipped, so applyFX marks only newly taunted ones.
-		MRCharacter[] enemies = FindEnemies(15, TargetSort.DISTANCE);
+		MRCharacter[] enemies = FindEnemies(15, TargetSort.Distance);
 		foreach(MRCharacter enemy in enemies)
 		{
 			if(enemy.TargetCharacter == Actor)

@@ -10,7 +10,7 @@ public class HolySpiritLight : ActorScript, ISkillScript
 	
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.OK;	
+		return Skill.Condition.Available;	
 	}
 
 	/// <summary>
@@ -19,15 +19,15 @@ public class HolySpiritLight : ActorScript, ISkillScript
 	/// </summary>
 	public Skill.Condition GetAICondition()
 	{
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.DISTANCE);
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.Distance);
 
 		foreach(MRCharacter friend in friends)
 		{
 			if(friend.Status.HP < friend.Status.MaxHP * 0.15f)
-				return Skill.Condition.OK;
+				return Skill.Condition.Available;
 		}
 
-		return Skill.Condition.NEED_TARGET;
+		return Skill.Condition.NoTarget;
 	}
 
 	public SkillProperty Property{ get; set; }
@@ -61,14 +61,14 @@ public class HolySpiritLight : ActorScript, ISkillScript
 			yield break;
 		
 		// Friends are gathered after the wind-up, so whoever is in range at release is healed.
-		// MIN_HP_FIRST only orders them; every one found is healed.
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.MIN_HP_FIRST);
+		// The HP sort only orders them; every one found is healed.
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.HP);
 		
 
 		MRUtil.ShakeCamera("strong");
 		foreach(MRCharacter friend in friends)
 		{
-			HealTarget(friend, HealType.MAX_RATIO, 100);
+			HealTarget(friend, HealType.MaxHP, 100);
 			PlayEffectOnce(friend.gameObject, Property.applyFX);
 		}
 	}

@@ -10,7 +10,7 @@ public class HolyStrike : ActorScript, ISkillScript
 	
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range)? Skill.Condition.OK : Skill.Condition.NEED_TARGET;
+		return IsTargetInRange(Property.range)? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -45,7 +45,7 @@ public class HolyStrike : ActorScript, ISkillScript
 		LookAtTarget();
 		
 		// Same taunt as HolyShield: radius 15, skipping enemies already targeting the caster.
-		MRCharacter[] enemies = FindEnemies(15, TargetSort.DISTANCE);
+		MRCharacter[] enemies = FindEnemies(15, TargetSort.Distance);
 		foreach(MRCharacter enemy in enemies)
 		{
 			if(enemy.TargetCharacter == Actor)

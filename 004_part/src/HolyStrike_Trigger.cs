@@ -16,7 +16,7 @@ class HolyStrike_Trigger : ActorScript, ITriggerScript
 	public bool IsDestroyAtMaxVisitor { get { return true; } }
 	public float LifeTime { get { return 0.1f; } }
 	public int MaxVisitorCount { get { return 0; } }
-	public Relation Relation { get { return Relation.ENEMY; } }
+	public Relation Relation { get { return Relation.Enemy; } }
 	public float RepeatTime { get { return 0; } }
 	public float DelayTime { get { return 0; } }
 
@@ -42,7 +42,7 @@ class HolyStrike_Trigger : ActorScript, ITriggerScript
 		// Scales with the caster's Def. For example, Def 40 and DamageRatio 4 deal 160.
 		int damage = Actor.Status.Def * Parameters[(int)HolyStrike.Index.DamageRatio];
 	
-		HitTarget(visitor, damage, HitReason.KIND, true);
+		HitTarget(visitor, damage, HitReason.Skill, true);
 		PlayEffectOnce(visitor, "fx_pc_paladin_normal_hit_01");
 		// The down time is fixed at 0.5s rather than read from the parameters.
 		SetTargetDownTime(visitor, 0.5f);

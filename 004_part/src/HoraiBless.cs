@@ -15,12 +15,12 @@ public class HoraiBless : ActorScript, ISkillScript
 	public Skill.Condition GetCondition()
 	{
 		// Passing -1 as the count and an empty exclude list asks for every friend in range.
-		MRCharacter[] array = base.FindFriends(Property.range, TargetSort.NEAR, true, -1, new MRCharacter[0]);
+		MRCharacter[] array = base.FindFriends(Property.range, TargetSort.Distance, true, -1, new MRCharacter[0]);
 		if (array.Length == 0)
 		{
-			return Skill.Condition.Self;
+			return Skill.Condition.NoTarget;
 		}
-		return Skill.Condition.LockAndUnit;
+		return Skill.Condition.Available;
 	}
 
 	public Skill.Condition GetAICondition()

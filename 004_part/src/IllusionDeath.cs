@@ -14,7 +14,7 @@ public class IllusionDeath : ActorScript, ISkillScript
 	
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range)? Skill.Condition.OK : Skill.Condition.NEED_TARGET;
+		return IsTargetInRange(Property.range)? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()

@@ -21,9 +21,9 @@ public class Judgment
   public Skill.Condition GetCondition()
   {
     if (false == IsTargetInRange(Property.range))
-      return Skill.Condition.OutOfRange;
+      return Skill.Condition.NoTarget;
 
-    return Skill.Condition.OK;
+    return Skill.Condition.Available;
   }
 
   public Skill.Condition GetAICondition()
@@ -74,12 +74,12 @@ public class Judgment
   /// Timed phases: cast, wait startTime, taunt and shield, wait 0.9 seconds in all, then the hit
   /// trigger.
   /// </summary>
-  public IEnumerator<Command.CoroutinePhase> Coroutine()
+  public IEnumerator<SharedEngine.Command.CoroutinePhase> Coroutine()
   {
     PlayEffectOnce(Property.castingFX);
     PlaySound(Property.castingSFX);
 
-    yield return Command.Suspend.Do(Property.startTime);
+    yield return SharedEngine.Command.Suspend.Do(Property.startTime);
 
     PlayEffectOnce(Property.castingFX2);
 
@@ -89,7 +89,7 @@ public class Judgment
 
     // Every enemy within 10 units gets the caster as its target, so the buff below absorbs what
     // they aim at the caster.
-    MRCharacter[] enemies = FindEnemies(10.0f, TargetSort.Innate, true, -1);
+    MRCharacter[] enemies = FindEnemies(10.0f, TargetSort.Invalid, true, -1);
     foreach (MRCharacter enemy in enemies)
     {
       enemy.TargetCharacter = Actor;
@@ -97,11 +97,11 @@ public class Judgment
     // The buff reads its life time from the same parameters array, at Index.BuffLifeTime.
     AddBuff("Judgment_Buff", Property.parameters);
 
-    yield return Command.Suspend.Do(0.2f);
+    yield return SharedEngine.Command.Suspend.Do(0.2f);
 
     PlayEffectOnce(Property.applyFX);
 
-    yield return Command.Suspend.Do(0.7f);
+    yield return SharedEngine.Command.Suspend.Do(0.7f);
 
     // Checked again because the caster can die in the 0.9 seconds since the last check.
     if (IsDead())

@@ -2,7 +2,6 @@ using SharedEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Same timing and taunt as Judgment, but with no damage-cancelling buff on the caster; its trigger
@@ -23,9 +22,9 @@ public class JudgmentM
   public Skill.Condition GetCondition()
   {
     if (false == IsTargetInRange(Property.range))
-      return Skill.Condition.OutOfRange;
+      return Skill.Condition.NoTarget;
 
-    return Skill.Condition.OK;
+    return Skill.Condition.Available;
   }
 
   public Skill.Condition GetAICondition()
@@ -75,12 +74,12 @@ public class JudgmentM
   /// <summary>
   /// The caster here is not shielded while enemies are drawn onto it, unlike Judgment.
   /// </summary>
-  public IEnumerator<Command.CoroutinePhase> Coroutine()
+  public IEnumerator<SharedEngine.Command.CoroutinePhase> Coroutine()
   {
     PlayEffectOnce(Property.castingFX);
     PlaySound(Property.castingSFX);
 
-    yield return Command.Suspend.Do(Property.startTime);
+    yield return SharedEngine.Command.Suspend.Do(Property.startTime);
 
     PlayEffectOnce(Property.castingFX2);
 
@@ -88,17 +87,17 @@ public class JudgmentM
       yield break;
 
     // Every enemy within 10 units now targets the caster.
-    MRCharacter[] enemies = FindEnemies(10.0f, TargetSort.Innate, true, -1);
+    MRCharacter[] enemies = FindEnemies(10.0f, TargetSort.Invalid, true, -1);
     foreach (MRCharacter enemy in enemies)
     {
       enemy.TargetCharacter = Actor;
     }
 
-    yield return Command.Suspend.Do(0.2f);
+    yield return SharedEngine.Command.Suspend.Do(0.2f);
 
     PlayEffectOnce(Property.applyFX);
 
-    yield return Command.Suspend.Do(0.7f);
+    yield return SharedEngine.Command.Suspend.Do(0.7f);
 
     // Checked again after the 0.9 second wait so a dead caster spawns no trigger.
     if (IsDead())

@@ -3,7 +3,6 @@ using SharedEngine.Game;
 using SharedEngine.Tables;
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Buff that sets every hit on its owner to zero damage for as long as it lasts.

@@ -18,7 +18,7 @@ class JumpShot_Trigger : ActorScript, ITriggerScript
 	/// </summary>
 	public float LifeTime { get { return Parameters[(int)JumpShot.Index.LifeTime] / 10.0f; } }
 	public int MaxVisitorCount { get { return 0; } }
-	public Relation Relation { get { return Relation.ENEMY; } }
+	public Relation Relation { get { return Relation.Enemy; } }
 	/// <summary>
 	/// For example, 5 gives a tick every 0.5s.
 	/// </summary>
@@ -50,7 +50,7 @@ class JumpShot_Trigger : ActorScript, ITriggerScript
 		// The raw parameter is used as damage, not scaled by Def.
 		int damage = Parameters[(int)JumpShot.Index.DamageRatio];
 	
-		HitTarget(visitor, damage, HitReason.KIND, true);
+		HitTarget(visitor, damage, HitReason.Skill, true);
 		
 		PlayEffectOnce(visitor, Actor.HitEffect2);
 		PlaySound(Actor.HitSound);
@@ -77,7 +77,7 @@ class JumpShot_Trigger : ActorScript, ITriggerScript
 			if(behaviour.IsDead == true)
 				continue;
 			
-			HitTarget(visitor, damage, HitReason.KIND, true);
+			HitTarget(visitor, damage, HitReason.Skill, true);
 			PlayEffectOnce(visitor, Actor.HitEffect2);
 			PlaySound(Actor.HitSound);
 		}

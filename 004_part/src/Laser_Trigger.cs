@@ -15,7 +15,7 @@ class Laser_Trigger : ActorScript, ITriggerScript
 	/// </summary>
 	public float LifeTime { get { return 0.8f; } }
 	public int MaxVisitorCount { get { return 0; } }
-	public Relation Relation { get { return Relation.ENEMY; } }
+	public Relation Relation { get { return Relation.Enemy; } }
 	public float RepeatTime { get { return 0; } }
 	public float DelayTime { get { return 0.5f; } }
 
@@ -44,7 +44,7 @@ class Laser_Trigger : ActorScript, ITriggerScript
 		// The push direction is fixed at -z rather than computed from the laser's facing.
 		distance.z = -1;
 		
-		HitTarget(visitor, damage, HitReason.KIND, true);
+		HitTarget(visitor, damage, HitReason.Skill, true);
 		// The down time here is 1.0s, twice that of the Holy triggers.
 		SetTargetAction(visitor, "Down");
 		SetTargetDownTime(visitor, 1.0f);

@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -24,18 +23,18 @@ public class LeapAttack : ActorScript, ISkillScript
     #region ISkillScript implementation
     public Skill.Condition GetCondition()
     {
-        MRCharacter[] targets = FindEnemies(Property.range, TargetSort.NEAREST, true);
+        MRCharacter[] targets = FindEnemies(Property.range, TargetSort.Distance, true);
 
         foreach (MRCharacter target in targets)
         {
             // Only player characters make the skill castable; other enemies in range are ignored.
             if (target is Character)
             {
-                return Skill.Condition.ABLE;
+                return Skill.Condition.Available;
             }
         }
 
-        return Skill.Condition.CASTING;
+        return Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()
@@ -68,7 +67,7 @@ public class LeapAttack : ActorScript, ISkillScript
     public IEnumerator<CoroutinePhase> Coroutine()
     {
         MRCharacter currentTarget = null;
-        MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.NEAREST, true);
+        MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.Distance, true);
         // No break, so the last Character in nearest-first order, the farthest one, becomes the
         // target.
         foreach(MRCharacter enemy in enemies)
@@ -106,7 +105,7 @@ public class LeapAttack : ActorScript, ISkillScript
         float distance = 4f;
         foreach (MRCharacter enemy in enemies)
         {
-            HitTarget(enemy, damageRatio, HitReason.SKILL, true);
+            HitTarget(enemy, damageRatio, HitReason.Skill, true);
             SetTargetAction(enemy, "Down");
             SetTargetDownTime(enemy, 0.5f);
             // Turns each enemy to face the caster so that the local back push moves it away.

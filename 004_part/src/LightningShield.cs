@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -25,7 +24,7 @@ public class LightningShield : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         // Castable only while a target exists, with no range check.
-        return IsExistTarget() ? Skill.Condition.ABLE : Skill.Condition.CASTING;
+        return IsExistTarget() ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

@@ -2,7 +2,6 @@ using SharedEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Homing strike that flies at the current target and leaves a repeating damage area where it
@@ -25,9 +24,9 @@ public class LightningSpear
   public Skill.Condition GetCondition()
   {
     if (false == IsTargetInRange(Property.range))
-      return Skill.Condition.OutOfRange;
+      return Skill.Condition.NoTarget;
 
-    return Skill.Condition.OK;
+    return Skill.Condition.Available;
   }
 
   public Skill.Condition GetAICondition()
@@ -74,7 +73,7 @@ public class LightningSpear
     StopEffect();
   }
 
-  public IEnumerator<Command.CoroutinePhase> Coroutine()
+  public IEnumerator<SharedEngine.Command.CoroutinePhase> Coroutine()
   {
     // The target is captured before the wait, so the strike goes to whoever was targeted at cast
     // time.
@@ -91,7 +90,7 @@ public class LightningSpear
     PlaySound(Property.castingSFX);
     LookAtTarget();
 
-    yield return Command.Suspend.Do(Property.startTime);
+    yield return SharedEngine.Command.Suspend.Do(Property.startTime);
 
     PlayEffectOnce(Property.castingFX2);
     PlaySound(Property.voiceSFX);

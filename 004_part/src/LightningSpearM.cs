@@ -2,7 +2,6 @@ using SharedEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Like LightningSpear, but the target is a random enemy within 20 units and the projectile starts
@@ -25,9 +24,9 @@ public class LightningSpearM
   public Skill.Condition GetCondition()
   {
     if (false == IsTargetInRange(Property.range))
-      return Skill.Condition.OutOfRange;
+      return Skill.Condition.NoTarget;
 
-    return Skill.Condition.OK;
+    return Skill.Condition.Available;
   }
 
   public Skill.Condition GetAICondition()
@@ -74,7 +73,7 @@ public class LightningSpearM
     StopEffect();
   }
 
-  public IEnumerator<Command.CoroutinePhase> Coroutine()
+  public IEnumerator<SharedEngine.Command.CoroutinePhase> Coroutine()
   {
     // The pick happens before the wait; it can be null if no enemy is in range.
     MRCharacter currentTarget = FindRandomEnemy(20.0f, false);
@@ -83,7 +82,7 @@ public class LightningSpearM
     PlaySound(Property.castingSFX);
     LookAtTarget();
 
-    yield return Command.Suspend.Do(Property.startTime);
+    yield return SharedEngine.Command.Suspend.Do(Property.startTime);
 
     PlayEffectOnce(Property.castingFX2);
     PlaySound(Property.voiceSFX);

@@ -3,7 +3,6 @@ using SharedEngine;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Lowers the owner's defence by DeBuffRatio while active and restores it on end.

@@ -1,7 +1,6 @@
 using SharedEngine;
 using SharedEngine.Game;
 using UnityEngine;
-using UnityEngine.EventSystems;
 /// <summary>
 /// Projectile that, once it arrives, spawns the Lightning Spear damage area at the target.
 /// </summary>

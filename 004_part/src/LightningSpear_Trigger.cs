@@ -1,10 +1,7 @@
 using SharedEngine;
 using SharedEngine.Command;
-using SharedEngine.Command.Basic;
-using SharedEngine.Command.Game;
 using SharedEngine.Game;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Damage area left by Lightning Spear: hits once on entry, then again every RepeatTime.

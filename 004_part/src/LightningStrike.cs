@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -24,7 +23,7 @@ public class LightningStrike : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         // Castable when the current target is in range.
-        return IsTargetInRange(Property.range) ? Skill.Condition.ABLE : Skill.Condition.CASTING;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
 
@@ -57,7 +56,7 @@ public class LightningStrike : ActorScript, ISkillScript
     #region IScript implementation
     public IEnumerator<CoroutinePhase> Coroutine()
     {
-        MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.RANDOM, true);
+        MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.Invalid, true);
 
         // Nothing is played when no enemy is found.
         if (enemies.Length == 0)
@@ -85,7 +84,7 @@ public class LightningStrike : ActorScript, ISkillScript
 
         // The apply effect plays on the chosen target, not on the caster.
         PlayEffectOnce(currentTarget.gameObject, Property.applyFX);
-        HitTarget(currentTarget, damageRatio, HitReason.SKILL, true);
+        HitTarget(currentTarget, damageRatio, HitReason.Skill, true);
 
         yield break;
     }

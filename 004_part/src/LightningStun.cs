@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -30,7 +29,7 @@ public class LightningStun : ActorScript, ISkillScript
     #region ISkillScript implementation
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.ABLE : Skill.Condition.CASTING;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
     public Skill.Condition GetAICondition()
     {
@@ -83,7 +82,7 @@ public class LightningStun : ActorScript, ISkillScript
         int damageRatio = Property.parameters[(int)Index.DamageRatio];
 
         // 伤害
-        HitTarget(currentTarget, damageRatio, HitReason.SKILL, true);
+        HitTarget(currentTarget, damageRatio, HitReason.Skill, true);
 
         // buff
         AddBuff(currentTarget, "Stun_Buff", Property.parameters);

@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -26,7 +25,7 @@ public class LightninigMove : ActorScript, ISkillScript
     #region ISkillScript implementation
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.ABLE : Skill.Condition.CASTING;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

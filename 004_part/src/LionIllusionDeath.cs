@@ -2,7 +2,6 @@ using SharedEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Hits up to TargetCount enemies within 10 units at once and makes each wander with its AI off.
@@ -26,9 +25,9 @@ public class LionIllusionDeath
   public Skill.Condition GetCondition()
   {
     if (false == IsTargetInRange(Property.range))
-      return Skill.Condition.OutOfRange;
+      return Skill.Condition.NoTarget;
 
-    return Skill.Condition.OK;
+    return Skill.Condition.Available;
   }
 
   public Skill.Condition GetAICondition()
@@ -78,12 +77,12 @@ public class LionIllusionDeath
   /// <summary>
   /// There is no death check after the wait, so this hits even if the caster died during startTime.
   /// </summary>
-  public IEnumerator<Command.CoroutinePhase> Coroutine()
+  public IEnumerator<SharedEngine.Command.CoroutinePhase> Coroutine()
   {
     PlayEffectOnce(Property.castingFX);
     PlaySound(Property.castingSFX);
 
-    yield return Command.Suspend.Do(Property.startTime);
+    yield return SharedEngine.Command.Suspend.Do(Property.startTime);
 
     PlayEffectOnce(Property.castingFX2);
 

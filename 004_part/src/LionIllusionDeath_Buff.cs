@@ -3,7 +3,6 @@ using SharedEngine.Game;
 using SharedEngine.Tables;
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Turns off the owner's AI and sends it to random spots until the buff ends.

@@ -2,7 +2,6 @@ using SharedEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Spawns three triggers 0.3 seconds apart: the one in the skill data, then two named ones.
@@ -23,9 +22,9 @@ public class Lubu
   public Skill.Condition GetCondition()
   {
     if (false == IsTargetInRange(Property.range))
-      return Skill.Condition.OutOfRange;
+      return Skill.Condition.NoTarget;
 
-    return Skill.Condition.OK;
+    return Skill.Condition.Available;
   }
 
   public Skill.Condition GetAICondition()
@@ -75,14 +74,14 @@ public class Lubu
   /// Steps: face the target, cast, wait startTime, then three triggers that all share
   /// Property.parameters.
   /// </summary>
-  public IEnumerator<Command.CoroutinePhase> Coroutine()
+  public IEnumerator<SharedEngine.Command.CoroutinePhase> Coroutine()
   {
     LookAtTarget();
 
     PlayEffectOnce(Property.castingFX);
     PlaySound(Property.castingSFX);
 
-    yield return Command.Suspend.Do(Property.startTime);
+    yield return SharedEngine.Command.Suspend.Do(Property.startTime);
 
     PlayEffectOnce(Property.castingFX2);
     PlaySound(Property.voiceSFX);
@@ -96,12 +95,12 @@ public class Lubu
     
     CreateTrigger(Property.trigger, Property.parameters);
 
-    yield return Command.Suspend.Do(0.3f);
+    yield return SharedEngine.Command.Suspend.Do(0.3f);
 
     CreateTrigger("t_cm_lubu_skill_02", Property.parameters);
   
 
-    yield return Command.Suspend.Do(0.3f);
+    yield return SharedEngine.Command.Suspend.Do(0.3f);
 
     CreateTrigger("t_cm_lubu_skill_03", Property.parameters);
   }

@@ -1,11 +1,8 @@
 using SharedEngine;
 using SharedEngine.Command;
-using SharedEngine.Command.Basic;
-using SharedEngine.Command.Game;
 using SharedEngine.Game;
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Single hit area of 1.2 seconds that deals Parameters[0] once per entering enemy.

@@ -2,7 +2,6 @@ using SharedEngine;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Fires one homing missile at the current target, then up to TriggerCount-1 more at random
@@ -26,9 +25,9 @@ public class MagicMissile
   public Skill.Condition GetCondition()
   {
     if (false == IsTargetInRange(Property.range))
-      return Skill.Condition.OutOfRange;
+      return Skill.Condition.NoTarget;
 
-    return Skill.Condition.OK;
+    return Skill.Condition.Available;
   }
 
   public Skill.Condition GetAICondition()
@@ -79,7 +78,7 @@ public class MagicMissile
   /// Missiles go out RepeatTime (0.15 s) apart; the loop stops at the first random search that
   /// finds nobody.
   /// </summary>
-  public IEnumerator<Command.CoroutinePhase> Coroutine()
+  public IEnumerator<SharedEngine.Command.CoroutinePhase> Coroutine()
   {
     MRCharacter currentTarget = Actor.TargetCharacter;
 
@@ -95,7 +94,7 @@ public class MagicMissile
     PlaySound(Property.castingSFX);
     LookAtTarget();
 
-    yield return Command.Suspend.Do(Property.startTime);
+    yield return SharedEngine.Command.Suspend.Do(Property.startTime);
 
     PlayEffectOnce(Property.castingFX2);
     PlaySound(Property.voiceSFX);
@@ -105,7 +104,7 @@ public class MagicMissile
 
     CreateTargetTrigger(Property.targetTrigger, Actor, currentTarget, Property.parameters);
 
-    yield return Command.Suspend.Do(RepeatTime);
+    yield return SharedEngine.Command.Suspend.Do(RepeatTime);
 
     int count = Property.parameters[(int)Index.TriggerCount];
     // The first missile counts toward the total: a TriggerCount of 3 gives 1 aimed and 2 random.
@@ -122,7 +121,7 @@ public class MagicMissile
 
       CreateTargetTrigger(Property.targetTrigger, Actor, target, Property.parameters);
 
-      yield return Command.Suspend.Do(RepeatTime);
+      yield return SharedEngine.Command.Suspend.Do(RepeatTime);
     }
   }
 }

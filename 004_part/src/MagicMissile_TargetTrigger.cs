@@ -1,7 +1,6 @@
 using SharedEngine;
 using SharedEngine.Game;
 using UnityEngine;
-using UnityEngine.EventSystems;
 /// <summary>
 /// Homing missile that hits its target on arrival and nudges it back.
 /// </summary>

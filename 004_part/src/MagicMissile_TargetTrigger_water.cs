@@ -1,7 +1,6 @@
 using SharedEngine;
 using SharedEngine.Game;
 using UnityEngine;
-using UnityEngine.EventSystems;
 /// <summary>
 /// Water version of the missile: it plays the effect with PlayEffect instead of PlayEffectOnce and
 /// adds a hit sound.

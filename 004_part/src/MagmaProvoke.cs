@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -23,7 +22,7 @@ public class MagmaProvoke : ActorScript, ISkillScript
     #region ISkillScript implementation
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.ABLE : Skill.Condition.CASTING;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()
@@ -75,7 +74,7 @@ public class MagmaProvoke : ActorScript, ISkillScript
         int targetCount = Property.parameters[(int)Index.TargetCount];
         currentTarget.TargetCharacter = Actor;
         // The main target is passed in, apparently so it is left out of the extra search.
-        MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.ANY, true, targetCount-1, currentTarget);
+        MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.Invalid, true, targetCount-1, currentTarget);
 
         if (enemies.Length == 0)
             yield break;

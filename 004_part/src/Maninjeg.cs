@@ -23,7 +23,7 @@ public class Maninjeg : ActorScript, ISkillScript
 	#region Implement ISkillScript
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.Ok : Skill.Condition.NotExistTarget;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 	
 	public Skill.Condition GetAICondition()
@@ -107,7 +107,7 @@ public class Maninjeg : ActorScript, ISkillScript
 		foreach(MRCharacter enemy in enemies)
 		{
 			AddBuff(enemy, "Maninjeg_Buff", Property.parameters);
-			HitTarget(enemy, atkRatio, HitReason.Targeting, true);
+			HitTarget(enemy, atkRatio, HitReason.Skill, true);
 		}
 	}
 	#endregion

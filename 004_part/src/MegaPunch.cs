@@ -1,4 +1,3 @@
-using UC;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -42,7 +41,7 @@ public class MegaPunch : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.Use : Skill.Condition.LackTarget;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -94,7 +93,7 @@ public class MegaPunch : ActorScript, ISkillScript
 
 		// Allies are buffed only after the strike, with the same parameters array the trigger
 		// reads its damage from.
-		var friends = FindFriends(Property.range, TargetSort.Nearest, true);
+		var friends = FindFriends(Property.range, TargetSort.Distance, true);
 		foreach (var friend in friends)
 		{
             AddBuff(friend, "MegaPunch_Buff", Property.parameters);

@@ -1,4 +1,3 @@
-using UC;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 

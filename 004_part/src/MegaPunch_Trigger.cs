@@ -1,4 +1,3 @@
-using UC;
 using UnityEngine;
 using SharedEngine.Game;
 

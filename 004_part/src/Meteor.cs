@@ -16,12 +16,12 @@ public class Meteor : ActorScript, ISkillScript
 	/// </summary>
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.OK;
+		return Skill.Condition.Available;
 	}
 
 	public Skill.Condition GetAICondition()
 	{
-		return IsTargetInRange(Property.range)? Skill.Condition.OK : Skill.Condition.NEED_TARGET;
+		return IsTargetInRange(Property.range)? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public SkillProperty Property{ get; set; }

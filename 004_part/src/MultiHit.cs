@@ -23,7 +23,7 @@ public class MultiHit : ActorScript, ISkillScript
 	
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.Ok : Skill.Condition.NotExistTarget;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 	
 	public Skill.Condition GetAICondition()

@@ -85,7 +85,7 @@ class MultiHit_Trigger : ActorScript, ITriggerScript
 	public void OnEnter( GameObject visitor )
 	{
 		int atkRatio = Parameters[(int)MultiHit.Index.DamageRatio];
-		HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+		HitTarget(visitor, atkRatio, HitReason.Skill, true);
 		PlayEffectOnce(visitor, Actor.HitEffect2);
 		PlaySound(Actor.HitSound);
 	}
@@ -110,7 +110,7 @@ class MultiHit_Trigger : ActorScript, ITriggerScript
 			if( target.IsDead)
 				continue;
 			
-			HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+			HitTarget(visitor, atkRatio, HitReason.Skill, true);
 			PlayEffectOnce(visitor, Actor.HitEffect2);
 			PlaySound(Actor.HitSound);
 		}

@@ -86,7 +86,7 @@ class MultiHit_Trigger_Ogre : ActorScript, ITriggerScript
 		Vector3 vec = Vector3.zero;
 		vec.z = -1.0f;
 
-		HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+		HitTarget(visitor, atkRatio, HitReason.Skill, true);
 		PlayEffectOnce(visitor, Actor.HitEffect2);
 		PlaySound(Actor.HitSound);
 		// The entry push uses a fixed distance of 2.0, not the Distance parameter.
@@ -115,7 +115,7 @@ class MultiHit_Trigger_Ogre : ActorScript, ITriggerScript
 			if( target.IsDead)
 				continue;
 			
-			HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+			HitTarget(visitor, atkRatio, HitReason.Skill, true);
 			CreateMoveEvent(visitor.gameObject, vec, distance, 0.2f, 0.0f);
 			PlayEffectOnce(visitor, Actor.HitEffect2);
 			PlaySound(Actor.HitSound);
@@ -141,7 +141,7 @@ class MultiHit_Trigger_Ogre : ActorScript, ITriggerScript
 			if( target.IsDead)
 				continue;
 			
-			HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+			HitTarget(visitor, atkRatio, HitReason.Skill, true);
 			CreateMoveEvent(visitor.gameObject, vec, distance, 0.2f, 0.0f);
 			PlayEffectOnce(visitor, Actor.HitEffect2);
 			PlaySound(Actor.HitSound);

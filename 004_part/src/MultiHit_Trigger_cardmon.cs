@@ -100,7 +100,7 @@ class MultiHit_Trigger_cardmon : ActorScript, ITriggerScript
 			if( target.IsDead)
 				continue;
 			
-			HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+			HitTarget(visitor, atkRatio, HitReason.Skill, true);
 			PlayEffectOnce(visitor, Actor.HitEffect2);
 			PlaySound(Actor.HitSound);
 		}

@@ -19,7 +19,7 @@ public class MultiShot : ActorScript, ISkillScript
 	
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.Ok : Skill.Condition.NotExistTarget;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 	
 	public Skill.Condition GetAICondition()
@@ -101,7 +101,7 @@ public class MultiShot : ActorScript, ISkillScript
 		
 		// Excludes the first target so it is not shot twice, and asks for the remaining count-1
 		// enemies within 15.
-		MRCharacter[] targets = FindEnemies(15.0f, TargetSort.NearestCharacter, true, targetCount-1, new MRCharacter[]{currentTarget});
+		MRCharacter[] targets = FindEnemies(15.0f, TargetSort.Distance, true, targetCount-1, new MRCharacter[]{currentTarget});
 		foreach(MRCharacter target in targets)
 		{
 			// 총알 생성

@@ -45,7 +45,7 @@ public class MultiShot_TargetTrigger : TargetTriggerScript, ITargetTriggerScript
 	public void OnDoneMove()
 	{
 		int atkRatio = Parameters[(int)MultiShot.Index.DamageRatio];
-		HitTarget(Target, atkRatio, HitReason.Targeting, true);
+		HitTarget(Target, atkRatio, HitReason.Skill, true);
 	}
 	#endregion
 }

@@ -84,7 +84,7 @@ class MultiShot_Trigger : ActorScript, ITriggerScript
 		Vector3 vec = Vector3.zero;
 		vec.z = -1.0f;
 
-		HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+		HitTarget(visitor, atkRatio, HitReason.Skill, true);
 		PlayEffectOnce(Actor.HitEffect2);
 		
 		SetTargetAction(visitor, "Down");

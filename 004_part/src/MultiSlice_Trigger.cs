@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Game;
 using UnityEngine;
@@ -23,7 +22,7 @@ internal class MultiSlice_Trigger : ActorScript, ITriggerScript
     /// </summary>
     public float LifeTime { get { return Parameters[0]; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     /// <summary>
     /// Whole seconds, so a 0 here gives a zero-length repeat interval.
     /// </summary>
@@ -50,7 +49,7 @@ internal class MultiSlice_Trigger : ActorScript, ITriggerScript
         int damageRatio = Parameters[2];
         foreach (GameObject visitor in visitors)
         {
-            HitTarget(visitor, damageRatio, HitReason.SKILL, true);
+            HitTarget(visitor, damageRatio, HitReason.Skill, true);
         }
     }
     public void OnDestroy(GameObject[] visitors)

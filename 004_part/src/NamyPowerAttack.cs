@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using AI;
 
 /// <summary>
 /// Melee strike that applies BellonePower_Buff and then deals damage.
@@ -21,7 +20,7 @@ public class NamyPowerAttack : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.True : Skill.Condition.HasTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
     public Skill.Condition GetAICondition()
     {
@@ -73,7 +72,7 @@ public class NamyPowerAttack : ActorScript, ISkillScript
 
 		// The buff is added before the hit, in the same order as the calls above.
 		int damageRatio = Property.parameters[(int)Index.DamageRatio];
-        HitTarget(currenttarget, damageRatio, HitReason.Physical, true);
+        HitTarget(currenttarget, damageRatio, HitReason.Normal, true);
         PlayEffectOnce(currenttarget.gameObject, Property.applyFX);
     }
 }

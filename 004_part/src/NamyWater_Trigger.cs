@@ -84,7 +84,7 @@ class NamyWater_Trigger : ActorScript, ITriggerScript
 		
 		// The buff is added before the hit, so the slow is in place when the hit lands.
 		AddBuff(visitor, "NamyWater_Buff", Parameters);
-		HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+		HitTarget(visitor, atkRatio, HitReason.Skill, true);
 		PlayEffectOnce(visitor, Actor.HitEffect2);
 		PlaySound(Actor.HitSound);
 	}
@@ -106,7 +106,7 @@ class NamyWater_Trigger : ActorScript, ITriggerScript
 			if( target.IsDead )
 				continue;
 		
-			HitTarget(visitor, atkRatio, HitReason.Targeting, true);
+			HitTarget(visitor, atkRatio, HitReason.Skill, true);
 			PlayEffectOnce(visitor, Actor.HitEffect2);
 			PlaySound(Actor.HitSound);
 		}

@@ -16,7 +16,7 @@ public class NikeBless : ActorScript, ISkillScript
 	#region Implement ISkillScript
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.Ok : Skill.Condition.NotExistTarget;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 	
 	public Skill.Condition GetAICondition()
@@ -83,7 +83,7 @@ public class NikeBless : ActorScript, ISkillScript
 		yield return Suspend.Do(0.5f);
 		
 		// -1 looks to mean no cap on the count; the caster is passed in the exclusion list.
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.NearestCharacter, true, -1, new MRCharacter[]{Actor});
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.Distance, true, -1, new MRCharacter[]{Actor});
 		foreach(MRCharacter friend in friends)
 		{
 			AddBuff(friend, "NikeBless_Buff", Property.parameters);

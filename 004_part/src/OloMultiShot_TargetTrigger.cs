@@ -46,7 +46,7 @@ public class OloMultiShot_TargetTrigger : TargetTriggerScript,  ITargetTriggerSc
 	{
 		int atkRatio = Parameters[(int)MultiShot.Index.DamageRatio];
 		
-		HitTarget(Target, atkRatio, HitReason.Targeting, true);
+		HitTarget(Target, atkRatio, HitReason.Skill, true);
 		
 		AddBuff(Target, "MultiShotAttackDown_Buff", Parameters);
 	}

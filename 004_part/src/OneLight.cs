@@ -17,7 +17,7 @@ public class OneLight : ActorScript, ISkillScript
 	#region Implement ISkillScript
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.Ok : Skill.Condition.NotExistTarget;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 	
 	public Skill.Condition GetAICondition()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using MRAction;
 
 /// <summary>
 /// Stun applied to each enemy entering a OneLight trigger; it freezes the animation, AI and navmesh

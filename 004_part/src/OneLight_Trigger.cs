@@ -1,8 +1,6 @@
 using UnityEngine;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using Command;
-using Effect;
 
 /// <summary>
 /// Short-lived area: enemies are stunned on entry, then hit when the trigger is destroyed after 0.4

@@ -1,8 +1,6 @@
 using UnityEngine;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using Command;
-using Effect;
 
 /// <summary>
 /// Same behaviour as OneLight_Trigger, but the area lasts 1.2 seconds before the damage lands.

@@ -52,7 +52,7 @@ class OneMeteor_Trigger : ActorScript, ITriggerScript
         {
 			// The burn is applied before the impact hit, in the same order for each visitor.
 			AddBuff(visitor, "OneMeteor_Buff", Parameters);
-			HitTarget(visitor, damageRatio, HitReason.Physical, true);
+			HitTarget(visitor, damageRatio, HitReason.Normal, true);
             PlayEffectOnce(visitor, "fx_common_hit_fire_01");
         }
     }

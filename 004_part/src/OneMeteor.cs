@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Command;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -17,7 +16,7 @@ public class OneMeteor : ActorScript, ISkillScript {
 		RepeatTime,
 	}
     public Skill.Condition GetCondition() {
-        return IsTargetInRange(Property.range) ? Skill.Condition.UsableTarget : Skill.Condition.Pursu;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition() {

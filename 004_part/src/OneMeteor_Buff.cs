@@ -43,7 +43,7 @@ public class OneMeteor_Buff : ActorBuffScript, IBuffScript
         // Critical is re-rolled each tick, so ticks can crit independently even though Begin took
         // a non-critical snapshot.
         hitInfo.CalcCritical();
-        hitInfo.hitReason = HitReason.Physical;
+        hitInfo.hitReason = HitReason.Normal;
 		int damageRatio = Parameters[2];
         HitSelf(hitInfo, damageRatio, true);
     }

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Command;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
+using SharedEngine.Tables;
 
 /// <summary>
 /// Raises movement and attack speed for the caster and every friend in range.
@@ -22,8 +22,8 @@ public class PartyGirlBuff : ActorScript, ISkillScript {
     /// buffing itself alone.
     /// </summary>
     public Skill.Condition GetCondition() {
-        var targets = FindFriends(Property.range, TargetSort.Random);
-        return (targets.Length > 0) ? Skill.Condition.UsableTarget : Skill.Condition.Pursu;
+        var targets = FindFriends(Property.range, TargetSort.Invalid);
+        return (targets.Length > 0) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
     public Skill.Condition GetAICondition() {
         return GetCondition();
@@ -71,7 +71,7 @@ public class PartyGirlBuff : ActorScript, ISkillScript {
         AddBuff("PartyGirlBuff_Buff", Property.parameters);
         // The friend list is searched again here, so it can differ from the one checked in
         // GetCondition.
-        var friends = FindFriends(Property.range, TargetSort.Random);
+        var friends = FindFriends(Property.range, TargetSort.Invalid);
         foreach (var friend in friends) {
             AddBuff(friend, "PartyGirlBuff_Buff", Property.parameters); 
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using AI;
 
 /// <summary>
 /// Single-target-gated skill that releases a trigger damaging every enemy it passes through.
@@ -23,7 +22,7 @@ public class PenetrateShot : ActorScript, ISkillScript
     {
         // True only when the current target is in range. Otherwise HasTarget is reported instead
         // of a refusal.
-        return IsTargetInRange(Property.range) ? Skill.Condition.True : Skill.Condition.HasTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
     public Skill.Condition GetAICondition()
     {
@@ -113,7 +112,7 @@ class PenetrateShot_Trigger : ActorScript, ITriggerScript
         // Damage happens on entry, so each enemy is hit once per entry rather than on a repeat
         // timer.
         var damageRatio = Parameters[0];
-        HitTarget(visitor, damageRatio, HitReason.Physical, true);
+        HitTarget(visitor, damageRatio, HitReason.Normal, true);
     }
     public void OnLeave(GameObject visitor) { }
     public void OnRepeat(GameObject[] visitors) { }

@@ -35,11 +35,11 @@ public class PerishTogether: ActorScript, ISkillScript {
 	}
 
 	public Skill.Condition GetCondition() {
-		return Skill.Condition.Ready;
+		return Skill.Condition.Available;
 	}
 	
 	public Skill.Condition GetAICondition() {
-		return Skill.Condition.Target;
+		return Skill.Condition.Available;
 	}
 
 	public void Begin() {

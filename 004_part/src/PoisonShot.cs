@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using AI;
 
 /// <summary>
 /// Ranged shot that damages on arrival and leaves a damage-over-time buff.
@@ -24,7 +23,7 @@ public class PoisonShot : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.True : Skill.Condition.HasTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
     public Skill.Condition GetAICondition()
     {
@@ -119,7 +118,7 @@ public class PoisonShot_Buff : ActorBuffScript, IBuffScript
         if (IsDead()) return;
 
         hitInfo.CalcCritical();
-        hitInfo.hitReason = HitReason.Physical;
+        hitInfo.hitReason = HitReason.Normal;
 		// Index 3 is BuffDamageRatio, separate from the arrival damage at index 0.
 		int damageRatio = Parameters[3];
         HitSelf(hitInfo, damageRatio, true);
@@ -183,7 +182,7 @@ public class PoisonShot_TargetTrigger : TargetTriggerScript, ITargetTriggerScrip
 
 		int damageRatio = Parameters[0];
         PlayEffectOnce(Target.gameObject, HitEffect2);
-        HitTarget(Target, damageRatio, HitReason.Physical, true);
+        HitTarget(Target, damageRatio, HitReason.Normal, true);
         PlaySound(HitSound);
 		// The poison is added after the direct hit and receives the full parameter array.
 		AddBuff(Target, "PoisonShot_Buff", Parameters);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using AI;
 
 /// <summary>
 /// Heals the lowest-health friend in range by launching a trigger that heals on arrival.
@@ -29,9 +28,9 @@ public class PotionHeal : ActorScript, ISkillScript
         foreach (MRCharacter friend in friends)
         {
             if (friend.Status.HP < friend.Status.MaxHP * 0.9f)
-                return Skill.Condition.True;
+                return Skill.Condition.Available;
         }
-        return Skill.Condition.HasTarget;
+        return Skill.Condition.NoTarget;
     }
     public Skill.Condition GetAICondition()
     {
@@ -69,7 +68,7 @@ public class PotionHeal : ActorScript, ISkillScript
     {
         // Friends are sorted low health first and picked before the wind-up, so the heal goes to
         // whoever was lowest at cast start.
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.lowHealth);
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.HP);
         // Launch height is read from parameters[2] and added to the caster's y, e.g. 3 puts the
         // trigger 3 units up.
         int triggerPosition = Property.parameters[2];
@@ -139,6 +138,6 @@ public class PotionHeal_TargetTrigger : TargetTriggerScript, ITargetTriggerScrip
         PlayEffectOnce(Target.gameObject, "fx_common_buff_heal_01");
         PlaySound("sfx_common_heal_01");
 		int atkRatio = Parameters[0];
-        HealTarget(Target, HealType.AtkRatio, atkRatio);
+        HealTarget(Target, HealType.Atk, atkRatio);
     }
 }

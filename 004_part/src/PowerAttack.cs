@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using AI;
 
 /// <summary>
 /// Single heavy hit on the current target after a wind-up.
@@ -21,7 +20,7 @@ public class PowerAttack : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.True : Skill.Condition.HasTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
     public Skill.Condition GetAICondition()
     {
@@ -75,7 +74,7 @@ public class PowerAttack : ActorScript, ISkillScript
 		
 		// Hit, effect and hit sound all follow the damage only when both checks pass.
 		int damageRatio = Property.parameters[(int)Index.DamageRatio];
-        HitTarget(currenttarget, damageRatio, HitReason.Physical, true);
+        HitTarget(currenttarget, damageRatio, HitReason.Normal, true);
         PlayEffectOnce(currenttarget.gameObject, Property.applyFX);
 		PlaySound(Actor.HitSound);
     }
@@ -121,6 +120,6 @@ public class PowerAttack_TargetTrigger : TargetTriggerScript, ITargetTriggerScri
 		// Target is used without a null check here, unlike the other target triggers, which return
 		// early when it is null.
 		int damageRatio = Parameters[0];
-        HitTarget(Target, damageRatio, HitReason.Physical, true);
+        HitTarget(Target, damageRatio, HitReason.Normal, true);
     }
 }

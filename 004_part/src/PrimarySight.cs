@@ -34,14 +34,14 @@ public class PrimarySight: ActorScript, ISkillScript {
 	}
 
 	public Skill.Condition GetCondition() {
-		return Skill.Condition.Ready;
+		return Skill.Condition.Available;
 	}
 	
 	/// <summary>
 	/// The player may cast freely, but the AI waits until a target is in range.
 	/// </summary>
 	public Skill.Condition GetAICondition() {
-		return IsTargetInRange(Property.range) ? Skill.Condition.Ready : Skill.Condition.NoTarget;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public void Begin() {

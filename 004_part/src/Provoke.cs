@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using AI;
 
 /// <summary>
 /// Forces nearby enemies to target the caster.
@@ -23,7 +22,7 @@ public class Provoke : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         // Usability is gated on Property.range, though the pull radius below is a fixed 15 units.
-        return IsTargetInRange(Property.range) ? Skill.Condition.True : Skill.Condition.HasTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
     public Skill.Condition GetAICondition()
     {
@@ -67,7 +66,7 @@ public class Provoke : ActorScript, ISkillScript
         // A caster who dies during the wind-up provokes no one.
         if (IsDead()) yield break;
         // The radius is fixed at 15 and does not follow Property.range.
-        MRCharacter[] enemies = FindEnemies(15f, TargetSort.randomClose, true, -1);
+        MRCharacter[] enemies = FindEnemies(15f, TargetSort.Invalid, true, -1);
 
         foreach (MRCharacter enemy in enemies)
         {

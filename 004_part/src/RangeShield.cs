@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -24,7 +23,7 @@ public class RangeShield : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         // Requires a target in range even though the buff is applied to the caster itself.
-        return IsTargetInRange(Property.range) ? Skill.Condition.ABLE : Skill.Condition.CASTING;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

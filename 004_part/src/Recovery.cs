@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Tables;
-using AI;
 
 /// <summary>
 /// Heals the lowest-health friend at once and then adds a heal-over-time buff to the same friend.
@@ -24,16 +23,16 @@ public class Recovery : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.lowHealth);
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.HP);
 
         foreach (MRCharacter friend in friends)
         {
             // Usable if any friend in range is below full health, however slightly, unlike
             // PotionHeal's 90% cut-off.
             if (friend.Status.HP < friend.Status.MaxHP)
-                return Skill.Condition.True;
+                return Skill.Condition.Available;
         }
-        return Skill.Condition.HasTarget;
+        return Skill.Condition.NoTarget;
     }
     public Skill.Condition GetAICondition()
     {
@@ -70,7 +69,7 @@ public class Recovery : ActorScript, ISkillScript
     {
         // Target list taken before the wind-up. friends[0] is the lowest-health friend at cast
         // start and must exist.
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.lowHealth);
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.HP);
         PlayEffectOnce(Property.castingFX);
         PlaySound(Property.castingSFX);
 
@@ -85,7 +84,7 @@ public class Recovery : ActorScript, ISkillScript
         int atkRatio = Property.parameters[(int)Index.AtkRatio];
         // The immediate heal uses AtkRatio. The buff's per-tick heal uses the separate
         // BuffDamageRatio.
-        HealTarget(friends[0], HealType.AtkRatio, atkRatio);
+        HealTarget(friends[0], HealType.Atk, atkRatio);
         PlayEffectOnce(friends[0].gameObject, Property.applyFX);
         AddBuff(friends[0], "Recovery_Buff", Property.parameters);
     }
@@ -112,7 +111,7 @@ public class Recovery_Buff : ActorBuffScript, IBuffScript
         // Heal amount is computed once from the caster's status when the buff starts. Later stat
         // changes do not alter the ticks.
         var buffDamageRatio = Parameters[(int)Recovery.Index.BuffDamageRatio];
-        healInfo = caster.Status.GetHealInfo(HealType.AtkRatio, buffDamageRatio);
+        healInfo = caster.Status.GetHealInfo(HealType.Atk, buffDamageRatio);
         // The caster is recorded as the healer on the shared heal info used by every tick.
         healInfo.healer = caster;
     }

@@ -37,11 +37,11 @@ public class RedAlert: ActorScript, ISkillScript {
 	}
 
 	public Skill.Condition GetCondition() {
-		return Skill.Condition.Ready;
+		return Skill.Condition.Available;
 	}
 	
 	public Skill.Condition GetAICondition() {
-		return IsTargetInRange(Property.range) ? Skill.Condition.Ready : Skill.Condition.NoTarget;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public void Begin() {

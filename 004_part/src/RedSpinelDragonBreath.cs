@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 using SharedEngine.Tables;
 
 public class RedSpinelDragonBreath : ActorScript, ISkillScript {
@@ -13,7 +12,7 @@ public class RedSpinelDragonBreath : ActorScript, ISkillScript {
     }
 
     #region ISkillScript implementation
-    public Skill.Condition GetCondition() { return Skill.Condition.OFFENSE; }
+    public Skill.Condition GetCondition() { return Skill.Condition.Available; }
     public Skill.Condition GetAICondition() { return GetCondition(); }
     public SkillProperty Property { get; set; }
     public MRCharacter Caster { set { SetOwner(value); } }
@@ -51,7 +50,7 @@ public class RedSpinelDragonBreath : ActorScript, ISkillScript {
 
         // The name of FindEnemies aside, its results receive the attack buff. The description of
         // this skill says the breath boosts allies.
-        var enemys = FindEnemies(100, TargetSort.NEAREST);
+        var enemys = FindEnemies(100, TargetSort.Distance);
         foreach (var enemy in enemys) {
             AddBuff(enemy, "RedSpinelDragon_Buff_01", Property.parameters);
         }
@@ -150,7 +149,7 @@ public class RedSpinelDragonBreath_Trigger02 : ActorScript, ITriggerScript {
     public bool IsDestroyAtMaxVisitor { get { return false; } }
     public float LifeTime { get { return 4.0f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.0f; } }
     public float DelayTime { get { return 0.0f; } }
 
@@ -183,7 +182,7 @@ public class RedSpinelDragonBreath_Trigger03 : ActorScript, ITriggerScript {
     public bool IsDestroyAtMaxVisitor { get { return false; } }
     public float LifeTime { get { return 4.0f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.0f; } }
     public float DelayTime { get { return 0.0f; } }
     
@@ -220,7 +219,7 @@ public class RedSpinelDragonBreath_Trigger : ActorScript, ITriggerScript {
     /// </summary>
     public float LifeTime { get { return 0.01f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.5f; } }
     public float DelayTime { get { return 0.0f; } }
 
@@ -248,12 +247,12 @@ public class RedSpinelDragonBreath_Trigger : ActorScript, ITriggerScript {
             // Visitors without a Character component, such as towers, are always damaged. The
             // one-hit limit applies only to characters.
             if (characterCount == 0) {
-                HitTarget(visitor, damageRatio, HitReason.BUFF);
+                HitTarget(visitor, damageRatio, HitReason.Skill);
                 ++characterCount;
             }
         } else {
             // 타워 처리
-            HitTarget(visitor, damageRatio, HitReason.BUFF);
+            HitTarget(visitor, damageRatio, HitReason.Skill);
         }
         
         PlayEffectOnce(visitor, "fx_common_hit_fire_01");
@@ -285,7 +284,7 @@ public class RedSpinelDragonBreath_Trigger01 : ActorScript, ITriggerScript {
     public bool IsDestroyAtMaxVisitor { get { return false; } }
     public float LifeTime { get { return 4.0f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.0f; } }
     public float DelayTime { get { return 0.0f; } }
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using SharedEngine.Game;
 using SharedEngine.Command;
-using MRShared;
 using SharedEngine.Tables;
 
 public class RedSpinelDragonMeteor : ActorScript, ISkillScript {
@@ -13,7 +12,7 @@ public class RedSpinelDragonMeteor : ActorScript, ISkillScript {
     }
 
     #region ISkillScript implementation
-    public Skill.Condition GetCondition() { return Skill.Condition.OFFENSE; }
+    public Skill.Condition GetCondition() { return Skill.Condition.Available; }
     public Skill.Condition GetAICondition() { return GetCondition(); }
     public SkillProperty Property { get; set; }
     public MRCharacter Caster { set { SetOwner(value); } }
@@ -97,7 +96,7 @@ public class RedSpinelDragonMeteor_Trigger : ActorScript, ITriggerScript {
     public bool IsDestroyAtMaxVisitor { get { return false; } }
     public float LifeTime { get { return 1.3f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.0f; } }
     /// <summary>
     /// Unlike the green version this trigger has no delay, so the warning and meteor effects start
@@ -139,7 +138,7 @@ public class RedSpinelDragonMeteor_Trigger : ActorScript, ITriggerScript {
         Vector3 pos = Vector3.zero;
         pos.z = -1.0f;
         foreach (GameObject visitor in visitors) {
-            HitTarget(visitor, damageRatio, HitReason.BUFF);
+            HitTarget(visitor, damageRatio, HitReason.Skill);
             
             // 쓰러진 상태로 넣어준다.
             SetTargetAction(visitor, "Down");

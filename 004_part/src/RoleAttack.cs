@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -30,7 +29,7 @@ public class RoleAttack : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         // Fixed search radius of 100, ignoring Property.range.
-        MRCharacter[] targets = FindEnemies(100f, TargetSort.NEAREST, true);
+        MRCharacter[] targets = FindEnemies(100f, TargetSort.Distance, true);
         foreach (MRCharacter target in targets)
         {
             if (target is Character)
@@ -38,11 +37,11 @@ public class RoleAttack : ActorScript, ISkillScript
                 // The condition check also sets the target as a side effect, and Coroutine relies
                 // on it.
                 Actor.TargetCharacter = target;
-                return Skill.Condition.ABLE;
+                return Skill.Condition.Available;
             }
         }
 
-        return Skill.Condition.CASTING;
+        return Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

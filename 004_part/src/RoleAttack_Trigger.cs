@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Game;
 using UnityEngine;
@@ -18,7 +17,7 @@ internal class RoleAttack_Trigger : ActorScript, ITriggerScript
     public bool IsDestroyAtMaxVisitor { get { return false; } }
     public float LifeTime { get { return 0.5f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.2f; } }
     public float DelayTime { get { return 0f; } }
 
@@ -41,7 +40,7 @@ internal class RoleAttack_Trigger : ActorScript, ITriggerScript
     {
         // Uses parameter 0 for damage.
         int damageRatio = Parameters[0];
-        HitTarget(visitor, damageRatio, HitReason.SKILL, true);
+        HitTarget(visitor, damageRatio, HitReason.Skill, true);
     }
     public void OnLeave(GameObject visitor)
     {
@@ -57,7 +56,7 @@ internal class RoleAttack_Trigger : ActorScript, ITriggerScript
             MRCharacter mcharacter = visitor.GetComponent<MRCharacter>();
             if (mcharacter.IsDead)
                 continue;
-            HitTarget(mcharacter, damageRatio, HitReason.SKILL, true);
+            HitTarget(mcharacter, damageRatio, HitReason.Skill, true);
         }
     }
     public void OnDestroy(GameObject[] visitors)

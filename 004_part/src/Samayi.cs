@@ -24,7 +24,7 @@ public class Samayi : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.SUCCEEDED;
+        return Skill.Condition.Available;
     }
 
     /// <summary>
@@ -32,17 +32,17 @@ public class Samayi : ActorScript, ISkillScript
     /// </summary>
     public Skill.Condition GetAICondition()
     {
-        MRCharacter[] targets = FindFriends(Property.range, TargetSort.NONE, false);
+        MRCharacter[] targets = FindFriends(Property.range, TargetSort.Invalid, false);
 
         foreach (var target in targets)
         {
             if (target.Status.HP < target.Status.MaxHP * 1f)
             {
-                return Skill.Condition.SUCCEEDED;
+                return Skill.Condition.Available;
             }
         }
 
-        return Skill.Condition.FAILED_BEHAVIOR;
+        return Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property
@@ -105,11 +105,11 @@ public class Samayi : ActorScript, ISkillScript
         // receives.
         int atkRatio = Property.parameters[(int)Index.HealRatio];
 
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.NONE, false);
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Invalid, false);
 
         foreach (var friend in friends)
         {
-            HealTarget(friend, HealType.HP, atkRatio);
+            HealTarget(friend, HealType.MaxHP, atkRatio);
 
             AddBuff(friend, "Samayi_Buff", Property.parameters);
 

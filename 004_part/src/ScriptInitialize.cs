@@ -4,7 +4,6 @@ using Shared.UnityDebug;
 using SharedEngine.Game;
 using SharedEngine.Command;
 
-using MRShared;
 
 /// <summary>
 /// Static factories that turn table names into script instances by reflection; Awake installs them

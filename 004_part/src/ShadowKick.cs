@@ -40,7 +40,7 @@ public class ShadowKick: ActorScript, ISkillScript {
 	}
 
 	public Skill.Condition GetCondition() {
-		return IsTargetInRange(Property.range) ? Skill.Condition.Ready : Skill.Condition.NoTarget;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 	
 	public Skill.Condition GetAICondition() {

@@ -21,7 +21,7 @@ public class SheepBomb : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         return IsTargetInRange(Property.range) ?
-            Skill.Condition.SUCCEEDED : Skill.Condition.FAILED_BEHAVIOR;
+            Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

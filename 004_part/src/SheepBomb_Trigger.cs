@@ -48,7 +48,7 @@ class SheepBomb_Trigger : ActorScript, ITriggerScript
 
     public Relation Relation
     {
-        get { return Relation.ENEMY; }
+        get { return Relation.Enemy; }
     }
 
     public float RepeatTime
@@ -102,7 +102,7 @@ class SheepBomb_Trigger : ActorScript, ITriggerScript
 
         // Damage first, then the knockdown state and a short down time, then the move that carries
         // out the knockback.
-        HitTarget(visitor, damageRatio, HitReason.SKILL, true);
+        HitTarget(visitor, damageRatio, HitReason.Skill, true);
         SetTargetAction(visitor, "Down");
         SetTargetDownTime(visitor, 0.1f);
 

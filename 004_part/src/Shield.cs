@@ -19,13 +19,13 @@ public class Shield : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.SUCCEEDED;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()
     {
         return IsTargetInRange(Property.range) ?
-            Skill.Condition.SUCCEEDED : Skill.Condition.FAILED_BEHAVIOR;
+            Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property
@@ -87,7 +87,7 @@ public class Shield : ActorScript, ISkillScript
 
         // Nearest friends first, so when more are in range the farthest ones get no barrier.
         MRCharacter[] friends = FindFriends(
-            Property.range, TargetSort.DIS_NEAR, true, targetCount - 1);
+            Property.range, TargetSort.Distance, true, targetCount - 1);
 
         foreach (var friend in friends)
         {

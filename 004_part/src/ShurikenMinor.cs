@@ -4,9 +4,7 @@ using SharedEngine;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 using SharedEngine.Command;
-using SharedEngine.Database;
 using SharedEngine.Network;
-using SharedEngine.Type;
 
 public class ShurikenMinor : ActorScript, ISkillScript
 {
@@ -26,7 +24,7 @@ public class ShurikenMinor : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.TARGETING : Skill.Condition.TARGETING_LOS;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()

@@ -6,7 +6,6 @@ using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
 
-using MRShared;
 
 /// <summary>
 /// Skill that hits the current target, then reappears at alternating side offsets and strikes again
@@ -29,7 +28,7 @@ public class ShurikenMultiple : ActorScript, ISkillScript
     {
         // Inside range the skill may attack; outside it the caster is directed toward the target
         // instead.
-        return IsTargetInRange(Property.range) ? Skill.Condition.AttackTarget : Skill.Condition.AruguTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

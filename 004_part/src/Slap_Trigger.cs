@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Game;
 using UnityEngine;
@@ -20,7 +19,7 @@ internal class Slap_Trigger : ActorScript, ITriggerScript
     public bool IsDestroyAtMaxVisitor { get { return false; } }
     public float LifeTime { get { return 0.5f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0f; } }
     public float DelayTime { get { return 0f; } }
 
@@ -42,7 +41,7 @@ internal class Slap_Trigger : ActorScript, ITriggerScript
         Vector3 back = Vector3.zero;
         back.z = -1f;
         PlaySound("sfx_common_sword2h_attack_01");
-        HitTarget(visitor, damageRatio, HitReason.SKILL, true);
+        HitTarget(visitor, damageRatio, HitReason.Skill, true);
         // Faces the visitor toward the caster so the local back push moves it away.
         visitor.transform.forward = Actor.transform.position - visitor.transform.position;
         // Pushes over 0.3 seconds.

@@ -1,11 +1,9 @@
-using GameEvent;
 using SharedEngine;
 using SharedEngine.Command;
 using UnityEngine;
 using System.Collections.Generic;
 
 using Proto = Shared;
-using Rule = MR.RuleManager;
 
 /// <summary>
 /// Melee skill that hits every enemy within 10 units, then knocks each one down and pushes it back.
@@ -17,9 +15,9 @@ public class Slash : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         if (IsTargetInRange(Property.range) == false)
-            return Skill.Condition.TargetNotInRange;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.Success;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

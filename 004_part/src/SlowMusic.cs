@@ -4,9 +4,7 @@ using SharedEngine;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 using SharedEngine.Command;
-using SharedEngine.Database;
 using SharedEngine.Network;
-using SharedEngine.Type;
 
 public class SlowMusic : ActorScript, ISkillScript
 {
@@ -26,7 +24,7 @@ public class SlowMusic : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.TARGETING : Skill.Condition.TARGETING_LOS;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition()
@@ -73,7 +71,7 @@ public class SlowMusic : ActorScript, ISkillScript
 			yield break;
 
 		// Only enemies within the skill's range are considered.
-		MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.ARCHER, true, -1, new MRCharacter[0]);
+		MRCharacter[] enemies = FindEnemies(Property.range, TargetSort.Battle, true, -1, new MRCharacter[0]);
 
 		foreach(MRCharacter enemy in enemies)
 		{

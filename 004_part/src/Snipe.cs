@@ -6,7 +6,6 @@ using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
 
-using MRShared;
 
 /// <summary>
 /// Single long-range shot. A line effect links weapon and target during wind-up, then a target
@@ -25,7 +24,7 @@ public class Snipe : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.AttackTarget : Skill.Condition.AruguTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

@@ -5,9 +5,7 @@ using SharedEngine;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 using SharedEngine.Command;
-using SharedEngine.Database;
 using SharedEngine.Network;
-using SharedEngine.Type;
 
 public class SpiritRapping : ActorScript, ISkillScript
 {
@@ -29,12 +27,12 @@ public class SpiritRapping : ActorScript, ISkillScript
 	public Skill.Condition GetCondition()
 	{
 		// A caster always gets TARGETING, while the AI also checks whether the target is in range.
-		return Skill.Condition.TARGETING;
+		return Skill.Condition.Available;
 	}
 
 	public Skill.Condition GetAICondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.TARGETING : Skill.Condition.TARGETING_LOS;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public int AnimationCount

@@ -20,7 +20,7 @@ public class SpiritRappingM : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.SUCCEEDED;
+        return Skill.Condition.Available;
     }
 
     /// <summary>
@@ -30,7 +30,7 @@ public class SpiritRappingM : ActorScript, ISkillScript
     public Skill.Condition GetAICondition()
     {
         return IsTargetInRange(Property.range) ?
-            Skill.Condition.SUCCEEDED : Skill.Condition.FAILED_BEHAVIOR;
+            Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property

@@ -6,7 +6,6 @@ using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
 
-using MRShared;
 
 /// <summary>
 /// Turret that, at each repeat, sends a heal to the lowest-HP wounded friend within 15 units and
@@ -74,7 +73,7 @@ internal class StickyTurret_TimeTrigger : ActorScript, ITimeTriggerScript
     {
         // Friends are fetched sorted lowest HP first, so the first one that passes the checks is
         // the most hurt.
-        m_targets = FindFriends(100.0f, TargetSort.HP_LOW_FIRST, false);
+        m_targets = FindFriends(100.0f, TargetSort.HP, false);
 
         foreach(MRCharacter target in m_targets)
         {
@@ -145,12 +144,12 @@ public class StickyTurret : ActorScript, ISkillScript
      
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.AttackTarget;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()
     {
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.NEAR_FIRST, false);
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Distance, false);
 
         foreach(MRCharacter friend in friends)
         {
@@ -158,11 +157,11 @@ public class StickyTurret : ActorScript, ISkillScript
             // damage does not trigger it.
             if(friend.Status.HP < friend.Status.MaxHP * 0.99f)
             {
-                return Skill.Condition.AttackTarget;
+                return Skill.Condition.Available;
             }
         }
 
-        return Skill.Condition.AruguTarget;
+        return Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property
@@ -291,7 +290,7 @@ public class StickyTurret_TargetTrigger : TargetTriggerScript, ITargetTriggerScr
         // This parameter slot is used as the heal amount, despite its name.
         int heal = Parameters[(int)StickyTurret.Index.DamageRaio];
 
-        HealTarget(Target, HealType.NORMAL, heal);
+        HealTarget(Target, HealType.Atk, heal);
 
         PlayEffectOnce(Target.gameObject, "fx_pc_mechanic_stickyterret_hit_01");
         PlaySound("sfx_pc_mechanic_stickyturret_02");

@@ -6,7 +6,6 @@ using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
 
-using MRShared;
 
 /// <summary>
 /// Skill that grants the caster a timed attack-speed and move-speed buff after the start time.
@@ -26,14 +25,14 @@ public class StimPack : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.AttackTarget;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()
     {
         // The player may always cast. The AI waits until its target is in range, so the boost is
         // used for combat.
-        return IsTargetInRange(Property.range) ? Skill.Condition.AttackTarget : Skill.Condition.AruguTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property

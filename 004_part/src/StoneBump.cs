@@ -1,4 +1,3 @@
-using GameEvent;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -7,7 +6,6 @@ using System;
 using System.Collections.Generic;
 
 using Proto = Shared;
-using Rule = MR.RuleManager;
 
 /// <summary>
 /// Casts a line of five damage zones that spread out from the caster, one every half second.
@@ -24,9 +22,9 @@ public class StoneBump : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         if (IsTargetInRange(Property.range) == false)
-            return Skill.Condition.TargetNotInRange;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.Success;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

@@ -18,13 +18,13 @@ public class StoneReflector : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.SUCCEEDED;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()
     {
         return IsTargetInRange(Property.range) ?
-            Skill.Condition.SUCCEEDED : Skill.Condition.FAILED_BEHAVIOR;
+            Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property
@@ -73,7 +73,7 @@ public class StoneReflector : ActorScript, ISkillScript
 
         // The taunt radius is fixed at 15 rather than Property.range, and the taunt happens before
         // the wait, so it lands even if the caster dies during startTime.
-        MRCharacter[] enemies = FindEnemies(15f, TargetSort.NONE, true);
+        MRCharacter[] enemies = FindEnemies(15f, TargetSort.Invalid, true);
 
         foreach (var enemy in enemies)
         {

@@ -81,7 +81,7 @@ public class StoneReflector_Buff : ActorBuffScript, IBuffScript
         int damageRatio = Parameters[(int)StoneReflector.Index.DamageRatio];
 
         // The incoming hitInfo is left as it is; the reflection is a separate hit on top of it.
-        HitTarget(hitInfo.attacker, damageRatio, HitReason.SKILL, false);
+        HitTarget(hitInfo.attacker, damageRatio, HitReason.Skill, false);
 
         ShowEffect(damageRatio);
     }

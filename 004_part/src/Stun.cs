@@ -20,7 +20,7 @@ public class Stun : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         return IsTargetInRange(Property.range) ?
-            Skill.Condition.SUCCEEDED : Skill.Condition.FAILED_BEHAVIOR;
+            Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()
@@ -93,7 +93,7 @@ public class Stun : ActorScript, ISkillScript
 
         int damageRatio = Property.parameters[(int)Index.DamageRatio];
 
-        HitTarget(currentTarget, damageRatio, HitReason.SKILL, true);
+        HitTarget(currentTarget, damageRatio, HitReason.Skill, true);
 
         PlaySound(Actor.HitSound);
 

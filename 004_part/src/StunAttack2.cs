@@ -1,4 +1,3 @@
-using GameEvent;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -6,7 +5,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Proto = Shared;
-using Rule = MR.RuleManager;
 
 /// <summary>
 /// Same as StunAttack, except the zone is dropped on the caster's current target instead of a
@@ -19,9 +17,9 @@ public class StunAttack2 : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         if (IsTargetInRange(Property.range) == false)
-            return Skill.Condition.TargetNotInRange;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.Success;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

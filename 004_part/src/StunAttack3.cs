@@ -1,11 +1,9 @@
-using GameEvent;
 using SharedEngine;
 using SharedEngine.Command;
 using UnityEngine;
 using System.Collections.Generic;
 
 using Proto = Shared;
-using Rule = MR.RuleManager;
 
 /// <summary>
 /// Stun skill whose zone is placed by the trigger's own default position, with no explicit position
@@ -18,9 +16,9 @@ public class StunAttack3 : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         if (IsTargetInRange(Property.range) == false)
-            return Skill.Condition.TargetNotInRange;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.Success;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

@@ -1,11 +1,9 @@
-using GameEvent;
 using SharedEngine;
 using SharedEngine.Command;
 using UnityEngine;
 using System.Collections.Generic;
 
 using Proto = Shared;
-using Rule = MR.RuleManager;
 
 /// <summary>
 /// Summons two monsters after the wind-up, both running the scout-around AI.
@@ -17,9 +15,9 @@ public class SummonLizard : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         if (IsTargetInRange(Property.range) == false)
-            return Skill.Condition.TargetNotInRange;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.Success;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

@@ -20,13 +20,13 @@ public class Sunce : ActorScript, ISkillScript
 	{
 		// The skill is usable while any friend is in range; the list's order does not matter here,
 		// only its length.
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.SortType_Random, true, -1);
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.Invalid, true, -1);
 		if (friends.Length != 0)
 		{
-			return Skill.Condition.SkillEnable;
+			return Skill.Condition.Available;
 		}
 
-		return Skill.Condition.NoReason;
+		return Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition() { return GetCondition(); }

@@ -6,7 +6,6 @@ using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
 
-using MRShared;
 
 /// <summary>
 /// Taunt that pulls enemies within 15 units onto the caster, then buffs attack for the caster and
@@ -26,23 +25,23 @@ public class SupremeCommander : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.AttackTarget;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()
     {
         // The AI casts only when some friend in range is currently being attacked.
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.NEAR_FIRST, true, -1, Actor);
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Distance, true, -1, Actor);
 
         foreach(MRCharacter friend in friends)
         {
             if(friend.Attackers.Length > 0)
             {
-                return Skill.Condition.AttackTarget;
+                return Skill.Condition.Available;
             }
         }
 
-        return Skill.Condition.AruguTarget;
+        return Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property
@@ -100,7 +99,7 @@ public class SupremeCommander : ActorScript, ISkillScript
 
         // The taunt happens before the start delay, so enemies switch target even if the caster
         // dies during the wind-up.
-        MRCharacter[] enemies = FindEnemies(15.0f, TargetSort.NEAR_FIRST);
+        MRCharacter[] enemies = FindEnemies(15.0f, TargetSort.Distance);
 
         foreach (MRCharacter enemy in enemies)
         {
@@ -125,7 +124,7 @@ public class SupremeCommander : ActorScript, ISkillScript
 
         AddBuff("SupremeCommander_Buff", Property.parameters);
 
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.FAR_FIRST, true, -1, Actor);
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Distance | TargetSort.Inverse, true, -1, Actor);
 
         foreach (MRCharacter friend in friends)
         {

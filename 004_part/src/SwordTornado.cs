@@ -6,7 +6,6 @@ using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
 
-using MRShared;
 
 /// <summary>
 /// Short-lived area that hits each target once on entry. The 0.1 s lifetime makes each trigger a
@@ -61,7 +60,7 @@ internal class SwordTornado_Trigger : ActorScript, ITriggerScript
 
     public Relation Relation
     {
-        get { return SharedEngine.Game.Relation.TARGET; }
+        get { return SharedEngine.Game.Relation.Enemy; }
     }
 
     public float RepeatTime
@@ -131,12 +130,12 @@ public class SwordTornado : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.AttackTarget;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.AttackTarget : Skill.Condition.AruguTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public SkillProperty Property
@@ -192,7 +191,7 @@ public class SwordTornado : ActorScript, ISkillScript
         PlayEffectOnce(Property.castingFX);
         PlaySound(Property.castingSFX);
 
-        MRCharacter[] enemies = FindEnemies(15.0f, TargetSort.NEAR_FIRST);
+        MRCharacter[] enemies = FindEnemies(15.0f, TargetSort.Distance);
 
         foreach (MRCharacter enemy in enemies)
         {

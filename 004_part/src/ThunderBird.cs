@@ -6,7 +6,6 @@ using SharedEngine.Tables;
 using SharedEngine.Game;
 using SharedEngine.Command;
 
-using MRShared;
 
 /// <summary>
 /// First lightning impact: a 0.8 s area that hits entrants with a fixed ratio of 50.
@@ -59,7 +58,7 @@ internal class ThunderBird_Trigger01 : ActorScript, ITriggerScript
 
     public Relation Relation
     {
-        get { return SharedEngine.Game.Relation.TARGET; }
+        get { return SharedEngine.Game.Relation.Enemy; }
     }
 
     public float RepeatTime
@@ -161,7 +160,7 @@ internal class ThunderBird_Trigger02 : ActorScript, ITriggerScript
 
     public Relation Relation
     {
-        get { return SharedEngine.Game.Relation.TARGET; }
+        get { return SharedEngine.Game.Relation.Enemy; }
     }
 
     public float RepeatTime
@@ -265,7 +264,7 @@ internal class ThunderBird_RepeatTrigger : ActorScript, ITriggerScript
 
     public Relation Relation
     {
-        get { return SharedEngine.Game.Relation.TARGET; }
+        get { return SharedEngine.Game.Relation.Enemy; }
     }
 
     public float RepeatTime
@@ -356,7 +355,7 @@ public class ThunderBird : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.AttackTarget : Skill.Condition.AruguTarget;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()

@@ -19,7 +19,7 @@ public class ThunderStorm : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {        
-        return Skill.Condition.PossibleAttack;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()
@@ -27,9 +27,9 @@ public class ThunderStorm : ActorScript, ISkillScript
         // The AI walks toward the target until it is within Property.range; player use is always
         // allowed via GetCondition.
         if (false == IsTargetInRange(Property.range))
-            return Skill.Condition.PossibleMove;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.PossibleAttack;
+        return Skill.Condition.Available;
     }
 
     public SkillProperty Property

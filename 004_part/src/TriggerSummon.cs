@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using SharedEngine;
+using SharedEngine.Command;
 using SharedEngine.Game;
 using Shared;
 
@@ -23,7 +24,7 @@ public class TriggerSummon : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.SkillEnable : Skill.Condition.NoReason;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition() { return GetCondition(); }

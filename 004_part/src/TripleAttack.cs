@@ -27,7 +27,7 @@ public class TripleAttack : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.SkillEnable : Skill.Condition.NoReason;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 	public Skill.Condition GetAICondition() { return GetCondition(); }
 

@@ -26,14 +26,14 @@ public class VitaReflector : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.SkillEnable;
+		return Skill.Condition.Available;
 	}
 	/// <summary>
 	/// The AI waits for a target in range so the buff is not spent with nothing to reflect.
 	/// </summary>
 	public Skill.Condition GetAICondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.SkillEnable : Skill.Condition.NoReason;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public void Begin() { }

@@ -26,11 +26,11 @@ public class VitaUnbeatable : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		return Skill.Condition.SkillEnable;
+		return Skill.Condition.Available;
 	}
 	public Skill.Condition GetAICondition()
 	{
-		return IsTargetInRange(Property.range) ? Skill.Condition.SkillEnable : Skill.Condition.NoReason;
+		return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
 	}
 
 	public void Begin() { }

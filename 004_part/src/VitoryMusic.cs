@@ -15,15 +15,15 @@ public class VitoryMusic : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return Skill.Condition.PossibleAttack;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()
     {
         if (false == IsTargetInRange(Property.range))
-            return Skill.Condition.PossibleMove;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.PossibleAttack;
+        return Skill.Condition.Available;
     }
 
     public SkillProperty Property
@@ -77,7 +77,7 @@ public class VitoryMusic : ActorScript, ISkillScript
             yield break;
 
         // The radius is fixed here rather than taken from Property.range.
-        MRCharacter[] friends = FindFriends(20.0f, TargetSort.None, false);
+        MRCharacter[] friends = FindFriends(20.0f, TargetSort.Invalid, false);
         foreach (MRCharacter friend in friends)
         {
             AddBuff(friend, "VitoryMusic_Buff", Property.parameters);

@@ -28,16 +28,16 @@ public class WaterShield : ActorScript, ISkillScript
 
 	public Skill.Condition GetCondition()
 	{
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.SortType_LowHP, false, -1);
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.HP, false, -1);
 		foreach (MRCharacter friend in friends)
 		{
 			// Cast only when some friend is below 90 percent HP, for example below 900 of 1000.
 			if (friend.Status.HP < friend.Status.MaxHP * 0.9f)
 			{
-				return Skill.Condition.SkillEnable;
+				return Skill.Condition.Available;
 			}
 		}
-		return Skill.Condition.NoReason;
+		return Skill.Condition.NoTarget;
 	}
 	public Skill.Condition GetAICondition() { return GetCondition(); }
 
@@ -67,7 +67,7 @@ public class WaterShield : ActorScript, ISkillScript
 
 		// Targets are chosen after the delay, so HP changes during the cast are taken into
 		// account.
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.SortType_LowHP, false, targetCount);
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.HP, false, targetCount);
 		Transform[] targetTransforms = new Transform[friends.Length];
 		for (int i = 0; i < friends.Length; i++)
 		{
@@ -85,7 +85,7 @@ public class WaterShield : ActorScript, ISkillScript
 			{
 				continue;
 			}
-			HealTarget(friend, HealType.General, damageRatio);
+			HealTarget(friend, HealType.Atk, damageRatio);
 			AddBuff(friend, "WaterShield_Buff", Property.parameters);
 			PlayEffectOnce(friend.gameObject, "fx_common_buff_heal_01");
 			PlaySound(Property.applySFX);

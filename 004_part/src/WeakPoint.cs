@@ -23,9 +23,9 @@ public class WeakPoint : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         if (false == IsTargetInRange(Property.range))
-            return Skill.Condition.PossibleMove;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.PossibleAttack;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

@@ -1,11 +1,9 @@
-using GameEvent;
 using SharedEngine;
 using SharedEngine.Command;
 using UnityEngine;
 using System.Collections.Generic;
 
 using Proto = Shared;
-using Rule = MR.RuleManager;
 
 /// <summary>
 /// Hits the current target, then up to TargetCount - 1 other nearby enemies, for TargetCount in
@@ -18,9 +16,9 @@ public class WhirlWind : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         if (IsTargetInRange(Property.range) == false)
-            return Skill.Condition.TargetNotInRange;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.Success;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

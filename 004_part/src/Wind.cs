@@ -1,4 +1,3 @@
-using GameEvent;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -7,7 +6,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Proto = Shared;
-using Rule = MR.RuleManager;
 
 /// <summary>
 /// Usable only when a friend is in range, yet it slows every enemy within 20 units.
@@ -18,13 +16,13 @@ public class Wind : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        // The range check looks at friends; when none are found it reports TargetNotInRange.
-        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Random, true);
+        // The range check looks at friends; when none are found it reports NoTarget.
+        MRCharacter[] friends = FindFriends(Property.range, TargetSort.Invalid, true);
         
         if(friends.Length > 0)
-            return Skill.Condition.Success;
+            return Skill.Condition.Available;
 
-        return Skill.Condition.TargetNotInRange;
+        return Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()
@@ -57,7 +55,7 @@ public class Wind : ActorScript, ISkillScript
             yield break;
 
         // Random sort with no limit, so every enemy within 20 units gets the buff.
-        MRCharacter[] enemys = FindEnemies(20f, TargetSort.Random);
+        MRCharacter[] enemys = FindEnemies(20f, TargetSort.Invalid);
 
         foreach (MRCharacter enemy in enemys)
             AddBuff(enemy, "Wind_Buff", Property.parameters);

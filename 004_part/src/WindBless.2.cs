@@ -121,9 +121,9 @@ public class WindBless2 : ActorScript, ISkillScript
   {
 		// Any ally in range enables the skill; the result is reported as ENEMY, the same code the
 		// other skills use for "usable".
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.NEAREST, false, -1);
-    if(0 != friends.Length) return Skill.Condition.ENEMY;
-    return Skill.Condition.NONE;
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.Distance, false, -1);
+    if(0 != friends.Length) return Skill.Condition.Available;
+    return Skill.Condition.NoTarget;
   }
 
   public Skill.Condition GetAICondition()
@@ -157,7 +157,7 @@ public class WindBless2 : ActorScript, ISkillScript
 
 		// The caster already has the buff, so allies are capped at targetCount - 1, for example 7
 		// - 1 = 6.
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.INDEX, true, (targetCount-1));
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.Invalid, true, (targetCount-1));
 
     foreach(MRCharacter friend in friends)
       AddBuff(friend, "WindBless2_Buff", Property.parameters);

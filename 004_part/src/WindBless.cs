@@ -28,13 +28,13 @@ public class WindBless : ActorScript, ISkillScript
 	public Skill.Condition GetCondition()
 	{
 		// Usable while any friend is in range.
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.SortType_None, false, -1);
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.Invalid, false, -1);
 		if (friends.Length != 0)
 		{
-			return Skill.Condition.SkillEnable;
+			return Skill.Condition.Available;
 		}
 
-		return Skill.Condition.NoReason;
+		return Skill.Condition.NoTarget;
 	}
 
 	public Skill.Condition GetAICondition() { return GetCondition(); }
@@ -66,7 +66,7 @@ public class WindBless : ActorScript, ISkillScript
 			yield break;
 		}
 		// The caster was already buffed, so one fewer friend is requested.
-		MRCharacter[] friends = FindFriends(Property.range, TargetSort.SortType_Random, true, targetCount-1);
+		MRCharacter[] friends = FindFriends(Property.range, TargetSort.Invalid, true, targetCount-1);
 		foreach (MRCharacter friend in friends)
 		{
 			AddBuff(friend, "WindBless_Buff", Property.parameters);

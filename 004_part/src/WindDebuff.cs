@@ -70,7 +70,7 @@ public class WindDebuff : ActorScript, ISkillScript
 
   public Skill.Condition GetCondition()
   {
-    return IsTargetInRange(Property.range) ? Skill.Condition.ENEMY : Skill.Condition.NONE;
+    return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
   }
 
   public Skill.Condition GetAICondition()
@@ -116,7 +116,7 @@ internal class WindDebuff_Trigger : ActorScript, ITriggerScript
   /// </summary>
   public float		LifeTime		{get { return 100.0f*0.001f; }}
   public int 		MaxVisitorCount	{get { return 0; }}
-  public Relation	Relation		{get { return Relation.ENEMY; }}
+  public Relation	Relation		{get { return Relation.Enemy; }}
   public float		RepeatTime		{get { return 0.0f; }}
   public float		DelayTime		{get { return 0.0f; }}
   

@@ -1,7 +1,6 @@
 using SharedEngine.Game;
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 using Object = UnityEngine.Object;
 
 /// <summary>

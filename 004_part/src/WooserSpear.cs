@@ -30,7 +30,7 @@ public class WooserSpear : ActorScript, ISkillScript
 
   public Skill.Condition GetCondition()
   {
-    return IsTargetInRange(Property.range) ? Skill.Condition.ENEMY : Skill.Condition.NONE;
+    return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
   }
 
   public Skill.Condition GetAICondition()
@@ -79,7 +79,7 @@ internal class WooserSpear_Trigger : ActorScript, ITriggerScript
   /// </summary>
   public float		LifeTime		{get { return Parameters[(int)WooserSpear.Index.LifeTime]/10.0f; }}
   public int 		MaxVisitorCount	{get { return 0; }}
-  public Relation	Relation		{get { return Relation.ENEMY; }}
+  public Relation	Relation		{get { return Relation.Enemy; }}
   public float		RepeatTime		{get { return Parameters[(int) WooserSpear.Index.RefeatTime]/10.0f; }}
   public float		DelayTime		{get { return 0.0f; }}
   
@@ -90,7 +90,7 @@ internal class WooserSpear_Trigger : ActorScript, ITriggerScript
 	public void	OnEnter(GameObject visitor)
 	{
     int damageRatio = Parameters[(int) WooserSpear.Index.DamageRatio];
-		HitTarget(visitor, damageRatio, HitReason.SKILL);
+		HitTarget(visitor, damageRatio, HitReason.Skill);
     PlayEffectOnce(visitor, Actor.HitEffect2);
     PlaySound(Actor.HitSound);
 	}
@@ -109,7 +109,7 @@ internal class WooserSpear_Trigger : ActorScript, ITriggerScript
 		    MRCharacter character = gameObject.GetComponent<MRCharacter>();
         if(character.IsDead) continue;
         
-        HitTarget(gameObject, damageRatio, HitReason.SKILL);
+        HitTarget(gameObject, damageRatio, HitReason.Skill);
         PlayEffectOnce(gameObject, Actor.HitEffect2);
         PlaySound(Actor.HitSound);
 		} 

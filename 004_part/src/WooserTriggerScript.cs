@@ -1,36 +1,10 @@
-using SharedEngine.ModelLogic;
-using SharedEngine.Extension;
 using SharedEngine.Game;
-using SharedEngine.Game.Param;
-using SharedEngine.Const;
-using SharedEngine.MObject;
-using SharedEngine.Game.Scene;
 
 using UnityEngine;
 
-using CMessage;
 
 using Shared;
 
-using SharedEngine.Const;
-
-using SharedEngine.Game.Addon;
-using SharedEngine.Game.Param;
-using SharedEngine.Game.Relic;
-using SharedEngine.Game.Scene;
-using SharedEngine.MObject;
-using SharedEngine.ModelLogic;
-
-using UnityEngine;
-
-using CMessage;
-
-using Shared;
-
-using MRShared;
-
-
-using SharedEngine.Game;
 /// <summary>
 /// Area trigger that hits enemies once on entry and again on every repeat tick, for a fixed
 /// lifetime with no visitor cap.
@@ -132,11 +106,11 @@ class WooserTriggerScript : ActorScript, ITriggerScript
         // regardless.
         if (Actor.HitEffect2.Length > 0)
         {
-            this.EffectPlayer.Play(Actor.HitEffect2, visitor.transform);
+            EffectPlayer.Play(Actor.HitEffect2, visitor.transform);
             this.PlaySound(Actor.HitSound);
         }
         // Each hit is a fixed 30, independent of Parameters.
-        this.HitTarget(visitor, 30, HitReason.Damage, true);
+        this.HitTarget(visitor, 30, HitReason.Normal, true);
     }
 	
 	public void OnLeave(GameObject visitor)
@@ -152,7 +126,7 @@ class WooserTriggerScript : ActorScript, ITriggerScript
 
         foreach (var visitor in visitors)
         {
-            this.HitTarget(visitor, 30, HitReason.Damage, true);
+            this.HitTarget(visitor, 30, HitReason.Normal, true);
             // Unlike OnEnter, repeat ticks play the effect and sound without checking HitEffect2.
             this.PlayEffectOnce(visitor, Actor.HitEffect2);
             this.PlaySound(Actor.HitSound);

@@ -72,7 +72,7 @@ public class Xiahoudun : ActorScript, ISkillScript
 
   public Skill.Condition GetCondition()
   {
-    return IsTargetInRange(Property.range) ? Skill.Condition.ENEMY : Skill.Condition.NONE;
+    return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
   }
 
   public Skill.Condition GetAICondition()
@@ -105,7 +105,7 @@ public class Xiahoudun : ActorScript, ISkillScript
     PlayEffectOnce(Property.applyFX);
 
     if(IsDead()) yield break;
-    MRCharacter[] targets = FindEnemies(6.0f, TargetSort.NEAREST, true, -1);
+    MRCharacter[] targets = FindEnemies(6.0f, TargetSort.Distance, true, -1);
 
     int damageRatio = Property.parameters[(int) Index.DamageRatio];
     // Same value as the buff lifetime, so the hit lands as the freeze ends.
@@ -123,7 +123,7 @@ public class Xiahoudun : ActorScript, ISkillScript
     {
       // Hit and knockdown use the list gathered before the wait, so targets that moved or died in
       // between are still processed.
-      HitTargetCritical(target, damageRatio, HitReason.SKILL);
+      HitTargetCritical(target, damageRatio, HitReason.Skill);
       SetTargetAction(target, "Down");
       SetTargetDownTime(target, 0.5f);
     }
@@ -142,7 +142,7 @@ internal class Xiahoudun_Trigger : ActorScript, ITriggerScript
 
   public float		LifeTime		{get { return Parameters[(int)Xiahoudun.Index.BuffLifeTime]/10.0f; }}
   public int 		MaxVisitorCount	{get { return 0; }}
-  public Relation	Relation		{get { return Relation.ENEMY; }}
+  public Relation	Relation		{get { return Relation.Enemy; }}
   public float		RepeatTime		{get { return 0.0f; }}
   public float		DelayTime		{get { return 0.0f; }}
   
@@ -165,7 +165,7 @@ internal class Xiahoudun_Trigger : ActorScript, ITriggerScript
     
 		foreach(GameObject gameObject in visitors)
 		{
-			HitTarget(gameObject, damageRatio, HitReason.SKILL);
+			HitTarget(gameObject, damageRatio, HitReason.Skill);
       PlayEffectOnce(gameObject, Actor.HitEffect2);
       EnableTargetAI(gameObject);
 		} 

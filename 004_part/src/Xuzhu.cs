@@ -1,4 +1,3 @@
-using GameEvent;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -6,7 +5,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Proto = Shared;
-using Rule = MR.RuleManager;
 
 /// <summary>
 /// Same flow as StunAttack3: a 0.2-second zone that damages and stuns every enemy inside.
@@ -18,9 +16,9 @@ public class Xuzhu : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         if (IsTargetInRange(Property.range) == false)
-            return Skill.Condition.TargetNotInRange;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.Success;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

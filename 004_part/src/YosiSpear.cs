@@ -25,7 +25,7 @@ public class YosiSpear : ActorScript, ISkillScript
 
   public Skill.Condition GetCondition()
   {
-    return IsTargetInRange(Property.range) ? Skill.Condition.ENEMY : Skill.Condition.NONE;
+    return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
   }
 
   public Skill.Condition GetAICondition()
@@ -56,6 +56,6 @@ public class YosiSpear : ActorScript, ISkillScript
     MRUtil.ShakeCamera("strong");
 
 	int damageRatio = Property.parameters[(int) Index.DamageRatio];
-    HitTarget(target, damageRatio, HitReason.SKILL);
+    HitTarget(target, damageRatio, HitReason.Skill);
   }
 }

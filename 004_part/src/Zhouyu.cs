@@ -1,4 +1,3 @@
-using GameEvent;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
@@ -7,7 +6,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Proto = Shared;
-using Rule = MR.RuleManager;
 
 /// <summary>
 /// Spawns two zones at once: the skill's own trigger and t_cm_zhouyu_skill_02, sharing one
@@ -24,9 +22,9 @@ public class Zhouyu : ActorScript, ISkillScript
     public Skill.Condition GetCondition()
     {
         if (IsTargetInRange(Property.range) == false)
-            return Skill.Condition.TargetNotInRange;
+            return Skill.Condition.NoTarget;
 
-        return Skill.Condition.Success;
+        return Skill.Condition.Available;
     }
 
     public Skill.Condition GetAICondition()

@@ -18,7 +18,7 @@ public class AphroditeBless : ActorScript, ISkillScript
 
     public Skill.Condition GetCondition()
     {
-        return IsTargetInRange(Property.range) ? Skill.Condition.Attack : Skill.Condition.Move;
+        return IsTargetInRange(Property.range) ? Skill.Condition.Available : Skill.Condition.NoTarget;
     }
 
     public Skill.Condition GetAICondition()
@@ -58,7 +58,7 @@ public class AphroditeBless : ActorScript, ISkillScript
         PlayEffectOnce(Property.applyFX);
         // Targets are picked before the 0.7 second wait. An enemy that arrives during the wait is
         // skipped, and one that leaves is still buffed.
-        var targets = FindEnemies(15, TargetSort.AscendingHP, true);
+        var targets = FindEnemies(15, TargetSort.HP, true);
 
         yield return SharedEngine.Command.Suspend.Do(0.7f);
         foreach (var target in targets) {

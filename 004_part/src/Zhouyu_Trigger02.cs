@@ -15,7 +15,7 @@ class Zhouyu_Trigger02 : ActorScript, ITriggerScript
     public bool IsDestroyAtMaxVisitor { get { return false; } }
     public float LifeTime { get { return 1.2f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.Ally; } }
+    public Relation Relation { get { return Relation.Friend; } }
     public float RepeatTime { get { return 0f; } }
     public float DelayTime { get { return 0f; } }
 

@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Game;
 using System.Collections.Generic;
@@ -26,7 +25,7 @@ internal class Hachage_Trigger : ActorScript, ITriggerScript
     public bool IsDestroyAtMaxVisitor { get { return true; } }
     public float LifeTime { get { return 1.4f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 0.2f; } }
     public float DelayTime { get { return 0f; } }
 
@@ -37,7 +36,7 @@ internal class Hachage_Trigger : ActorScript, ITriggerScript
         // something else adds to it.
         foreach (GameObject visitor in m_visitors)
         {
-            HitTarget(visitor, Parameters[2], HitReason.SKILL, true);
+            HitTarget(visitor, Parameters[2], HitReason.Skill, true);
         }
     }
     public void OnUpdate() { }
@@ -59,7 +58,7 @@ internal class Hachage_Trigger : ActorScript, ITriggerScript
         {
             PlaySound("sfx_common_hit_blunt_01");
             // Integer division: a ratio of 25 gives 2 per tick, and any ratio below 10 gives 0.
-            HitTarget(visitor, damageRatio / 10, HitReason.SKILL, true);
+            HitTarget(visitor, damageRatio / 10, HitReason.Skill, true);
         }
     }
     public void OnDestroy(GameObject[] visitors)
@@ -76,7 +75,7 @@ internal class Hachage_Trigger : ActorScript, ITriggerScript
         {
             MRCharacter mcharacter = visitor.GetComponent<MRCharacter>();
             PlaySound("sfx_common_sword2h_attack_01");
-            HitTarget(visitor, damageRatio, HitReason.SKILL, true);
+            HitTarget(visitor, damageRatio, HitReason.Skill, true);
             // Pushes each visitor 5 units over 0.2 seconds after the final hit.
             CreateMoveEvent(mcharacter.gameObject, back, 5f, 0.2f, 0f);
         }

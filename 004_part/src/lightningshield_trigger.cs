@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Game;
 using UnityEngine;
@@ -21,7 +20,7 @@ internal class LightningShield_Trigger : ActorScript, ITriggerScript
     /// </summary>
     public float LifeTime { get { return Parameters[1]; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     public float RepeatTime { get { return 1f; } }
     public float DelayTime { get { return 0f; } }
 
@@ -57,7 +56,7 @@ internal class LightningShield_Trigger : ActorScript, ITriggerScript
             // Dead visitors are skipped so that they take no further hits.
             if (mcharacter.IsDead)
                 continue;
-            HitTarget(mcharacter, damageRatio, HitReason.SKILL, true);            
+            HitTarget(mcharacter, damageRatio, HitReason.Skill, true);            
         }
     }
     public void OnDestroy(GameObject[] visitors)

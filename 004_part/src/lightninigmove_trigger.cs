@@ -1,4 +1,3 @@
-using Mir;
 using Shared;
 using SharedEngine.Game;
 using UnityEngine;
@@ -21,7 +20,7 @@ internal class LightninigMove_Trigger : ActorScript, ITriggerScript
     /// </summary>
     public float LifeTime { get { return Parameters[1] / 10f; } }
     public int MaxVisitorCount { get { return 0; } }
-    public Relation Relation { get { return Relation.ENEMY; } }
+    public Relation Relation { get { return Relation.Enemy; } }
     /// <summary>
     /// Tenths of a second: 5 gives a tick every 0.5 seconds.
     /// </summary>
@@ -43,7 +42,7 @@ internal class LightninigMove_Trigger : ActorScript, ITriggerScript
     public void OnEnter(GameObject visitor)
     {
         int damageRatio = Parameters[0];
-        HitTarget(visitor, damageRatio, HitReason.SKILL, true);
+        HitTarget(visitor, damageRatio, HitReason.Skill, true);
 
         PlayEffectOnce(visitor, Actor.HitEffect2);
         PlaySound(Actor.HitSound);
@@ -63,7 +62,7 @@ internal class LightninigMove_Trigger : ActorScript, ITriggerScript
             // Dead visitors are skipped, so no hit, effect or sound plays on them.
             if (mcharacter.IsDead)
                 continue;
-            HitTarget(visitor, damageRatio, HitReason.SKILL, true);
+            HitTarget(visitor, damageRatio, HitReason.Skill, true);
             PlayEffectOnce(visitor, Actor.HitEffect2);
             PlaySound(Actor.HitSound);
         }

@@ -1,10 +1,9 @@
-using Mir;
 using Shared;
 using SharedEngine.Game;
 using SharedEngine.Tables;
 
 /// <summary>
-/// While active, any hit marked as a miss deals no damage.
+/// While active, any ranged hit (HitType.Range) deals no damage.
 /// </summary>
 public class RangeShield_Buff : ActorBuffScript, IBuffScript
 {
@@ -46,7 +45,7 @@ public class RangeShield_Buff : ActorBuffScript, IBuffScript
 
     public void ObserveHitInfo(ref HitInfo hitInfo)
     {
-        if (hitInfo.hitType == HitType.MISS)
+        if (hitInfo.hitType == HitType.Range)
         {
             // Only the damage is changed; the hit itself still goes through.
             hitInfo.damage = 0;

@@ -3,9 +3,6 @@ using Shared;
 using SharedEngine;
 using SharedEngine.Game;
 using SharedEngine.UI;
-using MR.Battle;
-using MRNetwork;
-using ChatNetwork;
 
 public class AcquireItem : MonoBehaviour
 {

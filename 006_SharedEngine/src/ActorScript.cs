@@ -103,7 +103,7 @@ public class ActorScript
     /// Same as the origin overload, but both the range lookup and the line check start from the
     /// actor's position.
     /// </summary>
-    public MRCharacter[] FindEnemies(float range, TargetSort sort, bool IsRayCast, int maxCnt = -1, params MRCharacter[] exclusions)
+    public MRCharacter[] FindEnemies(float range, TargetSort sort = TargetSort.Invalid, bool IsRayCast = false, int maxCnt = -1, params MRCharacter[] exclusions)
     {
         List<MRCharacter> findEnemies = MRUtil.FindEnemiesInRange(m_actor.tag, m_actor.transform.position, range);
         if (findEnemies.Count > 0)
@@ -161,7 +161,7 @@ public class ActorScript
     /// The search uses TargetSort.Invalid. Whatever order that gives does not matter, because one
     /// entry is drawn at random.
     /// </summary>
-    public MRCharacter FindRandomEnemy(float range, bool isRayCast, MRCharacter[] exclusions = null)
+    public MRCharacter FindRandomEnemy(float range, bool isRayCast = false, MRCharacter[] exclusions = null)
     {
         MRCharacter[] findEnemies = FindEnemies(range, TargetSort.Invalid, isRayCast, -1, exclusions);
         if (0 == findEnemies.Length)
@@ -239,7 +239,7 @@ public class ActorScript
 
         return findFriends.ToArray();
     }
-    public MRCharacter[] FindFriends(float range, TargetSort sort, bool IsRayCast, int maxCnt = -1, params MRCharacter[] exclusions)
+    public MRCharacter[] FindFriends(float range, TargetSort sort = TargetSort.Invalid, bool IsRayCast = false, int maxCnt = -1, params MRCharacter[] exclusions)
     {
         List<MRCharacter> findFriends = MRUtil.FindFriendsInRange(m_actor.tag, m_actor.transform.position, range);
         if (findFriends.Count > 0)
@@ -332,7 +332,7 @@ public class ActorScript
     /// An existing target is left as it is when nothing is found. It is only replaced when a new
     /// enemy turns up.
     /// </summary>
-    public void SearchEnemySetTarget(float range, TargetSort sort, bool isRayCast, params MRCharacter[] exclusions)
+    public void SearchEnemySetTarget(float range, TargetSort sort, bool isRayCast = false, params MRCharacter[] exclusions)
     {
         MRCharacter target = FindEnemy(range, sort, isRayCast, exclusions);
         if (null == target )
@@ -343,7 +343,7 @@ public class ActorScript
         m_actor.TargetCharacter = target;
     }
 
-    public void SearchEnemySetTargetInSight(TargetSort sort, bool isRayCast)
+    public void SearchEnemySetTargetInSight(TargetSort sort, bool isRayCast = true)
     {
         SearchEnemySetTarget(m_actor.Status.Sight, sort, isRayCast);
     }
@@ -469,15 +469,16 @@ public class ActorScript
 
 
     /// <summary>
-    /// Friends are unsorted. The first one, in lookup order, whose battle type is not Normal and
-    /// which has attackers supplies a random attacker. Normal friends are never considered.
+    /// Friends are unsorted. The first one, in lookup order, whose battle type is not Invalid and
+    /// which has attackers supplies a random attacker. Friends without a battle type (Invalid, as
+    /// every monster has) are never considered.
     /// </summary>
     public MRCharacter FindAttackerOfFriends(float range)
     {
         MRCharacter[] friends = FindFriends(range, TargetSort.Invalid, false, -1, new MRCharacter[] { Actor});
         foreach (MRCharacter friend in friends)
         {
-            if (MR.BattleType.Normal == friend.BattleType )
+            if (MR.BattleType.Invalid == friend.BattleType )
             {
                 continue;
             }
@@ -717,7 +718,7 @@ public class ActorScript
     /// Any exception is logged with the actor's name, and Debug.Break pauses the editor. The hit is
     /// then dropped rather than thrown to the calling script.
     /// </summary>
-    public void HitTarget(MRCharacter target, int ratio, HitReason reason,bool isNotify = true)
+    public void HitTarget(MRCharacter target, int ratio, HitReason reason = HitReason.Skill, bool isNotify = true)
     {
         try
         {
@@ -736,7 +737,7 @@ public class ActorScript
         }
     }
 
-    public void HitTargetCritical(MRCharacter target, int ratio, HitReason reason, bool isNotify = true)
+    public void HitTargetCritical(MRCharacter target, int ratio, HitReason reason = HitReason.Skill, bool isNotify = true)
     {
         try
         {
@@ -762,7 +763,7 @@ public class ActorScript
     /// A GameObject without an MRCharacter passes null on. The try block above then catches the
     /// resulting exception.
     /// </summary>
-    public void HitTarget(GameObject targetObject, int ratio, HitReason reason , bool isNotify = true)
+    public void HitTarget(GameObject targetObject, int ratio, HitReason reason = HitReason.Skill, bool isNotify = true)
     {
         if (null == targetObject)
         {

@@ -277,18 +277,6 @@ public enum ItemDataMode
     ItemAlbum
 }
 
-public enum ItemType
-{
-    General = 0,
-    Armor,
-    Weapon,
-    Costume,
-    Consume,
-    /// <summary>
-    /// Count is 5, the number of item types above it.
-    /// </summary>
-    Count
-}
 
 public enum JoinType
 {
@@ -372,6 +360,7 @@ public enum Role
     Character = 0,
     Cardmon,
     Monster,
+    Building,
 }
 
 public enum SignalCode : byte

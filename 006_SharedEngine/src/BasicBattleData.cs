@@ -33,13 +33,13 @@ public struct HitInfo
 		switch (battleType)
 		{
 			case MR.BattleType.Melee:
-			case MR.BattleType.MeleeNonProjectile:
+			case MR.BattleType.Tanker:
 				this.hitType = HitType.Melee;
 				break;
 
 			case MR.BattleType.Range:
-			case MR.BattleType.Dynamic:
-			case MR.BattleType.DynamicOneToOne:
+			case MR.BattleType.Healer:
+			case MR.BattleType.Util:
 				this.hitType = HitType.Range;
 				break;
 			// Any other battle type is treated as melee.
@@ -84,7 +84,7 @@ public struct HealInfo
 	public void CalcCritical()
 	{
 		// Only normal heals can crit.
-		if(type != HealType.Normal)
+		if(type != HealType.Atk)
 			return;
 
 		int randResult = UnityEngine.Random.Range(0, 100);

@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using Shared.Data;
 using MR;
+using SharedEngine;
 using SharedEngine.Game;
 using SharedEngine.UI;
 using DataBinder = Shared.Data.DataBinder;

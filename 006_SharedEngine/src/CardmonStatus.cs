@@ -1,7 +1,5 @@
 using UnityEngine;
-using Protocol;
 using Shared.Data;
-using Shared.Network;
 using SharedEngine.UI;
 
 /// <summary>

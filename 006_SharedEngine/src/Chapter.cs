@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Loader;
 using SharedEngine.UI;
 using SharedEngine.Tables;
 

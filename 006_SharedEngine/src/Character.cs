@@ -6,7 +6,6 @@ using SharedEngine;
 using SharedEngine.Game;
 using SharedEngine.UI;
 using SharedEngine.Command;
-using SharedEngine.Helper;
 
 using Shared.Data;
 using Shared.UnityDebug;

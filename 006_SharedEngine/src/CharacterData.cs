@@ -3,7 +3,6 @@ using Shared.Data;
 using Shared.Helper;
 using SharedEngine;
 using SharedEngine.Game;
-using SharedEngine.Table;
 using UnityEngine;
 
 

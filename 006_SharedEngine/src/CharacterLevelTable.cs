@@ -82,7 +82,7 @@ public class CharacterLevelTable
     /// </summary>
     public static void GetNextExp(int grade, int totalExp, out int current, out int next )
     {
-        UnityDebug.Log.Error(s_dictionary.ContainsKey(grade), "Grade : {0}에 해당하는 키가 없습니다.", grade);
+        Shared.UnityDebug.Log.Error(s_dictionary.ContainsKey(grade), "Grade : {0}에 해당하는 키가 없습니다.", grade);
         var list = s_dictionary[grade];
 
         var prop = list.Find

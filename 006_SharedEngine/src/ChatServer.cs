@@ -10,6 +10,7 @@ using Shared.Data;
 using Shared.Helper;
 using SharedEngine.Network;
 using SharedEngine.NativeBinder;
+using UnityDebug = Shared.UnityDebug;
 
 
 /// <summary>
@@ -94,9 +95,9 @@ public sealed class ChatServer : NetworkComponent
 
         try
         {
-            // Only a fresh (None) connection starts a new connect. A connect already in progress
+            // Only a fresh (NotConnected) connection starts a new connect. A connect already in progress
             // is left alone, and this caller's action is dropped.
-            if (ConnectState.None != ConnectState)
+            if (ConnectState.NotConnected != ConnectState)
                 return;
 
             m_completeAction = completeAction;
@@ -262,14 +263,14 @@ public sealed class ChatServer : NetworkComponent
 
 		switch(packetID)
 		{
-		case CHAT_PROTOCOL.SC_USER_LOGIN:
+		case CHAT_PROTOCOL.USER_LOGIN:
 			{
 				PKT_CHAT_SC_USER_LOGIN packet = DerializeProtocol<PKT_CHAT_SC_USER_LOGIN>(packetSequence, stream, br);
 				OnUserLogin(packet);
 				break;
 			}
 
-		case CHAT_PROTOCOL.SC_CHAT_MSG:
+		case CHAT_PROTOCOL.CHAT_MSG:
 			{
 				PKT_CHAT_SC_CHAT_MSG packet = DerializeProtocol<PKT_CHAT_SC_CHAT_MSG>(packetSequence, stream, br);
 				OnChatMsg(packet);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using Shared.Helper;
+using SharedEngine;
 using SharedEngine.Game;
 using SharedEngine.Command;
 
@@ -25,7 +26,7 @@ public class Colosseum : GameMain {
 
         switch (code) {
             case SignalCode.Button1:
-                if (state == SignalState.Push) {
+                if (state == SignalState.Active) {
                     transition = MRUtil.GetAttackTransition(PlayData.MyTeam.Leader);
                 }
 
@@ -168,7 +169,7 @@ public class Colosseum : GameMain {
             PlayData.IsPlaying = false;
             // enabled is cleared after the result opens, so Update stops ticking both teams and
             // the clear time stops growing.
-            ColosseumResult.Do(isClear:false);
+            ColosseumResult.Do(isWin:false);
             enabled = false;
             return;
         }
@@ -181,7 +182,7 @@ public class Colosseum : GameMain {
 
             PlayData.IsClear = false;
             PlayData.IsPlaying = false;
-            ColosseumResult.Do(isClear:true);
+            ColosseumResult.Do(isWin:true);
             enabled = false;
         }
     }

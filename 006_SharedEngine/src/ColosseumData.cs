@@ -5,7 +5,6 @@ using Shared.Helper;
 using SharedEngine.UI;
 using SharedEngine.Game;
 using MR;
-using Protocol;
 
 /// <summary>
 /// Singleton that holds the current, last and next PvP arena season state, plus the current
@@ -157,11 +156,11 @@ public class ColosseumData : SingleTon<ColosseumData>
             // Reward types outside the three listed cases are dropped.
             switch(data.pvpRewardType)
             {
-                case PVPRewardType.PVP_RANKING:
-                case PVPRewardType.UNITE_PVP_RANKING:
+                case PVPRewardType.Ranking:
+                case PVPRewardType.Percentage:
                     m_rankingRewardDataBinders.AddData(rewardInfo.DataBinder, false);
                     break;
-                case PVPRewardType.PVP_BATTLECOUNT:
+                case PVPRewardType.BattleCount:
                     m_battleCntRewardDataBinders.AddData(rewardInfo.DataBinder, false);
                     break;
             }
@@ -283,7 +282,7 @@ public class ColosseumData : SingleTon<ColosseumData>
     private DateTime m_nextStartTime;
     private DataBinder m_dataBinder;
     private Deck m_enemyDeck;
-    private Element m_element = Element.NONE;
+    private Element m_element = Element.NoElement;
     private DataSource<int> m_score = new DataSource<int>(0);
     private DataSource<int> m_prevAcquireScore = new DataSource<int>(0);
     private DataSource<int> m_rankUID = new DataSource<int>(0);
@@ -295,7 +294,7 @@ public class ColosseumData : SingleTon<ColosseumData>
     private DataSource<string> m_leftTimeString = new DataSource<string>(string.Empty);
     private DataSource<ImageCompositor> m_elementIcon = new DataSource<ImageCompositor>(null);
 
-    private Element m_lastElement = Element.NONE;
+    private Element m_lastElement = Element.NoElement;
     private DataSource<int> m_lastRanking = new DataSource<int>(0);
     private DataSource<int> m_lastRankingPercentage = new DataSource<int>(0);
     private DataSource<int> m_lastScore = new DataSource<int>(0);
@@ -304,7 +303,7 @@ public class ColosseumData : SingleTon<ColosseumData>
     private DataSource<int> m_lastLoseCount = new DataSource<int>(0);
     private DataSource<ImageCompositor> m_lastElementIcon = new DataSource<ImageCompositor>(null);
     
-    private Element m_nextElement = Element.NONE;
+    private Element m_nextElement = Element.NoElement;
     private DataSource<ImageCompositor> m_nextElementIcon = new DataSource<ImageCompositor>(null);
     private DataSource<string> m_nextLeftTimeString = new DataSource<string>(string.Empty);
     private DataBinderList m_rankingDataBinders = new DataBinderList("RankingList");

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Protocol;
 
 /// <summary>
 /// One arena data row: values for each element against this element.

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Protocol;
-using SharedEngine.Base.XML;
 
 /// <summary>
 /// One map element of the arena table with its per-element data rows.

@@ -1,7 +1,6 @@
 using SharedEngine.UI;
 using Shared.Data;
 using MR;
-using Protocol;
 
 /// <summary>
 /// One ranking row from the server, exposed to the UI through a DataBinder.

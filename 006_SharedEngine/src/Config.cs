@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Shared;
 using Shared.UnityDebug;
-using Shared.Initializer;
 
 using UnityEngine;
 
@@ -73,10 +72,10 @@ public class ServerConfig
 public class ApplicationConfig
 {	
 	[XmlAttribute("LiveLogLevel")]
-	public LogLevel liveLogLevel			= LogLevel.Alert;
+	public LogLevel liveLogLevel			= LogLevel.Always;
 
 	[XmlAttribute("DevelopmentLogLevel")]
-	public LogLevel developmentLogLevel		= LogLevel.Alert;
+	public LogLevel developmentLogLevel		= LogLevel.Always;
 
 	[XmlAttribute("DevelopmentGameVersion")]
 	public int developmentGameVersion;

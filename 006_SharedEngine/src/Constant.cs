@@ -7,8 +7,6 @@ using SharedEngine.States;
 using Shared.Data;
 using Shared.Helper;
 using MR;
-using MRNetwork;
-using Move = Shared.Constants.Move;
 
 public class Constant
 {
@@ -109,7 +107,7 @@ public class Constant
             // The cached text is only trusted when non-empty, so an empty lookup is retried on
             // every read.
             if (string.IsNullOrEmpty(s_maxString))
-                StringTable.GetProperty(ST.ST_TEXT_0278, out s_maxString);
+                StringTable.GetProperty(278, ref s_maxString);
 
             return s_maxString;
         }

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Shared.Data;
-using SharedEngine.Game.AssetManager;
+using SharedEngine.Game;
 using SharedEngine.NativeBinder;
 using SharedEngine.UI;
 using UnityEngine;
@@ -49,11 +49,11 @@ public class CubicProperty
         // icon.
         switch (CommonNativeBinder.Instance.MarketType)
         {
-            case MarketType.IOS:        m_priceType.Data = AssetManager.ImageCompositor.Retrieve("mp_ui_icon_pricetype_ios");           break;
+            case MarketType.iOS:        m_priceType.Data = AssetManager.ImageCompositor.Retrieve("mp_ui_icon_pricetype_ios");           break;
             default:                    m_priceType.Data = AssetManager.ImageCompositor.Retrieve("mp_ui_icon_pricetype_and");           break;
         }
 
-        m_nameID.Data = MRUtil.GetNameID(MR.ItemType.CUBIC, 0);
+        m_nameID.Data = MRUtil.GetNameID(MR.ItemType.Cubic, 0);
         m_self.Data = this;
 
         // Must run after the counts are set, since the string is built from them.
@@ -103,7 +103,7 @@ public class CubicProperty
         m_packageItems.Add(packageItem);
         switch (packageItem.itemType)
         {
-            case MR.ItemType.CUBIC:
+            case MR.ItemType.Cubic:
                 m_packageCubicCount.Data = packageItem.itemCount;
                 SetItemCountString();
                 break;

@@ -19,9 +19,9 @@ public class CubicTable
     {
         foreach (var item in cubicPrices)
         {
-            // Only entries for the CUBIC purchase position are kept; others are skipped without
+            // Only entries for the Shop purchase position are kept; others are skipped without
             // notice.
-            if (MR.CubicPurchasePositionType.CUBIC == item.purchasePosition)
+            if (MR.CubicPurchasePositionType.Shop == item.purchasePosition)
             {
                 var binder = new CubicProperty(item);
                 s_datas.Add(binder);

@@ -1,6 +1,6 @@
-using Protocol;
 using UnityEngine;
 using Shared.Helper;
+using Shared.UnityDebug;
 using System.Collections.Generic;
 using SharedEngine.Cameras;
 using SharedEngine.Game;
@@ -42,7 +42,7 @@ public class Dungeon : GameMain
         switch (code)
         {
             case SignalCode.Button1:
-                if (SignalState.Down == state)
+                if (SignalState.Active == state)
                 {
                     transitionValue = MRUtil.GetAttackTransition(PlayData.MyTeam.Leader);
                 }
@@ -355,9 +355,9 @@ public class Dungeon : GameMain
         {
             // When the leader dies the team first tries to swap in a cardmon automatically; the
             // stage fails only if that swap fails.
-            GameOverType curmonAutoChange = PlayData.MyTeam.SwapAuto();
+            ChangeResult curmonAutoChange = PlayData.MyTeam.SwapAuto();
 
-            if (GameOverType.CardmonChangeSucceed != curmonAutoChange)
+            if (ChangeResult.Success != curmonAutoChange)
             {
                 m_hud.IsTouchable = false;
 

@@ -1,5 +1,4 @@
 using Shared.Data;
-using Shared.Extention;
 using Shared.Helper;
 using SharedEngine.UI;
 using SharedEngine.Command;
@@ -55,7 +54,7 @@ public static class DungeonRewardNext
       yield return SharedEngine.Command.Suspend.Do(0.9f);
       EffectPlayer.Play("fx_ui_raidappear_01", new Vector2(0.5f, 0.5f));
       yield return SharedEngine.Command.Suspend.Do(2.5f);
-      UIManager.Instance.Open("RaidHappenFrame", openLastHistory: true);
+      UIManager.Instance.Open("RaidHappenFrame", isNewLayer: true);
       // Suspends with no timeout until Resume is called, normally when the raid notice is closed.
       yield return SharedEngine.Command.Suspend.Do();
     }
@@ -74,7 +73,7 @@ public static class DungeonRewardNext
         break;
       
       case NextEvent.Retry:
-        UIManager.Instance.Open("StageReselectFrame", openLastHistory: true);
+        UIManager.Instance.Open("StageReselectFrame", isNewLayer: true);
         break;
 
       case NextEvent.NextDungeon:
@@ -102,7 +101,7 @@ public static class DungeonRewardNext
           else
           {
             GlobalData.SelectedStageGroup = stageGroup;
-            UIManager.Instance.Open("StageReselectFrame", openLastHistory: true);
+            UIManager.Instance.Open("StageReselectFrame", isNewLayer: true);
           }
         }
         break;

@@ -3,13 +3,12 @@ using UnityEngine;
 using Shared.Data;
 
 using SharedEngine.UI;
-using FRIENDS_DATA;
 
 using System.Security.Cryptography;
 using Shared.Security;
 
 
-internal class FBFriendData : IData
+public class FBFriendData : IData
 {
     DataBinder m_dataBinder;
 

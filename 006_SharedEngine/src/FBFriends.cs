@@ -3,7 +3,6 @@ using Shared.UnityDebug;
 using Shared.Helper;
 
 using SharedEngine.UI;
-using SharedEngine.Game.Asset;
 
 using Shared;
 using Shared.Data;

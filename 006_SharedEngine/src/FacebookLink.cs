@@ -1,18 +1,12 @@
 using MR;
-using MR.Data;
 using SharedEngine.UI;
 using Shared;
-using Shared.BattleFramework.Data;
 using Shared.Data;
-using Shared.Data.Linker;
-using Shared.Data.Table;
 using Shared.Helper;
 using Shared.UnityDebug;
 using SharedEngine.Game;
 using SharedEngine.NativeBinder;
-using SharedEngine.Sound;
 using SharedEngine.States;
-using SharedEngine.Synchronize;
 using System;
 using UnityEngine;
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Shared.UnityDebug;
+using SharedEngine;
 
 public class FileLogger
  : ILogger 

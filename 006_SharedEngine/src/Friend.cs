@@ -164,7 +164,7 @@ class Friend
 	{
 		FriendData findData = m_allFriend.Find(rhs => 0 == string.Compare(rhs.Nickname, nickname, true));
 		if(findData == null)
-			UnityDebug.Log.Info("찾으려고 하는 친구 Data가 존재하지 않습니다. nickName : " + nickname);
+			Shared.UnityDebug.Log.Info("찾으려고 하는 친구 Data가 존재하지 않습니다. nickName : " + nickname);
 
 		return findData;
 	}

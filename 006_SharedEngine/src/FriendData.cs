@@ -45,7 +45,7 @@ class FriendData : IData
 	{
 		m_nickname.Data = data.nickName;
 		m_message.Data = message;
-		m_characterData = new CharacterData(data.characterID, data.characterLevel);
+		m_characterData = new CharacterData(data.characterID, data.characterLevel, 0, 0, -1, null);
 
 		// 친구 등급이 표시된다..
 		m_grade.Data = m_characterData.Grade;
@@ -80,7 +80,7 @@ class FriendData : IData
 		m_message.Data = message;
 
 		// 캐릭터 데이터는 패킷 정보를 그대로 캐시한다.
-		m_characterData = new CharacterData(data.characterID, data.characterLevel);
+		m_characterData = new CharacterData(data.characterID, data.characterLevel, 0, 0, -1, null);
 
 		// 마지막 로긴시간 설정.
 		m_lastLoginTime = new DateTime(data.lastLoginTime[0], data.lastLoginTime[1], data.lastLoginTime[2], data.lastLoginTime[3], data.lastLoginTime[4], 0);

@@ -52,7 +52,7 @@ class FriendInviteData
 		DataBinder data = null;
 		foreach (DataBinder dataBinder in datas.DataBinders)
 		{
-			FriendData friendData = dataBinder.GetProperty<FriendData>("Self");
+			FriendData friendData = dataBinder.Get<FriendData>("Self");
 			if (friendData.Nickname == nickname)
 			{
 				data = dataBinder;

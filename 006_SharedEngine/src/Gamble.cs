@@ -41,13 +41,13 @@ internal class GambleData : IData
 		// A buy type with no case here leaves the currency label empty.
 		switch (gamble.buyType)
 		{
-		case MR.BuyType.Starmoney:
+		case MR.BuyType.Gold:
 			StringTable.GetProperty(159, ref description);
 			break;
-		case MR.BuyType.Cash:
+		case MR.BuyType.Cubic:
 			StringTable.GetProperty(160, ref description);
 			break;
-		case MR.BuyType.Promotionmoney:
+		case MR.BuyType.SocialPoint:
 			StringTable.GetProperty(188, ref description);
 			break;
 		}
@@ -237,7 +237,7 @@ internal class Gamble : SingleTon<Gamble>
 			GambleData data = new GambleData(gamble);
 
 			// Checked before the item type, so such offers never appear in any shop view.
-			if (MR.BuyType.Particularly == gamble.buyType)
+			if (MR.BuyType.NotForSale == gamble.buyType)
 			{
 				m_notForSaleList.Add(data);
 				continue;
@@ -245,13 +245,13 @@ internal class Gamble : SingleTon<Gamble>
 
 			switch (gamble.itemType)
 			{
-			case MR.ItemType.CHARACTER:
+			case MR.ItemType.Character:
 				m_characterData.Add(data, false);
 				break;
-			case MR.ItemType.CARDMON:
+			case MR.ItemType.Cardmon:
 				m_cardmonData.Add(data, false);
 				break;
-			case MR.ItemType.GEM:
+			case MR.ItemType.Gem:
 				m_gemData.Add(data, false);
 				break;
 			default:

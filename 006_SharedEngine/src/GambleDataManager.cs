@@ -6,11 +6,8 @@ using Shared.Helper;
 using Shared.UnityDebug;
 using Shared.Data;
 
-using Windows;
 
-using SharedEngine.Util;
 
-using NetMessages;
 using MR;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
-using MRS = MR.String;
 
 /// <summary>
 /// Draw cost and item type. Grade1 to Grade5 map to gradeRates[0..4], so grades are 1-based in XML.

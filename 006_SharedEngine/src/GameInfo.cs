@@ -7,7 +7,6 @@ using SharedEngine;
 using SharedEngine.Network;
 using SharedEngine.UI;
 
-using MRNetwork;
 using MR;
 
 /// <summary>

@@ -101,15 +101,15 @@ public class Title : SharedEngine.Game.GameMain {
 
             List<AssetCategory> assetCategories = new List<AssetCategory>();
             switch(CommonNativeBinder.Instance.Locale) {
-                case Locale.Kor:
-                case Locale.Jpn:
-                case Locale.Cns:
-                case Locale.Eng:
+                case Locale.KOR:
+                case Locale.JPN:
+                case Locale.CHN:
+                case Locale.ENG:
                     assetCategories.Add(AssetCategory.Table);
                     assetCategories.Add(AssetCategory.UI);
                     assetCategories.Add(AssetCategory.Image);
                     break;
-                case Locale.Testing:
+                case Locale.TEST:
                     assetCategories.Add(AssetCategory.Table);
                     assetCategories.Add(AssetCategory.UI);
                     assetCategories.Add(AssetCategory.Image);

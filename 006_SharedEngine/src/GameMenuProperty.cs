@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Protocol;
 
 /// <summary>
 /// One login menu button: the mode it belongs to, its menu type, its text image and one show flag

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Protocol;
-using SharedEngine.Base.XML;
 using SharedEngine.NativeBinder;
 using Shared;
 using Shared.Helper;
@@ -53,25 +51,25 @@ public class GameMenuTable
         {
             switch (CommonNativeBinder.Instance.Locale)
             {
-                case Locale.KO:
+                case Locale.KOR:
                     if (element.isIncludeKorea == true)
                     {
                         currentCountryBtns.Add(element);
                     }
                     break;
-                case Locale.ZHCN:
+                case Locale.CHN:
                     if (element.isIncludeTaiwan == true)
                     {
                         currentCountryBtns.Add(element);
                     }
                     break;
-                case Locale.EN:
+                case Locale.ENG:
                     if (element.isIncludeGlobal == true)
                     {
                         currentCountryBtns.Add(element);
                     }
                     break;
-                case Locale.ZHTW:
+                case Locale.TAI:
                     if (element.isIncludeChina == true)
                     {
                         currentCountryBtns.Add(element);

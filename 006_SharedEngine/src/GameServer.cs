@@ -20,6 +20,17 @@ public sealed class GameServer : NetworkComponent
     public const float DuplicateLogin = 600F;
 
     /// <summary>
+    /// DISCONNECT note codes, named after the request they answer. FORCEPLAY (104) and
+    /// LOCALCODE_INCOMPATIBLE (110) are the codes the legacy MRGameServer handled the same way. The
+    /// tree holds no table for the others, so they sit above every code in use and match no note
+    /// (it falls to PrintDisconnectNote) until the server's values are filled in.
+    /// </summary>
+    private enum SC_LOGIN_PLATFORM { FORCEPLAY = 104, LOCALCODE_INCOMPATIBLE = 110, OUT_OF_VERSION = 0xFFF0, MIGRATION, SUMMARY, MemberCancelRequest }
+    private enum SC_LOGIN { FORCEPLAY = 104 }
+    private enum SC_PAY_PLATFORM { RESULT_RECEIPT_VERIFY_FAIL = 0xFFF8 }
+    private enum SC_USER_INFO { GAME_MASTER_ONLY = 0xFFF9 }
+
+    /// <summary>
     /// The request currently sent and awaiting its reply. It is null between replies until the next
     /// send picks the queue head.
     /// </summary>
@@ -188,43 +199,40 @@ public sealed class GameServer : NetworkComponent
         }
     }
     /// <summary>
-    /// Guild replies follow two steps. Success resends the request with the value saved in MRResult
-    /// before the first request. Only Propose changes local guild state. Other results are logged
+    /// Guild replies follow two steps. GuildLocked resends the request with the value saved in MRResult
+    /// before the first request. Only Success changes local guild state. Other results are logged
     /// and change nothing.
     /// </summary>
     private void OnGuildSkillUpgrade(PKT_MR_SC_GUILD_SKILL_UPGRADE packet)
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.Error:
-            break;
-
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.ExceedMaxLevel:
+        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.AlreadyMaxLevel:
             Log.Info("이미 스킬이 최대 레벨입니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.SqlError:
+        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.DBError:
             Log.Info("DB에러");
             break;
 
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.Success:
+        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.GuildLocked:
             PKT_MR_CS_GUILD_SKILL_UPGRADE sendPacket = new PKT_MR_CS_GUILD_SKILL_UPGRADE();
             sendPacket.skillID = MRResult.GuildSkillID;
 
             // The resend joins the queue behind the current reply, so callbacks waiting on this
-            // batch run after its Propose reply.
+            // batch run after its Success reply.
             MRNetwork.GameServer.Enqueue(sendPacket);
             break;
 
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.WrongSkillID:
+        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.InvalidSkillID:
             Log.Info("유효하지 않은 스킬아이디 입니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.WrongUserKey:
+        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.NoAuth:
             Log.Info("인증실패");
             break;
 
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.NotEnoughGuildGold:
+        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.NotEnoughGold:
             Log.Info("골드가 충분하지 않습니다.");
             break;
 
@@ -232,15 +240,15 @@ public sealed class GameServer : NetworkComponent
             Log.Info("길드레벨이 충분하지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.NoGuild:
+        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.NotMember:
             Log.Info("본 길드에 속한 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.Propose:
+        case PKT_MR_SC_GUILD_SKILL_UPGRADE.Result.Success:
             SingleTon<UserData>.Instance.Guild.Gold = packet.guildCurrentGold;
             SingleTon<UserData>.Instance.Guild.UpdateSkillLevel(packet.guildSkillID, packet.guildSkillLevel);
             break;
@@ -313,17 +321,17 @@ public sealed class GameServer : NetworkComponent
             UIManager.Instance.OpenInstantMessageBox(410);
             break;
 
-        case FriendDeleteResult.NotFriend:
+        case FriendDeleteResult.NotExistFriendInfo:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, MessageBoxIcon.Notice);
             break;
 
-        case FriendDeleteResult.Unknown:
+        case FriendDeleteResult.DBError:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 411, MessageBoxIcon.Notice);
             break;
 
-        // PlayerFull removes the nickname saved in MRResult when the request was made, not a name
+        // MaxDeleteFriendCount removes the nickname saved in MRResult when the request was made, not a name
         // from the packet.
-        case FriendDeleteResult.PlayerFull:
+        case FriendDeleteResult.MaxDeleteFriendCount:
             SingleTon<UserData>.Instance.Friend.RemoveFriend(MRResult.LastDeleteFriendNickname, true);
             UIManager.Instance.OpenInstantMessageBox(410);
             break;
@@ -399,42 +407,42 @@ public sealed class GameServer : NetworkComponent
             UIManager.Instance.OpenInstantMessageBox(403);
             break;
 
-        case FriendRequestResult.PlayerFull:
+        case FriendRequestResult.MaxCountFriendListOfUser:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 405, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestResult.Deny_TO_Friend:
+        case FriendRequestResult.AlreadyFriend:
             SingleTon<UserData>.Instance.Friend.RemoveCandidatedFriend(MRResult.LastRequestFriendNickname, true);
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 397, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestResult.Deny_TO_Invite:
+        case FriendRequestResult.AlreadySentRequest:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 398, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestResult.Deny_TO_Reverse:
+        case FriendRequestResult.AlreadyReceivedRequest:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 487, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestResult.Full_TO_Friend:
+        case FriendRequestResult.MaxCountFriendListOfFriend:
             SingleTon<UserData>.Instance.Friend.RemoveCandidatedFriend(MRResult.LastRequestFriendNickname, true);
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 399, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestResult.Full_TO_Invite:
+        case FriendRequestResult.MaxSentRequestCountOfUser:
             SingleTon<UserData>.Instance.Friend.RemoveCandidatedFriend(MRResult.LastRequestFriendNickname, true);
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 400, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestResult.Full_TO_Reverse:
+        case FriendRequestResult.MaxReceivedRequestCountOfFriend:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 401, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestResult.ExceedBlockable:
+        case FriendRequestResult.RecentlyDeletedFriend:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 499, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestResult.Unknown:
+        case FriendRequestResult.DBError:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 402, MessageBoxIcon.Notice);
             break;
         }
@@ -464,11 +472,11 @@ public sealed class GameServer : NetworkComponent
             MRNetwork.GameServer.Enqueue(packets);
             break;
 
-        case SendSocialPointResult.AlreadySentToday:
+        case SendSocialPointResult.DBError:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 417, MessageBoxIcon.Notice);
             break;
 
-        case SendSocialPointResult.CoolingTime:
+        case SendSocialPointResult.SendCoolDownTime:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 418, MessageBoxIcon.Notice);
             break;
 
@@ -526,11 +534,11 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.SqlError:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.DBError:
             Log.Info("DB에러");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.Success:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.GuildLocked:
             PKT_MR_CS_GUILD_JOIN_REQUEST_ACCEPT sendPacket1 = new PKT_MR_CS_GUILD_JOIN_REQUEST_ACCEPT();
             sendPacket1.accpetUserNickname = MRResult.GuildJoinAcceptNickName;
 
@@ -538,27 +546,27 @@ public sealed class GameServer : NetworkComponent
             MRNetwork.GameServer.Enqueue(sendPacket1);
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.Max_Member:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.MemberFull:
             Log.Info("멤버가 꽉찼습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.WrongUserKey:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.NoAuth:
             Log.Info("인증실패");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.NoRequest:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.NotExistsRequest:
             Log.Info("요청이 존재하지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.NoGuild:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.NotMember:
             Log.Info("본 길드에 속한 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.Propose:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result.Success:
             {
                 SingleTon<UserData>.Instance.Guild.RemoveJoinRequest(packet.acceptUserNickname);
 
@@ -573,38 +581,38 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.ExceedGuildMemberGradeMaster:
+        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.NotExistsMember:
             Log.Info("길드 마스터가 아니면 할 수 없는 요청입니다.");
             break;
 
-        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.ForbiddenSelfBan:
+        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.CannotBanMyself:
             Log.Info("자기 자신을 짜를 수 없습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.SqlError:
+        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.DBError:
             Log.Info("DB 에러");
             break;
 
-        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.Success:
+        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.GuildLocked:
             PKT_MR_CS_GUILD_BAN_MEMBER sendPacket1 = new PKT_MR_CS_GUILD_BAN_MEMBER();
             sendPacket1.memberNickname = MRResult.GuildBanMemberNickName;
 
             MRNetwork.GameServer.Enqueue(sendPacket1);
             break;
 
-        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.NoGuild:
+        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.NoGuildMaster:
+        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.NotMaster:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 752, MessageBoxIcon.Notice);
             break;
 
-        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.NotMember:
             Log.Info("본 길드에 속한 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.Propose:
+        case PKT_MR_SC_GUILD_BAN_MEMBER.Result.Success:
             SingleTon<UserData>.Instance.Guild.RemoveMember(packet.memberNickname);
             StringMap.RegisterString("nickname", packet.memberNickname);
             UIManager.Instance.OpenInstantMessageBox(753);
@@ -707,7 +715,7 @@ public sealed class GameServer : NetworkComponent
     {
         SingleTon<UserData>.Instance.Gold = packet.gold;
 
-        foreach (Gem gem in packet.materialGem)
+        foreach (MR.Gem gem in packet.materialGem)
         {
             if (0 != gem.uid)
             {
@@ -812,26 +820,26 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_SET_MARK.Result.Propose:
+        case PKT_MR_SC_GUILD_SET_MARK.Result.Success:
             SingleTon<UserData>.Instance.Guild.Mark = GuildMarkTable.GetMarkImage(packet.mark);
             break;
 
-        case PKT_MR_SC_GUILD_SET_MARK.Result.Success:
+        case PKT_MR_SC_GUILD_SET_MARK.Result.GuildLocked:
             PKT_MR_CS_GUILD_SET_MARK sendPacket = new PKT_MR_CS_GUILD_SET_MARK();
             sendPacket.mark = MRResult.GuildMark;
 
             MRNetwork.GameServer.Enqueue(sendPacket);
             break;
 
-        case PKT_MR_SC_GUILD_SET_MARK.Result.NoGuild:
+        case PKT_MR_SC_GUILD_SET_MARK.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_MARK.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_SET_MARK.Result.NotMember:
             Log.Info("본 길드에 속한 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_MARK.Result.WrongUserKey:
+        case PKT_MR_SC_GUILD_SET_MARK.Result.NoAuth:
             Log.Info("인증 실패");
             break;
 
@@ -839,11 +847,11 @@ public sealed class GameServer : NetworkComponent
             Log.Info("같은 마크로 변경 하였습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_MARK.Result.WrongMark:
+        case PKT_MR_SC_GUILD_SET_MARK.Result.InvalidMark:
             Log.Info("유효하지 않은 마크변경 입니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_MARK.Result.LackGuildLevel:
+        case PKT_MR_SC_GUILD_SET_MARK.Result.NotEnoughGuildLevel:
             Log.Info("길드 레벨이 충분하지 않습니다.");
             break;
         }
@@ -873,7 +881,7 @@ public sealed class GameServer : NetworkComponent
             actorData = SingleTon<UserData>.Instance.CardmonInven.GetItem(packet.itemUID);
         }
 
-        int idx = gemData.GemType - 1;
+        int idx = (int)gemData.GemType - 1;
         actorData.SetEquipGemData(idx, packet.gems[idx], gemData.EnchantedList);
         SingleTon<UserData>.Instance.GemInven.RemoveItem(packet.deletedGemUID, true);
     }
@@ -890,34 +898,34 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.SqlError:
+        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.DBError:
             Log.Info("DB에러");
             break;
 
-        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.Success:
+        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.GuildLocked:
             PKT_MR_CS_GUILD_INFO_MODIFY sendPacket = new PKT_MR_CS_GUILD_INFO_MODIFY();
             sendPacket.notice = MRResult.GuildNotice;
 
             MRNetwork.GameServer.Enqueue(sendPacket);
             break;
 
-        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.NoGuild:
+        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.NotMember:
             Log.Info("본 길드의 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.NoPermission:
+        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.NoAuth:
             Log.Info("권한 없음");
             break;
 
-        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.WrongString:
+        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.InvalidStringFormat:
             Log.Info("잘못된 문자열");
             break;
 
-        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.Propose:
+        case PKT_MR_SC_GUILD_INFO_MODIFY.Result.Success:
             SingleTon<UserData>.Instance.Guild.Notice = packet.notice;
             break;
         }
@@ -960,15 +968,15 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case CheckCouponResult.Wrong_Coupon:
+        case CheckCouponResult.InvalidCoupon:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 149, MessageBoxIcon.Notice);
             break;
 
-        case CheckCouponResult.Already_Registered:
+        case CheckCouponResult.AlreadyUsedCoupon:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 150, MessageBoxIcon.Notice);
             break;
 
-        case CheckCouponResult.Expired:
+        case CheckCouponResult.AlreadyUsedUser:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 151, MessageBoxIcon.Notice);
             break;
 
@@ -1072,7 +1080,7 @@ public sealed class GameServer : NetworkComponent
 
     private void OnPvpRewardList(PKT_MR_SC_PVP_REWARD_LIST packet)
     {
-        SingleTon<PVPReward>.Instance.SetDatas(packet.pvpRewardList);
+        SingleTon<Shared.PVPReward>.Instance.SetDatas(packet.pvpRewardList);
         SingleTon<MRUpdateTime>.Instance[InfoType.PvpNormalReward].UpdateLastTime();
     }
 
@@ -1080,18 +1088,18 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL.Result.SqlError:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL.Result.DBError:
             Log.Info("DB 에러");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL.Result.NoRequest:
-            // NoRequest enqueues the server-to-client packet type as a request, with no fields
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL.Result.GuildLocked:
+            // GuildLocked enqueues the server-to-client packet type as a request, with no fields
             // set.
             MRProtocol[] packets = new MRProtocol[] { new PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL() };
             MRNetwork.GameServer.Enqueue(packets);
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL.Result.Propose:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL.Result.Success:
             SingleTon<UserData>.Instance.JoinSentGuildName = string.Empty;
             break;
         }
@@ -1107,11 +1115,11 @@ public sealed class GameServer : NetworkComponent
             UIManager.Instance.OpenInstantMessageBox(408);
             break;
 
-        case FriendRequestRefusalResult.NotInvitedFriend:
+        case FriendRequestRefusalResult.NotExistRequest:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestRefusalResult.Unknown:
+        case FriendRequestRefusalResult.DBError:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, MessageBoxIcon.Notice);
             break;
         }
@@ -1127,29 +1135,29 @@ public sealed class GameServer : NetworkComponent
             UIManager.Instance.OpenInstantMessageBox(407);
             break;
 
-        case FriendAcceptResult.Unknown:
-        case FriendAcceptResult.NotInvited:
+        case FriendAcceptResult.DBError:
+        case FriendAcceptResult.NotExistRequest:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, MessageBoxIcon.Notice);
             break;
 
-        case FriendAcceptResult.FriendFull:
+        case FriendAcceptResult.MaxCountFriendListOfFriend:
             SingleTon<UserData>.Instance.Friend.RemoveInvitedFriend(MRResult.LastAcceptFriendNickname, true);
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 397, MessageBoxIcon.Notice);
             break;
 
-        case FriendAcceptResult.InviteFull:
+        case FriendAcceptResult.AlreadyFriend:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 398, MessageBoxIcon.Notice);
             break;
 
-        case FriendAcceptResult.ScheduledReject:
+        case FriendAcceptResult.NotExistNickName:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 487, MessageBoxIcon.Notice);
             break;
 
-        case FriendAcceptResult.PlayerFull:
+        case FriendAcceptResult.MaxCountFriendListOfUser:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, MessageBoxIcon.Notice);
             break;
 
-        case FriendAcceptResult.ExceedBlockable:
+        case FriendAcceptResult.RecentlyDeletedFriend:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 402, MessageBoxIcon.Notice);
             break;
         }
@@ -1179,7 +1187,7 @@ public sealed class GameServer : NetworkComponent
 
             // Same 1-based to 0-based shift. The enchant IDs are read before the socket is reset
             // to 0, so the extracted gem keeps them.
-            int idx = packet.gemType - 1;
+            int idx = (int)packet.gemType - 1;
             List<int> enchaIds = GlobalData.SelectedActorData.Gem.GetEnchantedList(idx);
             GlobalData.SelectedActorData.Gem.SetData(idx, 0);
             GemData newGemData = new GemData(packet.gemID, packet.gemUID);
@@ -1233,11 +1241,11 @@ public sealed class GameServer : NetworkComponent
         MRResult.GuildSearchResult = packet.result;
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_SEARCH.Result.Search_Fail:
+        case PKT_MR_SC_GUILD_SEARCH.Result.NotExistsGuild:
             SingleTon<Guild>.Instance.SearchGuild = null;
             break;
 
-        case PKT_MR_SC_GUILD_SEARCH.Result.Search_Success:
+        case PKT_MR_SC_GUILD_SEARCH.Result.Success:
             SingleTon<Guild>.Instance.SearchGuild = new GuildInfo(packet);
             break;
         }
@@ -1300,7 +1308,7 @@ public sealed class GameServer : NetworkComponent
         // result is OK.
         PlayData.LastStageDifficulty = PlayData.SelectedStage.Difficulty;
 
-        if (StageResult.OK == packet.result)
+        if (StageResult.Success == packet.result)
         {
             UILoading.NextTransition = "Dungeon";
             UILoading.NextSceneName = PlayData.SelectedStage.Property.scene;
@@ -1318,7 +1326,7 @@ public sealed class GameServer : NetworkComponent
             UIManager.Instance.CloseLastLayer();
             break;
 
-        case SendNoteResult.CoolingTime:
+        case SendNoteResult.NotExistsUserInfo:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 395, MessageBoxIcon.Notice);
             break;
 
@@ -1332,11 +1340,11 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case FriendSearchResult.SelfSearch:
+        case FriendSearchResult.MyNickName:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, MessageBoxIcon.Notice);
             break;
 
-        case FriendSearchResult.NotExist:
+        case FriendSearchResult.NotExistFriendInfo:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 395, MessageBoxIcon.Notice);
             break;
 
@@ -1418,11 +1426,11 @@ public sealed class GameServer : NetworkComponent
 
         if (0 == packet.type)
         {
-            // With All, every chapter type from Type1 up to Max gets the rates. Otherwise only the
+            // With ChapterAll, every chapter type from Chapter1 up to Invalid gets the rates. Otherwise only the
             // matching type gets them, and the loop stops there.
-            for (TimeEventChapterType type = TimeEventChapterType.Type1; type < TimeEventChapterType.Max; ++type)
+            for (TimeEventChapterType type = TimeEventChapterType.Chapter1; type < TimeEventChapterType.Invalid; ++type)
             {
-                if (TimeEventChapterType.All == packet.chapterType)
+                if (TimeEventChapterType.ChapterAll == packet.chapterType)
                 {
                     SingleTon<Chapters>.Instance.SetTimeEvent((int)type, packet.stageGoldRate, packet.stageEXPRate);
                 }
@@ -1527,7 +1535,7 @@ public sealed class GameServer : NetworkComponent
         {
             // Max HP is passed twice, so the new raid starts at full HP.
             RaidData newRaidData = new RaidData(SingleTon<UserData>.Instance.Nickname, packet.worldRaidbossUID, packet.worldRaidbossID, packet.worldRaidbossMaxHp,
-                packet.worldRaidbossMaxHp, packet.worldRaidbossExpireTime, packet.worldRaidbossElement, WorldRaidBossType.Normal);
+                packet.worldRaidbossMaxHp, packet.worldRaidbossExpireTime, packet.worldRaidbossElement, WorldRaidBossType.Involved);
 
             GlobalData.SelectedRaidData = newRaidData;
         }
@@ -1626,34 +1634,34 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.AlreadyBelong:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.AlreadyInGuild:
             Log.Info("이미 길드에 가입되어 있습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.SqlError:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.DBError:
             Log.Info("DB 에러");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.Success:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.GuildLocked:
             PKT_MR_CS_GUILD_JOIN_REQUEST_SEND sendPacket1 = new PKT_MR_CS_GUILD_JOIN_REQUEST_SEND();
             sendPacket1.guildName = MRResult.GuildJoinSendNickName;
 
             MRNetwork.GameServer.Enqueue(sendPacket1);
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.QueueFull:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.UserRequestFull:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 740, MessageBoxIcon.Notice);
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.GuildFull:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.GuildRequestFull:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 739, MessageBoxIcon.Notice);
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.NoGuild:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.NotExistsGuild:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 741, MessageBoxIcon.Notice);
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.Propose:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SEND.Result.Success:
             SingleTon<UserData>.Instance.JoinSentGuildName = packet.guildName;
             StringMap.RegisterString("guildname", packet.guildName);
             UIManager.Instance.OpenInstantMessageBox(742);
@@ -1709,25 +1717,25 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case MR.GuildDefenseStart.ExceedEnemyScore:
+        case MR.GuildDefenseStart.InvalidStartingItemCost:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 787, MessageBoxIcon.Notice);
             break;
 
-        case MR.GuildDefenseStart.Unknown:
-        case MR.GuildDefenseStart.NotElapsedDeclarationTime:
+        case MR.GuildDefenseStart.DBError:
+        case MR.GuildDefenseStart.NotMember:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, MessageBoxIcon.Notice);
             break;
 
-        case MR.GuildDefenseStart.NoAttackableGuild:
+        case MR.GuildDefenseStart.NotInGuild:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 467, MessageBoxIcon.Notice);
             break;
 
-        case MR.GuildDefenseStart.NoGuildDefense:
-        case MR.GuildDefenseStart.ExceedBattleCount:
+        case MR.GuildDefenseStart.NotEnoughGold:
+        case MR.GuildDefenseStart.BattleCountMax:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 788, MessageBoxIcon.Notice);
             break;
 
-        case MR.GuildDefenseStart.NotElapsedTime:
+        case MR.GuildDefenseStart.isLocked:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 790, MessageBoxIcon.Notice);
             break;
 
@@ -1768,37 +1776,37 @@ public sealed class GameServer : NetworkComponent
             UIManager.Instance.OpenLoadingFrame();
             break;
 
-        case WorldRaidBattleStartResult.ExceedBattleCountInThisAutoRefreshTime:
-        case WorldRaidBattleStartResult.ExpireLifeTime:
-        case WorldRaidBattleStartResult.NotImportedFriends:
-        case WorldRaidBattleStartResult.Unknown:
+        case WorldRaidBattleStartResult.NotEnoughRP:
+        case WorldRaidBattleStartResult.ExpiredBoss:
+        case WorldRaidBattleStartResult.NotOpener:
+        case WorldRaidBattleStartResult.DBError:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, MessageBoxIcon.Notice);
             break;
 
-        case WorldRaidBattleStartResult.UnbeatableBossID:
+        case WorldRaidBattleStartResult.NotExistsBoss:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 468, MessageBoxIcon.Notice);
             break;
 
-        case WorldRaidBattleStartResult.DenyAlreadyKillthisBoss:
+        case WorldRaidBattleStartResult.DeadBoss:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 467, MessageBoxIcon.Notice);
             break;
 
-        case WorldRaidBattleStartResult.WrongBossID:
+        case WorldRaidBattleStartResult.NotExistsBossUID:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 724, MessageBoxIcon.Notice);
             SingleTon<RaidDatas>.Instance.RemoveData(GlobalData.SelectedRaidData.UID);
             break;
 
-        case WorldRaidBattleStartResult.Buf_Already_This_Attribute:
+        case WorldRaidBattleStartResult.InvalidStartingItemCost:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 464, MessageBoxIcon.Notice);
             SingleTon<RaidDatas>.Instance.RemoveData(GlobalData.SelectedRaidData.UID);
             break;
 
-        case WorldRaidBattleStartResult.Buf_removed_by_item_gem:
+        case WorldRaidBattleStartResult.NotEnoughGold:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 463, MessageBoxIcon.Notice);
             SingleTon<RaidDatas>.Instance.RemoveData(GlobalData.SelectedRaidData.UID);
             break;
 
-        case WorldRaidBattleStartResult.ExceedMaxLeaderSkill:
+        case WorldRaidBattleStartResult.OverParticipantCount:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 723, MessageBoxIcon.Notice);
             SingleTon<RaidDatas>.Instance.RemoveData(GlobalData.SelectedRaidData.UID);
             break;
@@ -1875,30 +1883,30 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SENT.Result.QueueFull:
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SENT.Result.SqlError:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SENT.Result.NotExistsRequeset:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SENT.Result.NotExistsGuildInfo:
             SingleTon<UserData>.Instance.JoinSentGuildName = string.Empty;
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_SENT.Result.Propose:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_SENT.Result.Success:
             SingleTon<UserData>.Instance.JoinSentGuildName = packet.guildName;
             break;
         }
     }
 
     /// <summary>
-    /// NoGuildMember clears the guild. Propose builds the guild the first time, and afterwards
+    /// NotInGuild clears the guild. Success builds the guild the first time, and afterwards
     /// updates the existing object in place so references to it stay valid.
     /// </summary>
     private void OnGuildInfo(PKT_MR_SC_GUILD_INFO packet)
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_INFO.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_INFO.Result.NotInGuild:
             SingleTon<UserData>.Instance.Guild = null;
             break;
 
-        case PKT_MR_SC_GUILD_INFO.Result.Propose:
+        case PKT_MR_SC_GUILD_INFO.Result.Success:
             if (SingleTon<UserData>.Instance.Guild == null)
             {
                 SingleTon<UserData>.Instance.Guild = new GuildInfo(packet);
@@ -2101,13 +2109,13 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.SqlError:
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.DBError:
             Log.Info("DB에러");
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.SqlError;
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.DBError;
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.Success:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.Success;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.GuildLocked:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.GuildLocked;
 
             PKT_MR_CS_GUILD_SET_POSITION sendPacket1 = new PKT_MR_CS_GUILD_SET_POSITION();
             sendPacket1.memberNickname = MRResult.GuildMemberNickName;
@@ -2116,53 +2124,53 @@ public sealed class GameServer : NetworkComponent
             MRNetwork.GameServer.Enqueue(sendPacket1);
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.ForbiddenSelfPositionSetting:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.ForbiddenSelfPositionSetting;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.CannotSetMyself:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.CannotSetMyself;
             Log.Info("자기 자신의 포지션을 설정 할 수 없습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.NoGuildMaster:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.NoGuildMaster;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.NotMaster:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.NotMaster;
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 752, MessageBoxIcon.Notice);
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.Dead:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.Dead;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.NotAllowedPosition:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.NotAllowedPosition;
             Log.Info("허용되는 포지션이 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.Already:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.Already;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.AlreadyExistsSubMaster:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.AlreadyExistsSubMaster;
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 751, MessageBoxIcon.Notice);
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.Defect:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.Defect;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.InvalidPosition:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.InvalidPosition;
             Log.Info("이상한 포지션 값입니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.SamePosition:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.SamePosition;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.SamePositoin:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.SamePositoin;
             Log.Info("같은 포지션으로 설정 할 수 없습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.NoGuild:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.NoGuild;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.NotInGuild:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.NotInGuild;
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.NoGuildMasterSetPosition:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.NoGuildMasterSetPosition;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.NotExistsMember:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.NotExistsMember;
             Log.Info("길드 마스터가 아니면 불가능.. 이상하다");
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.NoGuildMember:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.NoGuildMember;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.NotMember:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.NotMember;
             Log.Info("본 길드에 속한 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_SET_POSITION.Result.Propose:
-            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.Propose;
+        case PKT_MR_SC_GUILD_SET_POSITION.Result.Success:
+            MRResult.GuildSetPositionResult = PKT_MR_SC_GUILD_SET_POSITION.Result.Success;
             break;
         }
     }
@@ -2171,28 +2179,28 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_CREATE.Result.AlreadyBelong:
+        case PKT_MR_SC_GUILD_CREATE.Result.AlreadyInGuild:
             Log.Info("이미 길드에 속해 있습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_CREATE.Result.SqlError:
+        case PKT_MR_SC_GUILD_CREATE.Result.DBError:
             Log.Info("DB에러");
             break;
 
-        case PKT_MR_SC_GUILD_CREATE.Result.Invalid:
+        case PKT_MR_SC_GUILD_CREATE.Result.DuplicatedGuildName:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 312, MessageBoxIcon.Notice);
             break;
 
-        case PKT_MR_SC_GUILD_CREATE.Result.InvalidID:
-        case PKT_MR_SC_GUILD_CREATE.Result.RestrictedName:
+        case PKT_MR_SC_GUILD_CREATE.Result.EmptyString:
+        case PKT_MR_SC_GUILD_CREATE.Result.InvalidStringFormat:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 736, MessageBoxIcon.Notice);
             break;
 
-        case PKT_MR_SC_GUILD_CREATE.Result.NoPrice:
+        case PKT_MR_SC_GUILD_CREATE.Result.NotEnoughMoney:
             Log.Info("길드 생성자금이 부족합니다.");
             break;
 
-        case PKT_MR_SC_GUILD_CREATE.Result.Propose:
+        case PKT_MR_SC_GUILD_CREATE.Result.Success:
             SingleTon<UserData>.Instance.Gold = packet.remainingMoney;
             SingleTon<UserData>.Instance.JoinSentGuildName = string.Empty;
 
@@ -2224,11 +2232,11 @@ public sealed class GameServer : NetworkComponent
             UIManager.Instance.OpenInstantMessageBox(409);
             break;
 
-        case FriendRequestCancelResult.Unknown:
+        case FriendRequestCancelResult.DBError:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, MessageBoxIcon.Notice);
             break;
 
-        case FriendRequestCancelResult.NotSent:
+        case FriendRequestCancelResult.NotExistsRequest:
             SingleTon<UserData>.Instance.Friend.RemoveInviteFriend(MRResult.LastCancelFriendNickname, true);
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 397, MessageBoxIcon.Notice);
 
@@ -2275,34 +2283,34 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.SqlError:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.DBError:
             Log.Info("DB에러");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.Success:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.GuildLocked:
             PKT_MR_CS_GUILD_JOIN_REQUEST_REFUSAL sendPacket = new PKT_MR_CS_GUILD_JOIN_REQUEST_REFUSAL();
             sendPacket.refusalUserNickname = MRResult.GuildJoinRefusalNickName;
 
             MRNetwork.GameServer.Enqueue(sendPacket);
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.WrongUserKey:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.NoAuth:
             Log.Info("인증실패");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.NoRequest:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.NotExistsRequest:
             Log.Info("요청이 존재하지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.NoGuild:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.NotMember:
             Log.Info("본 길드에 속한 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.Propose:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result.Success:
             SingleTon<UserData>.Instance.Guild.RemoveJoinRequest(packet.refusalUserNickname);
             break;
         }
@@ -2339,7 +2347,7 @@ public sealed class GameServer : NetworkComponent
         SingleTon<MRUpdateTime>.Instance[InfoType.CubicPrice].UpdateLastTime();
 
         PlatformType platform = LocalSaveData.Instance.inAppType;
-        if (PlatformType.GooglePlay == platform)
+        if (PlatformType.GOOGLE == platform)
         {
             foreach (CubicPrice cubic in packet.cubicPriceList)
             {
@@ -2415,147 +2423,147 @@ public sealed class GameServer : NetworkComponent
 
         // The disconnect notice is registered like any other packet so it can be decoded, but
         // OnProcPacket handles it before the table lookup.
-        this.RegisterPacket<PKT_MR_SC_DISCONNECT>((MR_PROTOCOL)PI_CONSTANT.PACKET_ID_OF_DISCONNECT, OnDisconnect);
-        this.RegisterPacket<PKT_MR_SC_LOGIN>(MR_PROTOCOL.SC_LOGIN, OnLogin);
-        this.RegisterPacket<PKT_MR_SC_LOGIN_PLATFORM>(MR_PROTOCOL.SC_LOGIN_PLATFORM, OnLoginPlatform);
-        this.RegisterPacket<PKT_MR_SC_REG_PUSHID_AND>(MR_PROTOCOL.SC_REG_PUSHID_AND, OnRegPushIDAnd);
-        this.RegisterPacket<PKT_MR_SC_CUBIC_PRICE_LIST>(MR_PROTOCOL.SC_CUBIC_PRICE_LIST, OnCubicPriceList);
-        this.RegisterPacket<PKT_MR_SC_CUBIC_EVENT_INFO>(MR_PROTOCOL.SC_CUBIC_EVENT_INFO, OnCubicEventInfo);    
-        this.RegisterPacket<PKT_MR_SC_ATTENDANCE_CALENDAR>(MR_PROTOCOL.SC_ATTENDANCE_CALENDAR, OnCallendar);
-        this.RegisterPacket<PKT_MR_SC_COLLECTION_INFO>(MR_PROTOCOL.SC_COLLECTION_INFO, OnCollectionInfo);
-        this.RegisterPacket<PKT_MR_SC_COLLECTION_REWARD_LIST>(MR_PROTOCOL.SC_COLLECTION_REWARD_LIST, OnCollectionRewardList);
-        this.RegisterPacket<PKT_MR_SC_FIRST_PURCHASE_EVENT_INFO>(MR_PROTOCOL.SC_FIRST_PURCHASE_EVENT_INFO, OnFirstPurchaseEventInfo);   
-        this.RegisterPacket<PKT_MR_SC_GAMBLE_LIST>(MR_PROTOCOL.SC_GAMBLE_LIST, OnGambleList);
-        this.RegisterPacket<PKT_MR_SC_GAMBLE>(MR_PROTOCOL.SC_GAMBLE, OnGamble);
-        this.RegisterPacket<PKT_MR_SC_CHARACTER_INFO>(MR_PROTOCOL.SC_CHARACTER_INFO, OnCharacterInfo);
-        this.RegisterPacket<PKT_MR_SC_CARDMON_INFO>(MR_PROTOCOL.SC_CARDMON_INFO, OnCardmonInfo);
-        this.RegisterPacket<PKT_MR_SC_GEM_INFO>(MR_PROTOCOL.SC_GEM_INFO, OnGemInfo);
-        this.RegisterPacket<PKT_MR_SC_ENCHANTED_GEM_INFO>(MR_PROTOCOL.SC_ENCHANTED_GEM_INFO, OnEnchantedGemInfo);
-        this.RegisterPacket<PKT_MR_SC_TUTORIAL_INFO>(MR_PROTOCOL.SC_TUTORIAL_INFO, OnTutorialInfo);
-        this.RegisterPacket<PKT_MR_SC_TUTORIAL_CLEAR>(MR_PROTOCOL.SC_TUTORIAL_CLEAR, OnTutorialClear);
-        this.RegisterPacket<PKT_MR_SC_VIP_INFO>(MR_PROTOCOL.SC_VIP_INFO, OnVipInfo);
-        this.RegisterPacket<PKT_MR_SC_MiSSION_TYPE_INFO>(MR_PROTOCOL.SC_MISSION_TYPE, OnMissionTypeInfo);
-        this.RegisterPacket<PKT_MR_SC_REVIEW>(MR_PROTOCOL.SC_REVIEW, OnReview);        
-        this.RegisterPacket<PKT_MR_SC_MISSION_INFO>(MR_PROTOCOL.SC_MISSION_INFO, OnMissionInfo);
-        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_INFO>(MR_PROTOCOL.SC_PVP_EVENT_INFO, OnPvpEventInfo);
-        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_NEXT_SEASON_INFO>(MR_PROTOCOL.SC_PVP_EVENT_NEXT_SEASON_INFO, OnPvpEventNextInfo);
-        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_LAST_SEASON_INFO>(MR_PROTOCOL.SC_PVP_EVENT_LAST_SEASON_INFO, OnPvpEventLastInfo);
-        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_REWARD_LIST>(MR_PROTOCOL.SC_PVP_EVENT_REWARD_LIST, OnPvpEventRewardList);   
-        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_RANKING_LIST>(MR_PROTOCOL.SC_PVP_EVENT_RANKING_LIST, OnPvpEventRankingList);
-        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_BATTLE_START>(MR_PROTOCOL.SC_PVP_EVENT_BATTLE_START, OnPvpEventBattleStart);
-        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_BATTLE_END>(MR_PROTOCOL.SC_PVP_EVENT_BATTLE_END, OnPvpEventBattleEnd);
-        this.RegisterPacket<PKT_MR_SC_NOTE_INFO>(MR_PROTOCOL.SC_NOTE_INFO, OnNoteInfo);
-        this.RegisterPacket<PKT_MR_SC_PART_TIME_LIST>(MR_PROTOCOL.SC_PART_TIME_LIST, OnPartTimeList);
-        this.RegisterPacket<PKT_MR_SC_POST_INFO>(MR_PROTOCOL.SC_POST_INFO, OnPostInfo);
-        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_INFO>(MR_PROTOCOL.SC_WORLDBOSS_INFO, OnWorldBossInfo);
-        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_RANKING>(MR_PROTOCOL.SC_WORLDBOSS_RANKING, OnWorldBossRanking);
-        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_REWARDINFO>(MR_PROTOCOL.SC_WORLDBOSS_REWARD, OnWorldBossRewardInfo);
-        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_START>(MR_PROTOCOL.SC_WORLDBOSS_START, OnWorldBossStart);
-        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_END>(MR_PROTOCOL.SC_WORLDBOSS_END, OnWorldBossEnd);
-        this.RegisterPacket<PKT_MR_SC_UPDATE_EP_BP>(MR_PROTOCOL.SC_UPDATE_EP_BP, OnUpdateEPBP);
-        this.RegisterPacket<PKT_MR_SC_UPDATE_RP>(MR_PROTOCOL.SC_UPDATE_RP, OnUpdateRP);  
-        this.RegisterPacket<PKT_MR_SC_COLLECTION_REWARD>(MR_PROTOCOL.SC_COLLECTION_REWARD, OnCollectionReward);
-        this.RegisterPacket<PKT_MR_SC_TRANSFORM>(MR_PROTOCOL.SC_TRANSFORM, OnTransform);
-        this.RegisterPacket<PKT_MR_SC_COMPOSITION_LIST>(MR_PROTOCOL.SC_COMPOSITION_LIST, OnCompositionList);
-        this.RegisterPacket<PKT_MR_SC_COMPOSITION>(MR_PROTOCOL.SC_COMPOSITION, OnComposition);
-        this.RegisterPacket<PKT_MR_SC_CHECK_COUPON>(MR_PROTOCOL.SC_CHECK_COUPON, OnCoupon);
-        this.RegisterPacket<PKT_MR_SC_PAY_GOOGLE>(MR_PROTOCOL.SC_PAY_GOOGLE, OnPayGoogle);   
-        this.RegisterPacket<PKT_MR_SC_PAY_TSTORE>(MR_PROTOCOL.SC_PAY_TSTORE, OnPayTStore);
-        this.RegisterPacket<PKT_MR_SC_PAY_NAVER>(MR_PROTOCOL.SC_PAY_NAVER, OnPayNaver);
-        this.RegisterPacket<PKT_MR_SC_PAY_KT_OLLEH>(MR_PROTOCOL.SC_PAY_KT_OLLEH, OnPayOlleh);   
-        this.RegisterPacket<PKT_MR_SC_PAY_IOS>(MR_PROTOCOL.SC_PAY_IOS, OnPayIos);   
-        this.RegisterPacket<PKT_MR_SC_REGISTER_CARD_DECK>(MR_PROTOCOL.SC_REGISTER_CARD_DECK, OnRegisterCardDeck);
-        this.RegisterPacket<PKT_MR_SC_STAGE_INFO>(MR_PROTOCOL.SC_STAGE_INFO, OnStageInfo);
-        this.RegisterPacket<PKT_MR_SC_STAGE_START>(MR_PROTOCOL.SC_STAGE_START, OnStageStart);
-        this.RegisterPacket<PKT_MR_SC_STAGE_END>(MR_PROTOCOL.SC_STAGE_END, OnStageEnd);
-        this.RegisterPacket<PKT_MR_SC_TIME_EVENT_INFO>(MR_PROTOCOL.SC_TIME_EVENT_INFO, OnTimeEventInfo);
-        this.RegisterPacket<PKT_MR_SC_FACEBOOK_FRIEND_INVITED_FBID_LIST>(MR_PROTOCOL.SC_FACEBOOK_FRIEND_INVITED_FBID_LIST, OnFacebookFriendInvitedFBIDList);
-        this.RegisterPacket<PKT_MR_SC_FACEBOOK_FRIEND_INVITE>(MR_PROTOCOL.SC_FACEBOOK_FRIEND_INVITE, OnFacebookFriendInvite);
-        this.RegisterPacket<PKT_MR_SC_FACEBOOK_FRIEND_REWARD_INFO>(MR_PROTOCOL.SC_FACEBOOK_FRIEND_REWARD_INFO, OnFacebookFriendRewardInfo);        
-        this.RegisterPacket<PKT_MR_SC_FRIEND_ACCEPT>(MR_PROTOCOL.SC_FRIEND_ACCEPT, OnFriendAccept);
-        this.RegisterPacket<PKT_MR_SC_FRIEND_CARD_INFO>(MR_PROTOCOL.SC_FRIEND_CARD_INFO, OnFriendCardInfo);
-        this.RegisterPacket<PKT_MR_SC_FRIEND_DELETE>(MR_PROTOCOL.SC_FRIEND_DELETE, OnFriendDelete);
-        this.RegisterPacket<PKT_MR_SC_FRIEND_LIST>(MR_PROTOCOL.SC_FRIEND_LIST, OnFriendList);
-        this.RegisterPacket<PKT_MR_SC_FRIEND_LIST_RECOMMENDED>(MR_PROTOCOL.SC_FRIEND_LIST_RECOMMENDED, OnFriendListRecommanded);
-        this.RegisterPacket<PKT_MR_SC_FRIEND_LIST_REQUEST_RECEIVED>(MR_PROTOCOL.SC_FRIEND_LIST_REQUEST_RECEIVED, OnFriendListRequestReceived);
-        this.RegisterPacket<PKT_MR_SC_FRIEND_LIST_REQUEST_SENT>(MR_PROTOCOL.SC_FRIEND_LIST_REQUEST_SENT, OnFriendListRequestSent);
-        this.RegisterPacket<PKT_MR_SC_FRIEND_REQUEST>(MR_PROTOCOL.SC_FRIEND_REQUEST, OnFriendRequest);
-        this.RegisterPacket<PKT_MR_SC_FRIEND_REQUEST_CANCEL>(MR_PROTOCOL.SC_FRIEND_REQUEST_CANCEL, OnFriendRequestCancel);
-        this.RegisterPacket<PKT_MR_SC_FRIEND_REQUEST_REFUSAL>(MR_PROTOCOL.SC_FRIEND_REQUEST_REFUSAL, OnFriendRequestRefusal);        
-        this.RegisterPacket<PKT_MR_SC_FRIEND_SEARCH>(MR_PROTOCOL.SC_FRIEND_SEARCH, OnFriendSearch);
-        this.RegisterPacket<PKT_MR_SC_GUILD_INFO>(MR_PROTOCOL.SC_GUILD_INFO, OnGuildInfo);
-        this.RegisterPacket<PKT_MR_SC_GUILD_CREATE>(MR_PROTOCOL.SC_GUILD_CREATE, OnGuildCreate);
-        this.RegisterPacket<PKT_MR_SC_GUILD_DELETE>(MR_PROTOCOL.SC_GUILD_DELETE, OnGuildDelete);  
-        this.RegisterPacket<PKT_MR_SC_GUILD_LIST>(MR_PROTOCOL.SC_GUILD_LIST, OnGuildList);
-        this.RegisterPacket<PKT_MR_SC_GUILD_DONATE>(MR_PROTOCOL.SC_GUILD_DONATE, OnGuildDonate);
-        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL>(MR_PROTOCOL.SC_GUILD_JOIN_REQUEST_CANCEL, OnGuildJoinRequestCancel);
-        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_SEND>(MR_PROTOCOL.SC_GUILD_JOIN_REQUEST_SEND, OnGuildJoinRequestSend);
-        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_SENT>(MR_PROTOCOL.SC_GUILD_JOIN_REQUEST_SENT, OnGuildJoinRequestSent);
-        this.RegisterPacket<PKT_MR_SC_GUILD_BAN_MEMBER>(MR_PROTOCOL.SC_GUILD_BAN_MEMBER, OnGuildBanMember);
-        this.RegisterPacket<PKT_MR_SC_GUILD_SET_POSITION>(MR_PROTOCOL.SC_GUILD_SET_POSITION, OnGuildSetPosition);
-        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED>(MR_PROTOCOL.SC_GUILD_JOIN_REQUEST_RECEIVED, OnGuildJoinRequestReceived);
-        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL>(MR_PROTOCOL.SC_GUILD_JOIN_REQUEST_REFUSAL, OnGuildJoinRequestRefusal);
-        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT>(MR_PROTOCOL.SC_GUILD_JOIN_REQUEST_ACCEPT, OnGuildJoinRequestAccept);
-        this.RegisterPacket<PKT_MR_SC_GUILD_LEAVE>(MR_PROTOCOL.SC_GUILD_LEAVE, OnGuildLeave);
-        this.RegisterPacket<PKT_MR_SC_GUILD_INFO_MODIFY>(MR_PROTOCOL.SC_GUILD_INFO_MODIFY, OnGuildInfoModify);
-        this.RegisterPacket<PKT_MR_SC_GUILD_SKILL_UPGRADE>(MR_PROTOCOL.SC_GUILD_SKILL_UPGRADE, OnGuildSkillUpgrade);
-        this.RegisterPacket<PKT_MR_SC_GUILD_SEARCH>(MR_PROTOCOL.SC_GUILD_SEARCH, OnGuildSearch);
-        this.RegisterPacket<PKT_MR_SC_GUILD_SEARCH_LIST>(MR_PROTOCOL.SC_GUILD_SEARCH_LIST, OnGuildSearchList);
-        this.RegisterPacket<PKT_MR_SC_GUILD_SET_MARK>(MR_PROTOCOL.SC_GUILD_SET_MARK, OnGuildSetMark);
-        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_INFO>(MR_PROTOCOL.SC_GUILD_DEFENSE_INFO, OnGuildDefenseInfo);
-        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_START>(MR_PROTOCOL.SC_GUILD_DEFENSE_START, OnGuildDefenseStart);    
-        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_END>(MR_PROTOCOL.SC_GUILD_DEFENSE_END, OnGuildDefenseEnd);
-        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_GUILD_REWARD>(MR_PROTOCOL.SC_GUILD_DEFENSE_GUILD_REWARD, OnGuildDefenseGuildReward);
-        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_MEMBER_REWARD>(MR_PROTOCOL.SC_GUILD_DEFENSE_MEMBER_REWARD, OnGuildDefenseMemberReward);
-        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_GUILD_RECORD>(MR_PROTOCOL.SC_GUILD_DEFENSE_GUILD_RECORD, OnGuildDefenseGuildRecord);
-        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_MEMBER_RECORD>(MR_PROTOCOL.SC_GUILD_DEFENSE_MEMBER_RECORD, OnGuildDefenseMemberRecord);
-        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_OLD_RECORD>(MR_PROTOCOL.SC_GUILD_DEFENSE_OLD_RECORD, OnGuildDefenseOldRecord);
-        this.RegisterPacket<PKT_MR_SC_SEND_SOCIAL_POINT>(MR_PROTOCOL.SC_SEND_SOCIAL_POINT, OnSendSocialPoint);
-        this.RegisterPacket<PKT_MR_SC_SELL>(MR_PROTOCOL.SC_SELL, OnSell);
-        this.RegisterPacket<PKT_MR_SC_SELL_ITEMS>(MR_PROTOCOL.SC_SELL_ITEMS, OnSellItems);
-        this.RegisterPacket<PKT_MR_SC_GET_GEM_SOCKET_PRICE>(MR_PROTOCOL.SC_GET_GEM_SOCKET_PRICE, OnGemSocketPrice);  
-        this.RegisterPacket<PKT_MR_SC_BUY_GEM_SOCKET>(MR_PROTOCOL.SC_BUY_GEM_SOCKET, OnBuyGemSocket);
-        this.RegisterPacket<PKT_MR_SC_EQUIP_GEM>(MR_PROTOCOL.SC_EQUIP_GEM, OnEquipGem);
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_MISSION_REWARD>(MR_PROTOCOL.SC_ACCEPT_MISSION_REWARD, OnAcceptMissionReward);
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_MISSION_REWARD_ALL>(MR_PROTOCOL.SC_ACCEPT_MISSION_REWARD_ALL, OnAcceptMissionRewardAll);
-        this.RegisterPacket<PKT_MR_SC_BUY_PART_TIME_PLACE>(MR_PROTOCOL.SC_BUY_PART_TIME_PLACE, OnBuyPartTimePlace);
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_PART_TIME_BONUS>(MR_PROTOCOL.SC_ACCEPT_PART_TIME_BONUS, OnAcceptPartTimeBonus);
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_PART_TIME_GOLD>(MR_PROTOCOL.SC_ACCEPT_PART_TIME_GOLD, OnAcceptPartTimeGold);
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_PART_TIME_GOLD_ALL>(MR_PROTOCOL.SC_ACCEPT_PART_TIME_GOLD_ALL, OnAcceptPartTimeGoldAll);
-        this.RegisterPacket<PKT_MR_SC_REGISTER_PART_TIME_DECK>(MR_PROTOCOL.SC_REGISTER_PART_TIME_DECK, OnRegisterPartTimeDeck);
-        this.RegisterPacket<PKT_MR_SC_UPDATE_PART_TIME_GOLD>(MR_PROTOCOL.SC_UPDATE_PART_TIME_GOLD, OnUpdatePartTimeGold);  
-        this.RegisterPacket<PKT_MR_SC_REFRESH_POST>(MR_PROTOCOL.SC_REFRESH_POST, OnRefreshPost);
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_POST>(MR_PROTOCOL.SC_ACCEPT_POST, OnAcceptPost);
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_POST_ALL>(MR_PROTOCOL.SC_ACCEPT_POST_ALL, OnAcceptPostAll);
-        this.RegisterPacket<PKT_MR_SC_CONVERSION>(MR_PROTOCOL.SC_CONVERSION, OnConversion);
-        this.RegisterPacket<PKT_MR_SC_CONVERSION_LIST>(MR_PROTOCOL.SC_CONVERSION_LIST, OnConversionList);
-        this.RegisterPacket<PKT_MR_SC_SEND_NOTE>(MR_PROTOCOL.SC_SEND_NOTE, OnSendNote);
-        this.RegisterPacket<PKT_MR_SC_DELETE_NOTE>(MR_PROTOCOL.SC_DELETE_NOTE, OnDeleteNote);
-        this.RegisterPacket<PKT_MR_SC_ENCHANT_GEM>(MR_PROTOCOL.SC_ENCHANT_GEM, OnEnchantGem);
-        this.RegisterPacket<PKT_MR_SC_ENCHANT_GEM_INFO>(MR_PROTOCOL.SC_ENCHANT_GEM_INFO, OnEnchantGemInfo);
-        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_END>(MR_PROTOCOL.SC_PVP_NORMAL_END, OnPvpNormalEnd);
-        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_INFO>(MR_PROTOCOL.SC_PVP_NORMAL_INFO, OnPvpNormalInfo);
-        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_RANKING>(MR_PROTOCOL.SC_PVP_NORMAL_RANKING, OnPvpNormalRanking);
-        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_REWARD>(MR_PROTOCOL.SC_PVP_NORMAL_REWARD, OnPvpNormalReward);
-        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_START>(MR_PROTOCOL.SC_PVP_NORMAL_START, OnPvpNormalStart);
-        this.RegisterPacket<PKT_MR_SC_PVP_REWARD_LIST>(MR_PROTOCOL.SC_PVP_REWARD_LIST, OnPvpRewardList);
-        this.RegisterPacket<PKT_MR_SC_SHOP_BUY>(MR_PROTOCOL.SC_SHOP_BUY, OnShopBuy);
-        this.RegisterPacket<PKT_MR_SC_SHOP_LIST>(MR_PROTOCOL.SC_SHOP_LIST, OnShopList);    
-        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_BATTLE_START>(MR_PROTOCOL.SC_WORLD_RAID_BATTLE_START, OnWorldRaidBattleStart);
-        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_BATTLE_END>(MR_PROTOCOL.SC_WORLD_RAID_BATTLE_END, OnWorldRaidBattleEnd);
-        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_BATTLE_UPDATE>(MR_PROTOCOL.SC_WORLD_RAID_BATTLE_UPDATE, OnWorldRaidBattleUpdate);
-        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_INFO>(MR_PROTOCOL.SC_WORLD_RAID_INFO, OnWorldRaidInfo);
-        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_LIST>(MR_PROTOCOL.SC_WORLD_RAID_LIST, OnWorldRaidList);
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_VIP_REWARD>(MR_PROTOCOL.SC_ACCEPT_VIP_REWARD, OnAcceptVipReward);
-        this.RegisterPacket<PKT_MR_SC_REINFORCE>(MR_PROTOCOL.SC_REINFORCE, OnReinforce);
-        this.RegisterPacket<PKT_MR_SC_REINFORCE_LIST>(MR_PROTOCOL.SC_REINFORCE_LIST, OnReinforceList);
-        this.RegisterPacket<PKT_MR_SC_EXTRACT_GEM>(MR_PROTOCOL.SC_EXTRACT_GEM, OnExtractGem);
-        this.RegisterPacket<PKT_MR_SC_EXTRACT_GEM_LIST>(MR_PROTOCOL.SC_EXTRACT_GEM_LIST, OnExtractGemList);
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD>(MR_PROTOCOL.SC_ACCEPT_DIRECT_MISSION_REWARD, OnAccepDirecttMissionReward);   
-        this.RegisterPacket<PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD_ALL>(MR_PROTOCOL.SC_ACCEPT_DIRECT_MISSION_REWARD_ALL, OnAccepDirecttMissionRewardAll);
-        this.RegisterPacket<PKT_MR_SC_QIHOO_INFO>(MR_PROTOCOL.SC_QIHOO_INFO, OnQihooInfo);
-        this.RegisterPacket<PKT_MR_SC_GAME_NOTICE>(MR_PROTOCOL.SC_GAME_NOTICE, OnGameNotice);
-        this.RegisterPacket<PKT_MR_SC_PAY_PLATFORM>(MR_PROTOCOL.SC_PAY_PLATFORM, OnPayPlatform);
+        this.RegisterPacket<PKT_MR_SC_DISCONNECT>(MR_PROTOCOL.DISCONNECT, OnDisconnect);
+        this.RegisterPacket<PKT_MR_SC_LOGIN>(MR_PROTOCOL.LOGIN, OnLogin);
+        this.RegisterPacket<PKT_MR_SC_LOGIN_PLATFORM>(MR_PROTOCOL.LOGIN_PLATFORM, OnLoginPlatform);
+        this.RegisterPacket<PKT_MR_SC_REG_PUSHID_AND>(MR_PROTOCOL.REG_PUSHID_AND, OnRegPushIDAnd);
+        this.RegisterPacket<PKT_MR_SC_CUBIC_PRICE_LIST>(MR_PROTOCOL.CUBIC_PRICE_LIST, OnCubicPriceList);
+        this.RegisterPacket<PKT_MR_SC_CUBIC_EVENT_INFO>(MR_PROTOCOL.CUBIC_EVENT_INFO, OnCubicEventInfo);    
+        this.RegisterPacket<PKT_MR_SC_ATTENDANCE_CALENDAR>(MR_PROTOCOL.ATTENDANCE_CALENDAR, OnCallendar);
+        this.RegisterPacket<PKT_MR_SC_COLLECTION_INFO>(MR_PROTOCOL.COLLECTION_INFO, OnCollectionInfo);
+        this.RegisterPacket<PKT_MR_SC_COLLECTION_REWARD_LIST>(MR_PROTOCOL.COLLECTION_REWARD_LIST, OnCollectionRewardList);
+        this.RegisterPacket<PKT_MR_SC_FIRST_PURCHASE_EVENT_INFO>(MR_PROTOCOL.FIRST_PURCHASE_EVENT_INFO, OnFirstPurchaseEventInfo);   
+        this.RegisterPacket<PKT_MR_SC_GAMBLE_LIST>(MR_PROTOCOL.GAMBLE_LIST, OnGambleList);
+        this.RegisterPacket<PKT_MR_SC_GAMBLE>(MR_PROTOCOL.GAMBLE, OnGamble);
+        this.RegisterPacket<PKT_MR_SC_CHARACTER_INFO>(MR_PROTOCOL.CHARACTER_INFO, OnCharacterInfo);
+        this.RegisterPacket<PKT_MR_SC_CARDMON_INFO>(MR_PROTOCOL.CARDMON_INFO, OnCardmonInfo);
+        this.RegisterPacket<PKT_MR_SC_GEM_INFO>(MR_PROTOCOL.GEM_INFO, OnGemInfo);
+        this.RegisterPacket<PKT_MR_SC_ENCHANTED_GEM_INFO>(MR_PROTOCOL.ENCHANTED_GEM_INFO, OnEnchantedGemInfo);
+        this.RegisterPacket<PKT_MR_SC_TUTORIAL_INFO>(MR_PROTOCOL.TUTORIAL_INFO, OnTutorialInfo);
+        this.RegisterPacket<PKT_MR_SC_TUTORIAL_CLEAR>(MR_PROTOCOL.TUTORIAL_CLEAR, OnTutorialClear);
+        this.RegisterPacket<PKT_MR_SC_VIP_INFO>(MR_PROTOCOL.VIP_LIST, OnVipInfo);
+        this.RegisterPacket<PKT_MR_SC_MiSSION_TYPE_INFO>(MR_PROTOCOL.MISSION_TYPE_LIST, OnMissionTypeInfo);
+        this.RegisterPacket<PKT_MR_SC_REVIEW>(MR_PROTOCOL.REVIEW, OnReview);        
+        this.RegisterPacket<PKT_MR_SC_MISSION_INFO>(MR_PROTOCOL.MISSION_LIST, OnMissionInfo);
+        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_INFO>(MR_PROTOCOL.PVP_EVENT_INFO, OnPvpEventInfo);
+        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_NEXT_SEASON_INFO>(MR_PROTOCOL.PVP_EVENT_NEXT_SEASON_INFO, OnPvpEventNextInfo);
+        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_LAST_SEASON_INFO>(MR_PROTOCOL.PVP_EVENT_LAST_SEASON_INFO, OnPvpEventLastInfo);
+        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_REWARD_LIST>(MR_PROTOCOL.PVP_EVENT_REWARD_LIST, OnPvpEventRewardList);   
+        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_RANKING_LIST>(MR_PROTOCOL.PVP_EVENT_RANKING_LIST, OnPvpEventRankingList);
+        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_BATTLE_START>(MR_PROTOCOL.PVP_EVENT_BATTLE_START, OnPvpEventBattleStart);
+        this.RegisterPacket<PKT_MR_SC_PVP_EVENT_BATTLE_END>(MR_PROTOCOL.PVP_EVENT_BATTLE_END, OnPvpEventBattleEnd);
+        this.RegisterPacket<PKT_MR_SC_NOTE_INFO>(MR_PROTOCOL.NOTE_INFO, OnNoteInfo);
+        this.RegisterPacket<PKT_MR_SC_PART_TIME_LIST>(MR_PROTOCOL.PART_TIME_LIST, OnPartTimeList);
+        this.RegisterPacket<PKT_MR_SC_POST_INFO>(MR_PROTOCOL.POST_INFO, OnPostInfo);
+        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_INFO>(MR_PROTOCOL.WORLDBOSS_INFO, OnWorldBossInfo);
+        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_RANKING>(MR_PROTOCOL.WORLDBOSS_RANKING, OnWorldBossRanking);
+        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_REWARDINFO>(MR_PROTOCOL.WORLDBOSS_REWARDINFO, OnWorldBossRewardInfo);
+        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_START>(MR_PROTOCOL.WORLDBOSS_START, OnWorldBossStart);
+        this.RegisterPacket<PKT_MR_SC_WORLDBOSS_END>(MR_PROTOCOL.WORLDBOSS_END, OnWorldBossEnd);
+        this.RegisterPacket<PKT_MR_SC_UPDATE_EP_BP>(MR_PROTOCOL.UPDATE_EP_BP, OnUpdateEPBP);
+        this.RegisterPacket<PKT_MR_SC_UPDATE_RP>(MR_PROTOCOL.UPDATE_RP, OnUpdateRP);  
+        this.RegisterPacket<PKT_MR_SC_COLLECTION_REWARD>(MR_PROTOCOL.COLLECTION_REWARD, OnCollectionReward);
+        this.RegisterPacket<PKT_MR_SC_TRANSFORM>(MR_PROTOCOL.TRANSFORM, OnTransform);
+        this.RegisterPacket<PKT_MR_SC_COMPOSITION_LIST>(MR_PROTOCOL.COMPOSITION_LIST, OnCompositionList);
+        this.RegisterPacket<PKT_MR_SC_COMPOSITION>(MR_PROTOCOL.COMPOSITION, OnComposition);
+        this.RegisterPacket<PKT_MR_SC_CHECK_COUPON>(MR_PROTOCOL.CHECK_COUPON, OnCoupon);
+        this.RegisterPacket<PKT_MR_SC_PAY_GOOGLE>(MR_PROTOCOL.PAY_GOOGLE, OnPayGoogle);   
+        this.RegisterPacket<PKT_MR_SC_PAY_TSTORE>(MR_PROTOCOL.PAY_TSTORE, OnPayTStore);
+        this.RegisterPacket<PKT_MR_SC_PAY_NAVER>(MR_PROTOCOL.PAY_NAVER, OnPayNaver);
+        this.RegisterPacket<PKT_MR_SC_PAY_KT_OLLEH>(MR_PROTOCOL.PAY_KT_OLLEH, OnPayOlleh);   
+        this.RegisterPacket<PKT_MR_SC_PAY_IOS>(MR_PROTOCOL.PAY_IOS, OnPayIos);   
+        this.RegisterPacket<PKT_MR_SC_REGISTER_CARD_DECK>(MR_PROTOCOL.REGISTER_CARD_DECK, OnRegisterCardDeck);
+        this.RegisterPacket<PKT_MR_SC_STAGE_INFO>(MR_PROTOCOL.STAGE_INFO, OnStageInfo);
+        this.RegisterPacket<PKT_MR_SC_STAGE_START>(MR_PROTOCOL.STAGE_START, OnStageStart);
+        this.RegisterPacket<PKT_MR_SC_STAGE_END>(MR_PROTOCOL.STAGE_END, OnStageEnd);
+        this.RegisterPacket<PKT_MR_SC_TIME_EVENT_INFO>(MR_PROTOCOL.TIME_EVENT_INFO, OnTimeEventInfo);
+        this.RegisterPacket<PKT_MR_SC_FACEBOOK_FRIEND_INVITED_FBID_LIST>(MR_PROTOCOL.FACEBOOK_FRIEND_INVITED_FBID_LIST, OnFacebookFriendInvitedFBIDList);
+        this.RegisterPacket<PKT_MR_SC_FACEBOOK_FRIEND_INVITE>(MR_PROTOCOL.FACEBOOK_FRIEND_INVITE, OnFacebookFriendInvite);
+        this.RegisterPacket<PKT_MR_SC_FACEBOOK_FRIEND_REWARD_INFO>(MR_PROTOCOL.FACEBOOK_FRIEND_REWARD_INFO, OnFacebookFriendRewardInfo);        
+        this.RegisterPacket<PKT_MR_SC_FRIEND_ACCEPT>(MR_PROTOCOL.FRIEND_ACCEPT, OnFriendAccept);
+        this.RegisterPacket<PKT_MR_SC_FRIEND_CARD_INFO>(MR_PROTOCOL.FRIEND_CARD_INFO, OnFriendCardInfo);
+        this.RegisterPacket<PKT_MR_SC_FRIEND_DELETE>(MR_PROTOCOL.FRIEND_DELETE, OnFriendDelete);
+        this.RegisterPacket<PKT_MR_SC_FRIEND_LIST>(MR_PROTOCOL.FRIEND_LIST, OnFriendList);
+        this.RegisterPacket<PKT_MR_SC_FRIEND_LIST_RECOMMENDED>(MR_PROTOCOL.FRIEND_LIST_RECOMMENDED, OnFriendListRecommanded);
+        this.RegisterPacket<PKT_MR_SC_FRIEND_LIST_REQUEST_RECEIVED>(MR_PROTOCOL.FRIEND_LIST_REQUEST_RECEIVED, OnFriendListRequestReceived);
+        this.RegisterPacket<PKT_MR_SC_FRIEND_LIST_REQUEST_SENT>(MR_PROTOCOL.FRIEND_LIST_REQUEST_SENT, OnFriendListRequestSent);
+        this.RegisterPacket<PKT_MR_SC_FRIEND_REQUEST>(MR_PROTOCOL.FRIEND_REQUEST, OnFriendRequest);
+        this.RegisterPacket<PKT_MR_SC_FRIEND_REQUEST_CANCEL>(MR_PROTOCOL.FRIEND_REQUEST_CANCEL, OnFriendRequestCancel);
+        this.RegisterPacket<PKT_MR_SC_FRIEND_REQUEST_REFUSAL>(MR_PROTOCOL.FRIEND_REQUEST_REFUSAL, OnFriendRequestRefusal);        
+        this.RegisterPacket<PKT_MR_SC_FRIEND_SEARCH>(MR_PROTOCOL.FRIEND_SEARCH, OnFriendSearch);
+        this.RegisterPacket<PKT_MR_SC_GUILD_INFO>(MR_PROTOCOL.GUILD_INFO, OnGuildInfo);
+        this.RegisterPacket<PKT_MR_SC_GUILD_CREATE>(MR_PROTOCOL.GUILD_CREATE, OnGuildCreate);
+        this.RegisterPacket<PKT_MR_SC_GUILD_DELETE>(MR_PROTOCOL.GUILD_DELETE, OnGuildDelete);  
+        this.RegisterPacket<PKT_MR_SC_GUILD_LIST>(MR_PROTOCOL.GUILD_LIST, OnGuildList);
+        this.RegisterPacket<PKT_MR_SC_GUILD_DONATE>(MR_PROTOCOL.GUILD_DONATE, OnGuildDonate);
+        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL>(MR_PROTOCOL.GUILD_JOIN_REQUEST_CANCEL, OnGuildJoinRequestCancel);
+        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_SEND>(MR_PROTOCOL.GUILD_JOIN_REQUEST_SEND, OnGuildJoinRequestSend);
+        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_SENT>(MR_PROTOCOL.GUILD_JOIN_REQUEST_SENT, OnGuildJoinRequestSent);
+        this.RegisterPacket<PKT_MR_SC_GUILD_BAN_MEMBER>(MR_PROTOCOL.GUILD_BAN_MEMBER, OnGuildBanMember);
+        this.RegisterPacket<PKT_MR_SC_GUILD_SET_POSITION>(MR_PROTOCOL.GUILD_SET_POSITION, OnGuildSetPosition);
+        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED>(MR_PROTOCOL.GUILD_JOIN_REQUEST_RECEIVED, OnGuildJoinRequestReceived);
+        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL>(MR_PROTOCOL.GUILD_JOIN_REQUEST_REFUSAL, OnGuildJoinRequestRefusal);
+        this.RegisterPacket<PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT>(MR_PROTOCOL.GUILD_JOIN_REQUEST_ACCEPT, OnGuildJoinRequestAccept);
+        this.RegisterPacket<PKT_MR_SC_GUILD_LEAVE>(MR_PROTOCOL.GUILD_LEAVE, OnGuildLeave);
+        this.RegisterPacket<PKT_MR_SC_GUILD_INFO_MODIFY>(MR_PROTOCOL.GUILD_INFO_MODIFY, OnGuildInfoModify);
+        this.RegisterPacket<PKT_MR_SC_GUILD_SKILL_UPGRADE>(MR_PROTOCOL.GUILD_SKILL_UPGRADE, OnGuildSkillUpgrade);
+        this.RegisterPacket<PKT_MR_SC_GUILD_SEARCH>(MR_PROTOCOL.GUILD_SEARCH, OnGuildSearch);
+        this.RegisterPacket<PKT_MR_SC_GUILD_SEARCH_LIST>(MR_PROTOCOL.GUILD_SEARCH_LIST, OnGuildSearchList);
+        this.RegisterPacket<PKT_MR_SC_GUILD_SET_MARK>(MR_PROTOCOL.GUILD_SET_MARK, OnGuildSetMark);
+        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_INFO>(MR_PROTOCOL.GUILD_DEFENSE_INFO, OnGuildDefenseInfo);
+        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_START>(MR_PROTOCOL.GUILD_DEFENSE_START, OnGuildDefenseStart);    
+        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_END>(MR_PROTOCOL.GUILD_DEFENSE_END, OnGuildDefenseEnd);
+        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_GUILD_REWARD>(MR_PROTOCOL.GUILD_DEFENSE_GUILD_REWARD, OnGuildDefenseGuildReward);
+        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_MEMBER_REWARD>(MR_PROTOCOL.GUILD_DEFENSE_MEMBER_REWARD, OnGuildDefenseMemberReward);
+        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_GUILD_RECORD>(MR_PROTOCOL.GUILD_DEFENSE_GUILD_RECORD, OnGuildDefenseGuildRecord);
+        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_MEMBER_RECORD>(MR_PROTOCOL.GUILD_DEFENSE_MEMBER_RECORD, OnGuildDefenseMemberRecord);
+        this.RegisterPacket<PKT_MR_SC_GUILD_DEFENSE_OLD_RECORD>(MR_PROTOCOL.GUILD_DEFENSE_OLD_RECORD, OnGuildDefenseOldRecord);
+        this.RegisterPacket<PKT_MR_SC_SEND_SOCIAL_POINT>(MR_PROTOCOL.SEND_SOCIAL_POINT, OnSendSocialPoint);
+        this.RegisterPacket<PKT_MR_SC_SELL>(MR_PROTOCOL.SELL, OnSell);
+        this.RegisterPacket<PKT_MR_SC_SELL_ITEMS>(MR_PROTOCOL.SELL_ITEMS, OnSellItems);
+        this.RegisterPacket<PKT_MR_SC_GET_GEM_SOCKET_PRICE>(MR_PROTOCOL.GEM_SOCKET_PRICE_LIST, OnGemSocketPrice);  
+        this.RegisterPacket<PKT_MR_SC_BUY_GEM_SOCKET>(MR_PROTOCOL.BUY_GEM_SOCKET, OnBuyGemSocket);
+        this.RegisterPacket<PKT_MR_SC_EQUIP_GEM>(MR_PROTOCOL.EQUIP_GEM, OnEquipGem);
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_MISSION_REWARD>(MR_PROTOCOL.ACCEPT_MISSION_REWARD, OnAcceptMissionReward);
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_MISSION_REWARD_ALL>(MR_PROTOCOL.ACCEPT_MISSION_REWARD_ALL, OnAcceptMissionRewardAll);
+        this.RegisterPacket<PKT_MR_SC_BUY_PART_TIME_PLACE>(MR_PROTOCOL.BUY_PART_TIME_PLACE, OnBuyPartTimePlace);
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_PART_TIME_BONUS>(MR_PROTOCOL.ACCEPT_PART_TIME_BONUS, OnAcceptPartTimeBonus);
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_PART_TIME_GOLD>(MR_PROTOCOL.ACCEPT_PART_TIME_GOLD, OnAcceptPartTimeGold);
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_PART_TIME_GOLD_ALL>(MR_PROTOCOL.ACCEPT_PART_TIME_GOLD_ALL, OnAcceptPartTimeGoldAll);
+        this.RegisterPacket<PKT_MR_SC_REGISTER_PART_TIME_DECK>(MR_PROTOCOL.REGISTER_PART_TIME_DECK, OnRegisterPartTimeDeck);
+        this.RegisterPacket<PKT_MR_SC_UPDATE_PART_TIME_GOLD>(MR_PROTOCOL.UPDATE_PART_TIME_GOLD, OnUpdatePartTimeGold);  
+        this.RegisterPacket<PKT_MR_SC_REFRESH_POST>(MR_PROTOCOL.REFRESH_POST, OnRefreshPost);
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_POST>(MR_PROTOCOL.ACCEPT_POST, OnAcceptPost);
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_POST_ALL>(MR_PROTOCOL.ACCEPT_POST_ALL, OnAcceptPostAll);
+        this.RegisterPacket<PKT_MR_SC_CONVERSION>(MR_PROTOCOL.CONVERSION, OnConversion);
+        this.RegisterPacket<PKT_MR_SC_CONVERSION_LIST>(MR_PROTOCOL.CONVERSION_LIST, OnConversionList);
+        this.RegisterPacket<PKT_MR_SC_SEND_NOTE>(MR_PROTOCOL.SEND_NOTE, OnSendNote);
+        this.RegisterPacket<PKT_MR_SC_DELETE_NOTE>(MR_PROTOCOL.DELETE_NOTE, OnDeleteNote);
+        this.RegisterPacket<PKT_MR_SC_ENCHANT_GEM>(MR_PROTOCOL.ENCHANT_GEM, OnEnchantGem);
+        this.RegisterPacket<PKT_MR_SC_ENCHANT_GEM_INFO>(MR_PROTOCOL.ENCHANT_GEM_INFO, OnEnchantGemInfo);
+        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_END>(MR_PROTOCOL.PVP_NORMAL_END, OnPvpNormalEnd);
+        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_INFO>(MR_PROTOCOL.PVP_NORMAL_INFO, OnPvpNormalInfo);
+        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_RANKING>(MR_PROTOCOL.PVP_NORMAL_RANKING, OnPvpNormalRanking);
+        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_REWARD>(MR_PROTOCOL.PVP_NORMAL_REWARD, OnPvpNormalReward);
+        this.RegisterPacket<PKT_MR_SC_PVP_NORMAL_START>(MR_PROTOCOL.PVP_NORMAL_START, OnPvpNormalStart);
+        this.RegisterPacket<PKT_MR_SC_PVP_REWARD_LIST>(MR_PROTOCOL.PVP_REWARD_LIST, OnPvpRewardList);
+        this.RegisterPacket<PKT_MR_SC_SHOP_BUY>(MR_PROTOCOL.SHOP_BUY, OnShopBuy);
+        this.RegisterPacket<PKT_MR_SC_SHOP_LIST>(MR_PROTOCOL.SHOP_LIST, OnShopList);    
+        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_BATTLE_START>(MR_PROTOCOL.WORLD_RAID_BATTLE_START, OnWorldRaidBattleStart);
+        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_BATTLE_END>(MR_PROTOCOL.WORLD_RAID_BATTLE_END, OnWorldRaidBattleEnd);
+        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_BATTLE_UPDATE>(MR_PROTOCOL.WORLD_RAID_BATTLE_UPDATE, OnWorldRaidBattleUpdate);
+        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_INFO>(MR_PROTOCOL.WORLD_RAID_INFO, OnWorldRaidInfo);
+        this.RegisterPacket<PKT_MR_SC_WORLD_RAID_LIST>(MR_PROTOCOL.WORLD_RAID_LIST, OnWorldRaidList);
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_VIP_REWARD>(MR_PROTOCOL.ACCEPT_VIP_REWARD, OnAcceptVipReward);
+        this.RegisterPacket<PKT_MR_SC_REINFORCE>(MR_PROTOCOL.REINFORCE, OnReinforce);
+        this.RegisterPacket<PKT_MR_SC_REINFORCE_LIST>(MR_PROTOCOL.REINFORCE_LIST, OnReinforceList);
+        this.RegisterPacket<PKT_MR_SC_EXTRACT_GEM>(MR_PROTOCOL.EXTRACT_GEM, OnExtractGem);
+        this.RegisterPacket<PKT_MR_SC_EXTRACT_GEM_LIST>(MR_PROTOCOL.EXTRACT_GEM_LIST, OnExtractGemList);
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD>(MR_PROTOCOL.ACCEPT_DIRECT_MISSION_REWARD, OnAccepDirecttMissionReward);   
+        this.RegisterPacket<PKT_MR_SC_ACCEPT_DIRECT_MISSION_REWARD_ALL>(MR_PROTOCOL.ACCEPT_DIRECT_MISSION_REWARD_ALL, OnAccepDirecttMissionRewardAll);
+        this.RegisterPacket<PKT_MR_SC_QIHOO_INFO>(MR_PROTOCOL.QIHOO_INFO, OnQihooInfo);
+        this.RegisterPacket<PKT_MR_SC_GAME_NOTICE>(MR_PROTOCOL.GAME_NOTICE, OnGameNotice);
+        this.RegisterPacket<PKT_MR_SC_PAY_PLATFORM>(MR_PROTOCOL.PAY_PLATFORM, OnPayPlatform);
     }
 
     /// <summary>
@@ -2747,7 +2755,7 @@ public sealed class GameServer : NetworkComponent
         {
             // With keep-alive, a dropped connection is reopened, and OnUserConnected sends the
             // head.
-            if (ConnectState.Unconnected == ConnectState)
+            if (ConnectState.NotConnected == ConnectState)
             {
                 UIManager.Instance.OpenIndicator();
 
@@ -2799,7 +2807,7 @@ public sealed class GameServer : NetworkComponent
         else
         {
             //요청해야 하는 패킷이 존재하는데, 접속이 끊겨져 있다면 재접속 한다.
-            if (0 != m_sendPacketList.Count && ConnectState.Unconnected == ConnectState)
+            if (0 != m_sendPacketList.Count && ConnectState.NotConnected == ConnectState)
             {
                 Connect(OnUserConnected, OnUserDisconnected);
             }
@@ -2919,7 +2927,7 @@ public sealed class GameServer : NetworkComponent
     {
         // A disconnect notice skips the queue bookkeeping. The in-flight request stays at the head
         // of the list, so ResetQueue or ReplaceLast decides what happens to it.
-        if (PI_CONSTANT.PACKET_ID_OF_DISCONNECT == packet.packetID)
+        if ((ushort)MR_PROTOCOL.DISCONNECT == packet.packetID)
         {
             OnDisconnect(packet as PKT_MR_SC_DISCONNECT);
             return;
@@ -2995,7 +3003,7 @@ public sealed class GameServer : NetworkComponent
 
         // A failed receipt check on platform payment retries the login. The counter allows at most
         // 2 retries per run, because the check is less than 2.
-        if ((int)MR_PROTOCOL.SC_PAY_PLATFORM == packet.protocol &&
+        if ((int)MR_PROTOCOL.PAY_PLATFORM == packet.protocol &&
             (int)SC_PAY_PLATFORM.RESULT_RECEIPT_VERIFY_FAIL == packet.note &&
             2 > Selected.RetryVerifyLogin)
         {
@@ -3010,7 +3018,7 @@ public sealed class GameServer : NetworkComponent
                 break;
             }
         }
-        else if ((int)SC_LOGIN_PLATFORM.LOCALCODE_INCOMPATIBLE == packet.note && (int)MR_PROTOCOL.PI_CONSTANT == packet.protocol)
+        else if ((int)SC_LOGIN_PLATFORM.LOCALCODE_INCOMPATIBLE == packet.note && (int)MR_PROTOCOL.LOGIN_PLATFORM == packet.protocol)
         {
             // A version mismatch drops all queued requests so nothing is resent against the
             // incompatible server.
@@ -3054,7 +3062,7 @@ public sealed class GameServer : NetworkComponent
                 UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 449, MessageBoxIcon.Notice, new ButtonCallback(MRUtil.QuitGame));
             }
         }
-        else if ((int)MR_PROTOCOL.SC_LOGIN == packet.protocol)
+        else if ((int)MR_PROTOCOL.LOGIN == packet.protocol)
         {
             switch (packet.note)
             {
@@ -3075,7 +3083,7 @@ public sealed class GameServer : NetworkComponent
                 break;
             }
         }
-        else if ((int)MR_PROTOCOL.SC_LOGIN_PLATFORM == packet.protocol)
+        else if ((int)MR_PROTOCOL.LOGIN_PLATFORM == packet.protocol)
         {
             //Nothing
         }
@@ -3183,9 +3191,9 @@ public sealed class GameServer : NetworkComponent
         // gold and the raid list.
         switch (packet.result)
         {
-        case WorldRaidListResult.NoAutoRefresh:
-        case WorldRaidListResult.FailureKillboss:
-        case WorldRaidListResult.Unknown:
+        case WorldRaidListResult.PakcetCoolTime:
+        case WorldRaidListResult.InvalidManualRefreshRequest:
+        case WorldRaidListResult.DBError:
             break;
 
         default:
@@ -3247,40 +3255,40 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_DONATE.Result.SqlError:
+        case PKT_MR_SC_GUILD_DONATE.Result.DBError:
             Log.Info("DB 에러");
             break;
 
-        case PKT_MR_SC_GUILD_DONATE.Result.Success:
+        case PKT_MR_SC_GUILD_DONATE.Result.GuildLocked:
             PKT_MR_CS_GUILD_DONATE sendPacket = new PKT_MR_CS_GUILD_DONATE();
             sendPacket.donationGold = MRResult.GuildDonationGold;
 
             MRNetwork.GameServer.Enqueue(sendPacket);
             break;
 
-        case PKT_MR_SC_GUILD_DONATE.Result.WrongDonationGold:
+        case PKT_MR_SC_GUILD_DONATE.Result.InvalidDonationGold:
             Log.Info("기부 리스트에 존재하지 않는 금액입니다.");
             break;
 
-        case PKT_MR_SC_GUILD_DONATE.Result.NotEnoughUserGold:
+        case PKT_MR_SC_GUILD_DONATE.Result.NotEnoughGold:
             Log.Info("내 현재 보유 골드가 충분하지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_DONATE.Result.NoGuild:
+        case PKT_MR_SC_GUILD_DONATE.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_DONATE.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_DONATE.Result.NotMember:
             Log.Info("본 길드의 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_DONATE.Result.AlreadyMaxDonation:
+        case PKT_MR_SC_GUILD_DONATE.Result.OverMaxDonatoinCount:
             UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 776, MessageBoxIcon.Notice);
             break;
 
         // The guild gold totals are increased locally by the donated amount instead of being
         // reloaded from the server.
-        case PKT_MR_SC_GUILD_DONATE.Result.Propose:
+        case PKT_MR_SC_GUILD_DONATE.Result.Success:
             SingleTon<UserData>.Instance.Gold = packet.remainingGold;
             SingleTon<UserData>.Instance.Guild.UpdateDonationGold(SingleTon<UserData>.Instance.Nickname, packet.addDonationGold);
             SingleTon<UserData>.Instance.Guild.Gold += packet.addDonationGold;
@@ -3299,29 +3307,29 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_LEAVE.Result.SqlError:
+        case PKT_MR_SC_GUILD_LEAVE.Result.DBError:
             Log.Info("DB 에러");
             break;
 
-        case PKT_MR_SC_GUILD_LEAVE.Result.Success:
+        case PKT_MR_SC_GUILD_LEAVE.Result.GuildLocked:
             MRProtocol[] packets = new MRProtocol[] { new PKT_MR_CS_GUILD_LEAVE() };
             MRNetwork.GameServer.Enqueue(packets);
             break;
 
-        case PKT_MR_SC_GUILD_LEAVE.Result.NoLeadmembership:
+        case PKT_MR_SC_GUILD_LEAVE.Result.NotAllowLeave:
             Log.Info("길드에서 탈퇴할 수 없습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_LEAVE.Result.NoGuild:
+        case PKT_MR_SC_GUILD_LEAVE.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_LEAVE.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_LEAVE.Result.NotMember:
             Log.Info("본 길드에 속한 멤버가 아닙니다.");
             break;
 
         // Leaving clears the guild and any pending join request name.
-        case PKT_MR_SC_GUILD_LEAVE.Result.Propose:
+        case PKT_MR_SC_GUILD_LEAVE.Result.Success:
             SingleTon<UserData>.Instance.Guild = null;
             SingleTon<UserData>.Instance.JoinSentGuildName = string.Empty;
             break;
@@ -3332,19 +3340,19 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED.Result.NoPermission:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED.Result.NoAuth:
             Log.Info("권한 없음");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED.Result.NoGuild:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED.Result.NotMember:
             Log.Info("본 길드에 속한 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED.Result.Propose:
+        case PKT_MR_SC_GUILD_JOIN_REQUEST_RECEIVED.Result.Success:
             SingleTon<UserData>.Instance.Guild.SetJoinRequestPerson(packet.joinRequests);
             break;
         }
@@ -3354,32 +3362,32 @@ public sealed class GameServer : NetworkComponent
     {
         switch (packet.result)
         {
-        case PKT_MR_SC_GUILD_DELETE.Result.SqlError:
+        case PKT_MR_SC_GUILD_DELETE.Result.DBError:
             Log.Info("DB에러");
             break;
 
-        case PKT_MR_SC_GUILD_DELETE.Result.DeleteBan:
+        case PKT_MR_SC_GUILD_DELETE.Result.ExistMembers:
             UIManager.Instance.OpenInstantMessageBox(756);
             break;
 
-        case PKT_MR_SC_GUILD_DELETE.Result.Success:
+        case PKT_MR_SC_GUILD_DELETE.Result.GuildLocked:
             MRProtocol[] packets = new MRProtocol[] { new PKT_MR_CS_GUILD_DELETE() };
             MRNetwork.GameServer.Enqueue(packets);
             break;
 
-        case PKT_MR_SC_GUILD_DELETE.Result.NoGuild:
+        case PKT_MR_SC_GUILD_DELETE.Result.NotInGuild:
             Log.Info("어떤 길드에도 속해있지 않습니다.");
             break;
 
-        case PKT_MR_SC_GUILD_DELETE.Result.NoGuildMaster:
+        case PKT_MR_SC_GUILD_DELETE.Result.NotMaster:
             Log.Info("길드 마스터가 아니면 할 수 없는 명령입니다.");
             break;
 
-        case PKT_MR_SC_GUILD_DELETE.Result.NoGuildMember:
+        case PKT_MR_SC_GUILD_DELETE.Result.NotMember:
             Log.Info("본 길드에 속한 멤버가 아닙니다.");
             break;
 
-        case PKT_MR_SC_GUILD_DELETE.Result.Propose:
+        case PKT_MR_SC_GUILD_DELETE.Result.Success:
             SingleTon<UserData>.Instance.Guild = null;
             break;
         }

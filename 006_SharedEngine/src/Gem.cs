@@ -3,7 +3,6 @@ using SharedEngine.NativeBinder;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using SharedEngine.UI;
-using SharedEngine.Game.AssetManager;
 
 /// <summary>
 /// A gem item with exactly three sockets; indexes outside 0 to 2 throw.

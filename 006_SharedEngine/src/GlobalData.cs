@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using MR;
 using Shared;
 using Shared.Data;
-using SharedEngine.Game.EventTimer;
 
 /// <summary>
 /// Process-wide state carried between game screens; nothing here resets it, so values persist until

@@ -33,7 +33,7 @@ public class GuildDefense : GameMain {
         string command = string.Empty;
         switch (code) {
         case SignalCode.Button1:
-            if (SignalState.Up == state) {
+            if (SignalState.UnActive == state) {
                 command = MRUtil.GetAttackTransition(PlayData.MyTeam.Leader);
             }
             break;

@@ -21,23 +21,23 @@ public class GuildDefenseResult {
 
         MRNetwork.GameServer.Enqueue(packet, () => {
             switch (MRResult.GuildDefenseEndResult) {
-            case MR.GuildDefenseEnd.E_RES_SUCCEEDED:
+            case MR.GuildDefenseEnd.Success:
                 {
                     SingleTon<CoroutineManager>.Instance.Register(Result());
                 }
                 break;
-            case MR.GuildDefenseEnd.E_RES_NOT_OPEN:
+            case MR.GuildDefenseEnd.isLocked:
                 {
                     UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, 21, GoToVillage);
                 }
                 break;
-            case MR.GuildDefenseEnd.E_RES_ALREADY_COMPLETED_TODAY:
+            case MR.GuildDefenseEnd.OldSeason:
                 {
                     UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 406, 21, GoToVillage);
                 }
                 break;
-            case MR.GuildDefenseEnd.E_RES_NOT_REGISTER:
-            case MR.GuildDefenseEnd.E_RES_ALREADY_OTHER_GUILD:
+            case MR.GuildDefenseEnd.NotInGuild:
+            case MR.GuildDefenseEnd.NotMember:
                 {
                     // The server says the player is not in this guild, so the cached guild is
                     // cleared before leaving.
@@ -45,7 +45,7 @@ public class GuildDefenseResult {
                     UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 788, 21, GoToVillage);
                 }
                 break;
-            case MR.GuildDefenseEnd.E_RES_ALREADY_CLEAR_THIS_STAGE:
+            case MR.GuildDefenseEnd.InvalidBattleKey:
                 {
                     UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 791, 21, GoToVillage);
                 }

@@ -1,7 +1,6 @@
 using Shared.Data;
 using MR;
 using SharedEngine.UI;
-using SharedEngine.Game.AssetManager;
 using Shared.Helper;
 
 /// <summary>
@@ -41,7 +40,7 @@ public class GuildDefenseRewardInfo
         else
         {
             string text = string.Empty;
-            StringTable.GetProperty(256, out text);
+            StringTable.GetProperty(256, ref text);
             // The range text takes both start and end, e.g. 4 and 10.
             m_range.Data = string.Format(text, m_start, m_end);
         }
@@ -53,7 +52,7 @@ public class GuildDefenseRewardInfo
         m_descID.Data = 0;
 
         string temp = string.Empty;
-        StringTable.GetProperty(792, out temp);
+        StringTable.GetProperty(792, ref temp);
         m_description.Data = string.Format(temp, data.guildGold);
     }
 

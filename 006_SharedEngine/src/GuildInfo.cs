@@ -1,5 +1,4 @@
 using Shared.Data;
-using SharedEngine.Game.AssetManager;
 using UnityEngine;
 using System.Collections.Generic;
 using SharedEngine.UI;

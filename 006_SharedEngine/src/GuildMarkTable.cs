@@ -125,13 +125,13 @@ public class GuildMarkTable
     {
         var resultList = new Shared.Data.DataBinderList("Marks");
 
-        // Marks keep the table order. Types other than LEVEL are never added here.
+        // Marks keep the table order. Types other than Level are never added here.
         foreach (GuildMarkProperty iter in s_datas)
         {
             switch (iter.type)
             {
                 // 레벨에 따른 개방
-                case GuildMarkDecisionType.LEVEL:
+                case GuildMarkDecisionType.Level:
                     {
                         // The condition is inclusive: a mark with condition 5 is available from
                         // level 5.

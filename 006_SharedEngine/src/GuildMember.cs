@@ -4,7 +4,6 @@ using UnityEngine;
 using Shared;
 using Shared.Data;
 using Shared.Helper;
-using Shared.Network;
 using SharedEngine.UI;
 using SharedEngine.Game;
 

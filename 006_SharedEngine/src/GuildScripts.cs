@@ -1,7 +1,6 @@
 using UnityEngine;
 using Shared.Data;
 using Shared.Helper;
-using Shared.Resource;
 using SharedEngine.Game;
 using SharedEngine.States;
 using SharedEngine.UI;
@@ -150,7 +149,7 @@ public class WorldBossRewardInfo
     {
         switch (m_worldBossReward.rewardType)
         {
-            case MR.WorldBossRewardType.RANK:
+            case MR.WorldBossRewardType.TotalScoreRanking:
                 // Ranks 1 to 3 as a single place get a medal image and no range text; other single
                 // ranks and all spans use range text.
                 if (m_worldBossReward.start == m_worldBossReward.end)
@@ -176,10 +175,10 @@ public class WorldBossRewardInfo
                     SetRangeData(256);
                 }
                 break;
-            case MR.WorldBossRewardType.DRAMAGE:
+            case MR.WorldBossRewardType.TotalScorePercentage:
                 SetRangeData(255);
                 break;
-            case MR.WorldBossRewardType.CARDMON:
+            case MR.WorldBossRewardType.BattleCount:
                 SetRangeData(257);
                 break;
         }

@@ -4,7 +4,7 @@ using SharedEngine.UI;
 using UnityEngine;
 
 /// <summary>
-/// The next-level row is null at GuildSkillConstants.MaxLevel, and then the required level and
+/// The next-level row is null at MR.Variable.GuildSkillMaxLevel, and then the required level and
 /// upgrade cost both read 0.
 /// </summary>
 public class GuildSkill
@@ -14,7 +14,7 @@ public class GuildSkill
 		var skillProperty = GuildSkillTable.GetProperty(skillInfo.id);
 		var curLevelProperty = GuildSkillLevelTable.GetProperty(skillInfo.level);
 		// At max level no level + 1 row is read.
-		var nextLevelProperty = (int)GuildSkillConstants.MaxLevel == skillInfo.level ? null : GuildSkillLevelTable.GetProperty(skillInfo.level + 1);
+		var nextLevelProperty = MR.Variable.GuildSkillMaxLevel == skillInfo.level ? null : GuildSkillLevelTable.GetProperty(skillInfo.level + 1);
 
 		m_skillID = skillInfo.id;
 		m_skillLevel = skillInfo.level;
@@ -33,7 +33,7 @@ public class GuildSkill
 		m_description.Data = string.Format(descriptionFormat, curLevelProperty.addStatus.ToString());
 
 		string requiredGuildLevelFormat = string.Empty;
-		Shared.Data.StringTable.GetProperty((int)DefineConstants.GUILD_SKILL_UPGRADE_CONDITION_LEVEL, ref requiredGuildLevelFormat);
+		Shared.Data.StringTable.GetProperty(StringKey.GuildSkillUpgradeConditionLevel, ref requiredGuildLevelFormat);
 		m_guildLevelCondition.Data = string.Format(requiredGuildLevelFormat, m_requiredLevel.ToString());
 
 		// RequiredGold reads this value, so a maxed skill reports a cost of 0.
@@ -97,7 +97,7 @@ public class GuildSkill
 	{
 		var skillProperty = GuildSkillTable.GetProperty(m_skillID);
 		var curLevelProperty = GuildSkillLevelTable.GetProperty(level);
-		var nextLevelProperty = (int)GuildSkillConstants.MaxLevel == level ? null : GuildSkillLevelTable.GetProperty(level + 1);
+		var nextLevelProperty = MR.Variable.GuildSkillMaxLevel == level ? null : GuildSkillLevelTable.GetProperty(level + 1);
 
 		m_skillLevel = level;
 		m_requiredLevel = nextLevelProperty == null ? 0 : nextLevelProperty.requiredLevel;
@@ -111,7 +111,7 @@ public class GuildSkill
 		m_description.Data = string.Format(descriptionFormat, curLevelProperty.addStatus.ToString());
 
 		string requiredGuildLevelFormat = string.Empty;
-		Shared.Data.StringTable.GetProperty((int)DefineConstants.GUILD_SKILL_UPGRADE_CONDITION_LEVEL, ref requiredGuildLevelFormat);
+		Shared.Data.StringTable.GetProperty(StringKey.GuildSkillUpgradeConditionLevel, ref requiredGuildLevelFormat);
 		m_guildLevelCondition.Data = string.Format(requiredGuildLevelFormat, m_requiredLevel.ToString());
 
 		m_upgradeCost.Data = nextLevelProperty == null ? 0 : nextLevelProperty.cost;

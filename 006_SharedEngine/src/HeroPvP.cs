@@ -3,20 +3,12 @@ using Shared;
 using Shared.Helper;
 using Shared.File;
 using Shared.Data;
-using Shared.Crypto;
 using SharedEngine.Game;
-using SharedEngine.Bgm;
-using SharedEngine.Call;
 using SharedEngine.Command;
 using SharedEngine.Cameras;
 using SharedEngine.Input;
-using SharedEngine.Monster;
 using SharedEngine.UI;
-using SharedEngine.Quest;
-using SharedEngine.Equipment;
-using SharedEngine.Stage;
 using SharedEngine.Tables;
-using SharedEngine.Talk;
 using SharedEngine.Timer;
 
 /// <summary>
@@ -57,7 +49,7 @@ public class HeroPvP : GameMain
         PlayBGM();
 
         // Kept out of history so back navigation won't return to the start frame.
-        UIManager.Instance.Open("StartFrame", isAddHistory: false);
+        UIManager.Instance.Open("StartFrame", isNewLayer: false);
     }
 
     /// <summary>
@@ -70,7 +62,7 @@ public class HeroPvP : GameMain
 
     void CreateHUD()
     {
-        m_hud = UIManager.Instance.Open("HUD_16_9", isAddHistory: false);
+        m_hud = UIManager.Instance.Open("HUD_16_9", isNewLayer: false);
     }
     
     void OnDeadCharacter(MRCharacter deadCharacter)

@@ -1,20 +1,12 @@
 using MR;
-using MR.Data;
-using Protocol.Extension;
 using SharedEngine.UI;
 using Shared;
-using Shared.BattleFramework.Data;
 using Shared.Data;
-using Shared.Data.Linker;
-using Shared.Data.Table;
 using Shared.Helper;
 using Shared.UnityDebug;
 using SharedEngine.Game;
 using SharedEngine.NativeBinder;
-using SharedEngine.Security;
-using SharedEngine.Sound;
 using SharedEngine.States;
-using SharedEngine.Synchronize;
 using System;
 using UnityEngine;
 using System.Security.Cryptography;
@@ -122,7 +114,7 @@ public class InAppGooglePlay
         int iRet = 0;
         // Rejects the purchase before the store opens if adding this many cubics would break the
         // item count limit; iRet carries the message to show.
-        if (false == UserData.IsValidItemCount(MR.ItemType.CUBIC, purchaseItem.ItemCount, out iRet))
+        if (false == UserData.IsValidItemCount(MR.ItemType.Cubic, purchaseItem.ItemCount, out iRet))
         {
             Complete(false);
             UIManager.Instance.OpenInstantMessageBox(iRet, 0);

@@ -3,15 +3,11 @@ using System.IO;
 
 using UnityEngine;
 
-using ASIHTTP.Network;
 using Shared;
 using Shared.Data;
 using Shared.Helper;
 using MR;
-using Protocol;
 using SharedEngine.UI;
-using SharedEngine.PopupMessage;
-using Jaguar;
 
 /// <summary>
 /// Stored iOS purchase receipt, serialized as XML attributes; every field defaults to empty or

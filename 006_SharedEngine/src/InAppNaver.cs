@@ -4,11 +4,9 @@ using System;
 
 using SharedEngine.NativeBinder;
 using SharedEngine.UI;
-using SharedEngine.Lib;
 
 using Shared.Data;
 using Shared.UnityDebug;
-using MRNetwork;
 
 public class InAppNaver
 {
@@ -59,7 +57,7 @@ public class InAppNaver
 
         if (false == isSuccess)
         {
-            UIManager.Instance.OpenInstantMessageBox((int)MRRespondCode.PAY_FAIL, 0);
+            UIManager.Instance.OpenInstantMessageBox(442, 0);
             Log.Info("구매 실패... : " + s_purchaseItem.ProductID + " errorCode : " + sku);
             Complete(false); 
         }
@@ -90,7 +88,7 @@ public class InAppNaver
         sendPacket.packageItemCount = (byte)s_purchaseItem.PackageItemCount;
         sendPacket.packageItemIDList = s_purchaseItem.PackageItemList;
 
-        GameServer.Enqueue(sendPacket, () =>
+        MRNetwork.GameServer.Enqueue(sendPacket, () =>
         {
             Complete(true);
         });

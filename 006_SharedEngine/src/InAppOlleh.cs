@@ -18,7 +18,7 @@ public class InAppOlleh
 		s_purchaseItem = CubicTable.GetProperty( sku );
 
 		int messageID;
-		if( false == UserData.IsValidItemCount( MR.ItemType.IT_CUBIC, s_purchaseItem.ItemCount, out messageID ) )
+		if( false == UserData.IsValidItemCount( MR.ItemType.Cubic, s_purchaseItem.ItemCount, out messageID ) )
 		{
 			Complete( false );
 			UIManager.Instance.OpenInstantMessageBox( messageID );

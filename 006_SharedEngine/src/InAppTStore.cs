@@ -1,8 +1,8 @@
-using MRNetwork;
 using SharedEngine.NativeBinder;
 using SharedEngine.UI;
 using Shared;
 using Shared.Helper;
+using UnityDebug = Shared.UnityDebug;
 
 /// <summary>
 /// Static purchase flow: only one purchase can be in flight, since the item, receipt and callback
@@ -19,7 +19,7 @@ public class InAppTStore
         s_purchaseItem = CubicTable.GetProperty( sku );
         
         int errorCodeMsg = 0;
-        if (!UserData.IsValidItemCount(MR.ItemType.ITEM_TYPE_CUBIC, s_purchaseItem.ItemCount, out errorCodeMsg))
+        if (!UserData.IsValidItemCount(MR.ItemType.Cubic, s_purchaseItem.ItemCount, out errorCodeMsg))
         {
             Complete( false );
             UIManager.Instance.OpenInstantMessageBox( errorCodeMsg, 0 );
@@ -92,7 +92,7 @@ public class InAppTStore
             reqPacket.packageItemIDList      =   s_purchaseItem.PackageItemList;
         }
         
-		GameServer.Enqueue(reqPacket, () =>
+		MRNetwork.GameServer.Enqueue(reqPacket, () =>
         {
            Complete( true ); 
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Shared;
 using Shared.Helper;
 using Shared.Data;
+using UnityDebug = Shared.UnityDebug;
 
 /// <summary>
 /// Keeps the item list and its data-binder list in step; every add and remove must update both.

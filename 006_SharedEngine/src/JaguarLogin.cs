@@ -1,11 +1,9 @@
 using System.Security.Principal;
 using MR;
-using Wizard;
 using Shared.Helper;
 using SharedEngine.Security;
 using UnityEngine;
 using System.Text.RegularExpressions;
-using SharedEngine.Debug;
 using Shared.Security;
 using SharedEngine.NativeBinder;
 
@@ -24,8 +22,8 @@ internal static class JaguarLogin {
         MRProtocol_CS.ResetUserKey();
         packet.jaguar_sid = SingleTon<UserData>.Instance.ID;
         packet.loginType = PlatformType.JAGUAR;
-        LocalSaveData.Instance.inAppType = PlatformType.IOS;
-        packet.inAppType = PlatformType.IOS;
+        LocalSaveData.Instance.inAppType = PlatformType.APPLE;
+        packet.inAppType = PlatformType.APPLE;
         packet.osType = CommonNativeBinder.Instance.OSType;
         // The first two letters of the system language enum name, e.g. "En" from English; a name
         // shorter than two characters would throw.

@@ -7,7 +7,6 @@ using SharedEngine.NativeBinder;
 using Shared.Data;
 using Shared.Helper;
 using Shared.UnityDebug;
-using SharedEngine.SystemPopup;
 using SharedEngine.Timer;
 
 /// <summary>

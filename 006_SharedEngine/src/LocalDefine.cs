@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using SharedEngine.Base.XML;
 using Shared.Helper;
 using SharedEngine.Game;
 using SharedEngine.Timer;
@@ -37,7 +36,7 @@ public class ElementRelationProperty
 
         switch (target)
         {
-            case MR.Element.None:
+            case MR.Element.NoElement:
                 value = noElement;
                 break;
             case MR.Element.Water:

@@ -120,7 +120,7 @@ public class LocalSaveData
     /// </summary>
     static public void Load()
     {
-        string path = SharedEngine.Game.Util.GetDataPath(SaveFilename);
+        string path = SharedEngine.Util.GetDataPath(SaveFilename);
         StreamReader reader = null;
         try
         {
@@ -149,9 +149,9 @@ public class LocalSaveData
         if (null == s_localSaveData)
             s_localSaveData = new LocalSaveData();
 
-        string filename = SharedEngine.Game.Util.GetDataPath(SaveFilename);
+        string filename = SharedEngine.Util.GetDataPath(SaveFilename);
         StreamWriter stream = CryptoStreamCreator.CreateCryptoStreamWriter(filename, KeyIV.DeviceKey, KeyIV.DeviceIV);
-        TableSerializer.Serialize(stream, s_localSaveData);
+        TableSerializer.Serialize<LocalSaveData>(stream, s_localSaveData);
         stream.Close();
     }
 

@@ -3,10 +3,8 @@ using UnityEngine;
 using Shared.Helper;
 using Shared.Data;
 using MR;
-using MRNetwork;
 
 using SharedEngine.Command;
-using SharedEngine.Lib;
 using SharedEngine.NativeBinder;
 using SharedEngine.UI;
 
@@ -16,11 +14,11 @@ public class Login
     {
         if (LoginReason.Normal == reason)
         {
-            GameServer.Enqueue(packet, OnLoginNormal);
+            MRNetwork.GameServer.Enqueue(packet, OnLoginNormal);
         }
         else if(LoginReason.Again == reason)
         {
-            GameServer.ReplaceLast(packet);
+            MRNetwork.GameServer.ReplaceLast(packet);
         }
     }
 
@@ -58,11 +56,11 @@ public class Login
 
         if (string.IsNullOrEmpty(UserData.Instance.Nickname))
         {
-            GameServer.Enqueue(new PKT_MR_CS_TUTORIAL_INFO());
+            MRNetwork.GameServer.Enqueue(new PKT_MR_CS_TUTORIAL_INFO());
         }
         else
         {
-            GameServer.Enqueue
+            MRNetwork.GameServer.Enqueue
             (
                 new PKT_MR_CS_CUBIC_PRICE_LIST(),
                 new PKT_MR_CS_CUBIC_EVENT_INFO(),

@@ -51,11 +51,11 @@ public class LoginTitle : GameMain
     }
     private void OnFacebookLogin(UIElement button, DataBinder databinder)
     {
-        FacebookLogin.Request(UILogin.OnDoneLogin);
+        FacebookLogin.Do(LoginReason.Normal);
     }
     private void OnGuestLogin(UIElement button, DataBinder databinder)
     {
-        GuestLogin.Request(UILogin.OnDoneLogin);
+        GuestLogin.Do(LoginReason.Normal);
     }
     #endregion
 }

@@ -563,7 +563,7 @@ public abstract class MRCharacter : SharedEngine.Game.BaseCharacter
 			healInfo.value = (int)(healInfo.value * additionalValue / 100f);
 		}
 
-		if( HealType.Health == healInfo.type)
+		if( HealType.Atk == healInfo.type)
 			healInfo.CalcCritical();
 
 		int validHealth = Status.HP;

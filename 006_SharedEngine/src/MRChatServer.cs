@@ -2,12 +2,10 @@ using UnityEngine;
 
 using Shared;
 using Shared.Helper;
-using Shared.NetMessages;
 using Shared.UnityDebug;
 using Shared.Data;
 
 using Network;
-using Windows;
 
 using SharedEngine;
 using SharedEngine.Network;
@@ -16,7 +14,6 @@ using SharedEngine.UI;
 using SharedEngine.Command;
 using SharedEngine.Timer;
 
-using NetMessages;
 
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using SharedEngine.Tables;
 using SharedEngine.UI;
 using UnityEngine;
 
-using Res   = Resource;
 
 /// <summary>
 /// Scene initializer whose only per-frame work is advancing the render timer.

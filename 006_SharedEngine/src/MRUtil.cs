@@ -1,10 +1,10 @@
 using MR;
-using MRSort;
+using static MRSort;
+using Element = MR.Element;
 using Shared;
 using Shared.Helper;
 using Shared.UnityDebug;
 using SharedEngine.Game;
-using SharedEngine.Game.Movement;
 using SharedEngine.Tables;
 using System;
 using System.Collections.Generic;
@@ -314,8 +314,8 @@ public class MRUtil
         {
 			case BuyType.Cubic:					return ItemType.Cubic;
 			case BuyType.Gold:					return ItemType.Gold;
-			case BuyType.Friendship:			return ItemType.Friendship;
-			default:							return ItemType.None;
+			case BuyType.SocialPoint:			return ItemType.SocialPoint;
+			default:							return ItemType.Invalid;
         }
     }
 
@@ -325,13 +325,13 @@ public class MRUtil
         {
             case ActorType.Character:           return ItemType.Character;
 			case ActorType.Cardmon:				return ItemType.Cardmon;
-			default:							return ItemType.None;
+			default:							return ItemType.Invalid;
         }
     }
     #endregion
     #region Util
     /// <summary>
-    /// Healer, Supporter and Dealer attack only when a target is already in range, or when they can
+    /// Healer, Util and Range attack only when a target is already in range, or when they can
     /// take the nearest visible enemy within AtkRange and the current action allows Attack.
     /// Otherwise they get "". Every other type always gets "Attack".
     /// </summary>
@@ -340,8 +340,8 @@ public class MRUtil
         switch( owner.BattleType )
         {
             case BattleType.Healer:
-            case BattleType.Supporter:
-            case BattleType.Dealer:
+            case BattleType.Util:
+            case BattleType.Range:
                 {
                     if (owner.IsTargetInAttackRange())
                     {
@@ -430,14 +430,14 @@ public class MRUtil
         string hostName = string.Empty;
         switch (position)
         {
-            case GuildPosition.Host:
-                Shared.Data.StringTable.GetProperty(777, out hostName);
+            case GuildPosition.Master:
+                Shared.Data.StringTable.GetProperty(777, ref hostName);
                 break;
-            case GuildPosition.Officer:
-                Shared.Data.StringTable.GetProperty(779, out hostName);
+            case GuildPosition.SubMaster:
+                Shared.Data.StringTable.GetProperty(779, ref hostName);
                 break;
-            case GuildPosition.Warrior:
-                Shared.Data.StringTable.GetProperty(778, out hostName);
+            case GuildPosition.Normal:
+                Shared.Data.StringTable.GetProperty(778, ref hostName);
                 break;
         }
         return hostName;
@@ -451,8 +451,8 @@ public class MRUtil
         switch (difficulty)
         {
             case Difficulty.Normal:			return 1;
-            case Difficulty.Elite:			return 2;
-            case Difficulty.Nightmare:		return 3;
+            case Difficulty.Hard:			return 2;
+            case Difficulty.Hell:		return 3;
 			default:						return 1;
         }
     }
@@ -487,13 +487,13 @@ public class MRUtil
         switch (itemType)
         {
             case ItemType.Character:
-                rtn = SharedEngine.Tables.CharacterTable.GetNameID(itemID);
+                rtn = CharacterTable.GetNameID(itemID);
                 break;
             case ItemType.Cardmon:
-                rtn = SharedEngine.Tables.CardmonTable.GetNameID(itemID);
+                rtn = CardmonTable.GetNameID(itemID);
                 break;
             case ItemType.Gem:
-                rtn = SharedEngine.Tables.GemTable.GetNameID(itemID);
+                rtn = GemTable.GetNameID(itemID);
                 break;
             case ItemType.Cubic:
                 rtn = 70;
@@ -501,19 +501,19 @@ public class MRUtil
             case ItemType.Gold:
                 rtn = 71;
                 break;
-            case ItemType.Friendship:
+            case ItemType.SocialPoint:
                 rtn = 390;  //[우정포인트]
                 break;
             case ItemType.Gamble:
                 rtn = FindGambleDescID(itemType, itemID);
                 break;
-            case ItemType.EnergyPoint:
+            case ItemType.EP:
                 rtn = 393;
                 break;
-            case ItemType.BonusPoint:
+            case ItemType.BP:
                 rtn = 394;  //[보너스 큐빅]
                 break;
-            case ItemType.RaidPoint:
+            case ItemType.RP:
                 rtn = 560;  //[레이드토큰]
                 break;
         }
@@ -633,8 +633,8 @@ public class MRUtil
         {
             case BuyType.Cubic:				return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_cubic");
             case BuyType.Gold:				return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_gold");
-            case BuyType.Friendship:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_reward_gold");
-            case BuyType.None:				return AssetManager.ImageCompositor.Retrieve("empty");
+            case BuyType.SocialPoint:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_reward_gold");
+            case BuyType.Invalid:				return AssetManager.ImageCompositor.Retrieve("empty");
             default:						return AssetManager.ImageCompositor.Retrieve("empty");
         }
     }
@@ -642,12 +642,12 @@ public class MRUtil
     {
         switch (itemType)
         {
-			case ItemType.BonusPoint:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_bp");
-            case ItemType.EnergyPoint:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_ep");
-            case ItemType.RaidPoint:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_rp");		// 레이드
+			case ItemType.BP:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_bp");
+            case ItemType.EP:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_ep");
+            case ItemType.RP:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_rp");		// 레이드
             case ItemType.Gold:				return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_reward_gold");
             case ItemType.Cubic:			return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_cubic");
-            case ItemType.Friendship:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_friendpoint");
+            case ItemType.SocialPoint:		return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_friendpoint");
             case ItemType.Gamble:
 			{
 				GambleData data = SingleTon<Gamble>.Instance.FindData(itemID);
@@ -673,7 +673,7 @@ public class MRUtil
 				}
 
 				return AssetManager.ImageCompositor.Retrieve("mp_ui_coupon09 ");
-			case ItemType.VIP:				return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_side_vip01");
+			case ItemType.VIPPoint:				return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_side_vip01");
 			default:						return AssetManager.ImageCompositor.Retrieve("empty");
         }
     }
@@ -777,9 +777,9 @@ public class MRUtil
         {
             case BattleType.Tanker:     image = AssetManager.ImageCompositor.Retrieve("mp_ui_class_tanker"); break;
             case BattleType.Healer:     image = AssetManager.ImageCompositor.Retrieve("mp_ui_class_healer"); break;
-            case BattleType.Dealer:     
-            case BattleType.Support: image = AssetManager.ImageCompositor.Retrieve("mp_ui_class_dealer"); break;
-            case BattleType.Supporter:  image = AssetManager.ImageCompositor.Retrieve("mp_ui_class_util"); break;
+            case BattleType.Range:     
+            case BattleType.Melee: image = AssetManager.ImageCompositor.Retrieve("mp_ui_class_dealer"); break;
+            case BattleType.Util:  image = AssetManager.ImageCompositor.Retrieve("mp_ui_class_util"); break;
             default: image = AssetManager.ImageCompositor.Retrieve("mp_ui_class_tanker"); break;
         }
 
@@ -1236,16 +1236,16 @@ public class MRUtil
 					SharedEngine.UI.UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, lack, 21, 14, OpenGoldShop, null);
                     return false;
 
-                case ItemType.Friendship:
+                case ItemType.SocialPoint:
 					SharedEngine.UI.UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, lack, 21);
                     return false;
 
-				case ItemType.BonusPoint:
-                case ItemType.EnergyPoint:
+				case ItemType.BP:
+                case ItemType.EP:
 					SharedEngine.UI.UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, lack, 21, 14, OpenItemShop, null);
                     return false;
 
-                case ItemType.RaidPoint:
+                case ItemType.RP:
 					SharedEngine.UI.UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, lack, 21, 14, OpenItemShop, null);
                     return false;
             }

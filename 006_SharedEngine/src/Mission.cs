@@ -70,7 +70,7 @@ public class Mission : SingleTon<Mission>
             MissionData data = new MissionData(info);
             switch (info.property)
             {
-                // Any property not listed below, Normal included, goes to the normal list.
+                // Any property not listed below, Chaining included, goes to the normal list.
                 default:
                     m_normalMissions.AddData(data.DataBinder, false);
                     break;
@@ -116,7 +116,7 @@ public class Mission : SingleTon<Mission>
             case MissionProperty.Weekly:
                 m_weeklyMissions.RemoveData(data.DataBinder, isNotify);
                 break;
-            case MissionProperty.Normal:
+            default:
                 m_normalMissions.RemoveData(data.DataBinder, isNotify);
                 break;
         }

@@ -7,7 +7,7 @@ public sealed class Monster : MRCharacter
 	
 	public override MR.BattleType BattleType
 	{
-		get {return MR.BattleType.None; }
+		get {return MR.BattleType.Invalid; }
 	}
 	
 	MonsterProperty m_property = null;
@@ -31,7 +31,7 @@ public sealed class Monster : MRCharacter
 				// pool.
 				if (null == m_hpBar)
 				{
-					m_hpBar = UIManager.Instance.CreateUI("MonsterHPBar");
+					m_hpBar = UIManager.Instance.CreateUI("MonsterHPBar", GUINodeType.Invalid);
 					UpdateHPBarPos();
 				}
 				//! 캐릭터의 HP Bar마다 업데이트하게 할 수 있음.

@@ -6,15 +6,11 @@ using SharedEngine.Timer;
 using SharedEngine.UI;
 using SharedEngine.Command;
 using SharedEngine.Tables;
-using SharedEngine.Manager;
 using Shared;
 using Shared.Helper;
-using Loader;
 using SharedEngine.Game;
-using Loader.Controller;
 
 using SharedEngine.Cameras;
-using Protocol;
 
 /// <summary>
 /// Plays the duel end sequence: it waits 1 s, plays the win or lose effects and music, waits 1.5 s,

@@ -1,5 +1,5 @@
-using SharedEngine.Game.AssetManager;
 using Shared.Data;
+using static SharedEngine.Game.AssetManager;
 
 /// <summary>
 /// Wraps one arena reward row as bindable values. Everything is computed once in the constructor,
@@ -50,7 +50,7 @@ public class PVPRewardInfo
     {
         switch (m_pvpReward.pvpRewardType)
         {
-            case MR.PVPRewardType.Rank:
+            case MR.PVPRewardType.Ranking:
                 // A span such as start 4, end 10 uses the two-value format, so that text needs
                 // both {0} and {1}.
                 if (m_pvpReward.start != m_pvpReward.end)
@@ -77,10 +77,10 @@ public class PVPRewardInfo
                     }
                 }
                 break;
-            case MR.PVPRewardType.Division:
+            case MR.PVPRewardType.Percentage:
                 SetRangeData(255);
                 break;
-            case MR.PVPRewardType.Ticket:
+            case MR.PVPRewardType.BattleCount:
                 SetRangeData(257);
                 break;
         }
@@ -94,7 +94,7 @@ public class PVPRewardInfo
     {
         string text = "";
 
-        StringTable.GetProperty(textID, out text);
+        StringTable.GetProperty(textID, ref text);
 
         // When start equals end only {0} is passed. A text that also uses {1} throws
         // FormatException here.

@@ -1,4 +1,3 @@
-using MRGameDefine;
 using Shared.Helper;
 using UnityEngine;
 

@@ -34,7 +34,7 @@ internal class PartTimeData {
     private int m_wage = 0;
     private bool m_isUnlock = false;
     private int m_price = 0;
-    private BuyType m_buyType = BuyType.NONE;
+    private BuyType m_buyType = BuyType.Invalid;
     private bool m_isOnBonus = false;
 
     public PartTimeData(PartTimeInfo data) {
@@ -88,10 +88,10 @@ internal class PartTimeData {
         for (int i = 0; i < 6; ++i) {
             ActorData actorData = null;
             switch ((ItemType)data.slots[i].itemType) {
-            case ItemType.CHARACTER:
+            case ItemType.Character:
                 actorData = (ActorData)SingleTon<UserData>.Instance.CharacterInven.GetItem(data.slots[i].itemuid);
                 break;
-            case ItemType.CARDMON:
+            case ItemType.Cardmon:
                 actorData = (ActorData)SingleTon<UserData>.Instance.CardmonInven.GetItem(data.slots[i].itemuid);
                 break;
             }

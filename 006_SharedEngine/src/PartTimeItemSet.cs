@@ -13,7 +13,7 @@ class PartTimeItemSet
     {
         foreach(MR.PartTimeInfo.SlotCondition condition in conditions)
         {
-            if(MR.ItemType.None != condition.itemType)
+            if(MR.ItemType.Invalid != condition.itemType)
             {
                 switch(condition.itemType)
                 {

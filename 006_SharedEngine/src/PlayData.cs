@@ -314,7 +314,7 @@ internal class PlayData
 		get
 		{
 			if (null == SelectedStage)
-				return MR.Element.None;
+				return MR.Element.NoElement;
 
 			return SelectedStage.Property.element;
 		}
@@ -346,7 +346,7 @@ internal class PlayData
 	public static void AddClearTime(float deltaTime)
 	{
 		s_clearTime.Data += deltaTime;
-		s_clearTimeString.Data = Util.GetTimeStringBySec(s_clearTime.Data);
+		s_clearTimeString.Data = SharedEngine.Util.GetTimeStringBySec((int)s_clearTime.Data);
 	}
 
 	public static void ProgressBattleTime(float deltaTime)
@@ -370,7 +370,7 @@ internal class PlayData
 		IsClear = false;
 		IsPlaying = true;
 		PlayMode = PlayMode.Invalid;
-		StageEelement = MR.Element.None;
+		StageEelement = MR.Element.NoElement;
 
 		Sector = null;
 		CameraScroll = null;

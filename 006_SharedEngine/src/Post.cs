@@ -41,7 +41,7 @@ public class Post
 			m_postDatas.Add(item);
 			// Coupons and other mail go to separate binder lists; each item lives in exactly one
 			// of them.
-			if( data.itemType == MR.ItemType.Coupon )
+			if( data.itemType == MR.ItemType.Gamble )
 			{
 				m_couponDatas.AddData(item.DataBinder, false);
 			}

@@ -27,7 +27,7 @@ public class PostData
     private DateTime m_expireTime;
     private bool m_isExpire;
 
-    public PostData(Post data)
+    public PostData(MR.Post data)
     {
         m_uid = new CryptoInt64(0);
         m_sender = new DataSource<string>(string.Empty);
@@ -45,18 +45,18 @@ public class PostData
         m_itemCount.Data = (int)data.itemCount;
         // Collection rewards from a character or creature show that one's localized name as
         // sender; itemID 0 falls through to the raw sender text.
-        if (data.itemType == ItemType.COLLECTION_CHARACTER && data.sender == "Character" && data.itemID != 0)
+        if (data.itemType == ItemType.Character && data.sender == "Character" && data.itemID != 0)
         {
             var senderName = string.Empty;
             var property = CharacterTable.GetProperty((int)data.itemID);
-            StringTable.GetProperty(property.nameID, out senderName);
+            StringTable.GetProperty(property.nameID, ref senderName);
             m_sender.Data = senderName;
         }
-        else if (data.itemType == ItemType.COLLECTION_CARDMON && data.sender == "Cardmon" && data.itemID != 0)
+        else if (data.itemType == ItemType.Cardmon && data.sender == "Cardmon" && data.itemID != 0)
         {
             var senderName = string.Empty;
             var property = CardmonTable.GetProperty((int)data.itemID);
-            StringTable.GetProperty(property.nameID, out senderName);
+            StringTable.GetProperty(property.nameID, ref senderName);
             m_sender.Data = senderName;
         }
         else
@@ -65,11 +65,11 @@ public class PostData
         }
         // Gamble rewards append the grade range; equal bounds show a single grade, otherwise
         // "[min-max]", e.g. grades 3 and 5 give "[3-5]".
-        if (ItemType.GAMBLE == data.itemType)
+        if (ItemType.Gamble == data.itemType)
         {
             GambleData gambleData = SingleTon<Gamble>.Instance.FindData(data.itemID);
             string GradeString = string.Empty;
-            StringTable.GetProperty(496, out GradeString);
+            StringTable.GetProperty(496, ref GradeString);
             if (gambleData.MinGrade == gambleData.MaxGrade)
             {
                 m_message.Data = string.Format("{0} #ffba00#{1}{2}", data.message, gambleData.MaxGrade, GradeString);
@@ -135,37 +135,37 @@ public class PostData
         // More than 365 whole days shows a single fixed text rather than a count.
         if (remainingTimeSpan.Days > OneYearInDay)
         {
-            StringTable.GetProperty(780, out remainingTime);
+            StringTable.GetProperty(780, ref remainingTime);
             m_remainingTimeString.Data = remainingTime;
         }
         else if (remainingTimeSpan.Days > 0 && remainingTimeSpan.Hours > 0)
         {
-            StringTable.GetProperty(230, out remainingTime);
+            StringTable.GetProperty(230, ref remainingTime);
             m_remainingTimeString.Data = string.Format(remainingTime, remainingTimeSpan.Days, remainingTimeSpan.Hours);
         }
         else if (remainingTimeSpan.Days > 0)
         {
-            StringTable.GetProperty(231, out remainingTime);
+            StringTable.GetProperty(231, ref remainingTime);
             m_remainingTimeString.Data = string.Format(remainingTime, remainingTimeSpan.Days);
         }
         else if (remainingTimeSpan.Hours > 0 && remainingTimeSpan.Minutes > 0)
         {
-            StringTable.GetProperty(232, out remainingTime);
+            StringTable.GetProperty(232, ref remainingTime);
             m_remainingTimeString.Data = string.Format(remainingTime, remainingTimeSpan.Hours, remainingTimeSpan.Minutes);
         }
         else if (remainingTimeSpan.Hours > 0)
         {
-            StringTable.GetProperty(233, out remainingTime);
+            StringTable.GetProperty(233, ref remainingTime);
             m_remainingTimeString.Data = string.Format(remainingTime, remainingTimeSpan.Hours);
         }
         else if (remainingTimeSpan.Minutes > 0)
         {
-            StringTable.GetProperty(234, out remainingTime);
+            StringTable.GetProperty(234, ref remainingTime);
             m_remainingTimeString.Data = string.Format(remainingTime, remainingTimeSpan.Minutes);
         }
         else if (remainingTimeSpan.Seconds > 0)
         {
-            StringTable.GetProperty(272, out remainingTime);
+            StringTable.GetProperty(272, ref remainingTime);
             m_remainingTimeString.Data = string.Format(remainingTime, remainingTimeSpan.Seconds);
         }
         else if (0 >= remainingTimeSpan.Ticks)

@@ -246,7 +246,7 @@ public class Raid : GameMain
 
         // 보스 생성
         MonsterStatus raidBossStatus = new MonsterStatus(GlobalData.SelectedRaidData.MonsterID);
-        m_raidBoss = MRUtil.CreateMonster(raidBossStatus, m_startPos2.position, m_startPos2.rotation);
+        m_raidBoss = MRUtil.CreateMonster(raidBossStatus, m_startPos2.position, m_startPos2.rotation, "ai_midboss_common");
         m_raidBoss.Element = GlobalData.SelectedRaidData.Element;                
         // HP comes from the shared raid state, not the monster table, so the boss starts already
         // damaged by others.
@@ -284,7 +284,7 @@ public class Raid : GameMain
         List<string> startingBuffs = new List<string>();
 
         //VIP 혜택에 따라 올오버드라이브 항상 적용
-        if(false == UserData.Instance.VIP.IsFreeRaidBattleItem())
+        if(false == Shared.Helper.SingleTon<VIPDatas>.Instance.IsFreeRaidBattleItem())
         {
             startingBuffs = MRUtil.GetStartingBuff(PlayData.RaidStartingItem);
         }

@@ -194,7 +194,7 @@ public class RaidData
 		// 몬스터 초상화
 		m_portrait.Data = AssetManager.ImageCompositor.Retrieve(monsterProperty.icon);
 		// 몬스터 레이드 타입
-		m_raidBossTypeImage.Data = AssetManager.ImageCompositor.Retrieve(data.type == MR.WorldRaidBossType.NORMAL ? "empty" : "mp_ui_new");
+		m_raidBossTypeImage.Data = AssetManager.ImageCompositor.Retrieve(data.type == MR.WorldRaidBossType.Involved ? "empty" : "mp_ui_new");
 		m_self.Data = this;
 
 		// 레이드 고갈까지 남은 시간정보..

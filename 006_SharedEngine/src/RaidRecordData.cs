@@ -1,16 +1,11 @@
 using UnityEngine;
 using Shared;
-using Shared.Table;
 using Shared.Helper;
 using SharedEngine.UI;
 using SharedEngine.States;
 using SharedEngine.Game;
-using SharedEngine.Message.CS;
-using SharedEngine.Message.M2C;
-using SharedEngine.Message.Util;
 using SharedEngine.Tables;
 using MR;
-using Protocol;
 using Data = Shared.Data;
 using UI = SharedEngine.UI;
 
@@ -37,7 +32,7 @@ class RaidRecordData
 	public void SetBattleCount(int value)
 	{
 		string battleCountFormat = "";
-		Shared.Table.StringTable.GetProperty(StringKey.RaidBattleCountFormat, ref battleCountFormat);
+		Shared.Data.StringTable.GetProperty(StringKey.RaidBattleCountFormat, ref battleCountFormat);
 		m_battleCount.Data = string.Format(battleCountFormat, value);
 	}
 

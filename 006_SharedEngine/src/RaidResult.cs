@@ -1,7 +1,5 @@
-using GameStat;
 using SharedEngine.Command;
 using SharedEngine.Timer;
-using SDataDic;
 using SharedEngine.UI;
 using Shared.UnityDebug;
 using System.Collections.Generic;
@@ -48,8 +46,8 @@ class RaidResult
 		yield return Suspend.Do(2.0f);
 
 		// 스테이지 성공 FX
-		SharedEngine.Game.EffectPlayer.Play("fx_ui_stagesuccess_01", new UnityEngine.Vector2(0.5f, 0.5f));
-		SharedEngine.Game.EffectPlayer.Play("fx_stagesuccess_01", new UnityEngine.Vector2(0.5f, 0.5f));
+		EffectPlayer.Play("fx_ui_stagesuccess_01", new UnityEngine.Vector2(0.5f, 0.5f));
+		EffectPlayer.Play("fx_stagesuccess_01", new UnityEngine.Vector2(0.5f, 0.5f));
 
 		// Result BGM
 		MusicPlayer.Instance.Play("bgm_result", true);
@@ -64,8 +62,8 @@ class RaidResult
 		yield return SharedEngine.Command.Suspend.Do(2.0f);
 
 		// 스테이지 실패 FX
-		SharedEngine.Game.EffectPlayer.Play("fx_ui_stagefailed_01", new UnityEngine.Vector2(0.5f, 0.5f));
-		SharedEngine.Game.EffectPlayer.Play("fx_stagefail_01", new UnityEngine.Vector2(0.5f, 0.5f));
+		EffectPlayer.Play("fx_ui_stagefailed_01", new UnityEngine.Vector2(0.5f, 0.5f));
+		EffectPlayer.Play("fx_stagefail_01", new UnityEngine.Vector2(0.5f, 0.5f));
 
 		// Result BGM
 		MusicPlayer.Instance.Play("bgm_result", true);

@@ -1,11 +1,6 @@
-using MR.Helper;
-using MR.Data;
 using Shared.Data;
 using UnityEngine;
-using Shared.BattleFramework.Data;
 using Shared.Helper;
-using SharedEngine.Sound;
-using SharedEngine.Synchronize;
 using SharedEngine.UI;
 using MR;
 
@@ -35,24 +30,24 @@ public class RaidReward
         // leaves both images null.
         switch (reward.rewardType)
         {
-            case WorldRaidRewardType.RANK:
+            case WorldRaidRewardType.Ranking:
                 // Ranking is zero-padded to two digits, so ranking 3 gives
                 // "mp_ui_ranking_reward03" and ranking 12 gives "mp_ui_ranking_reward12".
                 string imageID = string.Format("mp_ui_ranking_reward{0:00}", reward.ranking);
                 m_rankingImage.Data = SharedEngine.Game.AssetManager.ImageCompositor.Retrieve(imageID);
                 m_textImage.Data = SharedEngine.Game.AssetManager.ImageCompositor.Retrieve("empty");
                 break;
-            case WorldRaidRewardType.DIRECT_CONTRIBUTION:
+            case WorldRaidRewardType.Discovery:
                 m_rankingImage.Data = SharedEngine.Game.AssetManager.ImageCompositor.Retrieve("empty");
                 m_textImage.Data =
                     SharedEngine.Game.AssetManager.ImageCompositor.Retrieve("mp_ui_text_box_directionreward01");
                 break;
-            case WorldRaidRewardType.JOIN_CONTRIBUTION:
+            case WorldRaidRewardType.Participation:
                 m_rankingImage.Data = SharedEngine.Game.AssetManager.ImageCompositor.Retrieve("empty");
                 m_textImage.Data =
                     SharedEngine.Game.AssetManager.ImageCompositor.Retrieve("mp_ui_text_box_joinreward01");
                 break;
-            case WorldRaidRewardType.ATTACK_CONTRIBUTION:
+            case WorldRaidRewardType.LastDamage:
                 m_rankingImage.Data = SharedEngine.Game.AssetManager.ImageCompositor.Retrieve("empty");
                 m_textImage.Data =
                     SharedEngine.Game.AssetManager.ImageCompositor.Retrieve("mp_ui_text_box_dealreward01");

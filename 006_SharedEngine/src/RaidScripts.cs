@@ -7,9 +7,7 @@ using SharedEngine.UI;
 using SharedEngine.Game;
 using SharedEngine.Command;
 using SharedEngine.Timer;
-using SharedEngine.Message;
 using Shared.Data;
-using Shared.Resource;
 using Shared.Helper;
 using ButtonCallback = SharedEngine.UI.ButtonCallback;
 
@@ -65,14 +63,14 @@ public class UIRaidInfo : StateEventScript
             {
                 // On any failure the screen closes and the boss is dropped from the local raid
                 // list before the message box appears, so the list no longer offers this boss.
-                if(MR.WorldRaidInfoResult.SUCCESS != MRResult.WorldRaidInfoResult)
+                if(MR.WorldRaidInfoResult.Success != MRResult.WorldRaidInfoResult)
                 {
                     CloseSelf();
 
                     RaidDatas.Instance.RemoveData(GlobalData.SelectedRaidData.UID);
                     switch(MRResult.WorldRaidInfoResult)
                     {
-                    case MR.WorldRaidInfoResult.RAID_STATE_ERROR:
+                    case MR.WorldRaidInfoResult.NotExistsBoss:
                         UIManager.Instance.OpenMessageBoxOK(
                             "MessageBoxOK_01"               // UIName
                             , 0                             // SortOrder
@@ -80,7 +78,7 @@ public class UIRaidInfo : StateEventScript
                             , 21                            // ButtonTextID
                             , null);                        // ButtonCallback
                         break;
-                    case MR.WorldRaidInfoResult.USER_MAXUSE_RP:
+                    case MR.WorldRaidInfoResult.DeadBoss:
                         UIManager.Instance.OpenMessageBoxOK(
                             "MessageBoxOK_01"               // UIName
                             , 0                             // SortOrder
@@ -88,7 +86,7 @@ public class UIRaidInfo : StateEventScript
                             , 21                            // ButtonTextID
                             , null);                        // ButtonCallback
                         break;
-                    case MR.WorldRaidInfoResult.IS_PROGRESSING:
+                    case MR.WorldRaidInfoResult.ExpiredBoss:
                         UIManager.Instance.OpenMessageBoxOK(
                             "MessageBoxOK_01"               // UIName
                             , 0                             // SortOrder
@@ -96,7 +94,7 @@ public class UIRaidInfo : StateEventScript
                             , 21                            // ButtonTextID
                             , null);                        // ButtonCallback
                         break;
-                    case MR.WorldRaidInfoResult.LOSE:
+                    case MR.WorldRaidInfoResult.FailedToImportTableInfo:
                         UIManager.Instance.OpenMessageBoxOK(
                             "MessageBoxOK_01"               // UIName
                             , 0                             // SortOrder
@@ -201,7 +199,7 @@ public class UIRaidInfo : StateEventScript
     public void OnAttack()
     {
         // A battle needs at least one raid ticket; the check result is the only gate here.
-        if (false == MRUtil.IsEnoughItem(MR.ItemType.ITEM_RAID_TICKET, 1))
+        if (false == MRUtil.IsEnoughItem(MR.ItemType.RP, 1))
         {
             return;
         }
@@ -250,9 +248,9 @@ public class UIRaidInfo : StateEventScript
 
         if("Idle" == button.StateManager.CurrentState.name)
         {
-			// The diamond check covers the boosts already chosen plus this one, so a second boost
+			// The gold check covers the boosts already chosen plus this one, so a second boost
 			// is refused if both cannot be paid together.
-			if (false == MRUtil.IsEnoughItem(MR.ItemType.ITEM_DIAMOND, nTotalPrice + property.Price))
+			if (false == MRUtil.IsEnoughItem(MR.ItemType.Gold, nTotalPrice + property.Price))
 			{
 				// 보유 Item 부족
                 return;
@@ -456,7 +454,7 @@ public class UIRaidHUD : StateEventScript
         {
             cardmon.TargetCharacter = null;
             cardmon.AIStateManager.enabled = true;
-            if (cardmon.BattleType == MR.BattleType.PVP_TANKER)
+            if (cardmon.BattleType == MR.BattleType.Tanker)
             {
                 cardmon.ActionStateManager.SetAIStateManager("ai_cardmon_pvp_tanker");
             }

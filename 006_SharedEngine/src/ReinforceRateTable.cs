@@ -33,7 +33,7 @@ public class ReinforceRateTable
                 return (rhs.gradeGap == gradeGap);
             });
 
-        UnityDebug.Log.Error((null != reinforceRate), string.Format("ReinforceRate Table에 존재하지 않는 값 입니다. GradeGap : {0}", gradeGap));
+        Shared.UnityDebug.Log.Error((null != reinforceRate), string.Format("ReinforceRate Table에 존재하지 않는 값 입니다. GradeGap : {0}", gradeGap));
         return reinforceRate.rate;
     }
 }

@@ -3,7 +3,6 @@ using SharedEngine.Tables;
 using SharedEngine.UI;
 using Shared.Helper;
 using Shared.UnityDebug;
-using Loader;
 using SharedEngine.Game;
 using Shared;
 

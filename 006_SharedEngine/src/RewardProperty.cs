@@ -1,5 +1,4 @@
 using System;
-using MRS = MR.String;
 using System.Xml.Serialization;
 using System.Xml;
 using UnityEngine;

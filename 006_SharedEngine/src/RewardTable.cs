@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using UnityEngine;
 using Shared.UnityDebug;
 using Shared.Data;
-using MRS = MR.String;
 
 public class RewardTable
 {

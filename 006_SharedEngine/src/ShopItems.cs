@@ -18,8 +18,8 @@ public class ShopItems : SingleTon<ShopItems>
 	{
 		switch( shopType )
 		{
-		case MR.ShopType.SHOP_GOLD:			return m_goldDatas.SelfDataBinder;
-		case MR.ShopType.SHOP_ITEM:			return m_itemDatas.SelfDataBinder;
+		case MR.ShopType.Gold:			return m_goldDatas.SelfDataBinder;
+		case MR.ShopType.Item:			return m_itemDatas.SelfDataBinder;
 		
 		default:							break;
 		};
@@ -38,7 +38,7 @@ public class ShopItems : SingleTon<ShopItems>
 			var shopItem = new ShopItem( data );
 			switch( data.itemType )
 			{
-			case MR.ItemType.IT_GOLD:		m_goldDatas.AddData( shopItem.DataBinder, isNotify );									break;
+			case MR.ItemType.Gold:		m_goldDatas.AddData( shopItem.DataBinder, isNotify );									break;
 			default:						m_itemDatas.AddData( shopItem.DataBinder, isNotify );   m_items.Add( shopItem );		break;
 			}
 		}
@@ -51,8 +51,8 @@ public class ShopItems : SingleTon<ShopItems>
 	{
 		switch( shopType )
 		{
-		case MR.ShopType.SHOP_GOLD:			m_goldDatas.Notify();			break;
-		case MR.ShopType.SHOP_ITEM:			m_itemDatas.Notify();			break;
+		case MR.ShopType.Gold:			m_goldDatas.Notify();			break;
+		case MR.ShopType.Item:			m_itemDatas.Notify();			break;
 		
 		default:															break;
 		};
@@ -68,7 +68,7 @@ public class ShopItems : SingleTon<ShopItems>
 	{
 		foreach( var item in m_items )
 		{
-			if( MR.ItemType.IT_ENERGY != item.ItemType && MR.ItemType.IT_BATTLE_POINT != item.ItemType )
+			if( MR.ItemType.EP != item.ItemType && MR.ItemType.BP != item.ItemType )
 				continue;
 					
 			if( overCount <= item.ItemCount )

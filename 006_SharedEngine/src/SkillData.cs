@@ -1,7 +1,7 @@
 using Shared;
 using Shared.Data;
 using Shared.UnityDebug;
-using SharedEngine.Game.AssetManager;
+using SharedEngine.Game;
 using SharedEngine.UI;
 using UnityEngine;
 

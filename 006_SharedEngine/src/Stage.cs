@@ -31,9 +31,9 @@ class Stage
 		m_recommendElementIcon.Data = MRUtil.GetRecommendElementIcon( m_property.element );
 		switch( m_property.difficulty )
 		{
-		case MR.Difficulty.NORMAL:			m_difficulty.Data = 192;					break;
-		case MR.Difficulty.HARD:			m_difficulty.Data = 193;					break;
-		case MR.Difficulty.VERY_HARD: 		m_difficulty.Data = 194;					break;
+		case MR.Difficulty.Normal:			m_difficulty.Data = 192;					break;
+		case MR.Difficulty.Hard:			m_difficulty.Data = 193;					break;
+		case MR.Difficulty.Hell: 		m_difficulty.Data = 194;					break;
 		}
 	}
 

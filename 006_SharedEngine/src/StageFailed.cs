@@ -48,7 +48,7 @@ internal class StageFailed
 
         yield return Suspend.Do(2);
 
-        GlobalData.LastStageEndPacket = new MR.PKT_MR_CS_STAGE_END();
+        GlobalData.LastStageEndPacket = new PKT_MR_CS_STAGE_END();
         GlobalData.LastStageEndPacket.stageID = (short)PlayData.SelectedStage.Property.id;
         GlobalData.LastStageEndPacket.stageKey = PlayData.StageKey; 
         GlobalData.LastStageEndPacket.clear = false; 

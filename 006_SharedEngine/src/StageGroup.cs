@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SharedEngine.UI;
 using Shared.Data;
-using SharedEngine.Game.Asset;
+using Shared.UnityDebug;
 using SharedEngine.Game;
 
 /// <summary>
@@ -108,11 +108,11 @@ internal class StageGroup
             m_recommendElementIcon.Data = stage.RecommendElementIcon;
         }
 
-        // The group reward display comes only from the HARD variant. Without a HARD stage the
+        // The group reward display comes only from the Hell variant. Without a Hell stage the
         // reward stays null with a count of 0.
-        if(MR.Difficulty.HARD == stageProperty.difficulty)
+        if(MR.Difficulty.Hell == stageProperty.difficulty)
         {
-            if(MR.ItemType.NONE == stageProperty.rewardItemType)
+            if(MR.ItemType.Invalid == stageProperty.rewardItemType)
             {
                 m_stageReward.Data = AssetManager.ImageCompositor.Retrieve("mp_ui_no_reward");
                 m_stageRewardItemCount.Data = 0;
@@ -188,7 +188,7 @@ internal class StageGroup
             m_stageState.Data = AssetManager.ImageCompositor.Retrieve("mp_ui_button_explore01");
 
         // Stars come from the last cleared stage in list order. They are not the highest
-        // difficulty cleared unless stages were added EASY, NORMAL, HARD. If nothing is cleared,
+        // difficulty cleared unless stages were added Normal, Hard, Hell. If nothing is cleared,
         // the star count keeps its previous value.
         foreach(var stage in m_stages)
         {
@@ -196,15 +196,15 @@ internal class StageGroup
             {
                 switch(stage.Property.difficulty)
                 {
-                    case MR.Difficulty.EASY:
+                    case MR.Difficulty.Normal:
                         m_starCount.Data = 1;
                         break;
-                    case MR.Difficulty.NORMAL:
+                    case MR.Difficulty.Hard:
                         m_starCount.Data = 2;
                         break;
-                    case MR.Difficulty.HARD:
+                    case MR.Difficulty.Hell:
                         m_starCount.Data = 3;
-                        // Clearing HARD overrides the open or closed state icon chosen above.
+                        // Clearing Hell overrides the open or closed state icon chosen above.
                         m_stageState.Data = AssetManager.ImageCompositor.Retrieve("mp_ui_button_explore02");
                         break;
                 }

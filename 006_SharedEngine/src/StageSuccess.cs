@@ -88,7 +88,7 @@ internal class StageSuccess
 
         yield return Suspend.Do(1);
 
-        GlobalData.LastStageEndPacket = new MR.PKT_MR_CS_STAGE_END();
+        GlobalData.LastStageEndPacket = new PKT_MR_CS_STAGE_END();
         GlobalData.LastStageEndPacket.stageID = (short)PlayData.SelectedStage.Property.id;
         GlobalData.LastStageEndPacket.stageKey = PlayData.StageKey;
         GlobalData.LastStageEndPacket.clear = true;
@@ -241,16 +241,16 @@ internal class StageSuccess
                     }                    
                     break;
                 // This item type shows the gold icon together with its count.
-                case ItemType.Rabbit:
+                case ItemType.Gold:
                     {
                         ImageCompositor gold = AssetManager.ImageCompositor.Retrieve("mp_ui_shop_gold03");
                         rewardItemImages[index].UIRenderer.ChangeImageCompositor(gold);
                         rewardItemCounts[index].Text = rewardProperty.itemCount.ToString();
                     }
                     break;
-                case ItemType.Item:      
+                case ItemType.Gem:      
                     {
-                        ImageCompositor itemIcon = MRUtil.GetItemIcon(ItemType.Item, rewardProperty.itemID);
+                        ImageCompositor itemIcon = MRUtil.GetItemIcon(ItemType.Gem, rewardProperty.itemID);
                         rewardItemImages[index].UIRenderer.ChangeImageCompositor(itemIcon);
                     }
 

@@ -1,5 +1,4 @@
 using Shared;
-using Shared.Protocol;
 using Shared.UnityDebug;
 using System.Xml.Serialization;
 using System.Collections.Generic;

@@ -1,10 +1,8 @@
 #region Auto Generated
 using UnityEngine;
 using System;
-using MRNetwork;
 using SharedEngine.Network;
 using SharedEngine.UI;
-using MRGameDefine;
 using Shared.Helper;
 using System.Collections.Generic;
 

@@ -36,16 +36,16 @@ public class Statistics
         {
             icon.Data = _icon;
 
-            // Only FIRE, WATER and TREE get a color; any other element keeps white.
+            // Only Fire, Water and Tree get a color; any other element keeps white.
             switch (element)
             {
-                case Element.FIRE:
+                case Element.Fire:
                     elementColor.Data = Fire;
                     break;
-                case Element.WATER:
+                case Element.Water:
                     elementColor.Data = Water;
                     break;
-                case Element.TREE:
+                case Element.Tree:
                     elementColor.Data = Tree;
                     break;
                 default:

@@ -12,7 +12,7 @@ public abstract class Status
 {
     protected Data.DataBinder m_dataBinder;
     public abstract Data.DataBinder DataBinder{ get; }
-    internal CryptoInt m_hp = 0;
+    internal CryptoInt m_hp = new CryptoInt(0);
     public int HP
     {
         get { return m_hp.Data; }
@@ -24,20 +24,20 @@ public abstract class Status
             m_leftHPRatio.Data = 1 - 1f * m_hp.Data / m_maxHP.Data;
         }
     }
-    internal CryptoInt m_maxHP = 0;
+    internal CryptoInt m_maxHP = new CryptoInt(0);
     public int MaxHP { get { return m_maxHP.Data; } set { m_maxHP.Data = value; } }
     /// <summary>
     /// Divides by MaxHP, so a MaxHP of 0 gives NaN or infinity instead of a ratio.
     /// </summary>
     public float CurrentHPRatio { get { return (float)m_hp.Data / m_maxHP.Data; } }
-    internal CryptoFloat m_leftHPRatio = 0;
-    private CryptoInt m_atk = 0;
+    internal CryptoFloat m_leftHPRatio = new CryptoFloat(0);
+    private CryptoInt m_atk = new CryptoInt(0);
     public int Atk { get { return m_atk.Data; } set { m_atk.Data = value; } }
-    private CryptoInt m_atkRatio = 0; /// 100이 기본 배율. 200이면 2배 데미지
+    private CryptoInt m_atkRatio = new CryptoInt(0); /// 100이 기본 배율. 200이면 2배 데미지
     public int AtkRatio { get { return m_atkRatio.Data; } set { m_atkRatio.Data = value; } }
-    private CryptoFloat m_atkRange = 0f;
+    private CryptoFloat m_atkRange = new CryptoFloat(0f);
     public float AtkRange { get { return m_atkRange.Data; } set { m_atkRange.Data = value; } }
-    private CryptoFloat m_atkSpeed = 0;
+    private CryptoFloat m_atkSpeed = new CryptoFloat(0);
     public float AtkSpeed
     {
         get { return m_atkSpeed.Data; }
@@ -46,23 +46,23 @@ public abstract class Status
             m_atkSpeed.Data = value;
         }
     }
-    private CryptoInt m_atkSpeedRatio = 100; /// 100이 기본 배율. 200이면 공격속도 감소
+    private CryptoInt m_atkSpeedRatio = new CryptoInt(100); /// 100이 기본 배율. 200이면 공격속도 감소
     public int AtkSpeedRatio { get { return m_atkSpeedRatio.Data; } set { m_atkSpeedRatio.Data = value; } }
 
-    private CryptoInt m_def = 0;
+    private CryptoInt m_def = new CryptoInt(0);
     /// <summary>
     /// Def, AddDef and DefRatio each recompute the damage ratio on set, so it always matches the
     /// latest values.
     /// </summary>
     public int Def { get { return m_def.Data; } set { m_def.Data = value; UpdateDamageRatio(); } }
-    private CryptoInt m_addDef = 0;
+    private CryptoInt m_addDef = new CryptoInt(0);
     public int AddDef { get { return m_addDef.Data; } set { m_addDef.Data = value; UpdateDamageRatio(); } }
-    private CryptoInt m_defRatio = 100; /// 100이 기본 배율. 200이면 방어력 2배
+    private CryptoInt m_defRatio = new CryptoInt(100); /// 100이 기본 배율. 200이면 방어력 2배
     public int DefRatio { get { return m_defRatio.Data; } set { m_defRatio.Data = value; UpdateDamageRatio(); } }
-    private CryptoFloat m_damageRatio = 1; // 방어력에 의해 데미지가 몇 퍼센트로 들어올 것인가
-    private CryptoFloat m_moveSpeed = 0;
+    private CryptoFloat m_damageRatio = new CryptoFloat(1); // 방어력에 의해 데미지가 몇 퍼센트로 들어올 것인가
+    private CryptoFloat m_moveSpeed = new CryptoFloat(0);
     public float MoveSpeed { get { return m_moveSpeed.Data; } set { m_moveSpeed.Data = value; } }
-    private CryptoInt m_moveSpeedRatio = 100; /// 100이 기본 배율. 200이면 속도 2배
+    private CryptoInt m_moveSpeedRatio = new CryptoInt(100); /// 100이 기본 배율. 200이면 속도 2배
     public int MoveSpeedRatio { get { return m_moveSpeedRatio.Data; } set { m_moveSpeedRatio.Data = value; } }
     public float CurrentMoveSpeed { get { return MoveSpeed * MoveSpeedRatio / 100f; } }
     /// <summary>
@@ -71,11 +71,11 @@ public abstract class Status
     /// </summary>
     public float CurrentAtkSpeed { get { return AtkSpeed * 100f / AtkSpeedRatio; } }
     public float DamageRatio { get { return m_damageRatio.Data; } }
-    private CryptoFloat m_sight = 0;
+    private CryptoFloat m_sight = new CryptoFloat(0);
     public float Sight { get { return m_sight.Data; } set { m_sight.Data = value; } }
-    private CryptoInt m_critical = 0;
+    private CryptoInt m_critical = new CryptoInt(0);
     public int Critical { get { return m_critical.Data; } set { m_critical.Data = value; } }
-    private CryptoInt m_criticalDamage = 100;
+    private CryptoInt m_criticalDamage = new CryptoInt(100);
     public int CriticalDamage { get { return m_criticalDamage.Data; } set { m_criticalDamage.Data = value; } }
     public Element Element { get; set; }
     public ImageCompositor Icon { get; set; }

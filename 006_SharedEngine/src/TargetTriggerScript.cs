@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using SharedEngine.UI;
-using SharedEngine.PSEntity;
-using SharedEngine.Effect;
 
 public class TargetTriggerScript : ActorScript {
 	public string HitEffect1 {

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using Shared;
 using Shared.Data;
 using Shared.Helper;
-using SharedEngine.Game.AssetManager;
 using SharedEngine.States;
 using SharedEngine.UI;
-using MR.EventHandler;
 
 /// <summary>
 /// Album screen with a tab list on the left: hero and monster views filtered by grade, and three
@@ -351,14 +349,14 @@ public class UIAlbum : StateEventScript
         MR.ItemType itemType = collectionProperty.itemType;
         switch(itemType)
         {
-        case MR.ItemType.ITEMTYPE_CARDMON:
+        case MR.ItemType.Cardmon:
             CardmonProperty cardmonProperty = CardmonTable.GetProperty(collectionProperty.itemID);
-            GlobalData.SelectedActorData = new CardmonData(cardmonProperty.id, 1);
+            GlobalData.SelectedActorData = new CardmonData(cardmonProperty.id, 1, 0, 0, -1, false);
             UIManager.Instance.Open("CollectionItemInfoFrame", null, true);
 
             break;
 
-        case MR.ItemType.ITEMTYPE_GAMBLE_RESPONSE:
+        case MR.ItemType.Gamble:
             GambleData gambleData = SingleTon<Gamble>.Instance.FindData(collectionProperty.itemID);
             UIManager.Instance.OpenInstantMessageBox(gambleData.DescID);
 
@@ -377,13 +375,13 @@ public class UIAlbum : StateEventScript
         {
             DataDelegator<CardmonProperty> cardmonProperty = data as DataDelegator<CardmonProperty>;
             CardmonProperty property = cardmonProperty.GetData();
-            actorData = new CardmonData(property.id, 1);
+            actorData = new CardmonData(property.id, 1, 0, 0, -1, false);
         }
         else if( data is DataDelegator<CharacterProperty> )
         {
             DataDelegator<CharacterProperty> characterProperty = data as DataDelegator<CharacterProperty>;
             CharacterProperty property = characterProperty.GetData();
-            actorData = new CharacterData(property.id, 1);
+            actorData = new CharacterData(property.id, 1, 0, 0, -1);
         }
         if( actorData == null )
             return;

@@ -1,16 +1,10 @@
 using MR;
-using MR.Data;
 using SharedEngine.NativeBinder;
-using Shared.BattleFramework.Data;
 using Shared.Data;
-using Shared.Data.Linker;
-using Shared.Extension;
 using Shared.Helper;
 using Shared.UnityDebug;
 using SharedEngine.Game;
-using SharedEngine.Sound;
 using SharedEngine.States;
-using SharedEngine.Synchronize;
 using SharedEngine.UI;
 
 using System.Xml.Serialization;

@@ -6,7 +6,6 @@ using SharedEngine.States;
 using Shared.Data;
 using Shared.Helper;
 
-using MRNetwork;
 
 /// <summary>
 /// Attendance calendar showing which days have been claimed.
@@ -27,7 +26,7 @@ public class UICalendar : StateEventScript {
 		// is fetched again before display.
 		if(Calendar.Instance.Grade != VIPDatas.Instance.GetCalendarGrade())
 		{
-			GameServer.Enqueue(new PKT_MR_CS_ATTENDANCE_CALENDAR(), SetData);
+			MRNetwork.GameServer.Enqueue(new PKT_MR_CS_ATTENDANCE_CALENDAR(), SetData);
 			return;
 		}
 

@@ -1,13 +1,9 @@
 using UnityEngine;
 using Shared;
-using Shared.Table;
+using Shared.Helper;
 using Shared.Data;
 using SharedEngine.UI;
 using SharedEngine.States;
-using SharedEngine.Message.CS;
-using SharedEngine.Message.M2C;
-using SharedEngine.Message.Util;
-using SharedEngine.Message;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using MR;
@@ -42,7 +38,7 @@ class CalendarData : Data.IData
     ItemType m_itemType;
 
     /// <summary>
-    /// Money rewards use a fixed gold icon; every other item type looks up its icon by type and
+    /// Gold rewards use a fixed gold icon; every other item type looks up its icon by type and
     /// item ID.
     /// </summary>
     public CalendarData(int day, RewardSet rewardSet)
@@ -51,7 +47,7 @@ class CalendarData : Data.IData
         m_itemCount.Data = rewardSet.itemCount;
         m_day.Data = day;
 
-        if (ItemType.Money == m_itemType)
+        if (ItemType.Gold == m_itemType)
         {
             m_itemIcon.Data = AssetManager.ImageCompositor.Retrieve("mp_ui_icon_gold");
         }

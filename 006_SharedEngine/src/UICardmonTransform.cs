@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MRNetwork;
 using SharedEngine.UI;
 using SharedEngine.States;
 using SharedEngine.Command;
@@ -77,7 +76,7 @@ public class UICardmonTransform : StateEventScript
         sendPacket.itemID = (short)m_cardmonData.ItemID;
         sendPacket.itemUID = m_cardmonData.UID;
 
-        GameServer.Enqueue(sendPacket, () =>
+        MRNetwork.GameServer.Enqueue(sendPacket, () =>
         {
             CloseSelf();
 

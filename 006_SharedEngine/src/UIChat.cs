@@ -1,5 +1,4 @@
 using SharedEngine.Command;
-using SharedEngine.Database;
 using SharedEngine.Game;
 using SharedEngine.Network;
 using SharedEngine.UI;

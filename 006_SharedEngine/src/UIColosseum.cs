@@ -1,5 +1,4 @@
 using Shared.Data;
-using Shared.Extention;
 using Shared.Helper;
 using SharedEngine.States;
 using SharedEngine.UI;
@@ -91,7 +90,7 @@ public class UIColosseum : StateEventScript
     // again.
     if (!SingleTon<MRUpdateTime>.Instance[InfoType.ColosseumRanking].IsOverTime())
     {
-      UIManager.Instance.Open("ColosseumRankingFrame", openLastHistory: true);
+      UIManager.Instance.Open("ColosseumRankingFrame", isNewLayer: true);
       return;
     }
 
@@ -102,13 +101,13 @@ public class UIColosseum : StateEventScript
                                    // failed request retries on the next view.
                                    SingleTon<MRUpdateTime>.Instance[InfoType.ColosseumRanking].
                                                                     UpdateLastTime();
-                                   UIManager.Instance.Open("ColosseumRankingFrame", openLastHistory: true);
+                                   UIManager.Instance.Open("ColosseumRankingFrame", isNewLayer: true);
                                  });
   }
 
   public void ViewReward()
   {
-    UIManager.Instance.Open("ColosseumRewardFrame", openLastHistory: true);
+    UIManager.Instance.Open("ColosseumRewardFrame", isNewLayer: true);
   }
 
   public void StartBattle()
@@ -125,18 +124,18 @@ public class UIColosseum : StateEventScript
     if (1 > SingleTon<UserData>.Instance.BP)
     {
       UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, 323, 204,
-                                             titleCode: 14,
-                                             yesCallback: OnOpenBPBuyShop,
-                                             noCallback: null,
-                                             dataBinder: null);
+                                             noButtonNameID: 14,
+                                             okyes: OnOpenBPBuyShop,
+                                             nocancel: null,
+                                             itemData: null);
       return;
     }
 
     UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, 516, 21,
-                                           titleCode: 14,
-                                           yesCallback: StartColosseum,
-                                           noCallback: null,
-                                           dataBinder: null);
+                                           noButtonNameID: 14,
+                                           okyes: StartColosseum,
+                                           nocancel: null,
+                                           itemData: null);
   }
   private void StartColosseum(UIElement button, DataBinder dataBinder)
   {
@@ -145,7 +144,7 @@ public class UIColosseum : StateEventScript
 
   private void OnOpenBPBuyShop(UIElement uiElement, DataBinder dataBInder)
   {
-    UIManager.Instance.Open("ItemShopFrame", openLastHistory: true);
+    UIManager.Instance.Open("ItemShopFrame", isNewLayer: true);
   }
 
   public void CloseUI()
@@ -169,11 +168,11 @@ public class UIColosseum : StateEventScript
 
     if (false == deckSlot.IsEmpty)
     {
-      UIManager.Instance.Open("DeckSlotInfoFrame", openLastHistory: true);
+      UIManager.Instance.Open("DeckSlotInfoFrame", isNewLayer: true);
     }
     else
     {
-      UIManager.Instance.Open("DeckInvenFrame", openLastHistory: true);
+      UIManager.Instance.Open("DeckInvenFrame", isNewLayer: true);
     }
   }
 

@@ -58,7 +58,7 @@ public class UIColosseumHUD : StateEventScript
         m_statisticsFrame = m_uiRoot.FindChild("StatisticsFrame");
         m_changeStatisticsBtn = m_uiRoot.FindChild("ChangeModeButton");
 
-        m_uiRoot.FindChildren<UIElement>("SkillBG", out m_skillButtons);
+        m_uiRoot.FindChildren<UIElement>("SkillBG", ref m_skillButtons);
 
 
         //Enemy 
@@ -322,8 +322,8 @@ public class UIColosseumHUD : StateEventScript
         foreach (var cardmon in PlayData.MyTeam.Cardmons)
         {
             cardmon.TargetCharacter = null;
-            // Ground cardmons get the tanker AI, others the standard arena AI.
-            if (cardmon.BattleType == MR.BattleType.Ground)
+            // Tanker cardmons get the tanker AI, others the standard arena AI.
+            if (cardmon.BattleType == MR.BattleType.Tanker)
             {
                 cardmon.ActionStateManager.SetAIStateManager("ai_cardmon_pvp_tanker");
             }
@@ -335,7 +335,7 @@ public class UIColosseumHUD : StateEventScript
         foreach (var cardmon in PlayData.EnemyTeam.Cardmons)
         {
             cardmon.TargetCharacter = null;
-            if (cardmon.BattleType == MR.BattleType.Ground)
+            if (cardmon.BattleType == MR.BattleType.Tanker)
             {
                 cardmon.ActionStateManager.SetAIStateManager("ai_cardmon_pvp_tanker");
             }

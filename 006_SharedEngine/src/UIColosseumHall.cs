@@ -2,7 +2,6 @@ using Shared;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Network;
-using SharedEngine.Resource;
 using SharedEngine.States;
 using SharedEngine.Timer;
 using SharedEngine.UI;
@@ -11,7 +10,6 @@ using Shared.Helper;
 using Shared.UnityDebug;
 
 using UnityEngine;
-using MRProtocol = Shared.Protocol.Protocol;
 
 public class UIColosseumHall : StateEventScript
 {

@@ -5,7 +5,6 @@ using SharedEngine.States;
 
 using Shared.Helper;
 
-using MRNetwork;
 
 /// <summary>
 /// Arena ranking list; tapping a row asks for that player's card.
@@ -38,7 +37,7 @@ public class UIColosseumRanking : StateEventScript {
 			// The nickname is kept in MRResult so the response can be matched to this player.
 			MRResult.SelectedNickname = selectedNickname;
 
-			GameServer.Enqueue(pktReq);
+			MRNetwork.GameServer.Enqueue(pktReq);
 		};
 	}
 

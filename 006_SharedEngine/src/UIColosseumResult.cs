@@ -13,7 +13,6 @@ using SharedEngine.Game;
 using SharedEngine.Tables;
 using SharedEngine.Command;
 
-using MRNetwork;
 
 /// <summary>
 /// Arena result screen that reports the battle outcome and then reveals the points one after
@@ -50,7 +49,7 @@ public class UIColosseumResult : StateEventScript {
 		PKT_MR_CS_PVP_EVENT_BATTLE_END packet = new PKT_MR_CS_PVP_EVENT_BATTLE_END();
 		packet.isWin = PlayData.IsPVPWin;
 
-		GameServer.Enqueue(packet, () => 
+		MRNetwork.GameServer.Enqueue(packet, () => 
 		{
 			// Once the arena has closed, the numbers stay at zero and no reveal runs.
 			if(ColosseumData.Instance.IsOpen == false) return;

@@ -1,5 +1,4 @@
 using Shared.Data;
-using Shared.Extention;
 using Shared.Helper;
 using SharedEngine.States;
 using SharedEngine.UI;

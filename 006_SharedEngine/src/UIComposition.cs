@@ -1,9 +1,7 @@
 using Shared.Data;
-using Shared.Extention;
 using Shared.Helper;
 using SharedEngine.States;
 using SharedEngine.UI;
-using SharedEngine.Macros;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -33,7 +31,7 @@ public class UIComposition : StateEventScript
   private Canvas  m_selectedItemCanvas;
   private DataBinderList m_itemDatas;
   private DataBinder m_resultDataBinder;
-  private DataSource<int> m_price = new DataSource<int>(0, keyword:"PriceNumber");
+  private DataSource<int> m_price = new DataSource<int>(0, name:"PriceNumber");
   private MR.Composition m_compositionInfo;
 
   private RenderActorUpdater m_renderActorUpdater;
@@ -135,7 +133,7 @@ public class UIComposition : StateEventScript
         m_materialItems[i] = selectedItemData;
         // RemoveData returns the removed position, kept so OnCancelItem can reinsert at the same
         // index.
-        m_prevIdx[i] = m_itemDatas.RemoveData(selectedItemData.DataBinder, runEvent: true);
+        m_prevIdx[i] = m_itemDatas.RemoveData(selectedItemData.DataBinder, isNotify: true);
         return;
       }
     }
@@ -159,7 +157,7 @@ public class UIComposition : StateEventScript
         m_materialItems[i] = null;
         // Reinserts at the saved index; items removed later may have shifted, so the position is
         // only approximate.
-        m_itemDatas.InsertData(m_prevIdx[i], itemData.DataBinder, runEvent: true);
+        m_itemDatas.InsertData(m_prevIdx[i], itemData.DataBinder, isNotify: true);
         return;
       }   
     }
@@ -205,7 +203,7 @@ public class UIComposition : StateEventScript
         SingleTon<RenderActorManager>.Instance.SetVisible(MRResult.CompositionItem);
         MRNetwork.ChatServer.SendGambleMsg(MRResult.CompositionItemType, MRResult.CompositionItem.ItemID);
         GlobalData.AniUIType = AnimationUIType.Composition;
-        UIManager.Instance.Open("AnimationFrame", openLastHistory: true);
+        UIManager.Instance.Open("AnimationFrame", isNewLayer: true);
         // The result sequence runs on a coroutine so the animation frame can play before the
         // result opens.
         m_resultCommand = Shared.Helper.SingleTon<SharedEngine.Command.CoroutineManager>.Instance.Register(Result(), SharedEngine.Timer.TimerType.Unity);
@@ -255,7 +253,7 @@ public class UIComposition : StateEventScript
     // 2.5 s for the animation, then a 0.2 s white flash before the result shows.
     yield return SharedEngine.Command.Suspend.Do(2.5f);
 
-    UIManager.Instance.Open("WhiteFrame", openLastHistory:false);
+    UIManager.Instance.Open("WhiteFrame", isNewLayer:false);
 
     yield return SharedEngine.Command.Suspend.Do(0.2f);
 
@@ -271,7 +269,7 @@ public class UIComposition : StateEventScript
 
   private void OpenResult()
   {
-    UIRoot uiRoot = UIManager.Instance.Open("CompositionResult", openLastHistory: false);
+    UIRoot uiRoot = UIManager.Instance.Open("CompositionResult", isNewLayer: false);
 
     SoundPlayer.Instance.Play("sfx_success");
 

@@ -81,7 +81,7 @@ public class UICubicShop : StateEventScript
 
                 if (result == false)
                 {
-                    UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 4, mrString: 406, mrMessage: 21);
+                    UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 4, messageID: 406, okButtonNameID: 21);
                 }
             });
     }
@@ -91,7 +91,7 @@ public class UICubicShop : StateEventScript
         // Guests without permission get a join prompt and cannot reach the buy popup.
         if (MRSettingTable.IsAllow(AllowContents.CubicShop) != GuestLeadMode.Allow)
         {
-            UIManager.Instance.OpenMessageBoxOK(className: "MessageBoxOK_01", mrString: 340, mrMessage: 0, okCallback: MRUtil.RequestJoin);
+            UIManager.Instance.OpenMessageBoxOK(name: "MessageBoxOK_01", titleID: 0, messageID: 340, okButtonNameID: 0, okyes: MRUtil.RequestJoin);
             return;
         }
 
@@ -120,16 +120,16 @@ public class UICubicShop : StateEventScript
         // The VIP grade is saved before buying so CompleteInApp can show a message if the purchase
         // raised it.
         m_prevVipGrade = SingleTon<UserData>.Instance.VipGrade;
-        if (UserData.IsValidItemCount(ItemType.CUBIC, m_selectedCubic.ItemCount, out strCode) == false)
+        if (UserData.IsValidItemCount(ItemType.Cubic, m_selectedCubic.ItemCount, out strCode) == false)
         {
             UIManager.Instance.OpenInstantMessageBox(strCode);
             return;
         }
 
-        NativeBinder nativeBinder = CommonNativeBinder.Instance;
+        CommonNativeBinder nativeBinder = CommonNativeBinder.Instance;
         switch (nativeBinder.MarketType)
         {
-            case MarketType.GoogleFull:
+            case MarketType.GooglePlay:
                 InAppGooglePlay.Purchase(m_selectedCubic.ProductID, new Action<bool>(CompleteInApp));
                 break;
             case MarketType.TStore:
@@ -138,13 +138,13 @@ public class UICubicShop : StateEventScript
             case MarketType.Naver:
                 InAppNaver.RequestBuyItem(m_selectedCubic.ProductID, new Action<bool>(CompleteInApp));
                 break;
-            case MarketType.KT:
+            case MarketType.Olleh:
                 InAppOlleh.RequestBuyItem(m_selectedCubic.ProductID, new Action<bool>(CompleteInApp));
                 break;
             // Markets not listed here cannot buy; the indicator is closed so the UI does not stay
             // blocked.
             default:
-                UnityDebug.Log.Error("결제를 지원하지 않는 마켓 입니다.");
+                Shared.UnityDebug.Log.Error("결제를 지원하지 않는 마켓 입니다.");
                 UIManager.Instance.CloseIndicator();
                 break;
         }
@@ -161,7 +161,7 @@ public class UICubicShop : StateEventScript
             if (m_prevVipGrade != SingleTon<UserData>.Instance.VipGrade)
             {
                 StringMap.RegisterString("grade", SingleTon<UserData>.Instance.VipGrade.ToString());
-                UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", mrString: 472, mrMessage: 21);
+                UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", titleID: 0, messageID: 472, okButtonNameID: 21);
             }
 
             SingleTon<UserData>.Instance.IsExistFirstPurchaseInfo = true;

@@ -103,9 +103,9 @@ public class UIDeck : SharedEngine.States.StateEventScript
     {
         var selectedDeckIndex = LocalSaveData.Instance.selectedDeckIndex;
 
-        var fireCount = SingleTon<UserData>.Instance.Deck.GetElementCount(Element.fire, selectedDeckIndex);
-        var waterCount = SingleTon<UserData>.Instance.Deck.GetElementCount(Element.water, selectedDeckIndex);
-        var treeCount = SingleTon<UserData>.Instance.Deck.GetElementCount(Element.wood, selectedDeckIndex);
+        var fireCount = SingleTon<UserData>.Instance.Deck.GetElementCount(MR.Element.Fire, selectedDeckIndex);
+        var waterCount = SingleTon<UserData>.Instance.Deck.GetElementCount(MR.Element.Water, selectedDeckIndex);
+        var treeCount = SingleTon<UserData>.Instance.Deck.GetElementCount(MR.Element.Tree, selectedDeckIndex);
 
         m_fireCount.SetText(fireCount.ToString());
         m_waterCount.SetText(waterCount.ToString());

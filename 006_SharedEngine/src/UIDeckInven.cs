@@ -27,7 +27,7 @@ public class UIDeckInven : SharedEngine.States.StateEventScript
 
         var actorDatas = SingleTon<UserData>.Instance.Deck.GetActorDatas();
 
-        var isCharacterSlot = GlobalData.SelectedDeckSlot.DeckType == DeckType.Character;
+        var isCharacterSlot = GlobalData.SelectedDeckSlot.DeckType == ActorType.Character;
         // Copies inventory binders of the slot's type, passing the actors already in decks. Both
         // inventories are sorted in SetSort, so their stored order follows InvenSortType.
         m_itemDatas = isCharacterSlot

@@ -1,14 +1,11 @@
-using SharedEngine.Synchronize;
 using SharedEngine.UI;
 using SharedEngine.States;
-using SharedEngine.Sound;
 using UnityEngine;
 using System.Collections.Generic;
 using Shared.Data;
 using Shared;
 using Shared.Helper;
 using Shared.UnityDebug;
-using MR.Data;
 
 /// <summary>
 /// Compares the unit in the selected deck slot with the selected unit, stat by stat, using a

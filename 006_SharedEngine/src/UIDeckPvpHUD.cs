@@ -1,4 +1,3 @@
-using Cardmon.Blob;
 using MR;
 using Shared;
 using Shared.Data;

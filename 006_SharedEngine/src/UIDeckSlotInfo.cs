@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using SharedEngine.UI;
 using SharedEngine.States;
 using Shared.Data;
-using SharedEngine.Message.CS;
-using SharedEngine.Message.M2C;
 using Shared;
 using Shared.Helper;
-using Protocol;
 using SharedEngine.Tables;
 using SharedEngine.Game;
 using MR;
@@ -155,7 +152,7 @@ public sealed class UIDeckSlotInfo : StateEventScript
     public void OnUnEquipment()
     {
        // A character in slot index 0 cannot be unequipped; a message box is shown instead.
-       if (SharedEngine.Tables.ActorType.Character == GlobalData.SelectedDeckSlot.ActorData.ActorType && GlobalData.SelectedDeckSlot.ActorData.RegisteredSlotIdx == 0)
+       if (ActorType.Character == GlobalData.SelectedDeckSlot.ActorData.ActorType && GlobalData.SelectedDeckSlot.ActorData.RegisteredSlotIdx == 0)
         {
             SharedEngine.UI.UIManager.Instance.OpenMessageBoxOK(
                             "MessageBoxOK_01",

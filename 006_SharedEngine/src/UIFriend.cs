@@ -15,6 +15,8 @@ using UnityEngine;
 public class UIFriend : StateEventScript
 {
 	const int CountPerPage = 20;
+	// String table ID of the Facebook invite count format; argument 0 is the invite count.
+	const int FBInviteCountStringID = 782;
 	UIRoot m_uiRoot;
 	DataBinder m_dataBinder;
 	Shared.Data.DataSource<string> m_id = new Shared.Data.DataSource<string>("");
@@ -305,13 +307,13 @@ public class UIFriend : StateEventScript
 		   || Regex.IsMatch(m_id.Data, @"^[\u4e00-\u9fa5\uf900-\ufa2da-zA-Z0-9]*$") == false
 		   || FilteringWordTable.IsContains(m_id.Data))
 		{
-			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 4, Message.EMessageID.ID_0311, 21, null, null, null);
+			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 4, 311, 21, null, null, null);
 			return;
 		}
 
 		if (SingleTon<UserData>.Instance.Friend.FindFriend(m_id.Data) != null)
 		{
-			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, Message.EMessageID.ID_0397, 21, null, null, null);
+			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 397, 21, null, null, null);
 			return;
 		}
 
@@ -355,12 +357,12 @@ public class UIFriend : StateEventScript
 		}
 		else if (SingleTon<UserData>.Instance.Friend.FindInviteFriend(m_friendData.Nickname) != null)
 		{
-			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, Message.EMessageID.ID_0399, 21, null, null, null);
+			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 399, 21, null, null, null);
 			return;
 		}
 		else if(SingleTon<UserData>.Instance.Friend.FindInvitedFriend(m_friendData.Nickname) != null)
 		{
-			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, Message.EMessageID.ID_0400, 21, null, null, null);
+			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 400, 21, null, null, null);
 			return;
 		}
 
@@ -406,7 +408,7 @@ public class UIFriend : StateEventScript
 		// or more an accept is refused on the client and no packet is sent.
 		if (SingleTon<UserData>.Instance.Friend.FriendCount >= 30)
 		{
-			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, Message.EMessageID.ID_0398, 21, null, null, null);
+			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 398, 21, null, null, null);
 			return;
 		}
 
@@ -444,7 +446,7 @@ public class UIFriend : StateEventScript
 		// OK is pressed, so it holds whatever row a handler last stored.
 		m_friendData = (FriendData)dataBinder.Get<FriendData>("Self");
 		UIManager.Instance.OpenMessageBoxYesNo(
-												"MessageBoxYesNo", 0, Message.EMessageID.ID_0426, 21, UIManager.ButtonType.OK, (okButton, okDataBinder) =>
+												"MessageBoxYesNo", 0, 426, 21, 14, (okButton, okDataBinder) =>
 												{
 													var packet = new PKT_MR_CS_FRIEND_DELETE();
                                                     MRResult.LastDeleteFriendNickname = m_friendData.Nickname;
@@ -645,7 +647,7 @@ public class UIFriend : StateEventScript
 		// return quietly.
 		if(100 <= SingleTon<FBFriends>.Instance.InviteCount)
 		{
-			UIManager.Instance.OpenInstantMessageBox(Message.EMessageID.ID_0783);
+			UIManager.Instance.OpenInstantMessageBox(783);
 			return;
 		}
 
@@ -728,7 +730,7 @@ public class UIFriend : StateEventScript
         string result = "";
         // The table entry is used as a format string, with the invite count filled in as argument
         // 0.
-        StringTable.GetProperty(G.C.STRING_TABLE.INDEX_FB_INVITE_COUNT, ref result);
+        StringTable.GetProperty(FBInviteCountStringID, ref result);
         m_countString.Data = string.Format(result, SingleTon<FBFriends>.Instance.InviteCount);
     }
 }

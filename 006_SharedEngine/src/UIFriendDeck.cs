@@ -4,24 +4,11 @@ using System.Collections.Generic;
 using Shared;
 using Shared.Data;
 using Shared.Helper;
-using Shared.Grammar;
-using Shared.Script;
 using Shared.UnityDebug;
 using SharedEngine.Game;
 using SharedEngine.UI;
 using SharedEngine.States;
-using SharedEngine.Game.AssetManager;
-using SharedEngine.Effect;
-using Jaguar;
-using MRShared;
 using MR;
-using Chat = MR.Chat;
-using Login = MR.Login;
-using NetError = Network.NetError;
-using ChatMentLength = ChatShared.ChatMentLength;
-using ChatType = ChatShared.ChatType;
-using MRNetwork;
-using Jaguar.Unity.AndroidSDK;
 
 /// <summary>
 /// Shows the deck held in GlobalData.SelectedDeck and offers a friend request to

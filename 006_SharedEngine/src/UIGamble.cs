@@ -6,7 +6,6 @@ using Shared;
 using Shared.Helper;
 using Shared.Data;
 
-using MRNetwork;
 
 using SharedEngine.Command;
 using SharedEngine.UI;
@@ -76,7 +75,7 @@ public class UIGamble : StateEventScript {
 		// The gamble list is refetched only when its cached copy has expired; otherwise the
 		// existing binders are reused without a round trip.
 		if(SingleTon<MRUpdateTime>.Instance[InfoType.GambleList].IsOverTime() == true)
-			GameServer.Enqueue(new PKT_MR_CS_GAMBLE_LIST(), EnabledUICallback);
+			MRNetwork.GameServer.Enqueue(new PKT_MR_CS_GAMBLE_LIST(), EnabledUICallback);
 		else
 			EnabledUICallback();
 	}
@@ -151,7 +150,7 @@ public class UIGamble : StateEventScript {
 		// The count includes the VIP bonus, so inventory capacity is checked against what will
 		// actually arrive; on failure maxCount is shown in the message.
 		if(UserData.IsValidItemCount(gambleData.ItemType, gambleData.ItemCountWithVIP, out maxCount) == true)
-			UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", textKey: 470, yesBtnKey: 21, noBtnKey: 14, buttonCallback: OnReqGamble);
+			UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", titleID: 0, messageID: 470, yesButtonNameID: 21, noButtonNameID: 14, okyes: OnReqGamble);
 		else
 			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, maxCount, 21);
 	}
@@ -186,7 +185,7 @@ public class UIGamble : StateEventScript {
 			m_resultCommand = SingleTon<CoroutineManager>.Instance.Register(Result(), SharedEngine.Timer.TimerType.Unity, true);
 		};
 
-		GameServer.Enqueue(pktReq, responseHandler);
+		MRNetwork.GameServer.Enqueue(pktReq, responseHandler);
 	}
 	
 	private void OnSkip(UIElement button, DataBinder dataBinder)

@@ -11,7 +11,6 @@ using Shared;
 using Shared.Data;
 using Shared.Helper;
 
-using MRNetwork;
 
 /// <summary>
 /// Game menu list whose entries depend on the login mode.
@@ -92,13 +91,13 @@ public class UIGameMenu : StateEventScript {
 			UIManager.Instance.Open("CalendarFrame", (DataBinder)null, true);
 			break;
 		case GameMenuType.Community:
-			UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", textKey: 503, yesBtnKey: 21, noBtnKey: 14, buttonCallback: OnOpenCommunityWebView);
+			UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", titleID: 0, messageID: 503, yesButtonNameID: 21, noButtonNameID: 14, okyes: OnOpenCommunityWebView);
 			break;
 		case GameMenuType.Prologue:
 			UIManager.Instance.Open("StoryFrame", (DataBinder)null, true);
 			break;
 		case GameMenuType.Service:
-			CalsaNexJaguar.ShowCustomerService(LocalSaveData.Instance.jaguarSID, SingleTon<UserData>.Instance.Nickname);
+			CalsaNexJaguar.ShowCustomerService(LocalSaveData.Instance.jaguarSID, SingleTon<UserData>.Instance.Nickname, (result) => { });
 			break;
 		}
 	}

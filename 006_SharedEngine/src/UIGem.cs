@@ -113,19 +113,19 @@ public class UIGem : StateEventScript
         GemProperty gemProperty = GemTable.GetProperty(gemSocket.GemID);
         // Picks the gold-priced extraction entry for the gem's grade; if no entry matches,
         // Array.Find returns null and extractGem.price throws.
-        MR.ExtractGem extractGem = System.Array.Find(GlobalData.ExtractGems, (MR.ExtractGem rhs) => rhs.buyType == MR.BuyType.BT_ITEM_GOLD && (int)rhs.grade == gemProperty.grade);
+        MR.ExtractGem extractGem = System.Array.Find(GlobalData.ExtractGems, (MR.ExtractGem rhs) => rhs.buyType == MR.BuyType.Gold && (int)rhs.grade == gemProperty.grade);
 
         string message = string.Empty;
         StringTable.GetPropertyNoParam(781, ref message);
         message = string.Format(message, extractGem.price);
         // The cost is checked before the confirm box opens, so a player without enough gold never
         // sees the prompt.
-        if (false == MRUtil.IsEnoughItem(MR.BuyType.BT_ITEM_GOLD, extractGem.price))
+        if (false == MRUtil.IsEnoughItem(MR.BuyType.Gold, extractGem.price))
         {
             return;
         }
 
-        UIRoot messageBox = UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo_01", mrString: 21, mrMessage: 14, yesCallback : delegate(UIElement button, DataBinder binder)
+        UIRoot messageBox = UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo_01", titleID: 0, messageID: 0, yesButtonNameID: 21, noButtonNameID: 14, okyes : delegate(UIElement button, DataBinder binder)
             {
                 ActorData actorData = GlobalData.SelectedActorData;
                 PKT_MR_CS_EXTRACT_GEM extractPacket = new PKT_MR_CS_EXTRACT_GEM();
@@ -134,7 +134,7 @@ public class UIGem : StateEventScript
                 extractPacket.itemID = (short)actorData.ItemID;
                 extractPacket.gemType = gemProperty.gemType;
                 extractPacket.gemID = (short)gemProperty.id;
-                extractPacket.buyType = MR.BuyType.BT_ITEM_GOLD;
+                extractPacket.buyType = MR.BuyType.Gold;
                 extractPacket.price = extractGem.price;
 
                 // The item count refreshes only after the server call completes, not when the
@@ -158,17 +158,17 @@ public class UIGem : StateEventScript
         GemSocket gemSocket = dataBinder.Get<GemSocket>("GemSocket");
         GemProperty gemProperty = GemTable.GetProperty(gemSocket.GemID);
         // Same as the gold path, but it matches the cash-priced entry for the grade.
-        MR.ExtractGem extractGem = System.Array.Find(GlobalData.ExtractGems, (MR.ExtractGem rhs) => rhs.buyType == MR.BuyType.BT_ITEM_CASH && (int)rhs.grade == gemProperty.grade);
+        MR.ExtractGem extractGem = System.Array.Find(GlobalData.ExtractGems, (MR.ExtractGem rhs) => rhs.buyType == MR.BuyType.Cubic && (int)rhs.grade == gemProperty.grade);
         
         string message = string.Empty;
         StringTable.GetPropertyNoParam(781, ref message);
         message = string.Format(message, extractGem.price);
-        if (false == MRUtil.IsEnoughItem(MR.BuyType.BT_ITEM_CASH, extractGem.price))
+        if (false == MRUtil.IsEnoughItem(MR.BuyType.Cubic, extractGem.price))
         {
             return;
         }
       
-        UIRoot messageBox = UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo_01", mrString: 21, mrMessage: 14, yesCallback: delegate(UIElement button, DataBinder binder)
+        UIRoot messageBox = UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo_01", titleID: 0, messageID: 0, yesButtonNameID: 21, noButtonNameID: 14, okyes: delegate(UIElement button, DataBinder binder)
             {
                 ActorData actorData = GlobalData.SelectedActorData;
                 PKT_MR_CS_EXTRACT_GEM extractPacket = new PKT_MR_CS_EXTRACT_GEM();
@@ -177,7 +177,7 @@ public class UIGem : StateEventScript
                 extractPacket.itemID = (short)actorData.ItemID;
                 extractPacket.gemType = gemProperty.gemType;
                 extractPacket.gemID = (short)gemProperty.id;
-                extractPacket.buyType = MR.BuyType.BT_ITEM_CASH;
+                extractPacket.buyType = MR.BuyType.Cubic;
                 extractPacket.price = extractGem.price;
 
                 MRNetwork.GameServer.Enqueue(extractPacket, delegate()
@@ -206,10 +206,10 @@ public class UIGem : StateEventScript
         }
 
         StringMap.RegisterString("price", price.ToString());
-        UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", mrString: 327, mrMessage: 108, yesCallback: delegate(UIElement sellButton, DataBinder sellDataBinder)
+        UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", titleID: 0, messageID: 327, yesButtonNameID: 108, noButtonNameID: 14, okyes: delegate(UIElement sellButton, DataBinder sellDataBinder)
         {
             PKT_MR_CS_SELL protocol = new PKT_MR_CS_SELL();
-            protocol.itemType = MR.ItemType.ITEM_GEM;
+            protocol.itemType = MR.ItemType.Gem;
             protocol.itemUID = m_selectedGemData.UID;
             protocol.itemID = (short)m_selectedGemData.ItemID;
             // The packet sends the base SellPrice, not the VIP-adjusted price shown in the
@@ -236,15 +236,15 @@ public class UIGem : StateEventScript
             case GemSocketState.NotOpened:
                 StringMap.RegisterString("gemname", GetGemNameByType(m_selectedGemData.GemType));
                 StringMap.RegisterString("price", GlobalData.GemSocketPriceList[gemSlot].buyPrice.ToString());
-                UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", mrString: 129, mrMessage: 215, yesCallback: RequestSocketOpen);
+                UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", titleID: 0, messageID: 129, yesButtonNameID: 215, noButtonNameID: 14, okyes: RequestSocketOpen);
                 break;
             case GemSocketState.Empty:
                 StringMap.RegisterString("gemname", GetGemNameByID(m_selectedGemData.ItemID));
                 UIManager.Instance.OpenMessageBoxYesNo(
                     ("MessageBoxYesNo"), 
-                    mrString: 326, 
-                    mrMessage: 128, 
-                    yesCallback: RequestEquip);
+                    titleID: 0, messageID: 326, 
+                    yesButtonNameID: 128, noButtonNameID: 14, 
+                    okyes: RequestEquip);
                 break;
             // Any unknown socket state is handled like Equipped: the current gem is named and a
             // replace prompt is shown.
@@ -252,7 +252,7 @@ public class UIGem : StateEventScript
             case GemSocketState.Equipped:
                 int prevGemID = GlobalData.SelectedActorData.Gem.GetGemID(gemSlot);
                 StringMap.RegisterString("gemname", GetGemNameByID(prevGemID));
-                UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", mrString: 377, mrMessage: 128, yesCallback : RequestEquip);
+                UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", titleID: 0, messageID: 377, yesButtonNameID: 128, noButtonNameID: 14, okyes : RequestEquip);
                 break;
         }
     }
@@ -264,7 +264,7 @@ public class UIGem : StateEventScript
     {
         ActorData actorData = GlobalData.SelectedActorData;
         PKT_MR_CS_EQUIP_GEM equipGem = new PKT_MR_CS_EQUIP_GEM();
-        equipGem.itemType = (actorData.ActorType == ActorType.Cardmon) ? MR.ItemType.ITEM_CARDMON : MR.ItemType.ITEM_CHARACTER;
+        equipGem.itemType = (actorData.ActorType == ActorType.Cardmon) ? MR.ItemType.Cardmon : MR.ItemType.Character;
         equipGem.itemUID = actorData.UID;
         equipGem.itemID = (short)actorData.OriginalID;
         equipGem.gemType = m_selectedGemData.GemType;
@@ -286,14 +286,14 @@ public class UIGem : StateEventScript
         ActorData actorData = GlobalData.SelectedActorData;
 
         // Affordability is always checked against gold, whatever buyType the price entry holds.
-        bool isEnoughItem = MRUtil.IsEnoughItem(MR.BuyType.BT_ITEM_GOLD, price);
+        bool isEnoughItem = MRUtil.IsEnoughItem(MR.BuyType.Gold, price);
         if (false == isEnoughItem)
         {
             return;
         }
 
         PKT_MR_CS_BUY_GEM_SOCKET gemSocket = new PKT_MR_CS_BUY_GEM_SOCKET();
-        gemSocket.itemType = (actorData.ActorType == ActorType.Cardmon) ? MR.ItemType.ITEM_CARDMON : MR.ItemType.ITEM_CHARACTER;
+        gemSocket.itemType = (actorData.ActorType == ActorType.Cardmon) ? MR.ItemType.Cardmon : MR.ItemType.Character;
         gemSocket.itemUID = actorData.UID;
         gemSocket.itemID = (short)actorData.OriginalID;
         gemSocket.gemType = m_selectedGemData.GemType;
@@ -327,13 +327,13 @@ public class UIGem : StateEventScript
         string name = string.Empty;
         switch (gemType)
         {
-            case MR.GemType.GT_ATTACK:
+            case MR.GemType.Triangle:
                 StringTable.GetProperty(7020, ref name);
                 break;
-            case MR.GemType.GT_ARMOR:
+            case MR.GemType.Square:
                 StringTable.GetProperty(7006, ref name);
                 break;
-            case MR.GemType.GT_HEALTH:
+            case MR.GemType.Circle:
                 StringTable.GetProperty(7013, ref name);
                 break;
         }

@@ -1,5 +1,4 @@
 using SharedEngine;
-using Protocol;
 using SharedEngine.UI;
 using SharedEngine.Network;
 using SharedEngine.States;

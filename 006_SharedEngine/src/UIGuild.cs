@@ -1,12 +1,10 @@
 using System;
-using Protocol;
 using Shared;
 using Shared.Data;
 using UnityEngine;
 using Shared.Helper;
 using Shared.UnityDebug;
 using SharedEngine.Command;
-using SharedEngine.Database;
 using SharedEngine.Network;
 using SharedEngine.UI;
 using SharedEngine.States;
@@ -54,7 +52,7 @@ public class UIGuild : StateEventScript
 		createButton.ButtonCallback = (button,dataBinder) =>
 		{
 			// 길드 생성 프레임 오픈
-			if (MRUtil.IsEnoughItem(MR.BuyType.BuyType_Gold, MRSettingTable.GuildCreateExpense))
+			if (MRUtil.IsEnoughItem(MR.BuyType.Gold, MRSettingTable.GuildCreateExpense))
             {
 				UIManager.Instance.Open("GuildCreateFrame", null);
             }

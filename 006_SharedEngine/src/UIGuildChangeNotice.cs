@@ -1,5 +1,3 @@
-using MRNetwork;
-using SharedEngine.Game.AssetManager;
 using SharedEngine.States;
 using SharedEngine.UI;
 
@@ -53,7 +51,7 @@ public class UIGuildChangeNotice : StateEventScript
 
 		// The new notice is stored before the server replies.
 		MRResult.GuildNotice = m_notice.Data;
-		GameServer.Enqueue(packet, 
+		MRNetwork.GameServer.Enqueue(packet, 
 		                   () => {
 			CloseSelf();
 		});

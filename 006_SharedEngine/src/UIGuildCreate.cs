@@ -3,8 +3,6 @@ using Shared.Data;
 using Shared.Helper;
 using SharedEngine.States;
 using SharedEngine.UI;
-using MR.FlatBuffers;
-using MR.EventHandler;
 
 public class UIGuildCreate : StateEventScript
 {
@@ -60,7 +58,7 @@ public class UIGuildCreate : StateEventScript
 
         // If the player lacks the fee, nothing is shown here. Whether a prompt appears depends on
         // IsEnoughItem.
-        if (MRUtil.IsEnoughItem(MR.BuyType.BUYTYPE_HIVE_CASH, MRSettingTable.GuildCreateExpense))
+        if (MRUtil.IsEnoughItem(MR.BuyType.Gold, MRSettingTable.GuildCreateExpense))
         {
             // The name is stored before the request is sent, so it is set even if the server
             // rejects the request.

@@ -88,7 +88,7 @@ public class UIGuildDefense : StateEventScript
         {
             // If the season rolled over, the info is reloaded instead of entering the battle; the
             // player has to press attack again.
-            if (GuildDefenseStart.SeasonChanged == MRResult.GuildDefenseStartResult)
+            if (GuildDefenseStart.OldSeason == MRResult.GuildDefenseStartResult)
             {
                 ReqGuildDefensePacket();
                 return;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.Input;
-using SharedEngine.Resource;
 using SharedEngine.States;
 using SharedEngine.Timer;
 using SharedEngine.UI;
@@ -11,7 +10,6 @@ using Shared.Helper;
 using Shared.UnityDebug;
 
 using UnityEngine;
-using MRProtocol = Shared.Protocol.Protocol;
 
 /// <summary>
 /// 게임정책

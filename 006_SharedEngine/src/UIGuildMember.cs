@@ -3,16 +3,11 @@ using System.Xml.Serialization;
 using Shared;
 using Shared.Data;
 using Shared.Helper;
-using Shared.Grammar;
-using Shared.Script;
 using Shared.UnityDebug;
 using SharedEngine.Game;
 using SharedEngine.UI;
 using SharedEngine.States;
-using SharedEngine.Game.AssetManager;
-using SharedEngine.Effect;
 using MR;
-using MRNetwork;
 
 /// <summary>
 /// Guild screen with four tabs: member list, buffs, join requests and administration.
@@ -64,7 +59,7 @@ public class UIGuildMember : StateEventScript {
 		GuildPosition myPosition = SingleTon<UserData>.Instance.Guild.GetMemberPosition(SingleTon<UserData>.Instance.Nickname);
 		// Only the leader sees the admin tab; officers and leader see the join-request tab and the
 		// mark-change text.
-		adminTab.IsActive = GuildPosition.Leader == myPosition;
+		adminTab.IsActive = GuildPosition.Master == myPosition;
 		bool activeState = GuildPosition.Normal != myPosition;
 		addTab.IsActive = activeState;
 		changeMarkTextImage.IsActive = activeState;
@@ -110,7 +105,7 @@ public class UIGuildMember : StateEventScript {
 
 	void WithdrawGuild(UIElement button, DataBinder dataBinder = null) {
 		GuildPosition myPosition = SingleTon<UserData>.Instance.Guild.GetMemberPosition(SingleTon<UserData>.Instance.Nickname);
-		if(GuildPosition.Leader == myPosition) {
+		if(GuildPosition.Master == myPosition) {
 			// A leader cannot leave while other members remain; with exactly one member, leaving
 			// deletes the guild.
 			if(1 < SingleTon<UserData>.Instance.Guild.MemberCount) {
@@ -316,16 +311,16 @@ public class UIGuildMember : StateEventScript {
 					// The packet fields are filled only inside the confirm callback, so cancelling
 					// the dialog sends nothing.
 					packet.memberNickname = data.Name;
-					packet.position = GuildPosition.Officer;
+					packet.position = GuildPosition.SubMaster;
 					MRResult.GuildMemberNickName = data.Name;
-					MRResult.GuildPosition = GuildPosition.Officer;
+					MRResult.GuildPosition = GuildPosition.SubMaster;
 					MRNetwork.GameServer.Enqueue(
 						packet,
 						delegate {
-							if(MRResult.GuildSetPositionResult == PKT_MR_SC_GUILD_SET_POSITION.Result.OK_RESULT) {
-								// The local position and label are updated only on OK_RESULT, so a
+							if(MRResult.GuildSetPositionResult == PKT_MR_SC_GUILD_SET_POSITION.Result.Success) {
+								// The local position and label are updated only on Success, so a
 								// rejected change leaves both as they were.
-								data.Position = GuildPosition.Officer;
+								data.Position = GuildPosition.SubMaster;
 								var imageCompositor = SharedEngine.Game.AssetManager.ImageCompositor.Retrieve("mp_ui_text_normal_degrade01");
 
 								textImage.ChangeImage(imageCompositor);
@@ -338,7 +333,7 @@ public class UIGuildMember : StateEventScript {
 			uiRoot.FindChild<UnityTextBox>("Message").Text = popupMsg;
 			break;
 		}
-		case GuildPosition.Officer:
+		case GuildPosition.SubMaster:
 		{
 			string popupMsg = string.Empty;
 			StringTable.GetPropertyNoParam(749, ref popupMsg);
@@ -352,7 +347,7 @@ public class UIGuildMember : StateEventScript {
 					MRNetwork.GameServer.Enqueue(
 						packet,
 						delegate {
-							if(MRResult.GuildSetPositionResult == PKT_MR_SC_GUILD_SET_POSITION.Result.OK_RESULT) {
+							if(MRResult.GuildSetPositionResult == PKT_MR_SC_GUILD_SET_POSITION.Result.Success) {
 								data.Position = GuildPosition.Normal;
 								var imageCompositor = SharedEngine.Game.AssetManager.ImageCompositor.Retrieve("mp_ui_text_normal_promotion01");
 
@@ -388,7 +383,7 @@ public class UIGuildMember : StateEventScript {
 		GuildPosition myPosition = SingleTon<UserData>.Instance.Guild.GetMemberPosition(SingleTon<UserData>.Instance.Nickname);
 		// Upgrades need the leader role, enough guild level and gold, and a skill level other than
 		// 20; level 20 is treated as the cap.
-		if(GuildPosition.Leader != myPosition || SingleTon<UserData>.Instance.Guild.Level < skill.RequiredLevel || SingleTon<UserData>.Instance.Guild.Gold < skill.RequiredGold || 20 == skill.SkillLevel) {
+		if(GuildPosition.Master != myPosition || SingleTon<UserData>.Instance.Guild.Level < skill.RequiredLevel || SingleTon<UserData>.Instance.Guild.Gold < skill.RequiredGold || 20 == skill.SkillLevel) {
 			return false;
 		}
 		return true;

@@ -5,7 +5,6 @@ using SharedEngine.Command;
 using SharedEngine.Game;
 using SharedEngine.States;
 using SharedEngine.UI;
-using SharedEngine.Utils;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -234,15 +233,15 @@ public class UIInventory : StateEventScript
 
         if (m_visibleListBox == m_characterListBox)
         {
-            packet.itemType = MR.ItemType.CHARACTER;
+            packet.itemType = MR.ItemType.Character;
         }
         else if (m_visibleListBox == m_cardmonListBox)
         {
-            packet.itemType = MR.ItemType.CARDMON;
+            packet.itemType = MR.ItemType.Cardmon;
         }
         else if (m_visibleListBox == m_gemListBox)
         {
-            packet.itemType = MR.ItemType.GEM;
+            packet.itemType = MR.ItemType.Gem;
         }
 
         // The count goes into a byte. Actor selection stops at 50, but the gem path sets no limit.
@@ -378,7 +377,7 @@ public class UIInventory : StateEventScript
 
             if (null == selectedData)
             {
-                selectedData = new SelectData(gemData.UID, gemData.ItemID, gemData.SellPrice, selectedUI);
+                selectedData = new SelectData(gemData.UID, gemData.ItemID, gemData.SellPrice, selectedUI, false);
                 m_selectedItem.Add(selectedData);
             }
             else

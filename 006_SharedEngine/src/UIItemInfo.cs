@@ -4,9 +4,8 @@ using SharedEngine.States;
 using SharedEngine.UI;
 using SharedEngine.Tables;
 using SharedEngine.Command;
-using SharedEngine.Game.AssetManager;
 using Shared;
-using MRNetwork;
+using Data = Shared.Data;
 
 /// <summary>
 /// Item detail screen for the selected actor: skill and gem descriptions, and entry points for
@@ -131,7 +130,7 @@ public sealed class UIItemInfo : StateEventScript
 		}
 
 		// The "price" string is registered before the dialog opens so message 328 can show it.
-		StringMap.RegisterString("price", sellGold.ToString());
+		Data.StringMap.RegisterString("price", sellGold.ToString());
 		UIManager.Instance.OpenMessageBoxYesNo(
 			"MessageBoxYesNo", StringTableManager.UI, 328, 108, 14,
 			(button, dataBinder) =>
@@ -139,14 +138,14 @@ public sealed class UIItemInfo : StateEventScript
 				var actorData = GlobalData.SelectedActorData;
 
 				PKT_MR_CS_SELL packet = new PKT_MR_CS_SELL();
-				packet.itemType = actorData.ActorType == ActorType.Cardmon ? MR.ItemType.Cardmon : MR.ItemType.Equipment;
+				packet.itemType = actorData.ActorType == ActorType.Cardmon ? MR.ItemType.Cardmon : MR.ItemType.Character;
 				packet.itemUID = actorData.UID;
 				packet.itemID = (short)actorData.OriginalID;
 				// The packet carries the base SellGold, not the VIP-adjusted figure shown to the
 				// player.
 				packet.sellGold = actorData.SellGold;
 
-				GameServer.Enqueue(packet, () =>
+				MRNetwork.GameServer.Enqueue(packet, () =>
 				{
 					UIManager.Instance.Close(m_uiRoot.name);
 				});
@@ -206,14 +205,14 @@ public sealed class UIItemInfo : StateEventScript
         }
 
         // The conversion list is fetched first so the price shown comes from current server data.
-        GameServer.Enqueue(new PKT_MR_CS_CONVERSION_LIST(), () =>
+        MRNetwork.GameServer.Enqueue(new PKT_MR_CS_CONVERSION_LIST(), () =>
         {
-            MR.ItemType itemType = GlobalData.SelectedActorData.ActorType == ActorType.Character ? MR.ItemType.Equipment : MR.ItemType.Cardmon;
-            // Looks up the entry by both grade and item type; characters map to Equipment,
+            MR.ItemType itemType = GlobalData.SelectedActorData.ActorType == ActorType.Character ? MR.ItemType.Character : MR.ItemType.Cardmon;
+            // Looks up the entry by both grade and item type; characters map to Character,
             // everything else to Cardmon.
             var conversionInfo = Array.Find(GlobalData.Conversions, rhs => ((int)rhs.grade == GlobalData.SelectedActorData.Grade) && (rhs.type == itemType));
 
-            StringMap.RegisterString("price", conversionInfo.buyPrice.ToString());
+            Data.StringMap.RegisterString("price", conversionInfo.buyPrice.ToString());
             UIManager.Instance.OpenMessageBoxYesNo(
                 "MessageBoxYesNo", StringTableManager.UI, 720, 204, 14,
                 (ui, binder) =>
@@ -227,7 +226,7 @@ public sealed class UIItemInfo : StateEventScript
                     packet.itemID = (short)GlobalData.SelectedActorData.OriginalID;
                     packet.buyType = conversionInfo.buyType;
                     packet.buyPrice = conversionInfo.buyPrice;
-                    GameServer.Enqueue(packet, () =>
+                    MRNetwork.GameServer.Enqueue(packet, () =>
                     {
                         GlobalData.AniUIType = AnimationUIType.Gamble;
                         UIManager.Instance.Open("AnimationFrame");
@@ -242,7 +241,7 @@ public sealed class UIItemInfo : StateEventScript
 	public void OpenComposition()
 	{
 		// Unique grade is refused before any level or registration check.
-		if ((int)MR.ItemGrade.Unique == GlobalData.SelectedActorData.Grade)
+		if ((int)MR.Grade.SSS == GlobalData.SelectedActorData.Grade)
 		{
 			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", StringTableManager.UI, 378);
 			return;
@@ -314,10 +313,10 @@ public sealed class UIItemInfo : StateEventScript
         OpenResult();
         m_resultCommand = null;
 
-		MR.ItemType itemType = GlobalData.SelectedActorData.ActorType == ActorType.Character ? MR.ItemType.Equipment : MR.ItemType.Cardmon;
+		MR.ItemType itemType = GlobalData.SelectedActorData.ActorType == ActorType.Character ? MR.ItemType.Character : MR.ItemType.Cardmon;
         // By now SelectedActorData holds the converted item, so its OriginalID is the new ID and
         // the old one comes from ConversionOldItemID.
-        ChatServer.SendConversionMsg(itemType, GlobalData.ConversionOldItemID, GlobalData.SelectedActorData.OriginalID);
+        MRNetwork.ChatServer.SendConversionMsg(itemType, GlobalData.ConversionOldItemID, GlobalData.SelectedActorData.OriginalID);
         GlobalData.IsAbleBackButton = true;
     }
 

@@ -22,11 +22,11 @@ public class UIItemShop : StateEventScript
         // the field at its default.
         if (uiRoot.name.Contains("GoldShop"))
         {
-            m_shopType = ShopType.GoldShop;
+            m_shopType = ShopType.Gold;
         } 
         else if(uiRoot.name.Contains("ItemShop"))
         {
-            m_shopType = ShopType.ItemShop;
+            m_shopType = ShopType.Item;
         }
     }
 
@@ -124,11 +124,11 @@ public class UIItemShop : StateEventScript
             // picks up the change.
             switch (item.itemType)
             {
-                case ItemType.EP_POTION:
-                case ItemType.BP_POTION:
+                case ItemType.EP:
+                case ItemType.BP:
                     MRNetwork.GameServer.Enqueue(new PKT_MR_CS_UPDATE_EP_BP());
                     break;
-                case ItemType.REFRESH_POTION:
+                case ItemType.RP:
                     MRNetwork.GameServer.Enqueue(new PKT_MR_CS_UPDATE_RP());
                     break;
                 default:

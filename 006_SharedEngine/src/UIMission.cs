@@ -93,7 +93,7 @@ public class UIMission : StateEventScript
 		}
 		else
 		{
-			if (ItemType.Random_Item == m_selectedMissionData.ItemType)
+			if (ItemType.Gamble == m_selectedMissionData.ItemType)
 			{				
 				UIRoot itemDescRoot					= UIManager.Instance.Open( "ItemDescTooltip", null, true );
 				Button closeButton					= itemDescRoot.FindChild<Button>( "CloseButton" );

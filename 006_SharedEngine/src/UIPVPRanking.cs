@@ -1,14 +1,8 @@
 using UnityEngine;
 using Shared.Data;
-using Shared.Tables;
-using Shared.Scripts;
 using SharedEngine.UI;
-using SharedEngine.Utility;
 using SharedEngine.States;
-using SharedEngine.Display;
-using SharedEngine.Extensions;
 using Shared.Helper;
-using SharedEngine.Physics2D;
 
 /// <summary>
 /// Shows the player's PVP ranking and points; tapping another player's row asks the server for that
@@ -106,7 +100,7 @@ public class UIPVPRanking : StateEventScript
         else
         {
             string ret = "";
-            StringTable.GetProperty(280, out ret);
+            StringTable.GetProperty(280, ref ret);
             return ret;
         }
     }

@@ -4,7 +4,6 @@ using Shared.Helper;
 using SharedEngine;
 using SharedEngine.UI;
 using SharedEngine.States;
-using MRNetwork;
 
 public class UIPVPReward : StateEventScript
 {
@@ -39,7 +38,7 @@ public class UIPVPReward : StateEventScript
         // The reward list is requested again only once its refresh timer has run out; otherwise
         // the cached binders are shown as they are.
         if (SingleTon<MRUpdateTime>.Instance[InfoType.PvpNormalReward].IsOverTime())
-            GameServer.Enqueue(new PKT_MR_CS_PVP_REWARD_LIST());
+            MRNetwork.GameServer.Enqueue(new PKT_MR_CS_PVP_REWARD_LIST());
     }
 
     public override void OnDisableUI() { }
@@ -62,6 +61,6 @@ public class UIPVPReward : StateEventScript
 
         // The button is deactivated only in the server reply callback, so it stays active until
         // that reply arrives.
-        GameServer.Enqueue(new PKT_MR_CS_PVP_NORMAL_REWARD(), ()=> { m_rewardButton.SetTransition("Deactive"); });
+        MRNetwork.GameServer.Enqueue(new PKT_MR_CS_PVP_NORMAL_REWARD(), ()=> { m_rewardButton.SetTransition("Deactive"); });
     }
 }

@@ -3,16 +3,9 @@ using System;
 using System.Collections.Generic;
 using Shared;
 using Shared.Data;
-using Shared.Tables;
-using SharedEngine.Physics2D;
-using Shared.Scripts;
 using SharedEngine.UI;
-using SharedEngine.Utility;
 using SharedEngine.Tables;
 using SharedEngine.States;
-using SharedEngine.Extensions;
-using SharedEngine.Event;
-using SharedEngine.Display;
 using SharedEngine.Game;
 using Shared.Helper;
 

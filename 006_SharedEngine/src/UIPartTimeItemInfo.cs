@@ -6,7 +6,6 @@ using SharedEngine.States;
 using SharedEngine.UI;
 using SharedEngine.Tables;
 using System.Collections.Generic;
-using MRShared.Protocols;
 using SharedEngine.Timer;
 
 /// <summary>
@@ -41,10 +40,10 @@ public class UIPartTimeItemInfo : StateEventScript
         
         m_passiveSkillFrame = m_uiRoot.FindChild<Canvas>("PassiveSkillFrame");
         m_gemFrame = m_uiRoot.FindChild<Canvas>("GemFrame");
-        m_gemFrame.FindChildren<Button>("GemSlot0", out m_gemButton);
+        m_gemFrame.FindChildren<Button>("GemSlot0", ref m_gemButton);
 
         //Buttons
-        m_uiRoot.FindChildren<Button>("Skill0", out m_skillButtons);
+        m_uiRoot.FindChildren<Button>("Skill0", ref m_skillButtons);
         m_skillButtons.ForEach((rhs) =>
         {
             rhs.ButtonCallback = SetDescSkill;

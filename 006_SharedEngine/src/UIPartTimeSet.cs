@@ -5,7 +5,6 @@ using Shared;
 using Shared.Data;
 using Shared.Helper;
 
-using Protocol;
 using SharedEngine.Tables;
 
 /// <summary>

@@ -2,11 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using Shared.Data;
 using Shared.Helper;
-using Shared.Scripts;
 using SharedEngine.UI;
-using SharedEngine.Utility;
 using SharedEngine.States;
-using SharedEngine.Display;
 using SharedEngine.Tables;
 
 /// <summary>
@@ -56,7 +53,7 @@ public class UIPartTimeSetInfo : StateEventScript
             SetDescSkill(null, actorData.SkillDatas[0].DataBinder);
         }
 
-        if(ActorType.CHARACTER == actorData.ActorType)
+        if(ActorType.Character == actorData.ActorType)
         {
             CharacterData characterData = actorData as CharacterData;
             int buff = characterData.Property.passiveSkill;

@@ -38,7 +38,7 @@ public class UIPasswordFind : StateEventScript
 		// server.
 		if ( false == MRUtil.IsEMailID( m_email.Data ) )
 		{
-			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 307); // MSG_MR_INVALID_EMAILID
+			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 307); // MSG_MR_INVALID_EMAILID
 			return ;
 		}
 

@@ -101,17 +101,17 @@ public class UIPost : SharedEngine.States.StateEventScript
 			UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 0, 419, 21);
 			return;
 		}
-		if ( false == IsValidItemCount (ItemType.Stamina) )
+		if ( false == IsValidItemCount (ItemType.EP) )
 		{
 			UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, 415, 247, 14, AcceptPostAll );
 			return;
 		}
-		if ( false == IsValidItemCount (ItemType.Item)  )
+		if ( false == IsValidItemCount (ItemType.Cubic)  )
 		{
 			UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, 415, 247, 14, AcceptPostAll );
 			return;
 		}
-		if ( false == IsValidItemCount (ItemType.Supply) )
+		if ( false == IsValidItemCount (ItemType.RP) )
 		{
 			UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, 415, 247, 14, AcceptPostAll );
 			return;
@@ -121,7 +121,7 @@ public class UIPost : SharedEngine.States.StateEventScript
 			UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, 415, 247, 14, AcceptPostAll );
 			return;
 		}
-		if ( false == IsValidItemCount (ItemType.Emblem) )
+		if ( false == IsValidItemCount (ItemType.SocialPoint) )
 		{
 			UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, 415, 247, 14, AcceptPostAll );
 			return;
@@ -224,7 +224,7 @@ public class UIPost : SharedEngine.States.StateEventScript
 		{
 		// A gacha post is checked against the item type the gamble produces, not against the gacha
 		// itself; going over the cap blocks the claim with an OK box.
-		case ItemType.Gacha:
+		case ItemType.Gamble:
 		{
 			GambleData gambleData = SingleTon<Gamble>.Instance.FindData(m_acceptPostData.ItemID);
 			bool canClear = UserData.IsValidItemCount( gambleData.ItemType, m_acceptPostData.ItemCount, out stringTableNumber );
@@ -249,8 +249,8 @@ public class UIPost : SharedEngine.States.StateEventScript
 		}
 		// Stackable types that would overflow can still be claimed after the player confirms,
 		// unlike the character, cardmon and gem types, which are refused outright.
-		case ItemType.Stamina:
-		case ItemType.Supply:
+		case ItemType.EP:
+		case ItemType.RP:
 		default:
 		{
 			bool canClear = UserData.IsValidItemCount( m_acceptPostData.ItemType, m_acceptPostData.ItemCount, out stringTableNumber );
@@ -285,7 +285,7 @@ public class UIPost : SharedEngine.States.StateEventScript
 
 			// Only gacha claims lead to the gamble animation; every other claim just shows an
 			// instant message.
-			if (ItemType.Gacha != m_acceptPostData.ItemType)
+			if (ItemType.Gamble != m_acceptPostData.ItemType)
 			{
 				UIManager.Instance.OpenInstantMessageBox(332, 0);
 				return;
@@ -440,11 +440,11 @@ public class UIPost : SharedEngine.States.StateEventScript
 		{
 			switch (postData.ItemType)
 			{
-			case ItemType.Stamina:
-			case ItemType.Item:
-			case ItemType.Supply:
+			case ItemType.EP:
+			case ItemType.Cubic:
+			case ItemType.RP:
 			case ItemType.BP:
-			case ItemType.Emblem:
+			case ItemType.SocialPoint:
 			case ItemType.Gold:
 				return true;
 			default:

@@ -3,9 +3,7 @@ using UnityEngine;
 using Shared.Data;
 using Shared.Helper;
 
-using SharedEngine.Game.Asset;
 using SharedEngine.Network;
-using SharedEngine.Preference;
 using SharedEngine.States;
 using SharedEngine.UI;
 using System;
@@ -96,7 +94,7 @@ public class UIRaid : StateEventScript
     public void OnTouchRefreshButton()
     {
         //check to enough item
-        if(!MRUtil.IsEnoughItem(MR.ItemType.MONEY_B, 5000))
+        if(!MRUtil.IsEnoughItem(MR.ItemType.Gold, 5000))
         {
             return;
         }

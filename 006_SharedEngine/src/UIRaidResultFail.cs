@@ -4,9 +4,6 @@ using SharedEngine.Game;
 using SharedEngine.States;
 using Shared.Data;
 using Shared.Helper;
-using SharedEngine.Message.CS;
-using SharedEngine.Message.M2C;
-using Protocol;
 using SharedEngine.Tables;
 
 

@@ -5,7 +5,6 @@ using Shared.Data;
 using Shared.Helper;
 using MR;
 using SharedEngine.UI;
-using SharedEngine.State;
 using SharedEngine;
 using SharedEngine.Command;
 using UnityEngine;

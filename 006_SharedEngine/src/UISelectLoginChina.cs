@@ -1,12 +1,7 @@
 using UnityEngine;
 using SharedEngine.UI;
 using SharedEngine.States;
-using SharedEngine.Message.CS;
-using SharedEngine.Message.M2C;
-using JaguarProtocol;
-using IFacebook;
 using Shared;
-using Shared.Tables;
 using Shared.Helper;
 using SharedEngine.Game;
 

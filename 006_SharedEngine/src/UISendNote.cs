@@ -4,12 +4,10 @@ using Shared.UnityDebug;
 using Shared.Data;
 using UnityEngine;
 using SharedEngine.Command;
-using SharedEngine.Database;
 using SharedEngine.Game;
 using SharedEngine.Network;
 using SharedEngine.UI;
 using SharedEngine.States;
-using Protocol;
 
 /** @brief 쪽지 보내는 UI */
 public class UISendNote : StateEventScript

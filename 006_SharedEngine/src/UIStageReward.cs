@@ -5,7 +5,6 @@ using Shared.Data;
 using Shared.Helper;
 using SharedEngine.Game;
 using SharedEngine.UI;
-using SharedEngine.Renderer;
 using SharedEngine.States;
 
 /// <summary>
@@ -78,8 +77,8 @@ public class UIStageReward : StateEventScript
 	public void NextStage()
 	{
 		// 최초 보상 체크
-		if (PlayData.StageOnceReward.Contains((int)ItemType.Character) || 
-            PlayData.StageOnceReward.Contains((int)ItemType.SkillPoint) )
+		if (PlayData.StageOnceReward.Contains(1) || 
+            PlayData.StageOnceReward.Contains(4) )
 		{
 			// When the one-time reward holds a character or skill points, only a message box is
 			// shown and the screen stays open; StageSuccess is not released on this path.

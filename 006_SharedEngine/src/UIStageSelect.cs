@@ -127,7 +127,6 @@ public class UIStageSelect : SharedEngine.States.StateEventScript
         switch(PlayData.LastStageDifficulty)
         {
             case MR.Difficulty.Normal:
-            case MR.Difficulty.Tutorial:
                 SelectDifficulty(PlayData.LastStageDifficulty);
                 break;
             case MR.Difficulty.Hard:
@@ -181,7 +180,7 @@ public class UIStageSelect : SharedEngine.States.StateEventScript
     }
 
     /// <summary>
-    /// Checks run in order: chapter access, then at least one Tape, then inventory room for the
+    /// Checks run in order: chapter access, then at least one EP, then inventory room for the
     /// stage's largest reward count. Only the last two can lead on to OnStageStart.
     /// </summary>
     public void RequestGoToDungeon()
@@ -195,16 +194,16 @@ public class UIStageSelect : SharedEngine.States.StateEventScript
         int slotNumber = 0;
         int refillvalue = MRUtil.GetStageMaxRewardCount(PlayData.SelectedStage.Difficulty);
 
-        if (!UserData.IsEnoughItem(MR.ItemType.Tape, 1, out slotNumber))
+        if (!UserData.IsEnoughItem(MR.ItemType.EP, 1, out slotNumber))
         {
-            // With no Tape the dialog offers the item shop instead of starting the stage.
+            // With no EP the dialog offers the item shop instead of starting the stage.
             UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, slotNumber, 21, 14, (UIElement uiElement, DataBinder dataBInder) =>
             {
                 UIManager.Instance.Open("ItemShopFrame");
             }, null);
         }
         else if (!UserData.IsValidItemCount(MR.ItemType.Character, refillvalue, out slotNumber)
-            || !UserData.IsValidItemCount(MR.ItemType.Card, refillvalue, out slotNumber)
+            || !UserData.IsValidItemCount(MR.ItemType.Cardmon, refillvalue, out slotNumber)
             || !UserData.IsValidItemCount(MR.ItemType.Gem, refillvalue, out slotNumber))
         {
             // Some inventory is too full for the possible rewards. The player is warned but may
@@ -285,9 +284,9 @@ public class UIStageSelect : SharedEngine.States.StateEventScript
 
         if ("Idle" == button.StateManager.CurrentState.name)
         {
-            // The cash check covers the boosts already chosen plus the new one. For example, 30
-            // already chosen and a 20 boost needs 50 cash.
-            if (!MRUtil.IsEnoughItem(MR.ItemType.Cash, totalCost + selectedItem.Price))
+            // The gold check covers the boosts already chosen plus the new one. For example, 30
+            // already chosen and a 20 boost needs 50 gold.
+            if (!MRUtil.IsEnoughItem(MR.ItemType.Gold, totalCost + selectedItem.Price))
             {
                 return;
             }
@@ -366,7 +365,7 @@ public class UIStageSelect : SharedEngine.States.StateEventScript
         // Only characters and cards are listed as rewards; other item types are removed from the
         // list returned by FindAll before display.
         rewardProperties.RemoveAll((RewardProperty rhs) => {
-            return MR.ItemType.Character != rhs.itemType && MR.ItemType.Card != rhs.itemType;
+            return MR.ItemType.Character != rhs.itemType && MR.ItemType.Cardmon != rhs.itemType;
         });
 
         foreach (RewardProperty rewardProperty in rewardProperties)
@@ -376,7 +375,7 @@ public class UIStageSelect : SharedEngine.States.StateEventScript
                 CharacterProperty cp = CharacterTable.GetProperty(rewardProperty.itemID);
                 m_rewardItemDataBinders.AddData(cp.DataBinder, false);
             }
-            else if (MR.ItemType.Card == rewardProperty.itemType)
+            else if (MR.ItemType.Cardmon == rewardProperty.itemType)
             {
                 CardmonProperty cp = CardmonTable.GetProperty(rewardProperty.itemID);
                 m_rewardItemDataBinders.AddData(cp.DataBinder, false);
@@ -426,7 +425,6 @@ public class UIStageSelect : SharedEngine.States.StateEventScript
             default:
                 return;
 
-            case MR.Difficulty.Tutorial:
             case MR.Difficulty.Normal:
                 m_normalButton.SetTransition("Selected");
                 PlayData.SelectedStage = normalStage;

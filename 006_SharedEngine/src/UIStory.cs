@@ -3,16 +3,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Shared;
-using Shared.Tables;
 using Shared.Data;
-using Shared.Scripts;
 using Shared.Helper;
 using SharedEngine.Tables;
 using SharedEngine.UI;
-using SharedEngine.Utility;
 using SharedEngine.Command;
 using SharedEngine.States;
-using SharedEngine.Display;
 using SharedEngine.Game;
 using SharedEngine.Timer;
 
@@ -111,7 +107,7 @@ public class UIStory : StateEventScript
         StoryProperty property = StoryTable.GetProperty(index);
 
         string text = string.Empty;
-        StringTable.GetProperty(property.textID, out text);
+        StringTable.GetProperty(property.textID, ref text);
 
         m_durationlTime = property.time;
         m_storyImage.Data = AssetManager.ImageCompositor.Retrieve(property.storyImage);

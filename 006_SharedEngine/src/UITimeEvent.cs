@@ -75,7 +75,7 @@ public class UITimeEvent : StateEventScript
         if (GuestLeadMode.Allow != MRSettingTable.IsAllow(AllowContents.TimeEvent))
         {
             // Guest players get a join prompt and the stage is never selected.
-            UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", "341", 340, 0, MRUtil.RequestJoin );
+            UIManager.Instance.OpenMessageBoxOK("MessageBoxOK_01", 341, 340, 0, MRUtil.RequestJoin );
             return;
         }
 
@@ -94,29 +94,29 @@ public class UITimeEvent : StateEventScript
         int maxRewardCount = MRUtil.GetStageMaxRewardCount( PlayData.SelectedStage.Difficulty );
 
         // 스태미너 부족
-        if (!UserData.IsEnoughItem(ItemType.Stamina, 1, out itemCount))
+        if (!UserData.IsEnoughItem(ItemType.EP, 1, out itemCount))
         {
             // Without stamina the only follow-up offered is the item shop; the stage is not
             // started.
-            UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", null, itemCount, 21, 14, ( uiElement, dataBinder ) =>
+            UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, itemCount, 21, 14, ( uiElement, dataBinder ) =>
             {
                 UIManager.Instance.Open( "ItemShopFrame", null, true );
             }, null, null);
             return;
         }
 
-        // 스테가스톤이 부족한경우 0개가 아닙니다. 그냥 진행 하겠습니다
-        if ( !UserData.IsValidItemCount(ItemType.Stegastone_blue, maxRewardCount, out itemCount ) ||
-             !UserData.IsValidItemCount(ItemType.Stegastone_green, maxRewardCount, out itemCount  ) ||
-             !UserData.IsValidItemCount(ItemType.Stegastone_red, maxRewardCount, out itemCount  ))
+        // 보상 인벤토리가 가득 찬 경우에도 그냥 진행 하겠습니다
+        if ( !UserData.IsValidItemCount(ItemType.Character, maxRewardCount, out itemCount ) ||
+             !UserData.IsValidItemCount(ItemType.Cardmon, maxRewardCount, out itemCount  ) ||
+             !UserData.IsValidItemCount(ItemType.Gem, maxRewardCount, out itemCount  ))
         {
-            // A low stone count still lets the player start; only the message differs from the
-            // normal confirmation.
-            UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", "stegastone_01", 380, 21, 14, OnStageStart, null, null);          
+            // A full reward inventory still lets the player start; only the message differs from
+            // the normal confirmation.
+            UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, 380, 21, 14, OnStageStart, null, null);          
             return;
         }        
 
-        UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", "stegastone_01", 382, 21, 14, OnStageStart, null, null);        
+        UIManager.Instance.OpenMessageBoxYesNo("MessageBoxYesNo", 0, 382, 21, 14, OnStageStart, null, null);        
 	}
 
 

@@ -8,7 +8,6 @@ using SharedEngine.UI;
 using SharedEngine.Patch;
 using SharedEngine.States;
 using SharedEngine.NativeBinder;
-using SharedEngine.User;
 using SharedEngine.Game;
 using MR;
 
@@ -132,7 +131,7 @@ public class UITitle : StateEventScript
 
 		// A saved Jaguar login mode skips the SDK login screen and logs in again with the stored
 		// SID.
-		if (loginMode == SharedEngine.User.LoginMode.Jaguar)
+		if (loginMode == LoginMode.Jaguar)
 		{
 			SingleTon<UserData>.Instance.ID = LocalSaveData.Instance.jaguarSID;
 			JaguarLogin.Do(LoginReason.Normal);

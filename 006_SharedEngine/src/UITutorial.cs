@@ -8,7 +8,6 @@ using Shared.UnityDebug;
 using SharedEngine;
 using SharedEngine.Command;
 using SharedEngine.Game;
-using SharedEngine.LowLayerProtocol;
 using SharedEngine.NativeBinder;
 using SharedEngine.States;
 using SharedEngine.UI;
@@ -471,7 +470,7 @@ public class UITutorial : StateEventScript
         packet.cardmons = new List<short>(GlobalData.TutorialInfo.cardmons);
         packet.gems = new List<short>();
 
-        MRNetwork.GameServer.Enqueue<PKT_MR_CS_TUTORIAL_CLEAR>(packet, delegate ()
+        MRNetwork.GameServer.Enqueue(packet, delegate ()
         {
             if (MRResult.IsSuccessTutorial == true)
             {
@@ -518,7 +517,7 @@ public class UITutorial : StateEventScript
             new PKT_MR_CS_FIRST_PURCHASE_EVENT_INFO(),
             new PKT_MR_CS_MiSSION_TYPE_INFO(), delegate ()
         {
-            if (CommonNativeBinder.Instance.MarketType == MarketType.GOOGLE_PLAY)
+            if (CommonNativeBinder.Instance.MarketType == MarketType.GooglePlay)
             {
                 Action<bool> RemoveListener = null;
                 RemoveListener = delegate (bool isSuccess)

@@ -9,7 +9,6 @@ using SharedEngine.UI;
 using SharedEngine.States;
 using SharedEngine.Game;
 using SharedEngine.NativeBinder;
-using MRNetwork;
 
 /// <summary>
 /// Village HUD screen. Resolves its widgets once in Awake, binds user data when the UI is enabled,
@@ -97,14 +96,14 @@ public class UIVillageHUD : StateEventScript {
 		// instead of only redrawing the badges.
 		GlobalData.IsUpdateGameInfo				= true;
 		this.m_uiRoot.DataBinder				= SingleTon<UserData>.Instance.DataBinder;
-		this.m_lastChatMessage.DataBinder		= ChatServer.LastMessage;
+		this.m_lastChatMessage.DataBinder		= MRNetwork.ChatServer.LastMessage;
 		
 		this.EnableUIEffect();
 		
 		// The Google menu button is shown only when the player logged in through Google+ and the
 		// build targets the Google market. Any other combination hides it.
 		if(	LoginMode.GooglePlus == LocalSaveData.Instance.loginMode
-			&&	MarketType.Google == CommonNativeBinder.Instance.MarketType
+			&&	MarketType.GooglePlay == CommonNativeBinder.Instance.MarketType
 		)
 		{
 			this.m_googleButton.IsActive		= true;
@@ -259,7 +258,7 @@ public class UIVillageHUD : StateEventScript {
 	{	
 		// The frame is chosen only after the guild info reply arrives. A null Guild means the
 		// player has no guild, which opens GuildFrame.
-		GameServer.Enqueue(new PKT_MR_CS_GUILD_INFO(),()=>{
+		MRNetwork.GameServer.Enqueue(new PKT_MR_CS_GUILD_INFO(),()=>{
 			string FrameName = SingleTon<UserData>.Instance.Guild == null ? "GuildFrame" : "GuildMemberFrame_new";
 			UIManager.Instance.Open(FrameName, null, true);
 		});
@@ -274,7 +273,7 @@ public class UIVillageHUD : StateEventScript {
 		}
 		// Fresh PvP event info is fetched first, because IsCollosseumOpen decides which colosseum
 		// frame to open.
-		GameServer.Enqueue(new PKT_MR_CS_PVP_EVENT_INFO(),()=>{
+		MRNetwork.GameServer.Enqueue(new PKT_MR_CS_PVP_EVENT_INFO(),()=>{
 			string frame = GlobalData.IsCollosseumOpen ? "ColosseumFrame" : "ColosseumHallFrame";
 			UIManager.Instance.Open(frame, null, true);
 		});
@@ -296,7 +295,7 @@ public class UIVillageHUD : StateEventScript {
 
 		// The packets in the batch come first. The callback runs after them, and it must reach
 		// ActiveIcon on every path so IsUpdateGameInfo gets reset.
-		GameServer.Enqueue(
+		MRNetwork.GameServer.Enqueue(
 				new PKT_MR_CS_MiSSION_INFO(),
 				new PKT_MR_CS_PVP_EVENT_NEXT_SEASON_INFO(),
 				new PKT_MR_CS_NOTE_INFO(),
@@ -311,7 +310,7 @@ public class UIVillageHUD : StateEventScript {
 					if( SingleTon<MRUpdateTime>.Instance[ InfoType.InvitedFriend ].IsOverTime() )
 					{
 						SingleTon<MRUpdateTime>.Instance[ InfoType.InvitedFriend ].UpdateLastTime();
-						GameServer.Enqueue( new PKT_MR_CS_FRIEND_LIST_REQUEST_RECEIVED(), ()=>{ ActiveIcon(); } );
+						MRNetwork.GameServer.Enqueue( new PKT_MR_CS_FRIEND_LIST_REQUEST_RECEIVED(), ()=>{ ActiveIcon(); } );
 						return;
 					}
 					ActiveIcon();
@@ -449,7 +448,7 @@ public class UIVillageHUD : StateEventScript {
 		{
 			return;
 		}
-		GameServer.Enqueue(new PKT_MR_CS_UPDATE_EP_BP());
+		MRNetwork.GameServer.Enqueue(new PKT_MR_CS_UPDATE_EP_BP());
 	}
 	
 	public void OnDestroy()

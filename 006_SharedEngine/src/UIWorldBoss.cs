@@ -313,11 +313,11 @@ class UIWorldBoss : StateEventScript
         StartingItemProperty prop = button.DataBinder.Get<StartingItemProperty>("Self");
         if (button.StateManager.CurrentState.name == "Idle")
         {
-            // The price of all chosen items plus this one must be covered in WorldStar, or the
+            // The price of all chosen items plus this one must be covered in gold, or the
             // button stays Idle.
             int price = MRUtil.StartingItemTotalPrice(PlayData.WorldBossStartingItem) + prop.Price;
 
-            if (false == MRUtil.IsEnoughItem(MR.ItemType.WorldStar, price))
+            if (false == MRUtil.IsEnoughItem(MR.ItemType.Gold, price))
                 return;
 
             button.SetTransition("Selected");

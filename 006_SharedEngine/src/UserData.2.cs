@@ -278,12 +278,12 @@ class UserData : SingleTon<UserData>
 	{
 		switch( itemType )
 		{
-		case MR.ItemType.IT_GOLD:		Gold = value;															break;
-		case MR.ItemType.IT_CUBIC:		Cubic = value;															break;
-		case MR.ItemType.IT_SOCIAL:		Social = value;															break;
-		case MR.ItemType.IT_ENERGY:		EP = value;		UpdateEPTime();											break;
-		case MR.ItemType.IT_BATTLE_POINT:	BP = value;		UpdateBPTime();											break;
-		case MR.ItemType.IT_RAID_POINT:	RP = value;		UpdateRPTime();											break;
+		case MR.ItemType.Gold:		Gold = value;															break;
+		case MR.ItemType.Cubic:		Cubic = value;															break;
+		case MR.ItemType.SocialPoint:		Social = value;															break;
+		case MR.ItemType.EP:		EP = value;		UpdateEPTime();											break;
+		case MR.ItemType.BP:	BP = value;		UpdateBPTime();											break;
+		case MR.ItemType.RP:	RP = value;		UpdateRPTime();											break;
 		default:									Shared.UnityDebug.Log.Error("UserData SetData Error!!!");		break;
 		};
 	}
@@ -292,37 +292,37 @@ class UserData : SingleTon<UserData>
 	{
 		switch( itemType )
 		{
-		case MR.ItemType.IT_CUBIC:
+		case MR.ItemType.Cubic:
 			{
 				messageID = 317;
 				return ( itemCount > UserData.Instance.Cubic ) ? false : true;
 			} 
 			
-		case MR.ItemType.IT_GOLD:
+		case MR.ItemType.Gold:
 			{
 				messageID = 316;
 				return ( itemCount > UserData.Instance.Gold ) ? false : true;
 			}
 
-		case MR.ItemType.IT_SOCIAL:
+		case MR.ItemType.SocialPoint:
 			{
 				messageID = 329;
 				return ( itemCount > UserData.Instance.Social ) ? false : true;
 			}
 
-		case MR.ItemType.IT_ENERGY:
+		case MR.ItemType.EP:
 			{
 				messageID = 346;
 				return ( itemCount > UserData.Instance.EP ) ? false : true;
 			}
 			
-		case MR.ItemType.IT_BATTLE_POINT:
+		case MR.ItemType.BP:
 			{
 				messageID = 347;
 				return ( itemCount > UserData.Instance.BP ) ? false : true;
 			}
 
-		case MR.ItemType.IT_RAID_POINT:
+		case MR.ItemType.RP:
 			{
 				messageID = 465;
 				return ( itemCount > UserData.Instance.RP ) ? false : true;
@@ -341,7 +341,7 @@ class UserData : SingleTon<UserData>
 		// 소모성 재화에 따른 최대 갯수 검사
 		switch( itemType )
 		{
-		case MR.ItemType.IT_SOCIAL:
+		case MR.ItemType.SocialPoint:
 			{ 
 				// 사교포인트
 				long finalCount = UserData.Instance.Social + addItemCount;
@@ -352,7 +352,7 @@ class UserData : SingleTon<UserData>
 				}
 				break;
 			}
-		case MR.ItemType.IT_CUBIC:
+		case MR.ItemType.Cubic:
 			{
 				// 캐쉬(큐빅)
 				long finalCount = UserData.Instance.Cubic + addItemCount;
@@ -363,7 +363,7 @@ class UserData : SingleTon<UserData>
 				}
 				break;
 			}
-		case MR.ItemType.IT_GOLD:
+		case MR.ItemType.Gold:
 			{ 
 				// 골드
 				long finalCount = UserData.Instance.Gold + addItemCount;
@@ -374,7 +374,7 @@ class UserData : SingleTon<UserData>
 				}
 				break;
 			}
-		case MR.ItemType.IT_CARDMON:
+		case MR.ItemType.Cardmon:
 			{
 				// 카드몬
 				long finalCount = UserData.Instance.CardmonInven.ItemCount + addItemCount;
@@ -386,7 +386,7 @@ class UserData : SingleTon<UserData>
 				break;
 			}
 
-		case MR.ItemType.IT_CHARACTER:
+		case MR.ItemType.Character:
 			{
 				// 캐릭터
 				long finalCount = UserData.Instance.CharacterInven.ItemCount + addItemCount;
@@ -399,7 +399,7 @@ class UserData : SingleTon<UserData>
 
 			}
 
-		case MR.ItemType.IT_GEM:
+		case MR.ItemType.Gem:
 			{
 				// 젬
 				long finalCount = UserData.Instance.GemInven.ItemCount + addItemCount;
@@ -412,7 +412,7 @@ class UserData : SingleTon<UserData>
 
 			}
 
-		case MR.ItemType.IT_ENERGY:
+		case MR.ItemType.EP:
 			{ 
 				// 에너지
 				long finalCount = UserData.Instance.EP + addItemCount;
@@ -423,7 +423,7 @@ class UserData : SingleTon<UserData>
 				}
 				break;
 			}
-		case MR.ItemType.IT_BATTLE_POINT:
+		case MR.ItemType.BP:
 			{ 
 				// 배틀포인트
 				long finalCount = UserData.Instance.BP + addItemCount;
@@ -629,7 +629,7 @@ class UserData : SingleTon<UserData>
 			var changedItem = changedItems[ i ];
 			switch( changedItem.itemType )
 			{ 
-			case MR.ItemType.IT_CHARACTER:
+			case MR.ItemType.Character:
 				{       
 					CharacterData characterData = UserData.Instance.CharacterInven.GetItem( changedItem.itemUID );
 					characterData.Level			= changedItem.itemLevel;
@@ -637,7 +637,7 @@ class UserData : SingleTon<UserData>
 				} 
 				break;
 			
-			case MR.ItemType.IT_CARDMON:
+			case MR.ItemType.Cardmon:
 				{
 					CardmonData	cardmonData		= UserData.Instance.CardmonInven.GetItem( changedItem.itemUID );
 					cardmonData.Level			= changedItem.itemLevel;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Shared.Data;
 using MR;
 using Shared;
-using Shared.Game;
 
 
 /// <summary>

@@ -187,7 +187,7 @@ class VIPData
 		{
 			switch (reward.itemType)
 			{
-				case ItemType.None:
+				case ItemType.Invalid:
 					break;
 				// Gold is shown in its own GoldCountNumber slot instead of the item list; a second
 				// Gold entry overwrites the first.

@@ -1,4 +1,3 @@
-using SharedEngine.Data;
 using Shared.Data;
 using SharedEngine.Game;
 using Shared.Helper;

@@ -2,17 +2,13 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SharedEngine.UI;
-using SharedEngine.Manager;
 using Shared;
 using Shared.Helper;
 using Shared.Data;
 using Shared.UnityDebug;
 using SharedEngine.Command;
 using SharedEngine.Timer;
-using Loader;
-using Loader.Controller;
 using SharedEngine.Game;
-using Protocol;
 using SharedEngine.Cameras;
 using SharedEngine.Tables;
 using SharedEngine.Input;
@@ -120,7 +116,7 @@ public class Village : GameMain {
         // least three entries.
         for (int i = 0; i < 3; ++i)
         {
-            DeckSlot deckSlot = characterDeckSlots[i];
+            DeckSlot characterDeckSlot = characterDeckSlots[i];
             CharacterData data = characterDeckSlots[i].ActorData as CharacterData;
             Vector3 position = m_heroPositions[i].position;
             Quaternion rotation = m_heroPositions[i].rotation;

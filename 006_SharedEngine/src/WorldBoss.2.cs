@@ -5,7 +5,6 @@ using SharedEngine.Cameras;
 using SharedEngine.Game;
 using SharedEngine.UI;
 using SharedEngine.Input;
-using Protocol;
 using Shared.Helper;
 using SharedEngine.Command;
 

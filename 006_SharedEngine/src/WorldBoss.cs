@@ -2,10 +2,8 @@ using MR;
 using Shared;
 using Shared.Data;
 using Shared.Helper;
-using Shared.Util;
 using SharedEngine.Input;
 using SharedEngine.UI;
-using SharedEngine.Util;
 using System.Collections.Generic;
 using UnityEngine;
 

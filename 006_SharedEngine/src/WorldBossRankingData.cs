@@ -4,7 +4,6 @@ using Shared;
 using Shared.Helper;
 using Shared.Data;
 
-using NetMessages;
 using MR;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using GameStat;
-using SDataDic;
 using SharedEngine.Command;
 using SharedEngine.Timer;
 using SharedEngine.UI;

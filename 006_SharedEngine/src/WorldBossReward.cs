@@ -29,9 +29,9 @@ public class WorldBossReward : SingleTon<WorldBossReward>
 
         foreach (var rhs in datas)
         {
-            var reward = rhs.rewardType;
-            if (WorldBossRewardType.GOLD != reward &&
-                WorldBossRewardType.GEM != reward)
+            var reward = rhs.itemType;
+            if (ItemType.Gold != reward &&
+                ItemType.Gem != reward)
             {
                 continue;
             }

@@ -4,7 +4,6 @@ using Network;
 using MR;
 using SharedEngine.UI;
 using UnityEngine;
-using Logic;
 using SharedEngine.Network;
 
 public class WorldBossRewardManager : SingleTon<WorldBossRewardManager>

@@ -246,6 +246,10 @@ namespace MR
 		Range = 3,
 		Melee = 4,
 		Util = 5,
+		// PVP attack modes that CharacterActionAttack checks; no table or reply sets them here.
+		PVPPowerAttackTarget,
+		PVPPowerAttackOnlyTarget,
+		PVPBasicAttackOnlyTarget,
 	}
 
 	public enum Element : byte

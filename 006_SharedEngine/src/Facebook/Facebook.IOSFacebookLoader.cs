@@ -1,5 +1,3 @@
-using FB;
-
 namespace Facebook
 {
 	/// <summary>

@@ -85,7 +85,6 @@ namespace SharedEngine.Game
     using UnityEngine;
     using System.Collections.Generic;
     using Command;
-    using Protocol.CDefine;
     using SharedEngine.Tables;
 
     public delegate IAIScript AIScriptCreator(string agentName, string scriptName);
@@ -864,10 +863,6 @@ namespace SharedEngine.UI
         Invalid
     }
     
-    /// <summary>
-    /// dataBinder defaults to null, so handlers must allow for a missing binder.
-    /// </summary>
-    public delegate void PD_ButtonCallback(PD_UIElement button, DataBinder dataBinder = null);
     public delegate void PD_EditBoxCallback(string data = null);
 
     public enum PD_GUINodeType
@@ -893,8 +888,6 @@ namespace SharedEngine.UI
         Invalid
     }
 
-    public delegate void PD_HitCallback(PD_UIElement uiElement);
-
     public enum PD_ImageType
     {
         One,
@@ -910,8 +903,6 @@ namespace SharedEngine.UI
         Tap = 0,
         Down
     };
-
-    public delegate void PD_ItemCallback(PD_UIElement selectedUI);
 
     /// <summary>
     /// 조이패드의 상/하/좌/우 Enable 여부를 지정합니다.
@@ -933,7 +924,6 @@ namespace SharedEngine.UI
 
     public delegate void PD_JoyStickCallback(Vector3 analog, PD_JoyPad pad);
     public delegate void PD_KeyboardCallback(bool isOpen);
-    public delegate void PD_MessageCallback(PD_UIMessage message);
 
     public enum PD_ProgressType
     {
@@ -954,9 +944,6 @@ namespace SharedEngine.UI
         Vertical,
         Horizontal
     }
-
-    public delegate void PD_SliderCallback(PD_UIElement slider, float weight);
-    public delegate void PD_TabCallback(PD_Tab tab, string name);
 
     public enum PD_TextAlignType
     {

@@ -2,7 +2,6 @@ using Shared.Security;
 using System.Security.Cryptography;
 using System.Collections.Generic;
 
-using Protocol;
 using Shared.Helper;
 using Shared.UnityDebug;
 
@@ -42,20 +41,20 @@ namespace Shared
 			// 데이터 타입별 분류
 			foreach (var data in datas)
 			{
-				// RANKING and ALL_RANKING share one list; any other reward type is dropped without
+				// Ranking and Percentage share one list; any other reward type is dropped without
 				// notice.
 				switch(data.pvpRewardType)
 				{
 					// 랭킹 도달
-					case MR.PVPRewardType.RANKING:
-					case MR.PVPRewardType.ALL_RANKING:
+					case MR.PVPRewardType.Ranking:
+					case MR.PVPRewardType.Percentage:
 					{
 						PVPRewardInfo pvpInfo = new PVPRewardInfo(data);
 						m_rankingReward.AddData(pvpInfo.DataBinder);
 						break;
 					}
 					// 배틀 카운팅
-					case MR.PVPRewardType.BATTLECOUNT:
+					case MR.PVPRewardType.BattleCount:
 					{
 						PVPRewardInfo pvpInfo = new PVPRewardInfo(data);
 						m_battleCountReward.AddData(pvpInfo.DataBinder);
@@ -79,24 +78,22 @@ namespace Shared
 
 			public PVPRewardInfo(MR.PVPReward data)
 			{
-				// The title format is filled with needCount only when the string table has the
-				// key; otherwise the title stays empty.
-				if (true == Data.StringTable.GetProperty((int)data.titleID, ref m_title.Data))
+				// The record has no title id: the text is the one the reward rows use for its type
+				// (rank 246 single / 256 range, percentage 255, battle count 257), filled with start
+				// and end, only when the string table has the key; otherwise the title stays empty.
+				int titleID = (MR.PVPRewardType.BattleCount == data.pvpRewardType) ? 257 : (MR.PVPRewardType.Percentage == data.pvpRewardType) ? 255 : (data.start == data.end) ? 246 : 256;
+				string title = string.Empty;
+				if (null != Data.StringTable.GetProperty(titleID, ref title))
 				{
-					m_title.Data = string.Format(m_title.Data, data.needCount);
+					m_title.Data = string.Format(title, data.start, data.end);
 				}
 
 				// 목표값
-				m_needCount.Data = data.needCount;
+				m_needCount.Data = data.start;
 
-				foreach (var reward in data.rewards)
-				{
-					RewardData rewardData = new Shared.RewardData((int)reward.goodsID, reward.value);
-					// The reward list is created lazily, so an entry with no rewards keeps a null
-					// "Rewards" value rather than an empty list.
-					if (null == m_rewards.Data) m_rewards.Data = new List<Data.DataBinder>();
-					m_rewards.Data.Add(rewardData.DataBinder);
-				}
+				// One reward per record: its item icon, count and name come from the row binder.
+				m_rewards.Data = new List<Data.DataBinder>();
+				m_rewards.Data.Add(new global::PVPRewardInfo(data).DataBinder);
 
 				// 자신
 				m_self.Data = this;

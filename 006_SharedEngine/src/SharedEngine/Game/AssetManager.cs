@@ -77,11 +77,6 @@ namespace SharedEngine.Game
 			get { return Instance[AssetType.ImageCompositor] as ScriptableObjectFactory<ImageCompositor>; }
 		}		
 		
-		public static ScriptableObjectFactory<PD_ImageBase> Image
-		{
-			get { return Instance[AssetType.Image] as ScriptableObjectFactory<PD_ImageBase>; }
-		}
-
 		public static ImageCompositorHTTPFactory ImageCompositorHTTP
 		{
 			get { return Instance[AssetType.ImageCompositorHTTP] as ImageCompositorHTTPFactory; }
@@ -97,11 +92,6 @@ namespace SharedEngine.Game
 			get { return Instance[AssetType.UI] as GameObjectFactory<UIRoot>; }
 		}
 		
-		public static GameObjectFactory<PD_UIRoot> PD_UI
-		{
-			get { return Instance[AssetType.PD_UI] as GameObjectFactory<PD_UIRoot>; }
-		}
-
 		/// <summary>
 		/// Music is kept outside the dictionary and has no AssetType key.
 		/// </summary>
@@ -140,7 +130,6 @@ namespace SharedEngine.Game
 			m_assetFactories[AssetType.Character] = new GameObjectFactory<BaseCharacter>("Character");
 			m_assetFactories[AssetType.Effect] = new GameObjectFactory<Effect>("FX");
 			m_assetFactories[AssetType.UI] = new GameObjectFactory<UIRoot>("UI");
-			m_assetFactories[AssetType.PD_UI] = new GameObjectFactory<PD_UIRoot>("PD_UI");
 			m_assetFactories[AssetType.Trigger] = new GameObjectFactory<Trigger>("Trigger");
 			m_assetFactories[AssetType.TargetTrigger] = new GameObjectFactory<TargetTrigger>("TargetTrigger");
 			m_assetFactories[AssetType.TimeTrigger] = new GameObjectFactory<TimeTrigger>("TimeTrigger");
@@ -152,7 +141,6 @@ namespace SharedEngine.Game
 			m_assetFactories[AssetType.SpawnData] = new ScriptableObjectFactory<SpawnData>("SpawnData");
 			m_assetFactories[AssetType.ImageElement] = new ImageElementFactory("ImageElement");
 			m_assetFactories[AssetType.ImageCompositorHTTP] = new ImageCompositorHTTPFactory();
-			m_assetFactories[AssetType.Image] = new ScriptableObjectFactory<PD_ImageBase>("Image");
 		}
 
 		/// <summary>

@@ -384,7 +384,25 @@ namespace SharedEngine.Game
         }
         public PlanarShadow PlanarShadow { get; set; }
 		
-        abstract public ItemParts FindReplaceParts(ItemParts partsItem);
+        /// <summary>
+        /// The equipped item that has a part in one of the slots partsItem's parts go to, or null.
+        /// partsItem's parts need not be retrieved yet; their slots come from the parts table.
+        /// </summary>
+        virtual public ItemParts FindReplaceParts(ItemParts partsItem)
+        {
+            foreach (string partsName in partsItem.ItemPartsProperty.PartsArray)
+            {
+                PartsProperty property = PartsTable.GetProperty(partsName);
+                if (null == property)
+                    continue;
+
+                ItemParts replaceParts = m_itemPartsList.Find(rhs => rhs.PartsList.Exists(parts => parts.m_slotToAttach == property.slotType));
+                if (null != replaceParts)
+                    return replaceParts;
+            }
+
+            return null;
+        }
 		
         public void ExecuteItemScript(string scriptName, bool isEquip)
         {

@@ -27,7 +27,7 @@ namespace SharedEngine.Game
             // nonzero m_lifeTime may already have passed.
             m_startTime = 0;
             m_particleSystem.Play(true);
-            m_animations.ForEach(rhs => rhs.Play(PlayMode.StopAll));
+            m_animations.ForEach(rhs => rhs.Play(UnityEngine.PlayMode.StopAll));
         }
 
         public override void Pause()

@@ -3,7 +3,6 @@ using MR;
 using SharedEngine.Game;
 using Shared.Helper;
 using SharedEngine.Input;
-using SharedEngine.SoundSystem;
 using SharedEngine.UI;
 using SharedEngine.Network;
 
@@ -34,7 +33,7 @@ namespace SharedEngine.Game
 			{
 				case SignalCode.Button1:
 				{
-					if( SignalState.Up == state )
+					if( SignalState.UnActive == state )
 					{
 						// The attack trigger fires on button release, not press.
 						triggerName = MRUtil.GetAttackTransition(PlayData.MyTeam.Leader);
@@ -97,7 +96,7 @@ namespace SharedEngine.Game
 			// would discard them.
 			PlayData.ResetPlayData();
 			PlayData.PlayMode = PlayMode.PVP;
-			PlayData.StageEelement = Element.None;
+			PlayData.StageEelement = Element.NoElement;
 			PlayData.Sector = World.Instance.GetFirstSector<SharedEngine.Game.NavMeshSector>();
 			PlayData.CameraScroll = m_cameraScroll;
 
@@ -146,7 +145,7 @@ namespace SharedEngine.Game
 			{
 				// The match ends only when no living teammate can be swapped in; a loss for the
 				// player's leader, a win for the enemy's.
-				if(PlayData.MyTeam.SwapAuto () == ErrorCode.Fail)
+				if(PlayData.MyTeam.SwapAuto () != ChangeResult.Success)
 				{
 					PlayData.MyTeam.ResetTeam();
 					PlayData.EnemyTeam.ResetTeam();
@@ -163,7 +162,7 @@ namespace SharedEngine.Game
 			}
 			else if(PlayData.EnemyTeam.Leader == deadCharacter)
 			{
-				if(PlayData.EnemyTeam.SwapAuto () == ErrorCode.Fail)
+				if(PlayData.EnemyTeam.SwapAuto () != ChangeResult.Success)
 				{
 					PlayData.MyTeam.ResetTeam();
 					PlayData.EnemyTeam.ResetTeam();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using SharedEngine.Tables;
-using SharedEngine.GameObjects;
 using SharedEngine.Input;
 using SharedEngine.UI;
 using Shared.Helper;

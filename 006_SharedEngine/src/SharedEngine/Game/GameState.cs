@@ -4,13 +4,10 @@ using Shared.Helper;
 using Shared.UnityDebug;
 using SharedEngine.Archive;
 using SharedEngine.Command;
-using SharedEngine.Network.Rpc;
 using SharedEngine.States;
 using SharedEngine.UI;
 using UnityEngine;
-using RpcNetworkController = SharedEngine.Network.Rpc.NetworkController;
 using Log = Shared.UnityDebug.Log;
-using Shared.Format;
 
 namespace SharedEngine.Game
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Shared.ItemScript;
-using Shared.Observer;
 
 namespace SharedEngine.Game
 {

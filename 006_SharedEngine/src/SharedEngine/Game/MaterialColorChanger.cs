@@ -1,4 +1,3 @@
-using Shared.Pool;
 using SharedEngine.Game;
 using UnityEngine;
 

@@ -26,7 +26,7 @@ namespace SharedEngine.Game
 
             foreach (Animation anim in m_animations)
             {
-                anim.Play(PlayMode.StopAll);
+                anim.Play(UnityEngine.PlayMode.StopAll);
             }
         }
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Shared;
 using SharedEngine;
 using SharedEngine.Game;
-using SharedEngine.Managers;
 
 namespace SharedEngine.Game
 {

@@ -2,10 +2,6 @@ using UnityEngine;
 
 using Shared;
 using Network;
-using Constants;
-using Protocols;
-using Protocol.Platform;
-using Protocols.Platform;
 
 using SharedEngine.UI;
 

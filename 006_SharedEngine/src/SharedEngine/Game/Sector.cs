@@ -5,6 +5,110 @@ using UnityEngine;
 namespace SharedEngine.Game
 {
 	/// <summary>
+	/// A region of the world that keeps the sector objects inside it, grouped by the tag they had
+	/// when they entered. Subclasses register themselves with their manager in OnPostAwake.
+	/// </summary>
+	public abstract class Sector : MonoBehaviour
+	{
+		private Dictionary<string, List<SectorObject>> m_objects = new Dictionary<string, List<SectorObject>>();
+
+		public void Awake()
+		{
+			OnPreAwake();
+			OnPostAwake();
+		}
+
+		public void Start()
+		{
+			OnPreStart();
+			OnPostStart();
+		}
+
+		/// <summary>
+		/// Flattens the random offset onto the horizontal plane; it is not checked against
+		/// anything, so the point can lie outside the walkable area.
+		/// </summary>
+		public virtual Vector3 GetRandomPosition(Vector3 origin, float range)
+		{
+			Vector3 randomPosition = Random.insideUnitSphere * range;
+			randomPosition.y = 0;
+
+			return origin + randomPosition;
+		}
+
+		/// <summary>
+		/// The object needs a SectorObject component. An object that belongs to another sector
+		/// leaves it first; entering the same sector twice does nothing.
+		/// </summary>
+		public void Enter(GameObject visitor)
+		{
+			SectorObject sectorObject = visitor.GetComponent<SectorObject>();
+			Log.Error(null != sectorObject, string.Format("(Sector.Enter) {0} has no SectorObject.", visitor.name));
+			if (null == sectorObject)
+				return;
+
+			if (this == sectorObject.BelongTo)
+				return;
+
+			sectorObject.LeaveSelf();
+
+			List<SectorObject> list;
+			if (false == m_objects.TryGetValue(sectorObject.tag, out list))
+			{
+				list = new List<SectorObject>();
+				m_objects.Add(sectorObject.tag, list);
+			}
+
+			list.Add(sectorObject);
+			sectorObject.BelongTo = this;
+		}
+
+		public void Leave(GameObject visitor)
+		{
+			SectorObject sectorObject = visitor.GetComponent<SectorObject>();
+			if (null == sectorObject)
+				return;
+
+			Leave(sectorObject);
+		}
+
+		/// <summary>
+		/// Searches every tag group, so an object whose tag changed after it entered is still
+		/// removed. Leaving a sector the object is not in does nothing.
+		/// </summary>
+		public void Leave(SectorObject sectorObject)
+		{
+			foreach (List<SectorObject> list in m_objects.Values)
+			{
+				if (list.Remove(sectorObject))
+					break;
+			}
+
+			if (this == sectorObject.BelongTo)
+				sectorObject.BelongTo = null;
+		}
+
+		/// <summary>
+		/// Returns a new list, so callers may change it freely; an unknown tag gives an empty list.
+		/// Objects destroyed without leaving are dropped here.
+		/// </summary>
+		public List<SectorObject> GetAllObjectWithTag(string tag)
+		{
+			List<SectorObject> list;
+			if (false == m_objects.TryGetValue(tag, out list))
+				return new List<SectorObject>();
+
+			list.RemoveAll(rhs => null == rhs);
+			return new List<SectorObject>(list);
+		}
+
+		public abstract void OnPreAwake();
+		public abstract void OnPostAwake();
+		public abstract void OnPreStart();
+		public abstract void OnPostStart();
+	}
+
+	/// <summary>
 	/// Queries walk every sector in list order and merge their results.
 	/// </summary>
 	public abstract class SectorManager : MonoBehaviour

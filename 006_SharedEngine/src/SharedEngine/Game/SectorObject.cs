@@ -1,4 +1,3 @@
-using Shared.Interface;
 using UnityEngine;
 
 namespace SharedEngine.Game

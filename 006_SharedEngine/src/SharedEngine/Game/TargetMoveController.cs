@@ -2,7 +2,6 @@ using UnityEngine;
 
 using System;
 
-using SharedEngine.Shared;
 
 namespace SharedEngine.Game
 {

@@ -60,9 +60,9 @@
 					{
 						JoyStickCode keyCode	= callback.m_keyCode;
 						
-						bool bWasDown		= UnityEngine.Input.GetKeyDown( keyCode );
-						bool bWasUp			= UnityEngine.Input.GetKeyUp( keyCode );
-						bool bIsDown		= UnityEngine.Input.GetKey( keyCode );
+						bool bWasDown		= UnityEngine.Input.GetKeyDown( (KeyCode)keyCode );
+						bool bWasUp			= UnityEngine.Input.GetKeyUp( (KeyCode)keyCode );
+						bool bIsDown		= UnityEngine.Input.GetKey( (KeyCode)keyCode );
 						
 						if (bWasDown || bWasUp || bIsDown)
 						{

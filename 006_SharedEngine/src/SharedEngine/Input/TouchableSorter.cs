@@ -34,7 +34,7 @@ namespace SharedEngine.Input
 				else
 					return 0;
 			}	
-			else if(rhs.Type == lhs.Type && rhs.Type == TouchableType.UI)
+			else if(rhs.Type == lhs.Type && rhs.Type == TouchableType.RootUI)
 			{
 				//z축을 2d공간에 맞게 바꿔준다.
 				if(rhs.transform.position.z < lhs.transform.position.z)
@@ -44,7 +44,7 @@ namespace SharedEngine.Input
 				else
 					return 0;
 			}
-			else if(rhs.Type == TouchableType.UI && lhs.Type == TouchableType.Object)
+			else if(rhs.Type == TouchableType.RootUI && lhs.Type == TouchableType.Object)
 			{
 				// Any mixed pair not UI-then-object returns 1, including other types, which can
 				// give an inconsistent order.

@@ -1,9 +1,7 @@
 using UnityEngine;
 using Network;
-using Shared.ServiceLocator;
 using SharedEngine.Archive;
 using Shared.Security;
-using Message = Shared.Communication.Message;
 using Log = Shared.UnityDebug.Log;
 
 namespace SharedEngine.NativeBinder

@@ -5,7 +5,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
-using Message = Shared.Communication.Message;
 using Log = Shared.UnityDebug.Log;
 
 namespace SharedEngine.NativeBinder

@@ -1,5 +1,6 @@
 using System;
 using Shared;
+using UnityDebug = Shared.UnityDebug;
 
 namespace SharedEngine.NativeBinder
 {

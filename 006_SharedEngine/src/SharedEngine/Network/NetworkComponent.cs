@@ -2,8 +2,6 @@ using UnityEngine;
 using Network;
 using Shared;
 using Shared.UnityDebug;
-using Protocol.Extension.Athena;
-using SharedEngine.Extension.Protocol.Athena;
 using System.Collections.Generic;
 
 
@@ -49,11 +47,11 @@ namespace SharedEngine.Network
 			
 			switch( m_connectState )
 			{
-			case ConnectState.NONE:
+			case ConnectState.NotConnected:
 				{
 				}
 				break;
-			case ConnectState.CONNECT:
+			case ConnectState.TryConnect:
 				{
 					float connectElapsedTime = Time.realtimeSinceStartup - m_connectTime;
 					
@@ -66,7 +64,7 @@ namespace SharedEngine.Network
 					}
 				}
 				break;
-			case ConnectState.CONNECTED:
+			case ConnectState.Connected:
 				{
 					if( null != m_client.TcpClient && m_client.TcpClient.Connected == true )
 					{
@@ -92,11 +90,11 @@ namespace SharedEngine.Network
 					{
 						// A socket that drops without a callback is caught here and handled as a
 						// disconnect on the next frame.
-						m_connectState = ConnectState.DISCONNECT;
+						m_connectState = ConnectState.Disconnected;
 					}
 				}
 				break;
-			case ConnectState.DISCONNECT:
+			case ConnectState.Disconnected:
 				{
 					Disconnect();
 					OnDisconnectWhenConnected();
@@ -107,10 +105,10 @@ namespace SharedEngine.Network
 		
 		protected void Connect( UserCallback callbackConnect, UserCallback callbackDisconnect )
 		{
-			Log.Error( ConnectState.NONE == m_connectState, "(PDNetworkComponent.Connect) ConnectState : {0} 가 이상해요..", m_connectState );
+			Log.Error( ConnectState.NotConnected == m_connectState, "(PDNetworkComponent.Connect) ConnectState : {0} 가 이상해요..", m_connectState );
 			
 			// Connecting 중일 때 연결을 시도하는 경우 무시한다.
-			if( ConnectState.CONNECT == m_connectState )
+			if( ConnectState.TryConnect == m_connectState )
 			{
 				// A second Connect while one is pending is ignored, so the first callbacks and
 				// start time stay in effect.
@@ -125,7 +123,7 @@ namespace SharedEngine.Network
 			// Disconnect first.
 			m_client = new TcpSocket();
 			
-			m_connectState = ConnectState.CONNECT;
+			m_connectState = ConnectState.TryConnect;
 			
 			m_callbackConnect = callbackConnect;
 			m_callbackDisconnect = callbackDisconnect;
@@ -139,7 +137,7 @@ namespace SharedEngine.Network
 		{
 			Log.Always( "Disconnect Server IP : {0} Port : {1}", m_serverInfo.ip, m_serverInfo.port );
 			
-			m_connectState = ConnectState.NONE;
+			m_connectState = ConnectState.NotConnected;
 			
 			if( null == m_client )
 			{
@@ -166,11 +164,11 @@ namespace SharedEngine.Network
 			
 			if( false == m_serverInfo.isCrypto )
 			{
-				protocol.Serialize( ref writeData );
+				protocol.Serialize( out writeData );
 			}
 			else
 			{
-				protocol.SerializeCrypto( ref writeData, m_key, m_iv );
+				protocol.SerializeCrypto( out writeData, m_key, m_iv );
 			}
 			
 			Log.Error( null != writeData, "(CalsaNexClientNet.Send) Packet이 Serialize되지 않았습니다." );
@@ -222,14 +220,14 @@ namespace SharedEngine.Network
 			// connect is dropped.
 			if( null != m_callbackConnect )
 			{
-				m_connectState = ConnectState.CONNECTED;
+				m_connectState = ConnectState.Connected;
 				m_callbackConnect();
 			}
 		}
 		
 		void OnDisconnected()
 		{
-			m_connectState = ConnectState.NONE;
+			m_connectState = ConnectState.NotConnected;
 			
 			if( null != m_callbackDisconnect )
 			{
@@ -264,7 +262,7 @@ namespace SharedEngine.Network
 		
 		float m_connectTime = 0.0f;
 		
-		ConnectState m_connectState = ConnectState.NONE;
+		ConnectState m_connectState = ConnectState.NotConnected;
 		
 		UserCallback m_callbackConnect = null;
 		UserCallback m_callbackDisconnect = null;

@@ -224,7 +224,7 @@ namespace SharedEngine.Patch
         void SaveLocalAssetInfoTable()
         {
             string path = Util.GetDataPath(VersionFilename);
-            TableSerializer.Serialize(path, m_localAssetInfoTable);
+            TableSerializer.Serialize<AssetInfoTable>(path, m_localAssetInfoTable);
         }
 
         void LoadLocalAssetInfoTable()

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using Shared.Helper;
-using Shared.XmlSystem;
 using System.Xml.Serialization;
 using Shared;
+using UnityDebug = Shared.UnityDebug;
 using System;
 
 namespace SharedEngine.Tables

@@ -1,7 +1,7 @@
 using Shared;
+using UnityDebug = Shared.UnityDebug;
 using Shared.Data;
 using Shared.Helper;
-using Shared.XmlSystem;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 

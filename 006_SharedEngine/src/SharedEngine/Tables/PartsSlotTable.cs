@@ -5,6 +5,19 @@ using System.Xml.Serialization;
 namespace SharedEngine.Tables
 {
     /// <summary>
+    /// One slot of a parts set: the kind of slot and the bone its parts hang on.
+    /// </summary>
+    public class PartsSlotProperty
+    {
+        [XmlAttribute("Name")]
+        public readonly string name = "";
+        [XmlAttribute("SlotType")]
+        public readonly SlotType slotType = SlotType.Invalid;
+        [XmlAttribute("Bone")]
+        public readonly string bone = "";
+    }
+
+    /// <summary>
     /// Deserialising any instance replaces one static table shared by every instance; reading
     /// PartsSlots returns a copy.
     /// </summary>

@@ -2,10 +2,10 @@ using System;
 using UnityEngine;
 using Shared.Data;
 using SharedEngine.Input;
+using SharedEngine.States;
 
 namespace SharedEngine.UI
 {
-	public delegate void ButtonCallback(Button button, DataBinder itemData);
 
 	[AddComponentMenu("")]
 	[RequireComponent(typeof(TouchableUI))]

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Shared.Data;
-using Shared.General;
-using Shared.General.StringTable;
 using System.Collections.Generic;
 using Shared.UnityDebug;
 using SharedEngine.States;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using SharedEngine.States;
-using SharedEngine.Sound;
 using Shared.Data;
 
 namespace SharedEngine.UI

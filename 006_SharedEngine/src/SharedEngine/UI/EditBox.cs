@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Text.RegularExpressions;
-using SharedEngine.Managers;
 using SharedEngine.States;
 using Shared.Data;
 

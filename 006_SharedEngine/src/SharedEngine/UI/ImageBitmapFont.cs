@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Shared;
 using Shared.UnityDebug;
-using GameContents;
 
 namespace SharedEngine.UI
 {

@@ -87,6 +87,15 @@ namespace SharedEngine.UI
             }
         }
 
+        /// <summary>
+        /// The image compositor asset of this name, loaded once through the asset manager; null
+        /// when there is none.
+        /// </summary>
+        public static ImageCompositor Retrieve(string name)
+        {
+            return Game.AssetManager.ImageCompositor.Retrieve(name);
+        }
+
         public ImageAtlas ImageAtlas
         {
             get { return m_imageAtlas; }

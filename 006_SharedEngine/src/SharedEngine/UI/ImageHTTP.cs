@@ -1,5 +1,4 @@
 using Shared.Helper;
-using Shared.ResourceLoader;
 using System.Collections.Generic;
 using UnityEngine;
 

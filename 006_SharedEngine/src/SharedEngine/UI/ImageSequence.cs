@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Shared;
 using System.Collections.Generic;
-using SharedEngine.Engine.UI;
-using SharedEngine.Game.AssetManager;
 
 namespace SharedEngine.UI
 {
@@ -25,7 +23,7 @@ namespace SharedEngine.UI
             AtlasPiece tAtlasPiece = m_imageAtlas.RetrieveAtlasPiece(m_atlasPieceNames[0]);
 
 			if (imageElements.Count == 0) {
-				ImageElement tImageElement = ImageElement.Retrieve(tAtlasPiece, parent);
+				ImageElement tImageElement = Game.AssetManager.ImageElement.Retrieve(tAtlasPiece, parent);
 				imageElements.Add(tImageElement);
 			} else {
 				ImageElement tImageElement = imageElements[0];

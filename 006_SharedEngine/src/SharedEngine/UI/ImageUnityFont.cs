@@ -70,7 +70,7 @@ namespace SharedEngine.UI
                 return;
             }
 
-            UnityTextBox unityTextBox = uiRenderer.GetComponent< UnityTextBox >();
+            BaseTextBox unityTextBox = uiRenderer.GetComponent< BaseTextBox >();
 
             TextSorter.Sort( unityTextBox.m_buildedText, imageElements, unityTextBox.m_scale,
                                                            unityTextBox.m_fontSize,

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SharedEngine.Entities;
 using Shared.Data;
 using Shared.UnityDebug;
 using UnityEngine;

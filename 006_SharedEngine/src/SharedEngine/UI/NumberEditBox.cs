@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Text.RegularExpressions;
-using Shared.Locale;
 
 namespace SharedEngine.UI
 {

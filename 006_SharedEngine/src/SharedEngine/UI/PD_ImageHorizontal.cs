@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.Assertions;
 using Shared.Data;
 
 namespace SharedEngine.UI {

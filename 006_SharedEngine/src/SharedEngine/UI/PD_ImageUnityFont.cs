@@ -5,32 +5,12 @@ using System;
 namespace SharedEngine.UI
 {
     /// <summary>
-    /// Cache key is the pair of character and font size, so one character at two sizes makes two
-    /// entries.
-    /// </summary>
-    [System.Serializable]
-    public class PD_CachedGlyph
-    {
-        public int character;
-        public int fontSize;
-        public AtlasPiece atlasPiece;
-
-        private PD_CachedGlyph() { }
-        public PD_CachedGlyph(char character, int fontSize, AtlasPiece atlasPiece)
-        {
-            this.character = character;
-            this.fontSize = fontSize;
-            this.atlasPiece = atlasPiece;
-        }
-    }
-
-    /// <summary>
     /// Text image that builds its pieces from a dynamic Unity font and caches glyphs while the game
     /// is playing.
     /// </summary>
     public sealed class PD_ImageUnityFont : PD_ImageBase
     {
-        private List<PD_CachedGlyph> m_cachedGlyph = new List<PD_CachedGlyph>(); // 가지고 있는 글리프(폰트) 정보
+        private List<CachedGlyph> m_cachedGlyph = new List<CachedGlyph>(); // 가지고 있는 글리프(폰트) 정보
         public Font m_font;
         public Material m_material = null;
 
@@ -186,13 +166,13 @@ namespace SharedEngine.UI
                                 if (true == Application.isPlaying)     // 플레이상태에 있으면..
                                 {
                                     // This is a linear search of the cache on every character.
-                                    PD_CachedGlyph cachedGlyph = m_cachedGlyph.Find((PD_CachedGlyph rhs) => { return rhs.character == ch && rhs.fontSize == size; });
+                                    CachedGlyph cachedGlyph = m_cachedGlyph.Find((CachedGlyph rhs) => { return rhs.character == ch && rhs.fontSize == size; });
                                     if (null == cachedGlyph)
                                     {
                                         CharacterInfo info;
                                         m_font.GetCharacterInfo(ch, out info, size);
                                         atlasPiece = CreateAtlasPieceByUnityFont(m_material, info);
-                                        cachedGlyph = new PD_CachedGlyph(ch, size, atlasPiece);
+                                        cachedGlyph = new CachedGlyph(ch, size, atlasPiece);
                                         m_cachedGlyph.Add(cachedGlyph);
                                     }
                                     atlasPiece = cachedGlyph.atlasPiece;

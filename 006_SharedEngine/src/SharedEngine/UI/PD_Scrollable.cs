@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using SharedEngine.Shared;
 
 namespace SharedEngine.UI
 {

@@ -4,7 +4,6 @@ using Shared.Helper;
 using Shared.Data;
 using SharedEngine.Input;
 using System.Collections.Generic;
-using SharedEngine.Sound;
 
 namespace SharedEngine.UI
 {

@@ -1,5 +1,4 @@
 using Shared.Data;
-using Shared.Sound;
 using UnityEngine;
 
 namespace SharedEngine.UI

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SharedEngine.Engine.UI;
 using Shared.Helper;
 using UnityEngine;
 

@@ -1,11 +1,9 @@
 using UnityEngine;
 
-using Shared.Extension; // Parse String
 using Shared.UnityDebug;
 using Shared.Data;
 
 using SharedEngine.States;
-using SharedEngine.Audio;
 
 namespace SharedEngine.UI
 {

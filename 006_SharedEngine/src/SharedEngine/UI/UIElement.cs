@@ -5,7 +5,6 @@ using SharedEngine.States;
 
 namespace SharedEngine.UI
 {
-    public delegate void MessageCallback(Message message);
 
     [AddComponentMenu("")]
     [RequireComponent(typeof(UIRenderer))]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared.Component;
 using Shared.Data;
 
 namespace SharedEngine.UI

@@ -4,7 +4,6 @@ using UnityEngine;
 
 using Shared.UnityDebug;
 using Shared.Data;
-using Shared.Extension;
 
 using SharedEngine.Game;
 using SharedEngine.Input;
@@ -52,7 +51,7 @@ namespace SharedEngine.UI
 		/// exactly this box. Each TextBox looks up its key by its GameObject name, so the prefab's
 		/// text children must be named Title, Message and OKButtonName.
 		/// </summary>
-		public UIRoot OpenMessageBoxOK(string name, int titleID, int messageID, int okButtonNameID, ButtonCallback okyes, ButtonCallback nocancel = null, DataBinder itemData = null)
+		public UIRoot OpenMessageBoxOK(string name, int titleID, int messageID, int okButtonNameID = 21, ButtonCallback okyes = null, ButtonCallback nocancel = null, DataBinder itemData = null)
 		{
 			DataBinder dataBinder = new DataBinder();
 			DataSource<int> titleData = new DataSource<int>(titleID);
@@ -94,6 +93,14 @@ namespace SharedEngine.UI
 			}
 
 			return uiRoot;
+		}
+
+		/// <summary>
+		/// The icon form: the box is the OK box above with the default OK button text.
+		/// </summary>
+		public UIRoot OpenMessageBoxOK(string name, int titleID, int messageID, MessageBoxIcon icon, ButtonCallback okyes = null, ButtonCallback nocancel = null)
+		{
+			return OpenMessageBoxOK(name, titleID, messageID, 21, okyes, nocancel);
 		}
 
 		/// <summary>

@@ -1,13 +1,12 @@
 using System;
 using SharedEngine.States;
 using Shared.Data;
-using Shared.Sound;
 using UnityEngine;
 
 namespace SharedEngine.UI
 {
 	[AddComponentMenu("")]
-	public sealed class UnityTextBox : BaseTextBox
+	public class UnityTextBox : BaseTextBox
 	{
 		public string Text
 		{
@@ -158,7 +157,7 @@ namespace SharedEngine.UI
 			Util.SetLayerRecursively(gameObject, gameObject.layer);
 		}
 
-		private bool SetText(string text)
+		public bool SetText(string text)
 		{
 			// The same text is skipped only while something is shown; empty text always rebuilds.
 			if(0 < m_visibleText.Length && text == m_visibleText)
@@ -169,7 +168,7 @@ namespace SharedEngine.UI
 			return true;
 		}
 
-		private bool SetText(int number)
+		public bool SetText(int number)
 		{
 			// Zero and negative values show as blank unless m_isViewLessZero is set.
 			if(0 >= number && false == m_isViewLessZero)

@@ -3,22 +3,26 @@ using UnityEngine;
 namespace SharedEngine.UI
 {
 	[System.Serializable]
-	public class PD_UITransform
+	public class UITransform
 	{
 		public Vector3		position = new Vector3();
-		public Vector3		offset = new Vector3();
+		public Vector3		childPosition = new Vector3();
 		public Vector3		scale;
-		public Vector3		rotation = new Vector3();
+		public float		rotationX;
+		public float		rotationY;
+		public float		rotationZ;
 		public Color		color = new Color();
 		public UIRect		rect;
 
 		public void
-		Clone(PD_UITransform src)
+		Clone(UITransform src)
 		{
 			position = src.position;
-			offset = src.offset;		
+			childPosition = src.childPosition;		
 			scale = src.scale;		
-			rotation = src.rotation;
+			rotationX = src.rotationX;
+			rotationY = src.rotationY;
+			rotationZ = src.rotationZ;
 			color = src.color;
 			// Rect is copied into a new object, while the other fields are value types, so the
 			// clone shares no state with the source.

@@ -2,6 +2,7 @@ using UnityEngine;
 using Shared;
 using Shared.Helper;
 using SharedEngine.UI;
+using SharedEngine.States;
 
 namespace SharedEngine.UI
 {
@@ -9,21 +10,21 @@ namespace SharedEngine.UI
     /// One tab among sibling tabs under the same parent. Selecting it shows its view and hides the
     /// views of the others.
     /// </summary>
-    [RequireComponent(typeof(PD_TouchableUI))]
-    [AddComponentMenu("")] public sealed class PD_Tab : PD_UIElement 
+    [RequireComponent(typeof(TouchableUI))]
+    [AddComponentMenu("")] public sealed class Tab : UIElement 
     {    
         public enum InvokeType { Down, Tap }
     
         public InvokeType           m_invokeType = InvokeType.Tap;    
-        public PD_UIElement         m_viewUIElement;
+        public UIElement            m_viewUIElement;
         public bool                 m_isEnableView;
 
-        PD_TabCallback              m_tabCallback = null;
+        TabCallback                 m_tabCallback = null;
 
         //-------------------------------------------------------
         // PROPERTY
         //-------------------------------------------------------
-        public PD_TabCallback SelectedTabCallback
+        public TabCallback SelectedTabCallback
         {
             get     { return m_tabCallback; }
             // The callback is copied to every sibling tab, so assigning it on one tab makes all of
@@ -32,9 +33,9 @@ namespace SharedEngine.UI
             {   
                 m_tabCallback = value;
                 
-                foreach(var e in m_parent.Children)
+                foreach(var e in m_owner.Children)
                 {
-    		        PD_Tab tab = e as SharedEngine.UI.PD_Tab;
+    		        Tab tab = e as SharedEngine.UI.Tab;
 
     		        // NOTE: protects UIAnimation
                     if(null==tab) continue;
@@ -49,8 +50,14 @@ namespace SharedEngine.UI
         // OVERRIDE
         //-------------------------------------------------------
         internal override void ReleaseDataBinder() {}
+        internal override void OnNotifyState(ObserveStateInfo observedStateInfo) { }
         internal override void OnPostAwake() { }
         internal override void OnPostStart() { }
+        internal override void OnLateUpdate()
+        {
+            ExecuteClip();
+            enabled = false;
+        }
         
 		internal override void OnEnableUI()
         {        
@@ -64,18 +71,18 @@ namespace SharedEngine.UI
 			base.OnEnableUI();
         }
         
-        internal override void OnProcessMessage(PD_UIMessage message)
+        internal override void OnProcessMessage(Message message)
         {            
     		switch(message.Type)
     		{
-    		case PD_UIMessageType.Down:				            
+    		case MessageType.Down:				            
     			StateManager.SetTransition( "Down" );
     			// Down always plays the press transition, but it selects only when the tab is
     			// configured to invoke on Down.
     			if(InvokeType.Down == m_invokeType) Invoke();				
     			break;
 				
-    		case PD_UIMessageType.Tap:
+    		case MessageType.Tap:
                 // Tap is consumed before the base handler runs, so it is not passed on further.
                 message.Consume();
                 
@@ -83,7 +90,7 @@ namespace SharedEngine.UI
                 if( InvokeType.Tap == m_invokeType) Invoke();                
 				break;
                 
-    		case PD_UIMessageType.DragEnd:				
+    		case MessageType.DragEnd:				
     			message.Consume();
                 
                 StateManager.SetTransition( "Cancel" );
@@ -101,13 +108,13 @@ namespace SharedEngine.UI
             // enable this
             EnableView();
             
-            // Only PD_Tab siblings are hidden. Other children, such as animation elements, are
+            // Only Tab siblings are hidden. Other children, such as animation elements, are
             // skipped by the type check.
-            foreach(var e in m_parent.Children)
+            foreach(var e in m_owner.Children)
             {
-		        PD_Tab tab = e as SharedEngine.UI.PD_Tab;
+		        Tab tab = e as SharedEngine.UI.Tab;
 
-		        // NOTE: UIAnimation PD_Tab 개체에 Attach해서 사용하기 때문에
+		        // NOTE: UIAnimation Tab 개체에 Attach해서 사용하기 때문에
                 //       타입 체크
                 if(null==tab) continue;
                 if(true == tab.Equals(this)) continue;

@@ -1,12 +1,13 @@
 using SharedEngine.Input;
 using Shared.Data;
+using SharedEngine.States;
 using UnityEngine;
 
 
 namespace SharedEngine.UI
 {
     [AddComponentMenu("")]
-    public sealed class PD_CoolTimeButton : PD_UIElement
+    public sealed class CoolTimeButton : UIElement
     {
         /// <summary>
         /// 버튼 액션의 실행 시점
@@ -38,17 +39,17 @@ namespace SharedEngine.UI
         /// <summary>
         /// 남은 쿨타임을 표기할 텍스트
         /// </summary>
-        public PD_UnityTextBox m_coolTimeText;
+        public UnityTextBox m_coolTimeText;
 
         /// <summary>
         /// 쿨타임을 표한할 이미지
         /// </summary>
-        public PD_ImageBox m_coolDownImage;
+        public ImageBox m_coolDownImage;
 
-        private PD_ButtonCallback m_btnCallback;
+        private ButtonCallback m_btnCallback;
 
         //쿨다운이랑 상관없이 버튼이 클릭됐을때 호출될 이벤트
-        private PD_ButtonCallback m_alwaysBtnCallback;
+        private ButtonCallback m_alwaysBtnCallback;
 
         /// <summary>
         /// 쿨다운 재생 후 클릭시 요청할 주입키
@@ -96,7 +97,7 @@ namespace SharedEngine.UI
         /// <summary>
         /// 쿨타임 이미지 설정
         /// </summary>
-        public PD_ImageBox CoolTimeImage
+        public ImageBox CoolTimeImage
         {
             set
             {
@@ -110,7 +111,7 @@ namespace SharedEngine.UI
         /// <summary>
         /// 쿨타임 텍스트 설정
         /// </summary>
-        public PD_UnityTextBox CoolTimeText
+        public UnityTextBox CoolTimeText
         {
             set
             {
@@ -122,7 +123,7 @@ namespace SharedEngine.UI
         /// <summary>
         /// Btn 콜백
         /// </summary>
-        public PD_ButtonCallback ButtonCallback
+        public ButtonCallback ButtonCallback
         {
             get
             {
@@ -134,7 +135,7 @@ namespace SharedEngine.UI
             }
         }
 
-        public PD_ButtonCallback ButtonCallbackAlways
+        public ButtonCallback ButtonCallbackAlways
         {
             get
             {
@@ -178,11 +179,21 @@ namespace SharedEngine.UI
             UpdateCoolTimeImage(0.0f);
         }
 
-        internal override void OnProcessMessage(PD_UIMessage message)
+        internal override void OnNotifyState(ObserveStateInfo observedStateInfo)
+        {
+        }
+
+        internal override void OnLateUpdate()
+        {
+            ExecuteClip();
+            enabled = false;
+        }
+
+        internal override void OnProcessMessage(Message message)
         {
             switch(message.Type)
             {
-                case PD_UIMessageType.Down:
+                case MessageType.Down:
                     message.Consume();
                     StateManager.SetTransition("Down");
 
@@ -195,7 +206,7 @@ namespace SharedEngine.UI
                     break;
 
                 //터치 -> 클릭 이벤트
-                case PD_UIMessageType.Tap:
+                case MessageType.Tap:
                     message.Consume();
                     StateManager.SetTransition("Tap");
 
@@ -205,7 +216,7 @@ namespace SharedEngine.UI
                     }
                     break;
 
-                case PD_UIMessageType.DragEnd:
+                case MessageType.DragEnd:
                     message.Consume();
                     StateManager.SetTransition("Cancel");
                     break;
@@ -269,15 +280,15 @@ namespace SharedEngine.UI
                 // up it is whole seconds, so 12.6 shows as "13".
                 if (0.0f >= leftCoolTime)
                 {
-                    m_coolTimeText.SetText(string.Empty);
+                    m_coolTimeText.Text = string.Empty;
                 }
                 else if(10.0f > leftCoolTime)
                 {
-                    m_coolTimeText.SetText(string.Format("{0:0.0}", leftCoolTime));
+                    m_coolTimeText.Text = string.Format("{0:0.0}", leftCoolTime);
                 }
                 else
                 {
-                    m_coolTimeText.SetText(string.Format("{0:0}", leftCoolTime));
+                    m_coolTimeText.Text = string.Format("{0:0}", leftCoolTime);
                 }
             }
 
@@ -331,7 +342,7 @@ namespace SharedEngine.UI
 
         private void SetDataBinderOfChildren(DataBinder dataBinder)
         {
-            foreach (PD_UIElement _element in m_children)
+            foreach (UIElement _element in m_children)
             {
                 _element.DataBinder = dataBinder;
             }

@@ -1,13 +1,14 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Shared.UnityDebug;
 
 namespace SharedEngine.UI
 {
 /// <summary>
-/// Places glyph quads for text holding inline color codes, "\\n" line breaks and "#Image?=name#"
-/// images, so one quad is consumed per visible glyph or image.
+/// Places the glyph elements of a text holding inline color codes and "\\n" line breaks, so one
+/// element is consumed per visible glyph, as the fonts create them.
 /// </summary>
-public sealed class PD_TextSorter
+public sealed class TextSorter
 {
     /// <summary>
     /// A color code is '#' followed by seven more characters, eight in total.
@@ -85,31 +86,73 @@ public sealed class PD_TextSorter
     }
 
     /// <summary>
-    /// The Center alignment does not take isResizeRect, so that flag has effect only for Left and
-    /// Right.
+    /// Only the Left alignment resizes the rect; isUp then picks whether the rect grows upward
+    /// from its bottom or downward from its top.
     /// </summary>
-    public static void Sort(PD_ImageQuads imageQuads, string text, float scale, int size, PD_TextAlignType alignType, UIRect rect, bool isResizeRect = false)
+    public static void Sort(string text, List<ImageElement> imageElements, float scale, int size, TextAlignType alignType, UIRect rect, bool isResizeRect, bool isUp)
     {
         switch (alignType)
         {
-            case PD_TextAlignType.Left:
-                SortTextLeft(imageQuads, text, scale, size, rect, isResizeRect);
+            case TextAlignType.Left:
+                SortTextLeft(imageElements, text, scale, size, rect, isResizeRect, isUp);
                 break;
-            case PD_TextAlignType.Center:
-                SortTextCenter(imageQuads, text, scale, size, rect);
+            case TextAlignType.Center:
+                SortTextCenter(imageElements, text, scale, size, rect);
                 break;
-            case PD_TextAlignType.Right:
+            case TextAlignType.Right:
                 // Right takes rect before scale and size, unlike the other two.
-                SortTextRight(imageQuads, text, rect, scale, size, isResizeRect);
+                SortTextRight(imageElements, text, rect, scale, size, isResizeRect);
                 break;
             default:
                 break;
         }
     }
-    
-    private static void SortTextLeft(PD_ImageQuads imageQuads, string text, float scale, int size, UIRect rect, bool isResizeRect)
+
+    /// <summary>
+    /// An out-of-range index logs an error and yields 0 instead of throwing.
+    /// </summary>
+    private static float GetAdvance(List<ImageElement> imageElements, int index)
     {
-        if (0 == imageQuads.QuadCount) return;
+        if (index >= imageElements.Count) {
+            Log.Error("GetAdvance(index) Idx : {0} is over ImageElement Count : {1}", index, imageElements.Count);
+            return 0.0f;
+        }
+        return imageElements[index].Advance;
+    }
+
+    private static float GetHeight(List<ImageElement> imageElements, int index)
+    {
+        if (index >= imageElements.Count) {
+            Log.Error("GetHeight(index) Idx : {0} is over ImageElement Count : {1}", index, imageElements.Count);
+            return 0.0f;
+        }
+        return imageElements[index].OriginalRect.Height;
+    }
+
+    /// <summary>
+    /// Moves the element inside its text box; its depth is kept.
+    /// </summary>
+    private static void SetPosition(List<ImageElement> imageElements, int index, float x, float y)
+    {
+        if (index >= imageElements.Count) {
+            Log.Error("SetPosition(index, x, y) Idx : {0} is over ImageElement Count : {1}", index, imageElements.Count);
+            return;
+        }
+        Vector3 position = imageElements[index].transform.localPosition;
+        position.x = x;
+        position.y = y;
+        imageElements[index].transform.localPosition = position;
+    }
+
+    private static void SetColor(List<ImageElement> imageElements, int index, Color color)
+    {
+        if (index >= imageElements.Count) return;
+        imageElements[index].SetColor(color);
+    }
+    
+    private static void SortTextLeft(List<ImageElement> imageElements, string text, float scale, int size, UIRect rect, bool isResizeRect, bool isUp)
+    {
+        if (0 == imageElements.Count) return;
 
         Vector2 startPos = Vector2.zero;
         startPos.x = rect.XMin;
@@ -137,23 +180,17 @@ public sealed class PD_TextSorter
                 continue;
             } 
             
-            string imageName = "";
-            int totalLength = 0;
-            if (IsImage(text, idx, out imageName, out totalLength)) {
-                idx += totalLength;
-            } else {
-                char character = text[idx];
-                if (IsSkip(character)) continue;
-                if (IsSpace(character)) {
-                    lineFeedChecker = idx;
-                    stackCharIdx = stackLength;
-                    // A space advances the pen by half the glyph size but does not take a quad.
-                    startPos.x += size * 0.5f * scale;
-                    continue;
-                }
+            char character = text[idx];
+            if (IsSkip(character)) continue;
+            if (IsSpace(character)) {
+                lineFeedChecker = idx;
+                stackCharIdx = stackLength;
+                // A space advances the pen by half the glyph size but does not take an element.
+                startPos.x += size * 0.5f * scale;
+                continue;
             }
 
-            float imageAdvance = imageQuads.GetAdvance(stackLength);
+            float imageAdvance = GetAdvance(imageElements, stackLength);
             float currentWidth = startPos.x + imageAdvance;
             
             // 이미지가 넘어가지 않는지 확인
@@ -176,25 +213,32 @@ public sealed class PD_TextSorter
                 }
             }
 
-            imageQuads.SetOffsetDelta(stackLength, startPos.x, startPos.y);
-            imageQuads.SetColor(stackLength, currentColor, false);
+            SetPosition(imageElements, stackLength, startPos.x, startPos.y);
+            SetColor(imageElements, stackLength, currentColor);
             startPos.x += imageAdvance;
             ++stackLength;
         }
         
         if (isResizeRect) {
-            // startPos.y ends at or below zero after wrapping, so subtracting it grows the height
-            // by the total drop.
-            rect.Height -= startPos.y;
-            rect.y = -size * 0.5f;
+            if (isUp) {
+                // startPos.y ends at or below zero after wrapping, so subtracting it grows the
+                // height by the total drop.
+                rect.Height -= startPos.y;
+                rect.y = -size * 0.5f;
+            } else {
+                // The top edge stays and the bottom moves to half a glyph below the last line.
+                float top = rect.YMax;
+                rect.y = startPos.y - size * 0.5f;
+                rect.Height = top - rect.y;
+            }
         } 
     }
     
-    private static void SortTextCenter(PD_ImageQuads imageQuads, string text, float scale, int size, UIRect rect)
+    private static void SortTextCenter(List<ImageElement> imageElements, string text, float scale, int size, UIRect rect)
     {
-        if (0 == imageQuads.QuadCount) return;
+        if (0 == imageElements.Count) return;
         
-        // Center layout runs in two passes: it first splits the text into lines of quad indices,
+        // Center layout runs in two passes: it first splits the text into lines of element indices,
         // then places each line centered.
         List<List<CharInfo>> lines = new List<List<CharInfo>>();
         int charIdx = 0;
@@ -220,33 +264,27 @@ public sealed class PD_TextSorter
                 continue;
             } 
 
-            string imageName = "";
-            int totalLength = 0;
-            if (IsImage(text, idx, out imageName, out totalLength)) {
-                idx += totalLength;
-            } else {
-                char character = text[idx];
-                if (IsSkip(character)) continue;
-                if (IsSpace(character)) {
-                    lineWidth += (size * 0.5f * scale);
-                    CharInfo spaceInfo;
-                    // charIdx -1 marks a space, which has width but no quad.
-                    spaceInfo.charIdx = -1;
-                    spaceInfo.color = currentColor;
+            char character = text[idx];
+            if (IsSkip(character)) continue;
+            if (IsSpace(character)) {
+                lineWidth += (size * 0.5f * scale);
+                CharInfo spaceInfo;
+                // charIdx -1 marks a space, which has width but no element.
+                spaceInfo.charIdx = -1;
+                spaceInfo.color = currentColor;
 
-                    chars.Add(spaceInfo);
+                chars.Add(spaceInfo);
 
-                    if (lineWidth > rect.Width) {
-                        chars = new List<CharInfo>();
-                        lines.Add(chars);
-                        lineWidth = 0f;
-                    }
-
-                    continue;
+                if (lineWidth > rect.Width) {
+                    chars = new List<CharInfo>();
+                    lines.Add(chars);
+                    lineWidth = 0f;
                 }
+
+                continue;
             }
             
-            lineWidth += imageQuads.GetAdvance(charIdx);
+            lineWidth += GetAdvance(imageElements, charIdx);
             // The glyph that overflows opens the new line.
             if (lineWidth > rect.Width) {
                 chars = new List<CharInfo>();
@@ -273,7 +311,7 @@ public sealed class PD_TextSorter
                 CharInfo charInfo = content[j];
                 if (-1 == charInfo.charIdx) continue;
                 
-                maxHeight = Mathf.Max(maxHeight, imageQuads.GetHeight(charInfo.charIdx));
+                maxHeight = Mathf.Max(maxHeight, GetHeight(imageElements, charInfo.charIdx));
             }
 
             // 각줄의 높이를 더하면, 전체 (Text) 의 Height 가 나옴.
@@ -299,7 +337,7 @@ public sealed class PD_TextSorter
                 if (-1 == charInfo.charIdx) {
                     currentWidth += size * 0.5f * scale;
                 } else {
-                    currentWidth += imageQuads.GetAdvance(charInfo.charIdx);
+                    currentWidth += GetAdvance(imageElements, charInfo.charIdx);
                 }
             }
 
@@ -313,9 +351,9 @@ public sealed class PD_TextSorter
                 if (-1 == charInfo.charIdx) {
                     startPos.x += size * 0.5f * scale;
                 } else {
-                    imageQuads.SetOffsetDelta(charInfo.charIdx, startPos.x, startPos.y);
-                    imageQuads.SetColor(charInfo.charIdx, charInfo.color, false);
-                    startPos.x += imageQuads.GetAdvance(charInfo.charIdx);
+                    SetPosition(imageElements, charInfo.charIdx, startPos.x, startPos.y);
+                    SetColor(imageElements, charInfo.charIdx, charInfo.color);
+                    startPos.x += GetAdvance(imageElements, charInfo.charIdx);
                 }
             }
             
@@ -324,20 +362,20 @@ public sealed class PD_TextSorter
         }
     }
     
-    private static void SortTextRight(PD_ImageQuads imageQuads, string text, UIRect rect, float scale, int size, bool isResizeRect)
+    private static void SortTextRight(List<ImageElement> imageElements, string text, UIRect rect, float scale, int size, bool isResizeRect)
     {
         Vector2 startPos = Vector2.zero;
         startPos.x = rect.XMax;
         startPos.y = rect.YMax - (size * scale);
 
-        // Right layout walks backward from the last quad, pairing quads with characters from the
-        // end.
-        int stackTextIdx = imageQuads.QuadCount - 1;
-        // Color codes are removed first, but image tags and "\\n" are not handled, so text
-        // containing them will not line up with the quads.
+        // Right layout walks backward from the last element, pairing elements with characters
+        // from the end.
+        int stackTextIdx = imageElements.Count - 1;
+        // Color codes are removed first, but "\\n" is not handled, so text containing it will not
+        // line up with the elements.
         string normalizeText = ColorString.RemoveColorString(text);
 
-        // Stops when either the characters or the quads run out, and everything is placed on one
+        // Stops when either the characters or the elements run out, and everything is placed on one
         // line, with no wrapping or color.
         for (int idx = normalizeText.Length - 1; (idx >= 0 && stackTextIdx >= 0); --idx) {
             char character = normalizeText[idx];
@@ -348,8 +386,8 @@ public sealed class PD_TextSorter
                 continue;
             }
 
-            startPos.x -= imageQuads.GetAdvance(stackTextIdx);
-            imageQuads.SetOffsetDelta(stackTextIdx, startPos.x, startPos.y);
+            startPos.x -= GetAdvance(imageElements, stackTextIdx);
+            SetPosition(imageElements, stackTextIdx, startPos.x, startPos.y);
             --stackTextIdx;
         }
     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using SharedEngine.UI;
 using Shared.Data;
-using Shared.Format;
+using SharedEngine.States;
 
 namespace SharedEngine.UI
 {
@@ -10,7 +10,7 @@ namespace SharedEngine.UI
 	/// below, each only once.
 	/// </summary>
 	[AddComponentMenu("")]
-	public sealed class PD_ProgressBar : PD_UIElement
+	public sealed class ProgressBar : UIElement
 	{
         /// <summary>
         /// Marks max and current as not yet set, so the first real value from a binder always
@@ -19,7 +19,7 @@ namespace SharedEngine.UI
         const int InvalidValue = -1;
 
 		public string		m_formatText = "{0}/{1}";
-		public PD_ProgressType m_progressType;
+		public ProgressType m_progressType;
 		public bool			m_isShowText = false;
 		public bool			m_isPercentText = false;
 
@@ -27,15 +27,15 @@ namespace SharedEngine.UI
 		public int			m_current = InvalidValue;
 		public float		m_ratio = 1.0f;
 
-		public PD_ImageBox	m_gaugeImageBox;
-		public PD_UnityTextBox m_textBox;
+		public ImageBox	m_gaugeImageBox;
+		public UnityTextBox m_textBox;
 
 		private UIRect		m_originalRect = new UIRect();
 
 		private DataDelegator<int> m_maxDelegator;
 		private DataDelegator<int> m_currentDelegator;
 
-		public PD_UnityTextBox TextBox
+		public UnityTextBox TextBox
 		{
 			set
 			{
@@ -50,7 +50,7 @@ namespace SharedEngine.UI
 			}
 		}
 
-		public PD_ImageBox GaugeImageBox
+		public ImageBox GaugeImageBox
 		{
 			set
 			{
@@ -109,13 +109,23 @@ namespace SharedEngine.UI
 		internal override void OnPostAwake()
 		{
 			// save original rect
-			m_originalRect.CopyRect(m_gaugeImageBox.Rect);
+			m_originalRect.CopyRect(m_gaugeImageBox.UIRenderer.OriginalRect);
 		}
 
 		// most values are verified, for example, transform, renderer, and data.
 		// you may not use .Rect, it's not checked
 		internal override void OnPostStart()
 		{
+		}
+
+		internal override void OnNotifyState(ObserveStateInfo observedStateInfo)
+		{
+		}
+
+		internal override void OnLateUpdate()
+		{
+			ExecuteClip();
+			enabled = false;
 		}
 
 		/// <summary>
@@ -187,24 +197,24 @@ namespace SharedEngine.UI
 
 		private void UpdateGauge()
 		{
-			UIRect uiRect = m_gaugeImageBox.Rect;
+			UIRect uiRect = m_gaugeImageBox.UIRenderer.OriginalRect;
 
 			switch( m_progressType )
 			{
-			case PD_ProgressType.RightLeft:
+			case ProgressType.RightLeft:
 				// Only the width shrinks; e.g. width 200 at ratio 0.25 draws 50.
 				uiRect.Width = m_originalRect.Width*m_ratio;
 				break;
-			case PD_ProgressType.LeftRight:
+			case ProgressType.LeftRight:
 				// Shifts X so the gauge stays right-aligned; width 200 at 0.25 gives X 150 and
 				// width 50.
 				uiRect.X = m_originalRect.Width - m_originalRect.Width*m_ratio;
 				uiRect.Width = m_originalRect.Width*m_ratio;
 				break;
-			case PD_ProgressType.UpDown:
+			case ProgressType.UpDown:
 				uiRect.Height = m_originalRect.Height*m_ratio;
 				break;
-			case PD_ProgressType.DownUp:
+			case ProgressType.DownUp:
 				// Y shift mirrors the LeftRight case on the vertical axis.
 				uiRect.Y = m_originalRect.Height - m_originalRect.Height*m_ratio;
 				uiRect.Height = m_originalRect.Height*m_ratio;
@@ -236,20 +246,20 @@ namespace SharedEngine.UI
 
 			if( !m_isPercentText )
 			{
-				m_textBox.SetText( string.Format(m_formatText, m_current, m_max) );
+				m_textBox.Text = string.Format(m_formatText, m_current, m_max);
 				return;
 			}
 
 			// A zero ratio shows empty text rather than "0".
 			if( 0.0f == m_ratio )
 			{
-				m_textBox.SetText( "" );
+				m_textBox.Text = "";
 				return;
 			}
 
 			// Floors to whole percent, so 0.999 shows 99.
 			int ratioToInt = Mathf.FloorToInt( 100*m_ratio );
-			m_textBox.SetText( ratioToInt );
+			m_textBox.Text = ratioToInt.ToString();
 		}
 
 		public void CopyOriginalRect( UIRect rect )

@@ -5,13 +5,13 @@ using SharedEngine.States;
 namespace SharedEngine.UI
 {
 [AddComponentMenu("")]
-public sealed class PD_UIStateManager : StateManager
+public sealed class UIStateManager : StateManager
 {
     /// <summary>
     /// Serialized list; every lookup by name is a linear search that returns the first match.
     /// </summary>
-    public List<PD_UIState> m_states = new List<PD_UIState>();
-    public List<PD_UIState> States
+    public List<UIState> m_states = new List<UIState>();
+    public List<UIState> States
     {
         get 
         {
@@ -21,7 +21,7 @@ public sealed class PD_UIStateManager : StateManager
 
     public override bool HasSameNameState(string name)
     {
-        return (null == m_states.Find((PD_UIState rhs) => 
+        return (null == m_states.Find((UIState rhs) => 
         { 
             return rhs.name == name; 
         })) == false;
@@ -30,12 +30,12 @@ public sealed class PD_UIStateManager : StateManager
     protected override void Add(State state)
     {
         // A state of another type becomes null in the list.
-        m_states.Add(state as PD_UIState);
+        m_states.Add(state as UIState);
     }
 
     protected override void Remove(string name)
     {
-        PD_UIState removeState = m_states.Find((PD_UIState state) => {
+        UIState removeState = m_states.Find((UIState state) => {
             return state.name == name;
         });
 
@@ -50,7 +50,7 @@ public sealed class PD_UIStateManager : StateManager
 
     protected override State Find(string name)
     {
-        return m_states.Find((PD_UIState state) => {
+        return m_states.Find((UIState state) => {
             return state.name == name;
         });
     }
@@ -58,7 +58,7 @@ public sealed class PD_UIStateManager : StateManager
     public override List<State> GetStates()
     {
         // Builds a new list, so adding to or removing from it leaves m_states as it is.
-        return m_states.ConvertAll<State>(ReferenceConverter.ConvertState<PD_UIState>);
+        return m_states.ConvertAll<State>(ReferenceConverter.ConvertState<UIState>);
     }
 
     public override void Sort()
@@ -68,7 +68,7 @@ public sealed class PD_UIStateManager : StateManager
     
     public override State CreateNewState(string name)
     {
-        return new PD_UIState(name);
+        return new UIState(name);
     }
 
     protected override void OnPreAwake()

@@ -1,0 +1,73 @@
+// Stand-in for the game engine's player: the one host-facing class that steps frames, tells whether the game asked to quit, and says where assets and data live.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    /// <summary>
+    /// What the engine's player would do for the game: the host (the start example, the tests)
+    /// creates the first scene's objects and then calls <see cref="Step"/> once per frame.
+    /// </summary>
+    public static class EnginePlayer
+    {
+        static string s_resourcesPath;
+        static string s_dataPath;
+
+        /// <summary>
+        /// Runs one frame of 1/30 s (times Time.timeScale): Start for new scripts, FixedUpdate,
+        /// Update, coroutines, LateUpdate, end-of-frame coroutines, then the pending Destroy
+        /// calls and level load.
+        /// </summary>
+        public static void Step()
+        {
+            Scene.RunFrame();
+        }
+
+        /// <summary>Set once the game has called Application.Quit.</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        /// <summary>
+        /// The folder Resources.Load reads: Resources.Load("Global/title") looks for
+        /// &lt;ResourcesPath&gt;/Global/title.xml (.txt, .bytes, .json, …). Default: "Resources"
+        /// under the current directory. Setting null restores the default.
+        /// </summary>
+        public static string ResourcesPath
+        {
+            get { return s_resourcesPath ?? Path.Combine(Directory.GetCurrentDirectory(), "Resources"); }
+            set { s_resourcesPath = value; }
+        }
+
+        /// <summary>
+        /// What Application.dataPath returns (created when first asked for). Default: a folder
+        /// under the system temp folder. Setting null restores the default.
+        /// </summary>
+        public static string DataPath
+        {
+            get { return s_dataPath ?? Path.Combine(Path.GetTempPath(), "UnityEngineStandIn", "Data"); }
+            set { s_dataPath = value; }
+        }
+
+        /// <summary>
+        /// The last exception a script message, coroutine or SendMessage threw. Like the
+        /// engine, the player writes it to the console and goes on with the frame.
+        /// </summary>
+        public static Exception LastException { get; private set; }
+
+        /// <summary>
+        /// For tests: destroys every live object (kept ones too), stops all coroutines, forgets
+        /// loaded assets and the loaded level, and puts the clock back to zero.
+        /// </summary>
+        public static void Reset()
+        {
+            Scene.Reset();
+            QuitRequested = false;
+            LastException = null;
+        }
+
+        internal static void ReportException(Exception e)
+        {
+            LastException = e;
+            Console.Error.WriteLine(e.ToString());
+        }
+    }
+}

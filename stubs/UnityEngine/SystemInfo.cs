@@ -1,0 +1,17 @@
+// Stand-in for the game engine's SystemInfo: fixed, made-up values for a desktop machine.
+namespace UnityEngine
+{
+    public static class SystemInfo
+    {
+        /// <summary>A fixed made-up identifier (40 hex digits); the game uses its first 32 bytes as a key.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get { return "5f1c2e9a7b3d4c6e8f0a1b2c3d4e5f60718293a4"; }
+        }
+
+        public static string deviceModel
+        {
+            get { return "Stand-in PC"; }
+        }
+    }
+}
