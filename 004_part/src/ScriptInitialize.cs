@@ -20,7 +20,7 @@ public class ScriptInitialize : MonoBehaviour
 		// public parameterless constructor for Activator.
 		Type type = Type.GetType(name);
 
-		Log.Error(null != type, "ITriggerScript 이름 {0}의 스크립트가 존재하지 않아요.", type);
+		Log.Error(null != type, "ITriggerScript 이름 {0}의 스크립트가 존재하지 않아요.", name);
 		return Activator.CreateInstance(type) as ITriggerScript;
 	}
 	/// <summary>

@@ -10,10 +10,10 @@ using System.Collections.Generic;
 public class AssetInfo
 {
 	[XmlAttribute("Type")]
-    public readonly AssetCategory assetType;
+    public AssetCategory assetType;
 
     [XmlAttribute("Name")]
-    public readonly string name;
+    public string name;
     [XmlAttribute("Size")]
     public int fileSize;
     [XmlAttribute("MD5")]

@@ -10,22 +10,22 @@ using Shared;
 public class LevelProperty
 {
     [XmlAttribute("Grade")]
-    public readonly int grade = 0;
+    public int grade = 0;
 
     [XmlAttribute("Lv")]
-    public readonly int level = 0;
+    public int level = 0;
 
     [XmlIgnore]
     public int NextExp { get; set; }
 
     [XmlAttribute("TotalMinExp")]
-    public readonly int totalMinExp = 0;
+    public int totalMinExp = 0;
 
     [XmlAttribute("Gold")]
-    public readonly int gold = 0;
+    public int gold = 0;
 
     [XmlAttribute("Cash")]
-    public readonly int cash = 0;
+    public int cash = 0;
 }
 
 [XmlRoot("CharacterLevelTable")]

@@ -6,12 +6,12 @@ using System.Xml.Serialization;
 public class ColosseumElement
 {
     [XmlAttribute("Element")]
-    public readonly MR.Element element;
+    public MR.Element element;
 
     [XmlAttribute("Water")]
-    public readonly int water;
+    public int water;
     [XmlAttribute("Fire")]
-    public readonly int fire;
+    public int fire;
     [XmlAttribute("Tree")]
-    public readonly int tree;
+    public int tree;
 }

@@ -9,7 +9,7 @@ public class ColosseumElementProperty
     public List<ColosseumElement> m_datas;
 
     [XmlAttribute("Element")]
-    public readonly MR.Element element;
+    public MR.Element element;
 
     [XmlElement("ElementData")]
     public ColosseumElement[] Datas

@@ -7,11 +7,11 @@ using System.Xml.Serialization;
 public class ColosseumProperty 
 {
     [XmlAttribute("Element")]
-    public readonly Element element;
+    public Element element;
     [XmlAttribute("Scene")]
-    public readonly string sceneName;
+    public string sceneName;
     [XmlAttribute("BGM")]
-    public readonly string bgm;
+    public string bgm;
 }
 
 public class ColosseumTable

@@ -13,25 +13,25 @@ public class DisconnectNoteProperty
 	/// PROTOCOL
 	/// </summary>
 	[XmlAttribute("Protocol")]
-	public readonly int protocol;
+	public int protocol;
 
 	/// <summary>
 	/// Note
 	/// </summary>
 	[XmlAttribute("Note")]
-	public readonly int note;
+	public int note;
 
 	/// <summary>
 	/// PROTOCOL_NAME
 	/// </summary>
 	[XmlAttribute("ProtocolName")]
-	public readonly string protocolName;
+	public string protocolName;
 
 	/// <summary>
 	/// Trans of description
 	/// </summary>
 	[XmlAttribute("Description")]
-	public readonly string description;	
+	public string description;	
 }
 
 /// <summary>

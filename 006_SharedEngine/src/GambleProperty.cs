@@ -7,11 +7,11 @@ using UnityEngine;
 /// </summary>
 public class GambleProperty
 {
-    [XmlAttribute("ID")] public readonly int id;
-    [XmlAttribute("Gold")] public readonly int gold;
-    [XmlAttribute("Cash")] public readonly int cash;
+    [XmlAttribute("ID")] public int id;
+    [XmlAttribute("Gold")] public int gold;
+    [XmlAttribute("Cash")] public int cash;
 
-    [XmlAttribute("ItemType")] public readonly MR.ItemType itemType;
+    [XmlAttribute("ItemType")] public MR.ItemType itemType;
     [XmlAttribute("Count")] public int count;
 
     [XmlAttribute("Grade1")]

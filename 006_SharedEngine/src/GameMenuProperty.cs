@@ -7,27 +7,27 @@ using System.Xml.Serialization;
 public class GameMenuProperty
 {
     [XmlAttribute("LoginMode")]
-    public readonly LoginMode loginMode;
+    public LoginMode loginMode;
 
     [XmlAttribute("MenuType")]
-    public readonly GameMenuType menuType;
+    public GameMenuType menuType;
 
     [XmlAttribute("TextImage")]
 
-    public readonly string textImage;
+    public string textImage;
 
     /// <summary>
     /// Each flag is read by GameMenuTable.GetProperties for one device locale.
     /// </summary>
     [XmlAttribute("Korea")]
-    public readonly bool isIncludeKorea;
+    public bool isIncludeKorea;
 
     [XmlAttribute("Global")]
-    public readonly bool isIncludeGlobal;
+    public bool isIncludeGlobal;
 
     [XmlAttribute("Taiwan")]
-    public readonly bool isIncludeTaiwan;
+    public bool isIncludeTaiwan;
 
     [XmlAttribute("China")]
-    public readonly bool isIncludeChina;
+    public bool isIncludeChina;
 }

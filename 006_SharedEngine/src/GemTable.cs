@@ -23,10 +23,10 @@ public class GemProperty
     private List<string> parameters = new List<string>();
 
     [XmlAttribute("ID")]
-    public readonly Int32 id;
+    public Int32 id;
 
     [XmlAttribute("Name")]
-    public readonly string name;
+    public string name;
 
     /// <summary>
     /// A property rather than a field so the deserialized value goes straight into the bound data
@@ -40,40 +40,40 @@ public class GemProperty
     }
 
     [XmlAttribute("Icon")]
-    public readonly string icon;
+    public string icon;
 
     [XmlAttribute("GemType")]
-    public readonly GemType gemType;
+    public GemType gemType;
 
     [XmlAttribute("Grade")]
-    public readonly Int32 grade;
+    public Int32 grade;
 
     [XmlAttribute("SellGold")]
-    public readonly Int32 sellGold;
+    public Int32 sellGold;
 
     [XmlAttribute("HP")]
-    public readonly Int32 hp;
+    public Int32 hp;
 
     [XmlAttribute("Atk")]
-    public readonly Int32 atk;
+    public Int32 atk;
 
     [XmlAttribute("Def")]
-    public readonly Int32 def;
+    public Int32 def;
 
     [XmlAttribute("AtkSpeed")]
-    public readonly Int32 atkSpeed;
+    public Int32 atkSpeed;
 
     [XmlAttribute("Critical")]
-    public readonly Int32 critical;
+    public Int32 critical;
 
     [XmlAttribute("CriticalDamage")]
-    public readonly Int32 criticalDamage;
+    public Int32 criticalDamage;
 
     [XmlAttribute("gambleRate")]
-    public readonly Int32 gambleRate;
+    public Int32 gambleRate;
 
     [XmlAttribute("DescID")]
-    public readonly Int32 descID;
+    public Int32 descID;
 
     public DataBinder DataBinder
     {

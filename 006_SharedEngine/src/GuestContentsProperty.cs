@@ -9,8 +9,8 @@ using Shared;
 public class GuestContentsProperty
 {
 	[XmlAttribute("AllowContents")]
-	public readonly AllowContents allowContents;
+	public AllowContents allowContents;
 	
     [XmlAttribute("LeadMode")]
-    public readonly GuestLeadMode leadMode;
+    public GuestLeadMode leadMode;
 }

@@ -18,25 +18,25 @@ public class GuildDefenseProperty
     /// keep their defaults of 0, null or the enum's zero value whatever the XML holds.
     /// </summary>
     [XmlAttribute("ID")]
-    public readonly int id;
+    public int id;
     [XmlAttribute("NameID")]
-    public readonly int nameID;
+    public int nameID;
     [XmlAttribute("Element")]
-    public readonly Element element;
+    public Element element;
     [XmlAttribute("BGM")]
-    public readonly string bgm;
+    public string bgm;
     [XmlAttribute("Icon")]
-    public readonly string icon;
+    public string icon;
     [XmlAttribute("Scene")]
-    public readonly string scene;
+    public string scene;
     [XmlAttribute("ItemType")]
-    public readonly ItemType itemType;
+    public ItemType itemType;
     [XmlAttribute("ItemID")]
-    public readonly int itemID;
+    public int itemID;
     [XmlAttribute("ItemCount")]
-    public readonly int itemCount;
+    public int itemCount;
     [XmlAttribute("WaveTime")]
-    public readonly int waveTime;
+    public int waveTime;
 
     #region GroupWave
     /// <summary>

@@ -6,10 +6,10 @@ using Shared.UnityDebug;
 public class GuildLevelProperty
 {
     [XmlAttribute("Lv")]
-    public readonly Int32 level;
+    public Int32 level;
 
     [XmlAttribute("TotalMinExp")]
-    public readonly Int32 totalMinExp;
+    public Int32 totalMinExp;
 }
 
 [XmlRoot("GuildLevelTable")]

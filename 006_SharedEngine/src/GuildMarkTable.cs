@@ -27,25 +27,25 @@ public class GuildMarkProperty
     /// 길드 마크 변경상황에 전달되는 데이터.
     /// </summary>
     [XmlAttribute("ID")]
-    public readonly int id;
+    public int id;
 
     /// <summary>
     /// 문양 이미지ID.
     /// </summary>
     [XmlAttribute("Image")]
-    public readonly string image;
+    public string image;
 
     /// <summary>
     /// 해금 타입.
     /// </summary>
     [XmlAttribute("Type")]
-    public readonly GuildMarkDecisionType type;
+    public GuildMarkDecisionType type;
 
     /// <summary>
     /// 해금 조건수치.
     /// </summary>
     [XmlAttribute("Condition")]
-    public readonly int condition;
+    public int condition;
 
     /// <summary>
     /// 데이터바인더.

@@ -4,11 +4,11 @@ using Shared.UnityDebug;
 
 public class GuildSkillLevelProperty
 {
-    [XmlAttribute("Level")]              public readonly int level;
-    [XmlAttribute("RequiredGuildLevel")] public readonly int requiredLevel;
-    [XmlAttribute("CostGold")]           public readonly int cost;
-    [XmlAttribute("Status")]             public readonly int addStatus;
-    [XmlAttribute("LevelTextImage")]     public readonly string image = "";
+    [XmlAttribute("Level")]              public int level;
+    [XmlAttribute("RequiredGuildLevel")] public int requiredLevel;
+    [XmlAttribute("CostGold")]           public int cost;
+    [XmlAttribute("Status")]             public int addStatus;
+    [XmlAttribute("LevelTextImage")]     public string image = "";
 }
 
 [XmlRoot("GuildSkillLevelTable")]

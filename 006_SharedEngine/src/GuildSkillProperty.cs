@@ -32,23 +32,23 @@ public class GuildSkillTable : Object
 public class GuildSkillProperty
 {
 	[XmlAttribute("ID")]
-	public readonly int id;
+	public int id;
 
 	[XmlAttribute("Name")]
-	public readonly string name = "";
+	public string name = "";
 
 	[XmlAttribute("DescID")]
-	public readonly int descID;
+	public int descID;
 
 	[XmlAttribute("Image")]
-	public readonly string image = "";
+	public string image = "";
 
 	[XmlAttribute("NameImage")]
-	public readonly string nameImage = "";
+	public string nameImage = "";
 
 	[XmlAttribute("StartLevel")]
-	public readonly int startLevel;
+	public int startLevel;
 
 	[XmlAttribute("MaxLevel")]
-	public readonly int maxLevel;
+	public int maxLevel;
 }

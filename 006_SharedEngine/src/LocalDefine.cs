@@ -12,17 +12,17 @@ using UnityEngine;
 public class ElementRelationProperty
 {
     [XmlAttribute("ElementType")]
-    public readonly MR.Element element;
+    public MR.Element element;
     #region Additional Value
 
     [XmlAttribute("NoElement")]
-    public readonly int noElement;
+    public int noElement;
     [XmlAttribute("Water")]
-    public readonly int water;
+    public int water;
     [XmlAttribute("Fire")]
-    public readonly int fire;
+    public int fire;
     [XmlAttribute("Tree")]
-    public readonly int tree;
+    public int tree;
 
     #endregion
 

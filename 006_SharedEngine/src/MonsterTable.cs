@@ -45,16 +45,16 @@ public class MonsterTable
 /// </summary>
 public class MonsterProperty : BaseCharacterProperty
 {
-	[XmlAttribute("InfoScale")] public readonly float infoScale;
-	[XmlAttribute("Kind")] public readonly string kind;
-	[XmlAttribute("Sight")] public readonly int sight;
-	[XmlAttribute("AtkRange")] public readonly float atkRange;
-	[XmlAttribute("Weapon")] public readonly string weapon = "";
-	[XmlAttribute("HitEffect1")] public readonly string hitEffect1 = "";
-    [XmlAttribute("HitEffect2")] public readonly string hitEffect2 = "";
-    [XmlAttribute("TargetEffect")] public readonly string targetEffect = "";
-	[XmlAttribute("TriggerEffect")] public readonly string triggerEffect = "";
-    [XmlAttribute("HitSound")] public readonly string hitSound = "";
+	[XmlAttribute("InfoScale")] public float infoScale;
+	[XmlAttribute("Kind")] public string kind;
+	[XmlAttribute("Sight")] public int sight;
+	[XmlAttribute("AtkRange")] public float atkRange;
+	[XmlAttribute("Weapon")] public string weapon = "";
+	[XmlAttribute("HitEffect1")] public string hitEffect1 = "";
+    [XmlAttribute("HitEffect2")] public string hitEffect2 = "";
+    [XmlAttribute("TargetEffect")] public string targetEffect = "";
+	[XmlAttribute("TriggerEffect")] public string triggerEffect = "";
+    [XmlAttribute("HitSound")] public string hitSound = "";
 
     [XmlAttribute("HP")]
 	public int hp
@@ -106,7 +106,7 @@ public class MonsterProperty : BaseCharacterProperty
 		{
 			return skillList[0];
 		}
-		private set
+		set
 		{
 			skillList[0] = value;
 		}
@@ -118,7 +118,7 @@ public class MonsterProperty : BaseCharacterProperty
 		{
 			return skillList[1];
 		}
-		private set
+		set
 		{
 			skillList[1] = value;
 		}
@@ -130,7 +130,7 @@ public class MonsterProperty : BaseCharacterProperty
 		{
 			return skillList[2];
 		}
-		private set
+		set
 		{
 			skillList[2] = value;
 		}
@@ -142,7 +142,7 @@ public class MonsterProperty : BaseCharacterProperty
 		{
 			return skillList[3];
 		}
-		private set
+		set
 		{
 			skillList[3] = value;
 		}

@@ -8,19 +8,19 @@ using SharedEngine.Game;
 public class PartTimeProperty
 {
     [XmlAttribute("ID")]
-    public readonly Int32 id;
+    public Int32 id;
 
     [XmlAttribute("TabNameID")]
-    public readonly Int32 tabNameID;
+    public Int32 tabNameID;
 
     [XmlAttribute("TabNameImage")]
-    public readonly string tebNameImage;
+    public string tebNameImage;
 
     [XmlAttribute("MapIcon")]
-    public readonly string mapIcon;
+    public string mapIcon;
 
     [XmlAttribute("MapNameID")]
-    public readonly Int32 mapNameID;
+    public Int32 mapNameID;
 }
 
 [XmlRoot("PartTimeTable")]

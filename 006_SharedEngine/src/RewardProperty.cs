@@ -10,11 +10,11 @@ using Shared.Data;
 /// </summary>
 public class RewardProperty
 {
-    [XmlAttribute("ID")] public readonly int id;
-    [XmlAttribute("RewardType")] public readonly int rewardType;
-    [XmlAttribute("ItemType")] public readonly MR.ItemType itemType;        // 아이템 타입
-    [XmlAttribute("ItemID")] public readonly int itemID;            // 아이템 코드
-    [XmlAttribute("ItemCount")] public readonly int itemCount;         // 아이템 갯수
-    [XmlAttribute("ItemRate")] public readonly int itemRate;          // 해당 슬롯에 걸릴 확률
-    [XmlAttribute("BoxType")] public readonly string boxType = "";         // 상자 종류 [ D, C, B, A, S ]
+    [XmlAttribute("ID")] public int id;
+    [XmlAttribute("RewardType")] public int rewardType;
+    [XmlAttribute("ItemType")] public MR.ItemType itemType;        // 아이템 타입
+    [XmlAttribute("ItemID")] public int itemID;            // 아이템 코드
+    [XmlAttribute("ItemCount")] public int itemCount;         // 아이템 갯수
+    [XmlAttribute("ItemRate")] public int itemRate;          // 해당 슬롯에 걸릴 확률
+    [XmlAttribute("BoxType")] public string boxType = "";         // 상자 종류 [ D, C, B, A, S ]
 }

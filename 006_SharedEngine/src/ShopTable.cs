@@ -14,13 +14,13 @@ public class ShopProperty
     private ImageCompositor nameImage;
 
     [XmlAttribute("ID")]
-    public readonly int id;
+    public int id;
 
     [XmlAttribute("Icon")]
-    public readonly string iconName;
+    public string iconName;
 
     [XmlAttribute("NameImage")]
-    public readonly string nameImageName;
+    public string nameImageName;
 
     public ImageCompositor Icon
     {

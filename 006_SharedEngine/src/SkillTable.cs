@@ -13,18 +13,18 @@ public class SkillProperty
     /// </summary>
     private const int MaxParameterCnt = 4;
 
-    [XmlAttribute("ID")]              public readonly int id;
-    [XmlAttribute("Name")]            public readonly string name;
-    [XmlAttribute("NameID")]          public readonly int nameID;
-    [XmlAttribute("DescID")]          public readonly int descID;
-    [XmlAttribute("Icon")]            public readonly string icon;
-    [XmlAttribute("CoolTime")]        public readonly float coolTime;
-    [XmlAttribute("Range")]           public readonly float range;
-    [XmlAttribute("SkillType")]       public readonly SkillType skillType;
-    [XmlAttribute("StartTime")]       public readonly float startTime;
-    [XmlAttribute("Trigger")]         public readonly string trigger;
-    [XmlAttribute("TargetTrigger")]   public readonly string targetTrigger;
-    [XmlAttribute("ScriptName")]      public readonly string scriptName;
+    [XmlAttribute("ID")]              public int id;
+    [XmlAttribute("Name")]            public string name;
+    [XmlAttribute("NameID")]          public int nameID;
+    [XmlAttribute("DescID")]          public int descID;
+    [XmlAttribute("Icon")]            public string icon;
+    [XmlAttribute("CoolTime")]        public float coolTime;
+    [XmlAttribute("Range")]           public float range;
+    [XmlAttribute("SkillType")]       public SkillType skillType;
+    [XmlAttribute("StartTime")]       public float startTime;
+    [XmlAttribute("Trigger")]         public string trigger;
+    [XmlAttribute("TargetTrigger")]   public string targetTrigger;
+    [XmlAttribute("ScriptName")]      public string scriptName;
 
     /// <summary>
     /// These properties write through to the parameters array, giving the XML attributes and array
@@ -34,28 +34,28 @@ public class SkillProperty
     public int Parameter1
     {
         get { return parameters[0]; }
-        internal set { parameters[0] = value; }
+        set { parameters[0] = value; }
     }
     
     [XmlAttribute("Parameter2")]
     public int Parameter2
     {
         get { return parameters[1]; }
-        internal set { parameters[1] = value; }
+        set { parameters[1] = value; }
     }
     
     [XmlAttribute("Parameter3")]
     public int Parameter3
     {
         get { return parameters[2]; }
-        internal set { parameters[2] = value; }
+        set { parameters[2] = value; }
     }
     
     [XmlAttribute("Parameter4")]
     public int Parameter4
     {
         get { return parameters[3]; }
-        internal set { parameters[3] = value; }
+        set { parameters[3] = value; }
     }
 
     /// <summary>
@@ -64,13 +64,13 @@ public class SkillProperty
     /// </summary>
     public readonly int[] parameters = new int[MaxParameterCnt];
     
-    [XmlAttribute("Animation")]       public readonly string animation = "";
-    [XmlAttribute("CastingFX")]       public readonly string castingFX = "";
-    [XmlAttribute("CastingFX2")]      public readonly string castingFX2 = "";
-    [XmlAttribute("ApplyFX")]         public readonly string applyFX = "";
-    [XmlAttribute("CastingSFX")]      public readonly string castingSFX = "";
-    [XmlAttribute("ApplySFX")]        public readonly string applySFX = "";
-    [XmlAttribute("VoiceSFX")]        public readonly string voiceSFX = "";
+    [XmlAttribute("Animation")]       public string animation = "";
+    [XmlAttribute("CastingFX")]       public string castingFX = "";
+    [XmlAttribute("CastingFX2")]      public string castingFX2 = "";
+    [XmlAttribute("ApplyFX")]         public string applyFX = "";
+    [XmlAttribute("CastingSFX")]      public string castingSFX = "";
+    [XmlAttribute("ApplySFX")]        public string applySFX = "";
+    [XmlAttribute("VoiceSFX")]        public string voiceSFX = "";
 }
 
 // 스킬 테이블 - 스킬 속성들. xml에서 불러 옴.

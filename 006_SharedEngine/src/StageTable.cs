@@ -12,28 +12,28 @@ using MR;
 /// </summary>
 public class StageProperty
 {
-	[XmlAttribute("ID")]              public readonly int       id             = 0;
-	[XmlAttribute("Unlock")]          public readonly int       unlock         = 0;
-	[XmlAttribute("ChapterID")]       public readonly int       chapterID      = 0;
-	[XmlAttribute("Stage")]           public readonly int       stageID        = 0;
-	[XmlAttribute("Difficulty")]      public readonly Difficulty difficulty;
-	[XmlAttribute("ChapterNameID")]   public readonly int       chapterNameID  = 0;
-	[XmlAttribute("ChapterNameImage")]public readonly string    chapterNameImage;
-	[XmlAttribute("GroupID")]         public readonly int       groupID	     = 0;
-	[XmlAttribute("StageNameID")]     public readonly int       stageNameID    = 0;
-	[XmlAttribute("Element")]         public readonly Element   element;
-	[XmlAttribute("Icon")]            public readonly string    icon;
-	[XmlAttribute("BGM")]             public readonly string    bgm            = "";
-	[XmlAttribute("Scene")]           public readonly string    scene          = "";
-	[XmlAttribute("Spawn")]           public readonly string    spawn          = "";
-	[XmlAttribute("Exp")]             public readonly int       exp            = 0;
-	[XmlAttribute("MinGold")]	      public readonly int       minGold		 = 0;
-	[XmlAttribute("MaxGold")]		  public readonly int       maxGold        = 0;
-	[XmlAttribute("RewardType")]      public readonly int       rewardType     = 0;
-	[XmlAttribute("RewardCount")]     public readonly int       rewardCount    = 0;
-	[XmlAttribute("ItemType")]        public readonly ItemType  rewardItemType;
-	[XmlAttribute("ItemID")]          public readonly int       rewardItemID   = 0;
-	[XmlAttribute("ItemCount")]       public readonly int       rewardItemCount= 0;
+	[XmlAttribute("ID")]              public int       id             = 0;
+	[XmlAttribute("Unlock")]          public int       unlock         = 0;
+	[XmlAttribute("ChapterID")]       public int       chapterID      = 0;
+	[XmlAttribute("Stage")]           public int       stageID        = 0;
+	[XmlAttribute("Difficulty")]      public Difficulty difficulty;
+	[XmlAttribute("ChapterNameID")]   public int       chapterNameID  = 0;
+	[XmlAttribute("ChapterNameImage")]public string    chapterNameImage;
+	[XmlAttribute("GroupID")]         public int       groupID	     = 0;
+	[XmlAttribute("StageNameID")]     public int       stageNameID    = 0;
+	[XmlAttribute("Element")]         public Element   element;
+	[XmlAttribute("Icon")]            public string    icon;
+	[XmlAttribute("BGM")]             public string    bgm            = "";
+	[XmlAttribute("Scene")]           public string    scene          = "";
+	[XmlAttribute("Spawn")]           public string    spawn          = "";
+	[XmlAttribute("Exp")]             public int       exp            = 0;
+	[XmlAttribute("MinGold")]	      public int       minGold		 = 0;
+	[XmlAttribute("MaxGold")]		  public int       maxGold        = 0;
+	[XmlAttribute("RewardType")]      public int       rewardType     = 0;
+	[XmlAttribute("RewardCount")]     public int       rewardCount    = 0;
+	[XmlAttribute("ItemType")]        public ItemType  rewardItemType;
+	[XmlAttribute("ItemID")]          public int       rewardItemID   = 0;
+	[XmlAttribute("ItemCount")]       public int       rewardItemCount= 0;
 }
 
 public class StageTable

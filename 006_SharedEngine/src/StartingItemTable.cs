@@ -22,10 +22,10 @@ public class StartingItemProperty
     private CryptoInt m_price = new CryptoInt(0);
     private DataSource<StartingItemProperty> m_self = new DataSource<StartingItemProperty>(null);
 
-    [XmlAttribute("Name")] public readonly StartingItem name;
-    [XmlAttribute("NameID")]         public readonly int nameID;
-    [XmlAttribute("IconName")]       public readonly string icon = "";
-    [XmlAttribute("BuffName")]       public readonly string buffName = "";
+    [XmlAttribute("Name")] public StartingItem name;
+    [XmlAttribute("NameID")]         public int nameID;
+    [XmlAttribute("IconName")]       public string icon = "";
+    [XmlAttribute("BuffName")]       public string buffName = "";
 
 
     [XmlAttribute("Price")]

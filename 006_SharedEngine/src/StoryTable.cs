@@ -40,8 +40,8 @@ public class StoryTable
 
 public class StoryProperty
 {
-    [XmlAttribute("ID")] public readonly int id;
-    [XmlAttribute("StoryImage")] public readonly string storyImage;
-    [XmlAttribute("TextID")] public readonly int textID;
-    [XmlAttribute("Time")] public readonly int time;
+    [XmlAttribute("ID")] public int id;
+    [XmlAttribute("StoryImage")] public string storyImage;
+    [XmlAttribute("TextID")] public int textID;
+    [XmlAttribute("Time")] public int time;
 }

@@ -6,7 +6,7 @@ using Shared.UnityDebug;
 public class TimeEventStage
 {
     [XmlAttribute("ID")]
-    public readonly int id = 0;
+    public int id = 0;
 }
 
 [System.Serializable]
@@ -17,10 +17,10 @@ public class TimeEventPresetProperty
     /// readonly fields.
     /// </summary>
     [XmlAttribute("ID")]
-    public readonly int id = 0;
+    public int id = 0;
 
     [XmlAttribute("Type")]
-    public readonly TimeEventPresetType eventType;
+    public TimeEventPresetType eventType;
 
     [XmlElement("Stage")]
     public TimeEventStage[] Stages
@@ -31,10 +31,10 @@ public class TimeEventPresetProperty
     }
 
     [XmlAttribute("TitleNameID")]
-    public readonly int titleNameID = 0;
+    public int titleNameID = 0;
 
     [XmlAttribute("LobbyEffect")]
-    public readonly string lobbyEffectName = null;
+    public string lobbyEffectName = null;
 
     private List<TimeEventStage> m_stages = new List<TimeEventStage>();
 }

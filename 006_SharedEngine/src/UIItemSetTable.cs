@@ -10,24 +10,24 @@ using System.Xml.Serialization;
 /// One item-set row from the XML; character and cardmon slots set to 0 are empty.
 /// </summary>
 public class ItemSetProperty {
-	[XmlAttribute("ID")]   public readonly int id;
-	[XmlAttribute("NameID")]  public readonly int nameID;
-	[XmlAttribute("DescID")]  public readonly int descID;
+	[XmlAttribute("ID")]   public int id;
+	[XmlAttribute("NameID")]  public int nameID;
+	[XmlAttribute("DescID")]  public int descID;
 
-	[XmlAttribute("Character01")]  public readonly int character01;
-	[XmlAttribute("Character02")]  public readonly int character02;
-	[XmlAttribute("Character03")]  public readonly int character03;
+	[XmlAttribute("Character01")]  public int character01;
+	[XmlAttribute("Character02")]  public int character02;
+	[XmlAttribute("Character03")]  public int character03;
 
-	[XmlAttribute("Cardmon01")]  public readonly int cardmon01;
-	[XmlAttribute("Cardmon02")]  public readonly int cardmon02;
-	[XmlAttribute("Cardmon03")]  public readonly int cardmon03;
-	[XmlAttribute("Cardmon04")]  public readonly int cardmon04;
-	[XmlAttribute("Cardmon05")]  public readonly int cardmon05;
-	[XmlAttribute("Cardmon06")]  public readonly int cardmon06;
+	[XmlAttribute("Cardmon01")]  public int cardmon01;
+	[XmlAttribute("Cardmon02")]  public int cardmon02;
+	[XmlAttribute("Cardmon03")]  public int cardmon03;
+	[XmlAttribute("Cardmon04")]  public int cardmon04;
+	[XmlAttribute("Cardmon05")]  public int cardmon05;
+	[XmlAttribute("Cardmon06")]  public int cardmon06;
 
-	[XmlAttribute("Buff")]  public readonly string buff;
-	[XmlAttribute("Parameter1")]  public readonly int parameter1;
-	[XmlAttribute("Parameter2")]  public readonly int parameter2;
+	[XmlAttribute("Buff")]  public string buff;
+	[XmlAttribute("Parameter1")]  public int parameter1;
+	[XmlAttribute("Parameter2")]  public int parameter2;
 
 	private DataBinder m_dataBinder;
 

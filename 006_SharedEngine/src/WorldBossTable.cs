@@ -6,34 +6,34 @@ using MR;
 
 public class WorldBossProperty {
 	[XmlAttribute("ID")]
-	public readonly int id;
+	public int id;
 
 	[XmlAttribute("MonsterID")]
-	public readonly int monsterID;
+	public int monsterID;
 
 	[XmlAttribute("Image")]
-	public readonly string imageName;
+	public string imageName;
 
 	[XmlAttribute("BGM")]
-	public readonly string bgmName;
+	public string bgmName;
 
 	[XmlAttribute("Scene")]
-	public readonly string sceneName;
+	public string sceneName;
 
 	[XmlAttribute("Element")]
-	public readonly Element element;
+	public Element element;
 
 	[XmlAttribute("ScaleX")]
-	public readonly float scaleX;
+	public float scaleX;
 
 	[XmlAttribute("ScaleY")]
-	public readonly float scaleY;
+	public float scaleY;
 
 	[XmlAttribute("ScaleZ")]
-	public readonly float scaleZ;
+	public float scaleZ;
 
 	[XmlAttribute("TextImageName")]
-	public readonly string textImageName;
+	public string textImageName;
 }
 
 [XmlRoot("WorldBossTable")]

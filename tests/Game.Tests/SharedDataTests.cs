@@ -37,4 +37,19 @@ public class SharedDataTests
         int unused = gold.Data;
         Assert.Equal(1, alarms);
     }
+
+    [Fact]
+    public void GameTablesLoadTheirRowsFromXml()
+    {
+        TableSerializer.Derialize<SkillTable>(Encoding.UTF8.GetBytes(
+            "<SkillTable><Skills><Skill ID=\"11\" Name=\"ArrowRain\" CoolTime=\"2.5\" Parameter1=\"7\" /></Skills></SkillTable>"));
+        TableSerializer.Derialize<SharedEngine.Tables.BuffTable>(Encoding.UTF8.GetBytes(
+            "<BuffTable><Buffs><Buff ID=\"3\" Name=\"AttackUp\" /></Buffs></BuffTable>"));
+
+        SkillProperty skill = SkillTable.GetProperty(11);
+        Assert.Equal("ArrowRain", skill.name);
+        Assert.Equal(2.5f, skill.coolTime);
+        Assert.Equal(7, skill.parameters[0]);
+        Assert.Equal(3, SharedEngine.Tables.BuffTable.GetProperty("AttackUp").id);
+    }
 }

@@ -20,62 +20,62 @@ namespace SharedEngine.Tables
         public string name = "";
 
         [XmlAttribute( "MoveControllerType" )]
-        public readonly MoveControllerType moveControllerType;
+        public MoveControllerType moveControllerType;
 
         /// <summary>
         /// 충돌체 타입
         /// </summary>
         [XmlAttribute( "IsTrigger" )]
-        public readonly bool isTrigger;
+        public bool isTrigger;
 
         /**
         @var        boneBase
         @brief      Actor를 잡았을 때 기본으로 잡히는 뼈대의 이름을 설정합니다.
         */
         [XmlAttribute( "BoneBase" )]
-        public readonly string boneBase = "";
+        public string boneBase = "";
 
         /**
         @var        colliderBone
         @brief      머리위에 Text가 출력될 때 기준이 되는 뼈대의 이름을 설정합니다.
         */
         [XmlAttribute( "ColliderBone" )]
-        public readonly string colliderBone = "";
+        public string colliderBone = "";
 
         /**
         @var        actionSet
         @brief      Actor가 수행할 Action의 집합을 지정합니다.
         */
         [XmlAttribute( "ActionSet" )]
-        public readonly string actionSet = "";
+        public string actionSet = "";
 
         /**
         @var        partsSlotSet
         @brief      Actor에 지정할 Parts Slot의 집합을 지정합니다.
         */
         [XmlAttribute( "PartsSlotSet" )]
-        public readonly string partsSlotSet = "";
+        public string partsSlotSet = "";
 
         /**
         @var        rotationTime
         @brief      회전에 걸리는 시간을 지정합니다.
         */
         [XmlAttribute( "RotationTime" )]
-        public readonly float rotationTime;
+        public float rotationTime;
 
         /**
         @var        radius
         @brief      Radius에 사용됩니다.
         */
         [XmlAttribute( "Radius" )]
-        public readonly float radius;
+        public float radius;
 
         /**
         @var        height
         @brief      토글에 사용됩니다.
         */
         [XmlAttribute( "Height" )]
-        public readonly float height;
+        public float height;
 
 
         /// <summary>

@@ -8,8 +8,8 @@ namespace SharedEngine.Tables
 [System.Serializable]
 public class AnimationBlendingProperty
 {
-    [XmlAttribute("Name")] public readonly string name;     //애니매이션 몸통
-    [XmlAttribute("BlendingTime")] public readonly float blendingTime;
-    [XmlAttribute("PrevBlendingWeight")] public readonly float prevBlendingWeight;
+    [XmlAttribute("Name")] public string name;     //애니매이션 몸통
+    [XmlAttribute("BlendingTime")] public float blendingTime;
+    [XmlAttribute("PrevBlendingWeight")] public float prevBlendingWeight;
 }
 }

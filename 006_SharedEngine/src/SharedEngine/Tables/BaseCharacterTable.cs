@@ -12,23 +12,23 @@ namespace SharedEngine.Tables
 	public class BaseCharacterProperty
 	{
 		[XmlIgnore]
-		public readonly string role = "";
+		public string role = "";
 		[XmlAttribute("ID")]
-		public readonly int id;
+		public int id;
 		[XmlAttribute("Name")]
-		public readonly string name = "";
+		public string name = "";
 		[XmlAttribute("NameID")]
-		public readonly int nameID;
+		public int nameID;
 		[XmlAttribute("DescID")]
-		public readonly int descID;
+		public int descID;
 		[XmlAttribute("Icon")]
-		public readonly string icon = "";
+		public string icon = "";
 		[XmlAttribute("Actor")]
-		public readonly string actor = "";
+		public string actor = "";
 		[XmlAttribute("Speed")]
-		public readonly float speed;
+		public float speed;
 		[XmlAttribute("Scale")]
-		public readonly float scale;
+		public float scale;
 
 		public BaseCharacterProperty()
 		{

@@ -8,46 +8,46 @@ namespace SharedEngine.Tables
     public class BaseItemProperty
     { 
         [XmlAttribute("ID")]
-        public readonly int  id;
+        public int  id;
 
         [XmlAttribute("Name")]
-        public readonly string name;
+        public string name;
 
         [XmlAttribute("NameID")]
-        public readonly int  nameID;
+        public int  nameID;
 
         [XmlAttribute("DescID")]
-        public readonly int  descID;
+        public int  descID;
 
         [XmlAttribute("StackCount")]
-        public readonly int stackCount;
+        public int stackCount;
 
         /// <summary>
         /// Defaults to an empty string rather than null.
         /// </summary>
         [XmlAttribute("Icon")]
-        public readonly string icon = "";
+        public string icon = "";
 
         /// <summary>
         /// The XML attribute is "Gold", not a buy-price name.
         /// </summary>
         [XmlAttribute("Gold")]
-        public readonly int    buyPrice;
+        public int    buyPrice;
 
         [XmlAttribute("Cubic")]
-        public readonly int cubic;
+        public int cubic;
 
         /// <summary>
         /// "SellGold" holds the sell price.
         /// </summary>
         [XmlAttribute("SellGold")]
-        public readonly int    sellPrice;
+        public int    sellPrice;
 
         [XmlAttribute("ItemType")]
-        public readonly ItemType itemType;
+        public ItemType itemType;
 
         [XmlAttribute("ItemScript")]
-        public readonly string itemScript = "";
+        public string itemScript = "";
     }
      
     public class ItemPartsProperty : BaseItemProperty
@@ -172,7 +172,7 @@ namespace SharedEngine.Tables
         public string[] PartsArray { get { return partsList.ToArray(); } }
 
         [XmlAttribute("DefaultEffect")]
-        public readonly string defaultEffect = "";
+        public string defaultEffect = "";
 
     }
 

@@ -21,10 +21,10 @@ namespace SharedEngine.Tables
         private DataSource<BuffProperty> m_self = new DataSource<BuffProperty>(null);
 
         [XmlAttribute("ID")]
-        public readonly int id;
+        public int id;
 
         [XmlAttribute("Name")]
-        public readonly string name = "";
+        public string name = "";
 
         [XmlAttribute("NameID")]
         public int NameID
@@ -37,7 +37,7 @@ namespace SharedEngine.Tables
         }
 
         [XmlAttribute("Icon")]
-        public readonly string icon = "";
+        public string icon = "";
 
         [XmlAttribute("DescID")]
         public int DescID
@@ -50,19 +50,19 @@ namespace SharedEngine.Tables
         }
 
           [XmlAttribute("Effect")]
-        public readonly string effect = "";
+        public string effect = "";
 
         [XmlAttribute("ScriptName")]
-        public readonly string scriptName = "";
+        public string scriptName = "";
         
         [XmlAttribute("Parameter1")]
-        public readonly int parameter1;
+        public int parameter1;
 
         [XmlAttribute("Parameter2")]
-        public readonly int parameter2;
+        public int parameter2;
 
         [XmlAttribute("Parameter3")]
-        public readonly int parameter3;
+        public int parameter3;
         
         /// <summary>
         /// Uses the fixed keys param1 to param3, so each buff that calls this overwrites the values

@@ -10,11 +10,11 @@ namespace SharedEngine.Tables
     public class PartsSlotProperty
     {
         [XmlAttribute("Name")]
-        public readonly string name = "";
+        public string name = "";
         [XmlAttribute("SlotType")]
-        public readonly SlotType slotType = SlotType.Invalid;
+        public SlotType slotType = SlotType.Invalid;
         [XmlAttribute("Bone")]
-        public readonly string bone = "";
+        public string bone = "";
     }
 
     /// <summary>

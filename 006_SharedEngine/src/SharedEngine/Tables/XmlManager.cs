@@ -83,17 +83,17 @@ namespace SharedEngine.Tables
 	public class PartsProperty
 	{
 		[XmlAttribute("SlotType")]
-		public readonly SlotType slotType;
+		public SlotType slotType;
 		[XmlAttribute("Name")]
-		public readonly string name = "";
+		public string name = "";
 		[XmlAttribute("Mesh")]
-		public readonly string mesh = "";
+		public string mesh = "";
 		[XmlAttribute("Material")]
-		public readonly string material = "";
+		public string material = "";
 		[XmlAttribute("SubSlotType")]
-		public readonly SlotType subSlotType = SlotType.Invalid;
+		public SlotType subSlotType = SlotType.Invalid;
 		[XmlAttribute("DefaultEffect")]
-		public readonly string defaultEffect = "";
+		public string defaultEffect = "";
 	}
 
 	[XmlRoot("PartsTable")]
