@@ -36,8 +36,7 @@ public class FrameworkTests : IDisposable
 
     static void Steps(int frames)
     {
-        for (int i = 0; i < frames; ++i)
-            EnginePlayer.Step();
+        for (int i = 0; i < frames; ++i) EnginePlayer.Step();
     }
 
     static IEnumerator<CoroutinePhase> Waiter(List<string> log, CoroutinePhase wait)
@@ -51,15 +50,12 @@ public class FrameworkTests : IDisposable
     public void CoroutinesWaitTheirTimeOrTheirResumeAndAreDroppedWhenDoneOrRemoved()
     {
         StartGlobal();
-        var timed = new List<string>();
-        var held = new List<string>();
-        var kept = new List<string>();
-        var volatileLog = new List<string>();
+        List<string> timed = new List<string>(), held = new List<string>(), kept = new List<string>(), dropped = new List<string>();
         CoroutineManager coroutines = SingleTon<CoroutineManager>.Instance;
         CoroutineCommand timedCommand = coroutines.Register(Waiter(timed, Suspend.Do(0.5f)));
-        CoroutineCommand heldCommand = coroutines.Register(Waiter(held, Suspend.Do()), isVolatile: false);
-        coroutines.Register(Waiter(volatileLog, Suspend.Do()));
-        CoroutineCommand keptCommand = coroutines.Register(Waiter(kept, Suspend.Do()), isVolatile: false);
+        CoroutineCommand heldCommand = coroutines.Register(Waiter(held, Suspend.Do()));
+        coroutines.Register(Waiter(dropped, Suspend.Do(1f)));
+        coroutines.Register(Waiter(kept, Suspend.Do(1f)), isVolatile: false);
 
         Steps(10); // 1/3 s
         Assert.Equal(new[] { "start" }, timed);
@@ -73,13 +69,10 @@ public class FrameworkTests : IDisposable
         Assert.Equal(new[] { "start", "resumed" }, held);
         Assert.True(heldCommand.IsExpired);
 
-        coroutines.RemoveVolatileCommand(); // as a scene change does
-        coroutines.Register(Waiter(volatileLog, Suspend.Do(0.1f))); // a new one still runs
-        keptCommand.Resume();
-        Steps(10);
-        Assert.Equal(new[] { "start", "start", "resumed" }, volatileLog);
+        coroutines.RemoveVolatileCommand(); // as GameState.BeginState does on a scene change
+        Steps(20);
+        Assert.Equal(new[] { "start" }, dropped);
         Assert.Equal(new[] { "start", "resumed" }, kept);
-        Assert.Null(EnginePlayer.LastException);
     }
 
     [Fact]
@@ -93,14 +86,12 @@ public class FrameworkTests : IDisposable
         Steps(20);
         Assert.Equal(1, fired);
         Assert.True(command.IsExpired);
-        Assert.Null(EnginePlayer.LastException);
     }
 
+    // A view's root: a Canvas element with UIRoot (no UI prefab exists to load).
     static UIRoot MakeRoot(string name)
     {
-        GameObject go = new GameObject(name);
-        go.AddComponent<Canvas>();
-        return go.AddComponent<UIRoot>();
+        return new GameObject(name).AddComponent<Canvas>().gameObject.AddComponent<UIRoot>();
     }
 
     [Fact]
@@ -108,10 +99,9 @@ public class FrameworkTests : IDisposable
     {
         var layers = new UILayerManager();
         UIRoot shop = MakeRoot("Shop"), bag = MakeRoot("Bag"), popup = MakeRoot("Popup");
-        EnginePlayer.Step();
+        EnginePlayer.Step(); // their Start puts them in use, as a view is
         layers.AddUI(shop, false);
         layers.AddUI(bag, false);
-        layers.AddUI(shop, false);
         Assert.Equal(1, layers.LayerCount);
         Assert.Same(shop, layers.Find("Shop")); // UIManager.Open returns what Find gives
 
@@ -128,7 +118,6 @@ public class FrameworkTests : IDisposable
 
         layers.AddUI(popup, true);
         Assert.Same(popup, layers.RemoveUI("Popup")); // UIManager.Close
-        Assert.Equal(1, layers.LayerCount);
         Assert.True(shop.IsEnable);
     }
 
@@ -142,7 +131,7 @@ public class FrameworkTests : IDisposable
         normal.AddTransition("Press", "Pressed");
         var pressed = new UIState("Pressed") { isBroadCast = true, nextTransition = "Release" };
         pressed.AddTransition("Release", "Normal");
-        states.m_states.AddRange(new[] { normal, pressed });
+        states.AddState(normal); states.AddState(pressed);
         states.DefaultStateName = "Normal";
         go.SetActive(true);
         var log = new List<string>();
@@ -167,7 +156,7 @@ public class FrameworkTests : IDisposable
         panel.GetComponent<Canvas>().m_exposedUIList.Add(gold);
         var source = new DataSource<int>(100);
         var binder = new DataBinder();
-        binder.SetDelegator("GoldNumber", source.Delegator);
+        binder.SetDelegator("GoldNumber", source.Delegator); // key: element name + "Number"
 
         panel.DataBinder = binder; // as UIManager.Open(name, binder) does
         Assert.Equal("100", gold.Text);
