@@ -1,5 +1,6 @@
 // The start: runs the game's first scene as the engine's player would, against the server
-// stand-ins on 127.0.0.1, until the game quits or the frame count given runs out.
+// stand-ins on 127.0.0.1. It reads the player's commands from standard input (see ConsoleScreen),
+// running frames between them; when the input ends it runs the frame count given and stops.
 //   dotnet run --project examples/TitleScene [frames]
 using System;
 using GameServerStandIn;
@@ -10,12 +11,26 @@ static class Program
     static int Main(string[] args)
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
+        Action<int> step = count =>
+        {
+            for (int frame = 0; frame < count && !EnginePlayer.QuitRequested; ++frame)
+                EnginePlayer.Step();
+        };
         using (StandInServer game = new StandInServer(0))
         using (StandInServer chat = new StandInServer(0))
         {
+            EnginePlayer.ResourcesPath = "/work/main/006_SharedEngine/Resources"; // TEMP
             FirstScene.Load(game.Port, chat.Port);
-            for (int frame = 0; frame < frames && !EnginePlayer.QuitRequested; ++frame)
-                EnginePlayer.Step();
+            if (UnityEngine.Object.FindObjectOfType<SharedEngine.Input.Mouse>() == null) new GameObject("Input").AddComponent<SharedEngine.Input.Mouse>(); // TEMP
+            step(ConsoleScreen.FramesPerCommand * 3);
+            string line = null;
+            while (!EnginePlayer.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                if (!ConsoleScreen.Run(line, step))
+                    break;
+            }
+            if (line == null)
+                step(frames);
         }
         Console.WriteLine("stopped after {0} frames{1}", Time.frameCount, EnginePlayer.QuitRequested ? " (the game quit)" : "");
         return 0;

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's device and native-code bridges: no phone, Java runtime or on-screen keyboard is present, so calls do nothing and return defaults.
+// Stand-in for the game engine's device and native-code bridges: no phone or Java runtime is present, so calls do nothing and return defaults; the host types into the on-screen keyboard.
 using System;
 
 namespace UnityEngine
@@ -53,10 +53,12 @@ namespace UnityEngine
         NumberPad,
     }
 
-    /// <summary>An on-screen keyboard that nobody types on: it keeps its text and is never done.</summary>
+    /// <summary>The on-screen keyboard: it keeps its text until the host types into the open one (EnginePlayer.Type), which makes it done.</summary>
     public sealed class TouchScreenKeyboard
     {
+        internal static TouchScreenKeyboard s_open;
         string m_text;
+        bool m_done;
 
         TouchScreenKeyboard(string text)
         {
@@ -65,7 +67,7 @@ namespace UnityEngine
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure)
         {
-            return new TouchScreenKeyboard(text);
+            return s_open = new TouchScreenKeyboard(text);
         }
 
         public string text
@@ -76,7 +78,16 @@ namespace UnityEngine
 
         public bool done
         {
-            get { return false; }
+            get { return m_done; }
+        }
+
+        internal static bool Type(string text)
+        {
+            if (s_open == null || s_open.m_done)
+                return false;
+            s_open.m_text = text ?? "";
+            s_open.m_done = true;
+            return true;
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the game engine's player: the one host-facing class that steps frames, tells whether the game asked to quit, and says where assets and data live.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -62,6 +63,45 @@ namespace UnityEngine
             Scene.Reset();
             QuitRequested = false;
             LastException = null;
+        }
+
+        /// <summary>The touch screen: a finger goes down at a screen point (pixels, origin bottom left) on the next frame.</summary>
+        public static void PressMouse(float x, float y)
+        {
+            Input.Press(new Vector3(x, y, 0f), true);
+        }
+
+        /// <summary>The finger lifts on the next frame.</summary>
+        public static void ReleaseMouse()
+        {
+            Input.Press(Vector3.zero, false);
+        }
+
+        /// <summary>Types the text into the open on-screen keyboard and closes it (done); false when none is open.</summary>
+        public static bool Type(string text)
+        {
+            return TouchScreenKeyboard.Type(text);
+        }
+
+        static readonly Dictionary<string, Action> s_sceneBuilders = new Dictionary<string, Action>();
+
+        /// <summary>
+        /// What a scene holds: Application.LoadLevel(name) runs <paramref name="build"/> after the
+        /// old scene's objects are gone, to create the objects of the scene with their inspector
+        /// values (the engine reads them from the scene file, which this tree does not hold).
+        /// </summary>
+        public static void RegisterScene(string name, Action build)
+        {
+            s_sceneBuilders[name] = build;
+        }
+
+        internal static void BuildScene(string name)
+        {
+            Action build;
+            if (s_sceneBuilders.TryGetValue(name, out build))
+                build();
+            else
+                Debug.Log("Scene " + name + " has no builder: it loads empty.");
         }
 
         internal static void ReportException(Exception e)

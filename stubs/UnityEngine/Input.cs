@@ -1,4 +1,4 @@
-// Stand-in for the game engine's Input: no keyboard, mouse or joystick input ever arrives, so nothing is pressed.
+// Stand-in for the game engine's Input: no keyboard or joystick is pressed; the host presses and releases the one mouse button (EnginePlayer.PressMouse/ReleaseMouse), which stands in for the touch screen.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -29,19 +29,42 @@ namespace UnityEngine
 
     public static class Input
     {
+        static Vector3 s_mousePosition;
+        static bool s_held;
+        static bool s_down;
+        static bool s_up;
+        static bool? s_pending;
+
+        /// <summary>Applies the press or release the host asked for since the last frame.</summary>
+        internal static void BeginFrame()
+        {
+            s_down = s_pending == true && !s_held;
+            s_up = s_pending == false && s_held;
+            if (s_pending.HasValue)
+                s_held = s_pending.Value;
+            s_pending = null;
+        }
+
+        internal static void Press(Vector3 position, bool down)
+        {
+            if (down)
+                s_mousePosition = position;
+            s_pending = down;
+        }
+
         public static bool GetKey(KeyCode key) { return false; }
         public static bool GetKey(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKeyUp(string name) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButton(int button) { return button == 0 && s_held; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && s_up; }
 
         public static Vector3 mousePosition
         {
-            get { return Vector3.zero; }
+            get { return s_mousePosition; }
         }
     }
 }

@@ -12,8 +12,8 @@ namespace UnityEngine
     public static class Resources
     {
         /// <summary>
-        /// Loads "&lt;ResourcesPath&gt;/&lt;path&gt;.&lt;ext&gt;": a text file (.txt .xml .bytes .json …)
-        /// gives a TextAsset, an image (.png .jpg) a Texture2D, a sound (.wav .ogg .mp3) an
+        /// Loads "&lt;ResourcesPath&gt;/&lt;path&gt;.&lt;ext&gt;": a .json prefab (see Prefab) gives its
+        /// template GameObject, a text file (.txt .xml .bytes .json …) a TextAsset, an image (.png .jpg) a Texture2D, a sound (.wav .ogg .mp3) an
         /// AudioClip, a .json whose "$type" names a ScriptableObject type that object with the
         /// JSON's fields; with no such file the result is a blank placeholder prefab GameObject
         /// named after the last path segment (Instantiate makes live copies of it).
@@ -394,6 +394,16 @@ namespace UnityEngine
         static Object LoadFromFile(AssetSource source, string path, Type type, string name)
         {
             byte[] bytes;
+            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                bytes = source.Read(path, DataExtensions);
+                JsonObject json = bytes == null ? null : Prefab.Parse(bytes);
+                if (json != null && Prefab.IsPrefab(json))
+                {
+                    GameObject prefab = Prefab.Read(json, name, path);
+                    return typeof(Component).IsAssignableFrom(type) ? prefab.GetComponent(type) : prefab;
+                }
+            }
             bool wantsData = typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(ScriptableObject) && !type.IsAbstract;
             if (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type))
             {

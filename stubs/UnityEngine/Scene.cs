@@ -336,11 +336,13 @@ namespace UnityEngine
 
         /// <summary>
         /// Script fields of the copies that point into the copied hierarchy are pointed at the
-        /// copies; lists and arrays are copied so that copy and original do not share them.
+        /// copies; lists and arrays are copied so that copy and original do not share them, and
+        /// so are the serializable objects that serialized fields hold, as the engine copies them.
         /// </summary>
         static void RemapFields(List<GameObject> created, Dictionary<Object, Object> map)
         {
             Assembly engine = typeof(Object).Assembly;
+            Dictionary<object, object> copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             foreach (GameObject go in created)
             {
                 foreach (Component c in go.m_components)
@@ -348,59 +350,71 @@ namespace UnityEngine
                     for (Type t = c.GetType(); t != null && t.Assembly != engine; t = t.BaseType)
                     {
                         foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                            RemapField(c, f, map);
+                            RemapField(c, f, map, copies);
                     }
                 }
             }
         }
 
-        static void RemapField(Component c, FieldInfo f, Dictionary<Object, Object> map)
+        static void RemapField(object owner, FieldInfo f, Dictionary<Object, Object> map, Dictionary<object, object> copies)
         {
-            Type ft = f.FieldType;
-            object value = f.GetValue(c);
-            if (value == null)
+            object value = f.GetValue(owner);
+            if (value == null || value is string || value.GetType().IsValueType)
                 return;
+            bool serialized = f.IsPublic && !f.IsNotSerialized;
+            f.SetValue(owner, CopyValue(value, serialized, map, copies));
+        }
+
+        static object CopyValue(object value, bool serialized, Dictionary<Object, Object> map, Dictionary<object, object> copies)
+        {
+            if (value == null || value is string || value.GetType().IsValueType)
+                return value;
             Object asObject = value as Object;
             if (asObject != null)
             {
                 Object mapped;
-                if (map.TryGetValue(asObject, out mapped))
-                    f.SetValue(c, mapped);
-                return;
+                return map.TryGetValue(asObject, out mapped) ? mapped : asObject;
             }
+            object done;
+            if (copies.TryGetValue(value, out done))
+                return done;
+            Type ft = value.GetType();
             if (ft.IsArray && ft.GetArrayRank() == 1)
             {
                 Array copy = (Array)((Array)value).Clone();
+                copies[value] = copy;
                 for (int i = 0; i < copy.Length; ++i)
-                {
-                    Object element = copy.GetValue(i) as Object;
-                    Object mapped;
-                    if (element != null && map.TryGetValue(element, out mapped))
-                        copy.SetValue(mapped, i);
-                }
-                f.SetValue(c, copy);
-                return;
+                    copy.SetValue(CopyValue(copy.GetValue(i), serialized, map, copies), i);
+                return copy;
             }
-            if (!ft.IsGenericType)
-                return;
-            Type def = ft.GetGenericTypeDefinition();
-            if (def == typeof(List<>))
+            if (ft.IsGenericType)
             {
-                IList copy = (IList)Activator.CreateInstance(ft, value);
-                for (int i = 0; i < copy.Count; ++i)
+                Type def = ft.GetGenericTypeDefinition();
+                if (def == typeof(List<>))
                 {
-                    Object element = copy[i] as Object;
-                    Object mapped;
-                    if (element != null && map.TryGetValue(element, out mapped))
-                        copy[i] = mapped;
+                    IList copy = (IList)Activator.CreateInstance(ft, value);
+                    copies[value] = copy;
+                    for (int i = 0; i < copy.Count; ++i)
+                        copy[i] = CopyValue(copy[i], serialized, map, copies);
+                    return copy;
                 }
-                f.SetValue(c, copy);
+                if (def == typeof(Dictionary<,>) || def == typeof(HashSet<>) || def == typeof(Queue<>))
+                    return Activator.CreateInstance(ft, value);
+                return value;
             }
-            else if (def == typeof(Dictionary<,>) || def == typeof(HashSet<>) || def == typeof(Queue<>))
+            if (!serialized || !ft.IsSerializable || typeof(Delegate).IsAssignableFrom(ft))
+                return value;
+            object clone = s_memberwiseClone.Invoke(value, null);
+            copies[value] = clone;
+            for (Type t = ft; t != null && t != typeof(object); t = t.BaseType)
             {
-                f.SetValue(c, Activator.CreateInstance(ft, value));
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    RemapField(clone, f, map, copies);
             }
+            return clone;
         }
+
+        static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         // ---- Destroy ----------------------------------------------------------------------
 
@@ -520,6 +534,7 @@ namespace UnityEngine
             }
             ProcessPendingDestroys();
             Time.s_levelLoadTime = Time.s_time;
+            EnginePlayer.BuildScene(s_loadedLevelName);
             foreach (MonoBehaviour mb in CollectBehaviours())
             {
                 if (IsRunnable(mb))
@@ -582,6 +597,7 @@ namespace UnityEngine
             try
             {
                 Time.Advance();
+                Input.BeginFrame();
                 List<MonoBehaviour> behaviours = CollectBehaviours();
 
                 foreach (MonoBehaviour mb in behaviours)

@@ -58,9 +58,9 @@ namespace SharedEngine.UI
 			DataSource<int> messageData = new DataSource<int>(messageID);
 			DataSource<int> okButtonNameData = new DataSource<int>(okButtonNameID);
 
-			dataBinder.SetDelegator("Title", titleData.Delegator);
-			dataBinder.SetDelegator("Message", messageData.Delegator);
-			dataBinder.SetDelegator("OKButtonName", okButtonNameData.Delegator);
+			dataBinder.SetDelegator("TitleID", titleData.Delegator);
+			dataBinder.SetDelegator("MessageID", messageData.Delegator);
+			dataBinder.SetDelegator("OKButtonNameID", okButtonNameData.Delegator);
 
 			UIRoot uiRoot = CreateUI(name, GUINodeType.Scaled, dataBinder);
 			m_layerManager.AddUI(uiRoot, true);
@@ -152,10 +152,10 @@ namespace SharedEngine.UI
 			DataSource<int> yesButtonNameData = new DataSource<int>(yesButtonNameID);
 			DataSource<int> noButtonNameData = new DataSource<int>(noButtonNameID);
 
-			dataBinder.SetDelegator("Title", titleData.Delegator);
-			dataBinder.SetDelegator("Message", messageData.Delegator);
-			dataBinder.SetDelegator("YesButtonName", yesButtonNameData.Delegator);
-			dataBinder.SetDelegator("NoButtonName", noButtonNameData.Delegator);
+			dataBinder.SetDelegator("TitleID", titleData.Delegator);
+			dataBinder.SetDelegator("MessageID", messageData.Delegator);
+			dataBinder.SetDelegator("YesButtonNameID", yesButtonNameData.Delegator);
+			dataBinder.SetDelegator("NoButtonNameID", noButtonNameData.Delegator);
 
 			UIRoot uiRoot = CreateUI(name, GUINodeType.Scaled, dataBinder);
 			m_layerManager.AddUI(uiRoot, true);

@@ -1,0 +1,175 @@
+// The player's screen and touch on the console: `show` prints what is on screen, `tap` touches an
+// element's centre through the engine's input (the game's ScreenDevice and Touchable hit test take
+// it from there), `type` types into the open on-screen keyboard, `wait` runs frames.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Shared.Helper;
+using SharedEngine.Input;
+using SharedEngine.UI;
+using UnityEngine;
+
+public static class ConsoleScreen
+{
+    /// <summary>Frames run after each command, so that what it started shows.</summary>
+    public const int FramesPerCommand = 10;
+
+    /// <summary>Runs one command line; false once the player quits.</summary>
+    public static bool Run(string line, Action<int> step)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+            return true;
+        string argument = words.Length > 1 ? words[1].Trim() : "";
+        switch (words[0])
+        {
+            case "show":
+                Console.Write(Show());
+                break;
+            case "tap":
+                string tapped = Tap(argument, step);
+                Console.WriteLine(tapped ?? "no element " + argument + " on screen");
+                step(FramesPerCommand);
+                break;
+            case "type":
+                Console.WriteLine(EnginePlayer.Type(argument) ? "typed" : "no keyboard is open");
+                step(FramesPerCommand);
+                break;
+            case "wait":
+                int frames;
+                step(int.TryParse(argument, out frames) ? frames : FramesPerCommand);
+                break;
+            case "quit":
+                return false;
+            default:
+                Console.WriteLine("commands: show, tap NAME (or View/Child), type TEXT, wait N, quit");
+                break;
+        }
+        return true;
+    }
+
+    /// <summary>The views on screen, front first (nearest the UI camera), each with its active elements.</summary>
+    public static string Show()
+    {
+        System.Text.StringBuilder text = new System.Text.StringBuilder();
+        foreach (UIRoot root in Views())
+        {
+            text.AppendFormat("[{0}]{1}\n", ViewName(root), root.UIElement.IsEnable ? "" : " (behind)");
+            Describe(root.UIElement, 1, text);
+        }
+        foreach (string node in new[] { UIManager.ScaledGUI, UIManager.NonScaledGUI })
+        {
+            GameObject gui = GameObject.Find(node);
+            if (gui == null)
+                continue;
+            foreach (Transform child in gui.transform)
+            {
+                if (child.gameObject.activeInHierarchy && child.GetComponent<UIRoot>() == null)
+                    text.AppendFormat("[{0}] (image)\n", child.name);
+            }
+        }
+        return text.ToString();
+    }
+
+    static void Describe(UIElement element, int depth, System.Text.StringBuilder text)
+    {
+        foreach (UIElement child in element.Children)
+        {
+            if (child == null || !child.gameObject.activeInHierarchy || !child.IsVisible)
+                continue;
+            string value = Text(child);
+            text.Append(' ', depth * 2).Append(child.name);
+            if (value != null)
+                text.AppendFormat(" \"{0}\"", value);
+            if (CanTap(child))
+                text.Append(" [tap]");
+            text.Append('\n');
+            Describe(child, depth + 1, text);
+        }
+    }
+
+    static string Text(UIElement element)
+    {
+        BaseTextBox textBox = element as BaseTextBox;
+        if (textBox != null)
+            return textBox.m_visibleText;
+        EditBox editBox = element as EditBox;
+        return editBox != null ? editBox.VisibleText : null;
+    }
+
+    static bool CanTap(UIElement element)
+    {
+        Touchable touchable = element.GetComponent<Touchable>();
+        return touchable != null && touchable.IsEnable && element.IsEnable && Touchable.IsEnableTouch
+            && (element is Button || element is CheckBox || element is EditBox || element is Tab || element.IsRoot());
+    }
+
+    static IEnumerable<UIRoot> Views()
+    {
+        return UnityEngine.Object.FindObjectsOfType(typeof(UIRoot)).Cast<UIRoot>()
+            .Where(root => root.UIElement != null && root.UIElement.IsRoot() && root.gameObject.activeInHierarchy)
+            .OrderBy(root => root.transform.position.z)
+            .ThenBy(root => root.UIElement.IsEnable ? 0 : 1)
+            .ThenByDescending(root => OpenedOrder(root.transform));
+    }
+
+    /// <summary>Where the view stands among its GUI node's children: the one opened last is last.</summary>
+    static int OpenedOrder(Transform view)
+    {
+        int index = 0;
+        if (view.parent != null)
+        {
+            foreach (Transform sibling in view.parent)
+            {
+                if (sibling == view)
+                    break;
+                ++index;
+            }
+        }
+        return index;
+    }
+
+    static string ViewName(UIRoot root)
+    {
+        string name = root.name;
+        return name.EndsWith("(Clone)", StringComparison.Ordinal) ? name.Substring(0, name.Length - 7) : name;
+    }
+
+    /// <summary>
+    /// Touches the centre of the element named NAME (or View/Child) on the front-most view that
+    /// holds it: finger down for a frame, then up. Null when no such element is on screen.
+    /// </summary>
+    public static string Tap(string path, Action<int> step)
+    {
+        UIElement element = Find(path);
+        if (element == null)
+            return null;
+        Vector3 position = Vector3.zero;
+        element.GetAccumulatedLocalPosition(ref position);
+        UIRect rect = element.UIRenderer.ClippedRect;
+        Vector2 centre = new Vector2(position.x + (rect.XMin + rect.XMax) / 2f, position.y + (rect.YMin + rect.YMax) / 2f);
+        GUIScale scale = SingleTon<GUIScale>.Instance;
+        EnginePlayer.PressMouse(centre.x / scale.ScreenWidth * Screen.width, centre.y / scale.ScreenHeight * Screen.height);
+        step(1);
+        EnginePlayer.ReleaseMouse();
+        step(1);
+        return "tapped " + element.name + " at (" + centre.x + ", " + centre.y + ")";
+    }
+
+    static UIElement Find(string path)
+    {
+        string[] parts = path.Split('/');
+        foreach (UIRoot root in Views())
+        {
+            if (parts.Length > 1 && ViewName(root) != parts[0])
+                continue;
+            string name = parts[parts.Length - 1];
+            if (parts.Length == 1 && ViewName(root) == name)
+                return root.UIElement;
+            UIElement found = parts.Length > 1 && ViewName(root) == name ? root.UIElement : root.FindChild(name);
+            if (found != null && found.gameObject.activeInHierarchy)
+                return found;
+        }
+        return null;
+    }
+}
