@@ -205,76 +205,76 @@ public class CardmonProperty : BaseCharacterProperty
     private CryptoInt    m_hourlyPay                = new CryptoInt(0);
 
     /// <summary>
-    /// These readonly fields are still filled by the XML attributes and are not changed after load.
+    /// These fields are filled by the XML attributes and are not changed after load.
     /// </summary>
     [System.Xml.Serialization.XmlAttribute("CollectionID")]
-    public readonly int collectionID;
+    public int collectionID;
 
     [System.Xml.Serialization.XmlAttribute("CardScale")]
-    public readonly float cardScale;
+    public float cardScale;
 
     [System.Xml.Serialization.XmlAttribute("Weapon")]
-    public readonly string weapon = "";
+    public string weapon = "";
 
     [System.Xml.Serialization.XmlAttribute("SmallNameID")]
-    public readonly int smallNameID;
+    public int smallNameID;
 
     [System.Xml.Serialization.XmlAttribute("Kind")]
-    public readonly string kind;
+    public string kind;
 
     [System.Xml.Serialization.XmlAttribute("Grade")]
-    public readonly int grade;
+    public int grade;
 
     [System.Xml.Serialization.XmlAttribute("BattleType")]
-    public readonly BattleType battleType;
+    public BattleType battleType;
 
     [System.Xml.Serialization.XmlAttribute("HitEffect1")]
-    public readonly string hitEffect1 = "";
+    public string hitEffect1 = "";
 
     [System.Xml.Serialization.XmlAttribute("HitEffect2")]
-    public readonly string hitEffect2 = "";
+    public string hitEffect2 = "";
 
     [System.Xml.Serialization.XmlAttribute("TargetEffect")]
-    public readonly string targetEffect = "";
+    public string targetEffect = "";
 
     [System.Xml.Serialization.XmlAttribute("TriggerEffect")]
-    public readonly string triggerEffect = "";
+    public string triggerEffect = "";
 
     [System.Xml.Serialization.XmlAttribute("HitSound")]
-    public readonly string hitSound = "";
+    public string hitSound = "";
 
     [System.Xml.Serialization.XmlAttribute("AI")]
-    public readonly string ai;
+    public string ai;
 
     [System.Xml.Serialization.XmlAttribute("Element")]
-    public readonly Element element;
+    public Element element;
 
     [System.Xml.Serialization.XmlAttribute("SellGold")]
-    public readonly int sellGold;
+    public int sellGold;
 
     [System.Xml.Serialization.XmlAttribute("MaterialExp")]
-    public readonly int materialExp;
+    public int materialExp;
 
     [System.Xml.Serialization.XmlAttribute("GambleRate")]
-    public readonly int gambleRate;
+    public int gambleRate;
 
     [System.Xml.Serialization.XmlAttribute("Sight")]
-    public readonly float sight;
+    public float sight;
 
     [System.Xml.Serialization.XmlAttribute("Skill")]
-    public readonly int skill;
+    public int skill;
 
     [System.Xml.Serialization.XmlAttribute("AtkRange")]
-    public readonly float atkRange;
+    public float atkRange;
 
     [System.Xml.Serialization.XmlAttribute("TransformID")]
-    public readonly int transformID;
+    public int transformID;
 
     [System.Xml.Serialization.XmlAttribute("TransformGoldPrice")]
-    public readonly int transformGoldPrice;
+    public int transformGoldPrice;
 
     [System.Xml.Serialization.XmlAttribute("TransformCubicPrice")]
-    public readonly int transformCubicPrice;
+    public int transformCubicPrice;
 
     /// <summary>
     /// Created lazily by the DataBinder getter; the sources below feed it and stay as the objects

@@ -12,55 +12,55 @@ using SharedEngine.Tables;
 public class CharacterProperty : BaseCharacterProperty
 {
 	[global::System.Xml.Serialization.XmlAttributeAttribute("CollectionID")]
-	public readonly int collectionID;
+	public int collectionID;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("CardScale")]
-	public readonly float cardScale;
+	public float cardScale;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("SmallNameID")]
-	public readonly int smallNameID;
+	public int smallNameID;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("AI")]
-	public readonly string ai;
+	public string ai;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("PVPAI")]
-	public readonly string pvpAI;
+	public string pvpAI;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("FriendAI")]
-	public readonly string friendAI;
+	public string friendAI;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Job")]
-	public readonly MR.Job job;
+	public MR.Job job;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Grade")]
-	public readonly int grade;
+	public int grade;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("BattleType")]
-	public readonly MR.BattleType battleType;
+	public MR.BattleType battleType;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Element")]
-	public readonly MR.Element element;
+	public MR.Element element;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("SellGold")]
-	public readonly int sellGold;
+	public int sellGold;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("AtkAnimCnt")]
-	public readonly int atkAnimCnt;
+	public int atkAnimCnt;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("MaterialExp")]
-	public readonly int materialExp;
+	public int materialExp;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("GambleRate")]
-	public readonly int gambleRate;
+	public int gambleRate;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Sight")]
-	public readonly float sight;
+	public float sight;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("AtkRange")]
-	public readonly float atkRange;
+	public float atkRange;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("PassiveSkill")]
-	public readonly int passiveSkill;
+	public int passiveSkill;
 
 	/// <summary>
 	/// Stat values are kept in CryptoInt or CryptoFloat holders and exposed as properties so
@@ -235,28 +235,28 @@ public class CharacterProperty : BaseCharacterProperty
 	public int Skill1
 	{
 		get { return skillList[0]; }
-		private set { skillList[0] = value; }
+		set { skillList[0] = value; }
 	}
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Skill2")]
 	public int Skill2
 	{
 		get { return skillList[1]; }
-		private set { skillList[1] = value; }
+		set { skillList[1] = value; }
 	}
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Skill3")]
 	public int Skill3
 	{
 		get { return skillList[2]; }
-		private set { skillList[2] = value; }
+		set { skillList[2] = value; }
 	}
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Skill4")]
 	public int Skill4
 	{
 		get { return skillList[3]; }
-		private set { skillList[3] = value; }
+		set { skillList[3] = value; }
 	}
 
 	private CryptoInt m_hp = new CryptoInt(0);
@@ -285,19 +285,19 @@ public class CharacterProperty : BaseCharacterProperty
 	private int[] skillList = new int[4];
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("HitEffect1")]
-	public readonly string hitEffect1 = "";
+	public string hitEffect1 = "";
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("HitEffect2")]
-	public readonly string hitEffect2 = "";
+	public string hitEffect2 = "";
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("TargetEffect")]
-	public readonly string targetEffect = "";
+	public string targetEffect = "";
 	
 	[global::System.Xml.Serialization.XmlAttributeAttribute("TriggerEffect")]
-	public readonly string triggerEffect = "";
+	public string triggerEffect = "";
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("HitSound")]
-	public readonly string hitSound = "";
+	public string hitSound = "";
 
 	public int[] SkillList
 	{

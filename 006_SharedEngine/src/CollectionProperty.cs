@@ -9,130 +9,130 @@ using System.Collections.Generic;
 public class CollectionProperty
 {
 	[global::System.Xml.Serialization.XmlAttributeAttribute("ID")]
-	public readonly int id;
+	public int id;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("NameID")]
-	public readonly int nameID;
+	public int nameID;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Category")]
-	public readonly CollectionCategory category;
+	public CollectionCategory category;
 
 	/// <summary>
 	/// Selects which table the acquire IDs are looked up in: Cardmon uses CardmonTable, Character
 	/// uses CharacterTable; any other value yields an empty item list and zero acquired.
 	/// </summary>
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Type")]
-	public readonly MR.ItemType type;
+	public MR.ItemType type;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Grade")]
-	public readonly int grade;
+	public int grade;
 
 	/// <summary>
 	/// Acquire1 to Acquire30 are collection IDs of the set members; 0 marks an unused slot and is
 	/// skipped by AcquireIDs.
 	/// </summary>
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire1")]
-	public readonly int acquire1;
+	public int acquire1;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire2")]
-	public readonly int acquire2;
+	public int acquire2;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire3")]
-	public readonly int acquire3;
+	public int acquire3;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire4")]
-	public readonly int acquire4;
+	public int acquire4;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire5")]
-	public readonly int acquire5;
+	public int acquire5;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire6")]
-	public readonly int acquire6;
+	public int acquire6;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire7")]
-	public readonly int acquire7;
+	public int acquire7;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire8")]
-	public readonly int acquire8;
+	public int acquire8;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire9")]
-	public readonly int acquire9;
+	public int acquire9;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire10")]
-	public readonly int acquire10;
+	public int acquire10;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire11")]
-	public readonly int acquire11;
+	public int acquire11;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire12")]
-	public readonly int acquire12;
+	public int acquire12;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire13")]
-	public readonly int acquire13;
+	public int acquire13;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire14")]
-	public readonly int acquire14;
+	public int acquire14;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire15")]
-	public readonly int acquire15;
+	public int acquire15;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire16")]
-	public readonly int acquire16;
+	public int acquire16;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire17")]
-	public readonly int acquire17;
+	public int acquire17;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire18")]
-	public readonly int acquire18;
+	public int acquire18;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire19")]
-	public readonly int acquire19;
+	public int acquire19;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire20")]
-	public readonly int acquire20;
+	public int acquire20;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire21")]
-	public readonly int acquire21;
+	public int acquire21;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire22")]
-	public readonly int acquire22;
+	public int acquire22;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire23")]
-	public readonly int acquire23;
+	public int acquire23;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire24")]
-	public readonly int acquire24;
+	public int acquire24;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire25")]
-	public readonly int acquire25;
+	public int acquire25;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire26")]
-	public readonly int acquire26;
+	public int acquire26;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire27")]
-	public readonly int acquire27;
+	public int acquire27;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire28")]
-	public readonly int acquire28;
+	public int acquire28;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire29")]
-	public readonly int acquire29;
+	public int acquire29;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("Acquire30")]
-	public readonly int acquire30;
+	public int acquire30;
 
 	/// <summary>
 	/// ItemType, ItemID and ItemCount describe the reward for completing the set, shown through
 	/// RewardIcon and RewardCountNumber.
 	/// </summary>
 	[global::System.Xml.Serialization.XmlAttributeAttribute("ItemType")]
-	public readonly MR.ItemType itemType;
+	public MR.ItemType itemType;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("ItemID")]
-	public readonly int itemID;
+	public int itemID;
 
 	[global::System.Xml.Serialization.XmlAttributeAttribute("ItemCount")]
-	public readonly int itemCount;
+	public int itemCount;
 	
 	private List<int> m_acquireIDs = null;
 	/// <summary>
@@ -144,7 +144,7 @@ public class CollectionProperty
 	{
 		get
 		{
-			// The readonly fields are filled during deserialization, so the list is built lazily
+			// The fields are filled during deserialization, so the list is built lazily
 			// rather than in the constructor, after the XML values are in place.
 			if (m_acquireIDs == null)
 			{

@@ -14,8 +14,7 @@ public class GuildDefenseProperty
     public GuildDefenseProperty() { }
 
     /// <summary>
-    /// These fields are readonly, and XmlSerializer only writes public writable members, so they
-    /// keep their defaults of 0, null or the enum's zero value whatever the XML holds.
+    /// These fields are filled by the XML attributes.
     /// </summary>
     [XmlAttribute("ID")]
     public int id;

@@ -13,8 +13,7 @@ public class TimeEventStage
 public class TimeEventPresetProperty
 {
     /// <summary>
-    /// These readonly attributes keep their defaults after XML loading because the serializer skips
-    /// readonly fields.
+    /// These attributes are filled by XML loading.
     /// </summary>
     [XmlAttribute("ID")]
     public int id = 0;

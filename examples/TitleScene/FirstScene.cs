@@ -1,9 +1,9 @@
-// The engine player's part for the first scene: it creates the objects the scene holds, with the
-// settings their inspectors would hold, and adds Title, the scene's GameMain.
+// The engine player's part for the start: it points the engine at the resources folder, registers every scene's builder and loads the first scene, Title, whose objects it creates with their inspector values.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using SharedEngine.Game;
 using SharedEngine.Network;
-using SharedEngine.NativeBinder;
 using SharedEngine.UI;
 using UnityEngine;
 
@@ -11,54 +11,85 @@ public static class FirstScene
 {
     public const string Name = "Title";
 
+    // The game states the code names (SetTransition, UILoading.NextTransition) and the scene each
+    // loads. UILoading.NextSceneName replaces a state's scene with a table's scene column (a stage's
+    // or a world boss's for Dungeon, a colosseum's, a guild defense's). PVP is the deck battle.
     static readonly string[] States = { "Title", "LoginTitle", "Village", "Dungeon", "PVP", "Colosseum", "Raid", "GuildDefense" };
+    static readonly string[] StateScenes = { "Title", "LoginTitle", "Village", "Dungeon", "DeckPvP", "Colosseum", "Raid", "GuildDefense" };
 
     /// <summary>Loads the first scene, with the game and chat servers at 127.0.0.1.</summary>
     public static void Load(int gamePort, int chatPort)
     {
+        string resources = FindResources();
+        if (resources != null)
+            EnginePlayer.ResourcesPath = resources;
+        Scenes.Register();
+        EnginePlayer.RegisterScene(Name, () => Build(gamePort, chatPort));
         Application.LoadLevel(Name);
+    }
 
-        GameObject mainCamera = new GameObject("Main Camera");
-        mainCamera.tag = "MainCamera";
-        mainCamera.AddComponent<Camera>();
-        new GameObject("UICamera").AddComponent<Camera>();
-        new GameObject(UIManager.ScaledGUI);
-        new GameObject(UIManager.NonScaledGUI);
-
-        new GameObject("SoundPlayer").AddComponent<SoundPlayer>();
-        new GameObject("MusicPlayer").AddComponent<MusicPlayer>();
-
-        GameObject global = new GameObject("Global");
-        MRInitializer initializer = global.AddComponent<MRInitializer>();
-        initializer.m_isAllAssetIncluded = true;
-        global.AddComponent<ScriptInitialize>();
-        AddServer<GameServer>(global, "GameServer", gamePort);
-        AddServer<ChatServer>(global, "ChatServer", chatPort);
-        MRNetwork network = global.AddComponent<MRNetwork>();
-        network.m_gameServerName = "GameServer";
-        network.m_chatServerName = "ChatServer";
-
-        UIManager uiManager = new GameObject("UIManager").AddComponent<UIManager>();
-        uiManager.m_instanceMessageBoxName = new List<string> { "InstantMessageBox" };
-        uiManager.m_activityIndicatorName = "ActivityIndicator";
-        uiManager.m_loadingUIName = "LoadingFrame";
-
-        new GameObject("CommonNativeBinder").AddComponent<CommonNativeBinder>().m_locale = Locale.KOR;
-
-        GameObject stateObject = new GameObject("GameStateManager");
-        stateObject.SetActive(false);
-        GameStateManager stateManager = stateObject.AddComponent<GameStateManager>();
-        foreach (string name in States)
+    /// <summary>The repo's 006_SharedEngine/Resources, found from the program's folder upwards.</summary>
+    static string FindResources()
+    {
+        for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
-            GameState state = new GameState(name);
-            state.m_sceneNameToLoad = name;
-            foreach (string next in States)
-                state.AddTransition(next, next);
-            stateManager.m_states.Add(state);
+            string path = Path.Combine(dir.FullName, "006_SharedEngine", "Resources");
+            if (Directory.Exists(path))
+                return path;
         }
-        stateObject.SetActive(true);
+        return null;
+    }
 
-        new GameObject("Title").AddComponent<Title>();
+    /// <summary>
+    /// The Title scene. Global (with the servers), UIManager and GameStateManager keep themselves
+    /// across scenes (DontDestroyOnLoad), so they are made only when not already there.
+    /// </summary>
+    static void Build(int gamePort, int chatPort)
+    {
+        // Before Global: GlobalInitializer.Awake sets the players' volumes.
+        Scenes.AddSceneObjects(false);
+
+        if (GameObject.Find("Global") == null)
+        {
+            GameObject global = new GameObject("Global");
+            MRInitializer initializer = global.AddComponent<MRInitializer>();
+            initializer.m_version = 1;
+            initializer.m_isAllAssetIncluded = true;
+            global.AddComponent<ScriptInitialize>();
+            AddServer<GameServer>(global, "GameServer", gamePort);
+            AddServer<ChatServer>(global, "ChatServer", chatPort);
+            MRNetwork network = global.AddComponent<MRNetwork>();
+            network.m_gameServerName = "GameServer";
+            network.m_chatServerName = "ChatServer";
+        }
+
+        Scenes.AddNativeBinderAndTouch();
+
+        if (GameObject.Find("UIManager") == null)
+        {
+            UIManager uiManager = new GameObject("UIManager").AddComponent<UIManager>();
+            uiManager.m_instanceMessageBoxName = new List<string> { "InstantMessageBox" };
+            uiManager.m_activityIndicatorName = "ActivityIndicator";
+            uiManager.m_loadingUIName = "LoadingFrame";
+        }
+
+        if (GameObject.Find("GameStateManager") == null)
+        {
+            GameObject stateObject = new GameObject("GameStateManager");
+            stateObject.SetActive(false);
+            GameStateManager stateManager = stateObject.AddComponent<GameStateManager>();
+            for (int i = 0; i < States.Length; ++i)
+            {
+                GameState state = new GameState(States[i]);
+                state.m_sceneNameToLoad = StateScenes[i];
+                foreach (string next in States)
+                    state.AddTransition(next, next);
+                stateManager.m_states.Add(state);
+            }
+            stateObject.SetActive(true);
+        }
+
+        new GameObject(Name).AddComponent<Title>();
     }
 
     static void AddServer<T>(GameObject global, string name, int port) where T : NetworkComponent

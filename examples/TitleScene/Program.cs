@@ -19,9 +19,7 @@ static class Program
         using (StandInServer game = new StandInServer(0))
         using (StandInServer chat = new StandInServer(0))
         {
-            EnginePlayer.ResourcesPath = "/work/main/006_SharedEngine/Resources"; // TEMP
             FirstScene.Load(game.Port, chat.Port);
-            if (UnityEngine.Object.FindObjectOfType<SharedEngine.Input.Mouse>() == null) new GameObject("Input").AddComponent<SharedEngine.Input.Mouse>(); // TEMP
             step(ConsoleScreen.FramesPerCommand * 3);
             string line = null;
             while (!EnginePlayer.QuitRequested && (line = Console.ReadLine()) != null)

@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using GameServerStandIn;
+using Shared.Data;
 using Shared.UnityDebug;
+using SharedEngine.Game;
+using SharedEngine.UI;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +31,8 @@ public class StartTests : IDisposable
     {
         EnginePlayer.Reset();
         Log.AddLog(m_log);
+        // The tables are static and loaded once a run: each test starts from an unloaded set.
+        typeof(MRTable).GetField("s_isLoadedTable", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         FirstScene.Load(m_game.Port, m_chat.Port);
     }
 
@@ -45,13 +51,65 @@ public class StartTests : IDisposable
     }
 
     [Fact]
-    public void TitleSceneStartsTheTitlePath()
+    public void TheStartShowsTheTitleScreenWithTheShippedTables()
     {
-        Run(10);
+        Run(30);
 
         Assert.Equal(GameStateMode.Title, GlobalData.GameStateMode);
         Assert.NotNull(GameObject.Find("ScaledGUI").transform.Find("title(Clone)"));
-        Assert.Contains(m_log.Lines, line => line.Contains("TitleFrame"));
+        string screen = ConsoleScreen.Show();
+        Assert.Contains("[TitleFrame]", screen);
+        Assert.Contains("Version \"v1\"", screen);
+        Assert.Contains("LoginButton [tap]", screen);
+        Assert.DoesNotContain(m_log.Lines, line => line.Contains("AssetArchive.Load"));
+        Assert.Null(EnginePlayer.LastException);
+        string text = null;
+        Assert.NotNull(StringTable.GetProperty(21, ref text));
+        Assert.True(CharacterTable.Count >= 2);
+    }
+
+    [Fact]
+    public void ATapOnTheTitleReachesItsScriptThroughTheStateEvent()
+    {
+        Run(30);
+
+        Assert.NotNull(ConsoleScreen.Tap("LoginButton", Run));
+        Run(5);
+
+        // UITitle.OpenLoginUI opens the story on the first launch.
+        Assert.NotNull(UIManager.Instance.Find("StoryFrame"));
+        Assert.StartsWith("[StoryFrame]", ConsoleScreen.Show());
+    }
+
+    [Fact]
+    public void ATableThatDoesNotParseStopsTheLoadWithTheSerializerError()
+    {
+        string shipped = EnginePlayer.ResourcesPath;
+        string copy = Path.Combine(Path.GetTempPath(), "BrokenTable" + Guid.NewGuid().ToString("N"));
+        foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(copy, Path.GetRelativePath(shipped, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+        File.WriteAllText(Path.Combine(copy, "AssetBundle", "Table", "CS_Stage.xml"), "<StageTable><Stages>");
+        EnginePlayer.ResourcesPath = copy;
+        AssetManager.Table.DestroyAllResource();
+        try
+        {
+            Run(30);
+        }
+        finally
+        {
+            EnginePlayer.ResourcesPath = shipped;
+            AssetManager.Table.DestroyAllResource();
+            Directory.Delete(copy, true);
+        }
+
+        Assert.IsType<InvalidOperationException>(EnginePlayer.LastException);
+        Assert.Contains("XML", EnginePlayer.LastException.Message);
+        Assert.Contains(m_log.Lines, line => line.Contains("Table Derialize : StageTable"));
+        Assert.DoesNotContain(m_log.Lines, line => line.Contains("Table Derialize : RewardTable"));
     }
 
     [Fact]
