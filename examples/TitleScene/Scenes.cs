@@ -48,12 +48,14 @@ public static class Scenes
     /// <summary>
     /// Part two, made once Global is there (the native kit CommonNativeBinder.Awake creates asks
     /// GlobalInitializer.IsInitialized, which would otherwise make a blank Global): CommonNativeBinder
-    /// (found by name) and the touch device (ScreenDevice.Awake reads Camera.main).
+    /// (found by name) and the input devices, mouse and touch screen (ScreenDevice.Awake reads Camera.main).
     /// </summary>
     internal static void AddNativeBinderAndTouch()
     {
         new GameObject("CommonNativeBinder").AddComponent<CommonNativeBinder>().m_locale = Locale.KOR;
-        new GameObject("Mouse").AddComponent<SharedEngine.Input.Mouse>();
+        GameObject input = new GameObject("Input");
+        input.AddComponent<SharedEngine.Input.Mouse>();
+        input.AddComponent<SharedEngine.Input.TouchScreen>();
     }
 
     /// <summary>A GameMain on an inactive object: its inspector values are set before Awake, then Activate.</summary>

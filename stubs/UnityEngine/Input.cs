@@ -1,4 +1,4 @@
-// Stand-in for the game engine's Input: no keyboard or joystick is pressed; the host presses and releases the one mouse button (EnginePlayer.PressMouse/ReleaseMouse), which stands in for the touch screen.
+// Stand-in for the game engine's Input: no keyboard or joystick is pressed; the host presses and releases one finger on the touch screen (EnginePlayer.PressMouse/ReleaseMouse), which the mouse button follows, as on a phone.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -25,6 +25,22 @@ namespace UnityEngine
         JoystickButton17,
         JoystickButton18,
         JoystickButton19,
+    }
+
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled,
+    }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public TouchPhase phase;
     }
 
     public static class Input
@@ -65,6 +81,25 @@ namespace UnityEngine
         public static Vector3 mousePosition
         {
             get { return s_mousePosition; }
+        }
+
+        /// <summary>On a phone the host's finger is the one touch: it begins on the press frame, stays while held and ends on the release frame.</summary>
+        public static int touchCount
+        {
+            get { return IsPhone && (s_held || s_up) ? 1 : 0; }
+        }
+
+        static bool IsPhone
+        {
+            get { return Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer; }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            Touch touch = new Touch();
+            touch.position = new Vector2(s_mousePosition.x, s_mousePosition.y);
+            touch.phase = s_down ? TouchPhase.Began : s_up ? TouchPhase.Ended : TouchPhase.Stationary;
+            return touch;
         }
     }
 }
