@@ -144,7 +144,7 @@ public class PKT_MR_CS_NOTE_INFO : MRProtocol_CS
 
     public PKT_MR_CS_NOTE_INFO() : base( (ushort)MR_PROTOCOL.NOTE_INFO ) { }
     protected override ushort BodySize
-    { get { return ( ushort )( 4 + 8 ); } }
+    { get { return ( ushort )( 4 + 8 + 4 ); } }
 
     protected override void SerializeBody( BinaryWriter bw )
     {

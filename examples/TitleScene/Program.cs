@@ -1,7 +1,10 @@
 // The start: runs the game's first scene as the engine's player would, against the server
 // stand-ins on 127.0.0.1. It reads the player's commands from standard input (see ConsoleScreen),
-// running frames between them; when the input ends it runs the frame count given and stops.
-//   dotnet run --project examples/TitleScene [frames]
+// running frames between them; when the input ends it runs the frame count given and stops. With
+// --player FILE the game server stand-in answers from that data file (e.g.
+// stubs/GameServer/ReturningPlayer.json, a returning player); without it the login is a new
+// account's.
+//   dotnet run --project examples/TitleScene -- [frames] [--player FILE]
 using System;
 using GameServerStandIn;
 using UnityEngine;
@@ -10,14 +13,22 @@ static class Program
 {
     static int Main(string[] args)
     {
-        int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
+        int frames = 300;
+        string player = null;
+        for (int i = 0; i < args.Length; ++i)
+        {
+            if (args[i] == "--player" && i + 1 < args.Length)
+                player = args[++i];
+            else
+                frames = int.Parse(args[i]);
+        }
         Action<int> step = count =>
         {
             for (int frame = 0; frame < count && !EnginePlayer.QuitRequested; ++frame)
                 EnginePlayer.Step();
         };
-        using (StandInServer game = new StandInServer(0))
-        using (StandInServer chat = new StandInServer(0))
+        using (StandInServer game = new StandInServer(0, player))
+        using (StandInServer chat = new StandInServer(0, player))
         {
             FirstScene.Load(game.Port, chat.Port);
             step(ConsoleScreen.FramesPerCommand * 3);

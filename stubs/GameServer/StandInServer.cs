@@ -1,7 +1,9 @@
 // Stand-in for the game server and the chat server: it speaks the client's plain framing
 // ([u16 length][u16 id][body]) on 127.0.0.1 and answers every request with a reply of the same
 // packet id whose body is the session id followed by zero values and empty lists. It holds no game
-// rules; the reply's length is taken from the client's own reply class for that id.
+// rules; the reply's length is taken from the client's own reply class for that id. Given a data
+// file (PlayerData), it answers each reply the file names with the file's values instead, read by
+// the client's own reply class (ScriptedReader); the body is built once, from the file alone.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,21 +20,71 @@ namespace GameServerStandIn
     public sealed class StandInServer : IDisposable
     {
         public const uint SessionID = 1;
+        /// <summary>The longest frame the client's socket takes (TcpSocket's buffer).</summary>
+        public const int MaxFrame = 20 * 1024;
         const int ChatProtocolBegin = (int)CHAT_PROTOCOL.BEGIN;
 
         readonly TcpListener m_listener;
         readonly Dictionary<ushort, int> m_replyBodySize = new Dictionary<ushort, int>();
         readonly CancellationTokenSource m_stop = new CancellationTokenSource();
+        readonly Dictionary<ushort, byte[]> m_scriptedBody = new Dictionary<ushort, byte[]>();
 
         public int Port { get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; } }
         public Action<string> Log = Console.WriteLine;
 
         /// <summary>Listens on 127.0.0.1; port 0 takes a free one.</summary>
-        public StandInServer(int port)
+        public StandInServer(int port) : this(port, (PlayerData)null)
         {
+        }
+
+        /// <summary>Listens on 127.0.0.1 and answers the replies a data file names from it.</summary>
+        public StandInServer(int port, string playerFile) : this(port, playerFile == null ? null : new PlayerData(playerFile))
+        {
+        }
+
+        public StandInServer(int port, PlayerData player)
+        {
+            Player = player;
+            if (player != null)
+            {
+                foreach (KeyValuePair<Type, List<System.Text.Json.JsonElement>> reply in player.Replies)
+                    m_scriptedBody[ReplyTypes.PacketID(reply.Key)] = BuildBody(reply.Key, reply.Value);
+            }
             m_listener = new TcpListener(IPAddress.Loopback, port);
             m_listener.Start();
             Task.Run(AcceptLoop);
+        }
+
+        /// <summary>The data file the replies come from; null: every reply is zeros.</summary>
+        public PlayerData Player { get; private set; }
+
+        /// <summary>
+        /// The body the client's reply class reads when it is handed the values in order (zero once
+        /// they run out).
+        /// </summary>
+        public static byte[] BuildBody(Type replyType, IEnumerable<System.Text.Json.JsonElement> values)
+        {
+            ScriptedReader reader = new ScriptedReader(values, replyType.Name);
+            try
+            {
+                ReplyTypes.Derialize(replyType, reader);
+            }
+            catch (TargetInvocationException e)
+            {
+                throw new InvalidDataException(replyType.Name + ": " + e.InnerException.Message, e.InnerException);
+            }
+            if (reader.Used < reader.Count)
+                throw new InvalidDataException(string.Format("{0}: the client reads {1} of its {2} values", replyType.Name, reader.Used, reader.Count));
+            if (reader.Body.Length + 4 > MaxFrame)
+                throw new InvalidDataException(string.Format("{0}: {1} bytes, more than the client's frame of {2}", replyType.Name, reader.Body.Length + 4, MaxFrame));
+            return reader.Body;
+        }
+
+        /// <summary>The body sent for an id when the data file names its reply; null otherwise.</summary>
+        public byte[] ScriptedBody(ushort packetID)
+        {
+            byte[] body;
+            return m_scriptedBody.TryGetValue(packetID, out body) ? body : null;
         }
 
         /// <summary>
@@ -55,19 +107,12 @@ namespace GameServerStandIn
 
         static int MeasureReply(ushort packetID)
         {
-            string prefix = packetID >= ChatProtocolBegin ? "PKT_CHAT_SC_" : "PKT_MR_SC_";
-            MethodInfo derialize = typeof(CalsaNexProtocol).GetMethod("DerializeBody", BindingFlags.Instance | BindingFlags.NonPublic);
-            foreach (Type type in typeof(CalsaNexProtocol).Assembly.GetTypes())
+            foreach (Type type in ReplyTypes.ForPacket(packetID, packetID >= ChatProtocolBegin))
             {
-                if (!type.Name.StartsWith(prefix) || type.IsAbstract || !typeof(CalsaNexProtocol).IsAssignableFrom(type) || type.GetConstructor(Type.EmptyTypes) == null)
-                    continue;
-                CalsaNexProtocol reply = (CalsaNexProtocol)Activator.CreateInstance(type);
-                if (reply.packetID != packetID)
-                    continue;
                 MemoryStream zeros = new MemoryStream(new byte[ushort.MaxValue]);
                 try
                 {
-                    derialize.Invoke(reply, new object[] { new BinaryReader(zeros) });
+                    ReplyTypes.Derialize(type, new BinaryReader(zeros));
                 }
                 catch (TargetInvocationException)
                 {
@@ -109,7 +154,8 @@ namespace GameServerStandIn
                         ushort packetID = reader.ReadUInt16();
                         reader.ReadBytes(length - 4);
 
-                        int bodySize = ReplyBodySize(packetID);
+                        byte[] scripted = ScriptedBody(packetID);
+                        int bodySize = scripted != null ? scripted.Length : ReplyBodySize(packetID);
                         if (bodySize < 0)
                         {
                             Log(string.Format("[server] {0}: no reply", packetID));
@@ -118,10 +164,12 @@ namespace GameServerStandIn
                         byte[] reply = new byte[4 + bodySize];
                         BitConverter.GetBytes((ushort)reply.Length).CopyTo(reply, 0);
                         BitConverter.GetBytes(packetID).CopyTo(reply, 2);
-                        if (packetID < ChatProtocolBegin && bodySize >= 4)
+                        if (scripted != null)
+                            scripted.CopyTo(reply, 4);
+                        else if (packetID < ChatProtocolBegin && bodySize >= 4)
                             BitConverter.GetBytes(SessionID).CopyTo(reply, 4);
                         stream.Write(reply, 0, reply.Length);
-                        Log(string.Format("[server] {0}: replied {1} bytes", packetID, reply.Length));
+                        Log(string.Format("[server] {0}: replied {1} bytes{2}", packetID, reply.Length, scripted != null ? " (data file)" : ""));
                     }
                 }
                 catch (Exception)
