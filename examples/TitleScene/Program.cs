@@ -2,8 +2,8 @@
 // stand-ins on 127.0.0.1. It reads the player's commands from standard input (see ConsoleScreen),
 // running frames between them; when the input ends it runs the frame count given and stops. With
 // --player FILE the game server stand-in answers from that data file (e.g.
-// stubs/GameServer/ReturningPlayer.json, a returning player); without it the login is a new
-// account's.
+// stubs/GameServer/ReturningPlayer.json, a returning player); without it, from
+// stubs/GameServer/NewAccount.json: the login is a new account's.
 //   dotnet run --project examples/TitleScene -- [frames] [--player FILE]
 using System;
 using GameServerStandIn;
@@ -21,6 +21,15 @@ static class Program
                 player = args[++i];
             else
                 frames = int.Parse(args[i]);
+        }
+        if (player == null)
+        {
+            for (System.IO.DirectoryInfo dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory); dir != null && player == null; dir = dir.Parent)
+            {
+                string path = System.IO.Path.Combine(dir.FullName, "stubs", "GameServer", "NewAccount.json");
+                if (System.IO.File.Exists(path))
+                    player = path;
+            }
         }
         Action<int> step = count =>
         {

@@ -48,7 +48,7 @@ public static class Scenes
     /// <summary>
     /// Part two, made once Global is there (the native kit CommonNativeBinder.Awake creates asks
     /// GlobalInitializer.IsInitialized, which would otherwise make a blank Global): CommonNativeBinder
-    /// (found by name) and the input devices, mouse and touch screen (ScreenDevice.Awake reads Camera.main).
+    /// (found by name), the input devices, mouse and touch screen, and NativeMessageReceiver (ScreenDevice.Awake reads Camera.main).
     /// </summary>
     internal static void AddNativeBinderAndTouch()
     {
@@ -56,6 +56,8 @@ public static class Scenes
         GameObject input = new GameObject("Input");
         input.AddComponent<SharedEngine.Input.Mouse>();
         input.AddComponent<SharedEngine.Input.TouchScreen>();
+        // The Java side answers the stores through this object (UnitySendMessage by name).
+        new GameObject("NativeMessageReceiver").AddComponent<NativeMessageReceiver>();
     }
 
     /// <summary>A GameMain on an inactive object: its inspector values are set before Awake, then Activate.</summary>

@@ -1,13 +1,14 @@
+// Stand-in for the Google Play expansion-file (OBB) downloader plug-in and its licence check: it finds no expansion file, asks the phone's Java side for the licence (which always refuses) and downloads nothing.
 using System.IO;
 
-using SharedEngine;
-using Shared.UnityDebug;
+using UnityEngine;
 
 /// <summary>
-/// Stand-in for the Google Play expansion-file (OBB) downloader and licence check. There is no
-/// Play Store service here: the licence request gets no reply, so the check stays in force, and
-/// fetching downloads nothing. Expansion files are looked for in the "obb/" folder of the data
-/// path, where none is shipped, so the main expansion file is not found.
+/// The plug-in's C# half. Its Java half is the phone's Java side stand-in, reached through the
+/// running activity (UnityPlayer.currentActivity): RequestGoogleLVL is answered with
+/// GoogleLVL.ReplyLicenseCheckNotAllow, so the licence check stays in force, and FetchOBB fetches
+/// nothing. Expansion files are looked for in the "obb/" folder of the data path, where none is
+/// shipped, so the main expansion file is not found.
 /// </summary>
 public static class GooglePlayDownloader
 {
@@ -25,7 +26,7 @@ public static class GooglePlayDownloader
 	/// </summary>
 	public static string GetExpansionFilePath()
 	{
-		return Util.GetDataPath( ExpansionFolder );
+		return Application.persistentDataPath + "/" + ExpansionFolder;
 	}
 
 	/// <summary>
@@ -45,19 +46,27 @@ public static class GooglePlayDownloader
 	}
 
 	/// <summary>
-	/// Asks the licensing service about packageName. No service answers here, so none of the
-	/// ReplyLicenseCheck messages ever comes back.
+	/// Asks the licensing service about packageName; the answer comes later to the object named
+	/// GoogleLVL (ReplyLicenseCheckAllow/NotAllow/ApplicationError).
 	/// </summary>
 	public static void RequestGoogleLVL( string packageName )
 	{
-		Log.Info( string.Format( "(GooglePlayDownloader.RequestGoogleLVL) no licensing service. package : {0}, key length : {1}", packageName, s_publicKey.Length ) );
+		using( AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" ) )
+		using( AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" ) )
+		{
+			jo.Call( "RequestGoogleLVL", packageName, s_publicKey );
+		}
 	}
 
 	/// <summary>
-	/// Starts downloading the expansion files; there is no download service, so nothing is fetched.
+	/// Starts downloading the expansion files.
 	/// </summary>
 	public static void FetchOBB()
 	{
-		Log.Info( "(GooglePlayDownloader.FetchOBB) no download service, nothing is fetched." );
+		using( AndroidJavaClass jc = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" ) )
+		using( AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>( "currentActivity" ) )
+		{
+			jo.Call( "FetchOBB" );
+		}
 	}
 }

@@ -1,3 +1,4 @@
+// Stand-in for the sign-in platform's web API bridge (Jaguar), which JaguarSDKWrapper sets up on first use: there is no web service behind it, so it does nothing.
 /// <summary>
 /// Stand-in for the Jaguar platform's web API bridge, which JaguarSDKWrapper sets up on first use.
 /// There is no Jaguar web service here, so init has nothing to set up and nothing is ever

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's Application: a desktop player (not the editor, not a phone) with level loading and quitting.
+// Stand-in for the game engine's Application: the Android player (not the editor) with level loading and quitting.
 using System.IO;
 
 namespace UnityEngine
@@ -25,9 +25,10 @@ namespace UnityEngine
     {
         static int s_targetFrameRate = -1;
 
+        /// <summary>The Android player: the game takes its phone paths (native kit, stores, touch input).</summary>
         public static RuntimePlatform platform
         {
-            get { return RuntimePlatform.WindowsPlayer; }
+            get { return RuntimePlatform.Android; }
         }
 
         public static bool isEditor

@@ -1,30 +1,46 @@
-// Stand-in for the game engine's device and native-code bridges: no phone or Java runtime is present, so calls do nothing and return defaults; the host types into the on-screen keyboard.
+// Stand-in for the game engine's device and native-code bridges: the Java bridge hands its calls to the phone's Java side stand-in (stubs/Android, AndroidStandIn.JavaSide); the host types into the on-screen keyboard.
 using System;
+using AndroidStandIn;
 
 namespace UnityEngine
 {
+    /// <summary>A Java object: its calls go to the Java side stand-in by its Java class name and the method name.</summary>
     public class AndroidJavaObject : IDisposable
     {
-        internal AndroidJavaObject()
+        internal readonly string m_className;
+
+        internal AndroidJavaObject(string className)
         {
+            m_className = className;
         }
 
         public void Call(string methodName, params object[] args)
         {
+            JavaSide.Call(m_className, methodName, args);
         }
 
         public ReturnType Call<ReturnType>(string methodName, params object[] args)
         {
-            return default(ReturnType);
+            return Convert<ReturnType>(JavaSide.Call(m_className, methodName, args));
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
+            JavaSide.CallStatic(m_className, methodName, args);
         }
 
         public FieldType GetStatic<FieldType>(string fieldName)
         {
-            return default(FieldType);
+            return Convert<FieldType>(JavaSide.GetStatic(m_className, fieldName));
+        }
+
+        static T Convert<T>(object value)
+        {
+            if (value == null)
+                return default(T);
+            if (value is T)
+                return (T)value;
+            return (T)System.Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public void Dispose()
@@ -32,9 +48,20 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>A Java class, by its full name (static fields and methods).</summary>
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className)
+            : base(className)
+        {
+        }
+    }
+
+    /// <summary>What the Java bridge throws for a class, field or method the Java side does not have.</summary>
+    public sealed class AndroidJavaException : Exception
+    {
+        internal AndroidJavaException(string message)
+            : base(message)
         {
         }
     }

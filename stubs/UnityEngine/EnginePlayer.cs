@@ -15,9 +15,9 @@ namespace UnityEngine
         static string s_dataPath;
 
         /// <summary>
-        /// Runs one frame of 1/30 s (times Time.timeScale): Start for new scripts, FixedUpdate,
-        /// Update, coroutines, LateUpdate, end-of-frame coroutines, then the pending Destroy
-        /// calls and level load.
+        /// Runs one frame of 1/30 s (times Time.timeScale): the Java side's pending answers
+        /// (SendMessage), Start for new scripts, FixedUpdate, Update, coroutines, LateUpdate,
+        /// end-of-frame coroutines, then the pending Destroy calls and level load.
         /// </summary>
         public static void Step()
         {
@@ -56,11 +56,14 @@ namespace UnityEngine
 
         /// <summary>
         /// For tests: destroys every live object (kept ones too), stops all coroutines, forgets
-        /// loaded assets and the loaded level, and puts the clock back to zero.
+        /// loaded assets and the loaded level, puts the clock back to zero, and resets the Java
+        /// side (AndroidStandIn.JavaSide.Reset: undelivered answers and purchases dropped,
+        /// PaysPurchases off).
         /// </summary>
         public static void Reset()
         {
             Scene.Reset();
+            AndroidStandIn.JavaSide.Reset();
             QuitRequested = false;
             LastException = null;
         }

@@ -598,6 +598,7 @@ namespace UnityEngine
             {
                 Time.Advance();
                 Input.BeginFrame();
+                AndroidStandIn.JavaSide.DeliverPending();
                 List<MonoBehaviour> behaviours = CollectBehaviours();
 
                 foreach (MonoBehaviour mb in behaviours)

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's SystemInfo: fixed, made-up values for a desktop machine.
+// Stand-in for the game engine's SystemInfo: a fixed made-up device id, and this machine's name as the phone's model.
 namespace UnityEngine
 {
     public static class SystemInfo
@@ -11,7 +11,7 @@ namespace UnityEngine
 
         public static string deviceModel
         {
-            get { return "Stand-in PC"; }
+            get { return System.Environment.MachineName; }
         }
     }
 }

@@ -26,10 +26,14 @@ public class StartTests : IDisposable
     readonly StandInServer m_game = new StandInServer(0);
     readonly StandInServer m_chat = new StandInServer(0);
     readonly LogRecorder m_log = new LogRecorder();
+    readonly string m_dataPath = Path.Combine(Path.GetTempPath(), "StartTests" + Guid.NewGuid().ToString("N"));
 
     public StartTests()
     {
         EnginePlayer.Reset();
+        // A phone of its own: nothing saved by another test or run.
+        EnginePlayer.DataPath = m_dataPath;
+        LocalSaveData.Load();
         Log.AddLog(m_log);
         // The tables are static and loaded once a run: each test starts from an unloaded set.
         typeof(MRTable).GetField("s_isLoadedTable", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
@@ -42,6 +46,9 @@ public class StartTests : IDisposable
         m_game.Dispose();
         m_chat.Dispose();
         EnginePlayer.Reset();
+        EnginePlayer.DataPath = null;
+        if (Directory.Exists(m_dataPath))
+            Directory.Delete(m_dataPath, true);
     }
 
     static void Run(int frames)
