@@ -364,9 +364,9 @@ public class UITutorial : StateEventScript
         DisableNextButton();
         yield return Suspend.Do(0.15f);
 
-        // The nickname frame is opened through UIManager directly, not pushed on m_uiStack, so it
-        // is closed below with CloseLastLayer instead of CloseLastUI.
-        UIRoot nicknameFrame = UIManager.Instance.Open("NicknameFrame");
+        // The nickname frame is opened on a layer of its own through UIManager directly, not pushed
+        // on m_uiStack, so it is closed below with CloseLastLayer instead of CloseLastUI.
+        UIRoot nicknameFrame = UIManager.Instance.Open("NicknameFrame", null, true);
 
         m_uiRoot.FindChild("NicknameEdit");
         Button okButton = nicknameFrame.FindChild<Button>("OK");
@@ -542,7 +542,7 @@ public class UITutorial : StateEventScript
         DisableNextButton();
         m_isSkip = true;
 
-        UIRoot nicknameFrame = UIManager.Instance.Open("NicknameFrame");
+        UIRoot nicknameFrame = UIManager.Instance.Open("NicknameFrame", null, true);
 
         m_uiRoot.FindChild("NicknameEdit");
         Button okButton = nicknameFrame.FindChild<Button>("OK");
