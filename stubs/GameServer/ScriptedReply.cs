@@ -27,7 +27,8 @@ namespace GameServerStandIn
         /// name), each a list of values in read order. Each item is an object naming the field(s) it
         /// fills, e.g. {"nickname": "Hero"}; only the values are used, in the object's order. A value
         /// that is a list of objects is taken item by item in its place (a record's fields, grouped).
-        /// A list of numbers is the bytes of a ReadBytes call. // comments are allowed.
+        /// A list of numbers is the bytes of a ReadBytes call. A time is "now", "now+7d", "now-3h":
+        /// the server's clock, its six parts. // comments are allowed.
         /// </summary>
         public PlayerData(string path)
         {
@@ -55,6 +56,34 @@ namespace GameServerStandIn
             }
         }
 
+        static readonly System.Text.RegularExpressions.Regex s_now = new System.Text.RegularExpressions.Regex(@"^now((?:[+-]\d+[dhms])*)$");
+
+        /// <summary>
+        /// "now", "now+7d", "now-3h+30m": the server's clock when it starts, moved by whole days,
+        /// hours, minutes or seconds; null for any other value.
+        /// </summary>
+        static DateTime? ServerTime(JsonElement value)
+        {
+            if (value.ValueKind != JsonValueKind.String)
+                return null;
+            System.Text.RegularExpressions.Match match = s_now.Match(value.GetString());
+            if (!match.Success)
+                return null;
+            DateTime time = DateTime.Now;
+            foreach (System.Text.RegularExpressions.Match offset in System.Text.RegularExpressions.Regex.Matches(match.Groups[1].Value, @"([+-]\d+)([dhms])"))
+            {
+                int amount = int.Parse(offset.Groups[1].Value);
+                switch (offset.Groups[2].Value)
+                {
+                    case "d": time = time.AddDays(amount); break;
+                    case "h": time = time.AddHours(amount); break;
+                    case "m": time = time.AddMinutes(amount); break;
+                    default: time = time.AddSeconds(amount); break;
+                }
+            }
+            return time;
+        }
+
         static void Flatten(JsonElement element, List<JsonElement> values, List<string> names, string where)
         {
             if (element.ValueKind != JsonValueKind.Array)
@@ -65,7 +94,19 @@ namespace GameServerStandIn
                     throw new InvalidDataException(where + ": each item is an object naming its field, e.g. {\"gold\": 100}");
                 foreach (JsonProperty field in item.EnumerateObject())
                 {
-                    if (field.Value.ValueKind == JsonValueKind.Array && field.Value.EnumerateArray().Any(v => v.ValueKind == JsonValueKind.Object))
+                    DateTime? time = ServerTime(field.Value);
+                    if (time.HasValue)
+                    {
+                        // A time the server reports: its clock, as year, month, day, hour, minute, second.
+                        DateTime t = time.Value;
+                        foreach (int part in new[] { t.Year, t.Month, t.Day, t.Hour, t.Minute, t.Second })
+                        {
+                            using (JsonDocument number = JsonDocument.Parse(part.ToString()))
+                                values.Add(number.RootElement.Clone());
+                            names.Add(field.Name);
+                        }
+                    }
+                    else if (field.Value.ValueKind == JsonValueKind.Array && field.Value.EnumerateArray().Any(v => v.ValueKind == JsonValueKind.Object))
                         Flatten(field.Value, values, names, where + "." + field.Name);
                     else
                     {
