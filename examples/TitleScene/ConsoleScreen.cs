@@ -81,11 +81,24 @@ public static class ConsoleScreen
             text.Append(' ', depth * 2).Append(child.name);
             if (value != null)
                 text.AppendFormat(" \"{0}\"", value);
+            string state = State(child);
+            if (state != null)
+                text.AppendFormat(" ({0})", state);
             if (CanTap(child))
                 text.Append(" [tap]");
             text.Append('\n');
             Describe(child, depth + 1, text);
         }
+    }
+
+    /// <summary>The state a script set on the element (a badge's Active or Deactive); null for none or a touch state.</summary>
+    static string State(UIElement element)
+    {
+        UIStateManager states = element.GetComponent<UIStateManager>();
+        if (states == null || states.CurrentState == null)
+            return null;
+        string name = states.CurrentState.name;
+        return name == "Idle" || name == "Down" || name == "Tap" ? null : name;
     }
 
     static string Text(UIElement element)
@@ -156,8 +169,40 @@ public static class ConsoleScreen
         return "tapped " + element.name + " at (" + centre.x + ", " + centre.y + ")";
     }
 
+    static UIElement FindNth(string path, int nth)
+    {
+        string[] parts = path.Split('/');
+        string name = parts[parts.Length - 1];
+        foreach (UIRoot root in Views())
+        {
+            if (parts.Length > 1 && ViewName(root) != parts[0])
+                continue;
+            List<UIElement> found = new List<UIElement>();
+            Collect(root.UIElement, name, found);
+            if (nth >= 1 && nth <= found.Count)
+                return found[nth - 1];
+        }
+        return null;
+    }
+
+    static void Collect(UIElement element, string name, List<UIElement> found)
+    {
+        foreach (UIElement child in element.Children)
+        {
+            if (child == null || !child.gameObject.activeInHierarchy)
+                continue;
+            if (child.name == name)
+                found.Add(child);
+            Collect(child, name, found);
+        }
+    }
+
     static UIElement Find(string path)
     {
+        // NAME#N: the N-th element of that name on the view (a list's items share their names).
+        int hash = path.LastIndexOf('#'), nth;
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth))
+            return FindNth(path.Substring(0, hash), nth);
         string[] parts = path.Split('/');
         foreach (UIRoot root in Views())
         {

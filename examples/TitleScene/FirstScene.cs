@@ -20,16 +20,29 @@ public static class FirstScene
     /// <summary>Loads the first scene, with the game and chat servers at 127.0.0.1.</summary>
     public static void Load(int gamePort, int chatPort)
     {
+        Load(gamePort, chatPort, true, Name);
+    }
+
+    /// <summary>
+    /// Loads firstScene (Title, or Scenes.LicenceScene, the licence check before it). With
+    /// isAllAssetIncluded false, as the shipped game, Title patches from the CDN, whose
+    /// configuration gives the server settings: the scene's own point at no server (127.0.0.1,
+    /// port 0) and the ports are not used.
+    /// </summary>
+    public static void Load(int gamePort, int chatPort, bool isAllAssetIncluded, string firstScene)
+    {
         string resources = FindResources();
         if (resources != null)
             EnginePlayer.ResourcesPath = resources;
         Scenes.Register();
-        EnginePlayer.RegisterScene(Name, () => Build(gamePort, chatPort));
-        Application.LoadLevel(Name);
+        if (!isAllAssetIncluded)
+            gamePort = chatPort = 0;
+        EnginePlayer.RegisterScene(Name, () => Build(gamePort, chatPort, isAllAssetIncluded));
+        Application.LoadLevel(firstScene);
     }
 
     /// <summary>The repo's 006_SharedEngine/Resources, found from the program's folder upwards.</summary>
-    static string FindResources()
+    public static string FindResources()
     {
         for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
@@ -44,7 +57,7 @@ public static class FirstScene
     /// The Title scene. Global (with the servers), UIManager and GameStateManager keep themselves
     /// across scenes (DontDestroyOnLoad), so they are made only when not already there.
     /// </summary>
-    static void Build(int gamePort, int chatPort)
+    static void Build(int gamePort, int chatPort, bool isAllAssetIncluded)
     {
         // Before Global: GlobalInitializer.Awake sets the players' volumes.
         Scenes.AddSceneObjects(false);
@@ -54,7 +67,7 @@ public static class FirstScene
             GameObject global = new GameObject("Global");
             MRInitializer initializer = global.AddComponent<MRInitializer>();
             initializer.m_version = 1;
-            initializer.m_isAllAssetIncluded = true;
+            initializer.m_isAllAssetIncluded = isAllAssetIncluded;
             global.AddComponent<ScriptInitialize>();
             AddServer<GameServer>(global, "GameServer", gamePort);
             AddServer<ChatServer>(global, "ChatServer", chatPort);

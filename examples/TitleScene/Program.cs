@@ -4,8 +4,14 @@
 // --player FILE the game server stand-in answers from that data file (e.g.
 // stubs/GameServer/ReturningPlayer.json, a returning player); without it, from
 // stubs/GameServer/NewAccount.json: the login is a new account's.
-//   dotnet run --project examples/TitleScene -- [frames] [--player FILE]
+// With --shipped it runs as the shipped game (m_isAllAssetIncluded off): Title patches from the
+// CDN stand-in (stubs/Cdn), to which the engine's WWW sends the CDN's host; the CDN stand-in's
+// settings follow (--maintenance TEXT, --apk-version N, --from-market, --fail FILE, --rate
+// BYTES_PER_SECOND). With --licence the first scene is the licence check (GoogleLVL) before Title.
+//   dotnet run --project examples/TitleScene -- [frames] [--player FILE] [--shipped [CDN settings]] [--licence]
 using System;
+using System.Collections.Generic;
+using CdnStandIn;
 using GameServerStandIn;
 using UnityEngine;
 
@@ -15,12 +21,16 @@ static class Program
     {
         int frames = 300;
         string player = null;
-        for (int i = 0; i < args.Length; ++i)
+        List<string> rest = new List<string>(args);
+        CdnSettings cdnSettings = CdnSettings.Parse(rest);
+        bool shipped = rest.Remove("--shipped");
+        bool licence = rest.Remove("--licence");
+        for (int i = 0; i < rest.Count; ++i)
         {
-            if (args[i] == "--player" && i + 1 < args.Length)
-                player = args[++i];
+            if (rest[i] == "--player" && i + 1 < rest.Count)
+                player = rest[++i];
             else
-                frames = int.Parse(args[i]);
+                frames = int.Parse(rest[i]);
         }
         if (player == null)
         {
@@ -39,18 +49,38 @@ static class Program
         using (StandInServer game = new StandInServer(0, player))
         using (StandInServer chat = new StandInServer(0, player))
         {
-            FirstScene.Load(game.Port, chat.Port);
-            step(ConsoleScreen.FramesPerCommand * 3);
-            string line = null;
-            while (!EnginePlayer.QuitRequested && (line = Console.ReadLine()) != null)
+            FirstScene.Load(game.Port, chat.Port, !shipped, licence ? Scenes.LicenceScene : FirstScene.Name);
+            using (CdnServer cdn = shipped && !licence ? StartCdn(game.Port, chat.Port, cdnSettings) : null)
             {
-                if (!ConsoleScreen.Run(line, step))
-                    break;
+                step(ConsoleScreen.FramesPerCommand * 3);
+                string line = null;
+                while (!EnginePlayer.QuitRequested && (line = Console.ReadLine()) != null)
+                {
+                    if (!ConsoleScreen.Run(line, step))
+                        break;
+                }
+                if (line == null)
+                    step(frames);
             }
-            if (line == null)
-                step(frames);
         }
         Console.WriteLine("stopped after {0} frames{1}", Time.frameCount, EnginePlayer.QuitRequested ? " (the game quit)" : "");
         return 0;
+    }
+
+    /// <summary>
+    /// The CDN stand-in, serving the paths of the game's own patch URLs (MRPatchUrl, as the Title
+    /// scene's locale and version give them), with its configuration pointing at the server
+    /// stand-ins; the engine's WWW sends the URLs' host to it.
+    /// </summary>
+    static CdnServer StartCdn(int gamePort, int chatPort, CdnSettings settings)
+    {
+        MRPatchUrl patchUrl = new MRPatchUrl();
+        Uri localeUrl = new Uri(patchUrl.GetLocaleUrl());
+        Uri baseUrl = new Uri(patchUrl.GetBaseUrl());
+        CdnServer cdn = new CdnServer(FirstScene.FindResources(), localeUrl.AbsolutePath, baseUrl.AbsolutePath,
+            "127.0.0.1", gamePort, "127.0.0.1", chatPort, settings);
+        EnginePlayer.MapHost(localeUrl.Host, cdn.Address);
+        EnginePlayer.MapHost(baseUrl.Host, cdn.Address);
+        return cdn;
     }
 }

@@ -22,7 +22,11 @@ public static class Scenes
         EnginePlayer.RegisterScene("Raid", BuildRaid);
         EnginePlayer.RegisterScene("WorldBoss", BuildWorldBoss);
         EnginePlayer.RegisterScene("GuildDefense", BuildGuildDefense);
+        EnginePlayer.RegisterScene(LicenceScene, BuildGoogleLVL);
     }
+
+    /// <summary>The expansion-file build's first scene: the licence check, before Title.</summary>
+    public const string LicenceScene = "GoogleLVL";
 
     /// <summary>
     /// What every scene holds and the code does not keep across scenes, part one: the main camera
@@ -100,6 +104,20 @@ public static class Scenes
         for (int i = 0; i < count; ++i)
             points[i] = Point(name + (i + 1), x + (i - (count - 1) * 0.5f) * 2f, z, yaw);
         return points;
+    }
+
+    /// <summary>
+    /// GoogleLVL (found by the Java side by its name) asks for the licence in Awake and loads
+    /// Title once the expansion file is there; the licence stand-in refuses, so it stays.
+    /// </summary>
+    static void BuildGoogleLVL()
+    {
+        GameObject licence = new GameObject(LicenceScene);
+        licence.SetActive(false);
+        GoogleLVL check = licence.AddComponent<GoogleLVL>();
+        check.m_packageName = AndroidStandIn.JavaSide.PackageName;
+        check.m_nextScene = FirstScene.Name;
+        licence.SetActive(true);
     }
 
     static void BuildLoginTitle()

@@ -17,11 +17,13 @@ namespace UnityEngine
         /// <summary>
         /// Runs one frame of 1/30 s (times Time.timeScale): the Java side's pending answers
         /// (SendMessage), Start for new scripts, FixedUpdate, Update, coroutines, LateUpdate,
-        /// end-of-frame coroutines, then the pending Destroy calls and level load.
+        /// end-of-frame coroutines, then the pending Destroy calls and level load. While a WWW
+        /// download runs, the frame lasts 1/30 s of real time, so that the download spans frames.
         /// </summary>
         public static void Step()
         {
             Scene.RunFrame();
+            WWW.PaceFrame();
         }
 
         /// <summary>Set once the game has called Application.Quit.</summary>
@@ -66,6 +68,17 @@ namespace UnityEngine
             AndroidStandIn.JavaSide.Reset();
             QuitRequested = false;
             LastException = null;
+            WWW.ClearHosts();
+        }
+
+        /// <summary>
+        /// As a hosts file does: WWW sends http(s) requests for the host name to the address
+        /// ("127.0.0.1:port"), which must be on this machine (a loopback address). WWW fetches only
+        /// loopback URLs and mapped hosts: any other host fails at once, unsent. Reset clears the map.
+        /// </summary>
+        public static void MapHost(string host, string address)
+        {
+            WWW.MapHost(host, address);
         }
 
         /// <summary>The touch screen: a finger goes down at a screen point (pixels, origin bottom left) on the next frame.</summary>

@@ -1,7 +1,9 @@
-// Stand-in for the game engine's WWW and WWWForm: really fetches file:// paths (System.IO) and http(s):// URLs (HttpClient, in the background).
+// Stand-in for the game engine's WWW and WWWForm: really fetches file:// paths (System.IO) and http(s):// URLs (HttpClient, in the background) on this machine only: a loopback address, or a host name that EnginePlayer.MapHost sends to one, as a hosts file does.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
@@ -12,8 +14,14 @@ namespace UnityEngine
     public sealed class WWW : IDisposable
     {
         static readonly HttpClient s_http = new HttpClient();
+        static readonly Dictionary<string, string> s_hosts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        static int s_open;
+        static readonly Stopwatch s_frameClock = Stopwatch.StartNew();
 
         readonly string m_url;
+        int m_isOpen;
+        long m_received;
+        long m_length = -1;
         readonly CancellationTokenSource m_cancel = new CancellationTokenSource();
         volatile bool m_done;
         byte[] m_bytes = new byte[0];
@@ -24,18 +32,78 @@ namespace UnityEngine
 
         /// <summary>
         /// Starts fetching the URL: "file://" paths are read at once, "http://" and "https://"
-        /// are fetched on a background task (isDone turns true when it ends). Anything else
-        /// ends at once with an error.
+        /// are fetched on a background task (isDone turns true when it ends) when the host is a
+        /// loopback address or mapped to one (EnginePlayer.MapHost); any other host ends at once
+        /// with an error, and nothing is sent. Anything else ends at once with an error.
         /// </summary>
         public WWW(string url)
         {
             m_url = url ?? "";
+            Uri target;
             if (m_url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
                 ReadFile();
-            else if (m_url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || m_url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
-                Task.Run(Fetch);
-            else
+            else if (!m_url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !m_url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 Fail("Unsupported URL: " + m_url);
+            else if ((target = OnThisMachine(m_url)) == null)
+                Fail("Couldn't resolve host: " + m_url + " is not on this machine (EnginePlayer.MapHost maps a host to it)");
+            else
+            {
+                m_isOpen = 1;
+                System.Threading.Interlocked.Increment(ref s_open);
+                Task.Run(() => Fetch(target));
+            }
+        }
+
+        internal static void MapHost(string host, string address)
+        {
+            if (!IsLoopback(address.Split(':')[0].Trim('[', ']')))
+                throw new ArgumentException("EnginePlayer.MapHost: " + address + " is not an address on this machine");
+            lock (s_hosts)
+                s_hosts[host] = address;
+        }
+
+        internal static void ClearHosts()
+        {
+            lock (s_hosts)
+                s_hosts.Clear();
+        }
+
+        static bool IsLoopback(string host)
+        {
+            IPAddress address;
+            return string.Equals(host, "localhost", StringComparison.OrdinalIgnoreCase)
+                || (IPAddress.TryParse(host, out address) && IPAddress.IsLoopback(address));
+        }
+
+        /// <summary>The URL to fetch: the host's mapped address put in, a loopback URL as it is; null for any other host.</summary>
+        static Uri OnThisMachine(string url)
+        {
+            Uri uri;
+            if (!Uri.TryCreate(url, UriKind.Absolute, out uri))
+                return null;
+            string address;
+            lock (s_hosts)
+            {
+                if (s_hosts.TryGetValue(uri.Host, out address))
+                    return new Uri(uri.Scheme + "://" + address + uri.PathAndQuery);
+            }
+            return IsLoopback(uri.Host.Trim('[', ']')) ? uri : null;
+        }
+
+        /// <summary>
+        /// Called at the end of each frame: while an http(s) WWW is open (from its start until
+        /// Dispose), the frame lasts its 1/30 s of real time, as the phone's frames do, so that a
+        /// download, and the game's real-time waits around it, span frames.
+        /// </summary>
+        internal static void PaceFrame()
+        {
+            if (s_open > 0)
+            {
+                long wait = (long)(Time.FrameTime * 1000) - s_frameClock.ElapsedMilliseconds;
+                if (wait > 0)
+                    System.Threading.Thread.Sleep((int)wait);
+            }
+            s_frameClock.Restart();
         }
 
         void Fail(string error)
@@ -62,16 +130,32 @@ namespace UnityEngine
             }
         }
 
-        async Task Fetch()
+        async Task Fetch(Uri target)
         {
             try
             {
-                using (HttpResponseMessage response = await s_http.GetAsync(m_url, m_cancel.Token).ConfigureAwait(false))
+                using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, target))
                 {
-                    byte[] body = await response.Content.ReadAsByteArrayAsync(m_cancel.Token).ConfigureAwait(false);
-                    if (!response.IsSuccessStatusCode)
-                        m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
-                    m_bytes = body;
+                    // A mapped host keeps its name, as with a hosts file.
+                    request.Headers.Host = new Uri(m_url).Authority;
+                    using (HttpResponseMessage response = await s_http.SendAsync(request, HttpCompletionOption.ResponseHeadersRead, m_cancel.Token).ConfigureAwait(false))
+                    {
+                        m_length = response.Content.Headers.ContentLength ?? -1;
+                        MemoryStream body = new MemoryStream();
+                        using (Stream stream = await response.Content.ReadAsStreamAsync(m_cancel.Token).ConfigureAwait(false))
+                        {
+                            byte[] buffer = new byte[16384];
+                            int read;
+                            while ((read = await stream.ReadAsync(buffer, 0, buffer.Length, m_cancel.Token).ConfigureAwait(false)) > 0)
+                            {
+                                body.Write(buffer, 0, read);
+                                m_received = body.Length;
+                            }
+                        }
+                        if (!response.IsSuccessStatusCode)
+                            m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                        m_bytes = body.ToArray();
+                    }
                 }
             }
             catch (Exception e)
@@ -91,10 +175,10 @@ namespace UnityEngine
             get { return m_done; }
         }
 
-        /// <summary>0 while fetching, 1 when done.</summary>
+        /// <summary>The share of the body received (0 until its length is known), 1 when done.</summary>
         public float progress
         {
-            get { return m_done ? 1f : 0f; }
+            get { return m_done ? 1f : m_length > 0 ? (float)System.Threading.Interlocked.Read(ref m_received) / m_length : 0f; }
         }
 
         /// <summary>Null on success; otherwise what went wrong (an HTTP status, an exception message).</summary>
@@ -157,6 +241,8 @@ namespace UnityEngine
         public void Dispose()
         {
             m_cancel.Cancel();
+            if (System.Threading.Interlocked.Exchange(ref m_isOpen, 0) == 1)
+                System.Threading.Interlocked.Decrement(ref s_open);
         }
     }
 
