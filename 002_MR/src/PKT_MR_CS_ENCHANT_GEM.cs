@@ -23,7 +23,7 @@ public class PKT_MR_CS_ENCHANT_GEM : MRProtocol_CS
 
     protected override ushort BodySize
     {
-        get { return 12; }
+        get { return (ushort)(12 + 10 + MR.Gem.Size * 4 + 4); }
     }
 
     protected override void SerializeBody(System.IO.BinaryWriter bw)

@@ -924,7 +924,7 @@ public class PKT_MR_CS_GUILD_LIST : MRProtocol_CS
         // Paging starts at 1 by default.
         page = 1;
 	}
-	protected override ushort BodySize => (ushort)( 12 );
+	protected override ushort BodySize => (ushort)( 14 );
 	protected override void SerializeBody(BinaryWriter bw)
 	{
 		bw.Write(sid);

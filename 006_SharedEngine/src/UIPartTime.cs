@@ -221,11 +221,11 @@ internal class UIPartTime : StateEventScript
 
         if(GlobalData.SelectedPartTimeDeckSlot.IsEmpty)
         {
-            UIManager.Instance.Open("PartTimeDeckInvenFrame");
+            UIManager.Instance.Open("PartTimeDeckInvenFrame", null, true);
         }
         else
         {
-            UIManager.Instance.Open("PartTimeDeckItemInfoFrame");
+            UIManager.Instance.Open("PartTimeDeckItemInfoFrame", null, true);
         }
     }
 

@@ -359,7 +359,7 @@ namespace UnityEngine
 
         /// <summary>
         /// What each requested type gives (type Object = any):
-        /// TextAsset ← a text file; Texture2D ← an image file; AudioClip ← a sound file;
+        /// TextAsset ← a text file; Texture2D ← an image file; AudioClip ← a sound file; AnimationClip ← a .json naming it;
         /// a ScriptableObject subtype ← its fields from "&lt;path&gt;.json", else CreateInstance;
         /// untyped ← a ScriptableObject when "&lt;path&gt;.json" names its type in "$type";
         /// with no file: GameObject/Object → a blank placeholder prefab named after the last path
@@ -414,6 +414,13 @@ namespace UnityEngine
                     if (data != null)
                         return data;
                 }
+            }
+            if (type == typeof(Object) || type == typeof(AnimationClip))
+            {
+                bytes = source.Read(path, DataExtensions);
+                AnimationClip clip = bytes == null ? null : AnimationClip.Read(bytes, type == typeof(AnimationClip));
+                if (clip != null)
+                    return clip;
             }
             if (type.IsAssignableFrom(typeof(TextAsset)))
             {

@@ -634,6 +634,10 @@ namespace UnityEngine
                         Messages.Call(mb, "Update");
                 }
 
+                // The engine's own systems after the scripts' Update: navigation, then animation.
+                NavMeshAgent.StepAll(Time.s_deltaTime);
+                Animation.StepAll(Time.s_deltaTime);
+
                 foreach (Coroutine c in s_coroutines.ToArray())
                 {
                     if (!c.m_done && !c.m_waitEndOfFrame && c.m_lastFrame != Time.s_frameCount && c.IsReady())
