@@ -165,7 +165,7 @@ public class UIPost : SharedEngine.States.StateEventScript
 
 	public void OnSendNote()
 	{
-		UIManager.Instance.Open("SendNoteFrame");
+		UIManager.Instance.Open("SendNoteFrame", null, true);
 	}
 
 	private void OnDeleteNote( 

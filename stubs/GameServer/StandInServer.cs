@@ -4,6 +4,8 @@
 // rules; the reply's length is taken from the client's own reply class for that id. Given a data
 // file (PlayerData), it answers each reply the file names with the file's values instead, read by
 // the client's own reply class (ScriptedReader); the body is built once, from the file alone.
+// The chat stand-in's one rule: a chat message a client sends is handed back, as the channel's
+// message packet with the sender's nickname, to every client logged in on that channel.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +30,15 @@ namespace GameServerStandIn
         readonly Dictionary<ushort, int> m_replyBodySize = new Dictionary<ushort, int>();
         readonly CancellationTokenSource m_stop = new CancellationTokenSource();
         readonly Dictionary<ushort, byte[]> m_scriptedBody = new Dictionary<ushort, byte[]>();
+        readonly List<ChatUser> m_chatUsers = new List<ChatUser>();
+
+        /// <summary>A chat client that has logged in: its nickname and the channel its login reply gave it.</summary>
+        sealed class ChatUser
+        {
+            public NetworkStream Stream;
+            public string Nickname;
+            public short Channel;
+        }
 
         public int Port { get { return ((IPEndPoint)m_listener.LocalEndpoint).Port; } }
         public Action<string> Log = Console.WriteLine;
@@ -142,6 +153,7 @@ namespace GameServerStandIn
 
         void Serve(TcpClient client)
         {
+            ChatUser user = null;
             using (client)
             using (NetworkStream stream = client.GetStream())
             {
@@ -152,7 +164,13 @@ namespace GameServerStandIn
                     {
                         ushort length = reader.ReadUInt16();
                         ushort packetID = reader.ReadUInt16();
-                        reader.ReadBytes(length - 4);
+                        byte[] request = reader.ReadBytes(length - 4);
+
+                        if (packetID == (ushort)CHAT_PROTOCOL.CHAT_MSG)
+                        {
+                            HandBack(user, request);
+                            continue;
+                        }
 
                         byte[] scripted = ScriptedBody(packetID);
                         int bodySize = scripted != null ? scripted.Length : ReplyBodySize(packetID);
@@ -168,14 +186,82 @@ namespace GameServerStandIn
                             scripted.CopyTo(reply, 4);
                         else if (packetID < ChatProtocolBegin && bodySize >= 4)
                             BitConverter.GetBytes(SessionID).CopyTo(reply, 4);
-                        stream.Write(reply, 0, reply.Length);
+                        lock (stream)
+                            stream.Write(reply, 0, reply.Length);
                         Log(string.Format("[server] {0}: replied {1} bytes{2}", packetID, reply.Length, scripted != null ? " (data file)" : ""));
+
+                        // A chat login: the nickname it names (a 19-byte field) and the channel the
+                        // reply gave (its first value).
+                        if (packetID == (ushort)CHAT_PROTOCOL.USER_LOGIN && user == null)
+                        {
+                            user = new ChatUser { Stream = stream, Nickname = NameField(request), Channel = bodySize >= 2 ? BitConverter.ToInt16(reply, 4) : (short)0 };
+                            lock (m_chatUsers)
+                                m_chatUsers.Add(user);
+                        }
                     }
                 }
                 catch (Exception)
                 {
                 }
+                finally
+                {
+                    if (user != null)
+                        lock (m_chatUsers)
+                            m_chatUsers.Remove(user);
+                }
             }
+        }
+
+        /// <summary>The text of a fixed nickname field: its UTF-8 up to the first zero byte.</summary>
+        static string NameField(byte[] field)
+        {
+            int end = Array.IndexOf(field, (byte)0);
+            return System.Text.Encoding.UTF8.GetString(field, 0, end < 0 ? field.Length : end);
+        }
+
+        /// <summary>
+        /// A sent chat message ([channel][msgType][byte count][text], PKT_CHAT_CS_CHAT_MSG) handed back
+        /// to the clients logged in on that channel as the channel's message packet
+        /// (PKT_CHAT_SC_CHAT_MSG: channel, the sender's nickname in 19 bytes, msgType, byte count, text).
+        /// </summary>
+        void HandBack(ChatUser sender, byte[] request)
+        {
+            if (sender == null || request.Length < 8)
+                return;
+            short channel = BitConverter.ToInt16(request, 0);
+            short msgType = BitConverter.ToInt16(request, 2);
+            int count = Math.Min(BitConverter.ToInt32(request, 4), request.Length - 8);
+            byte[] nickname = new byte[MR.Variable.NickNameLength + 1];
+            byte[] name = System.Text.Encoding.UTF8.GetBytes(sender.Nickname);
+            Array.Copy(name, nickname, Math.Min(name.Length, MR.Variable.NickNameLength));
+
+            MemoryStream body = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(body);
+            writer.Write(channel);
+            writer.Write(nickname);
+            writer.Write(msgType);
+            writer.Write(count);
+            writer.Write(request, 8, count);
+            byte[] message = new byte[4 + body.Length];
+            BitConverter.GetBytes((ushort)message.Length).CopyTo(message, 0);
+            BitConverter.GetBytes((ushort)CHAT_PROTOCOL.CHAT_MSG).CopyTo(message, 2);
+            body.ToArray().CopyTo(message, 4);
+
+            List<ChatUser> listeners;
+            lock (m_chatUsers)
+                listeners = m_chatUsers.Where(user => user.Channel == channel).ToList();
+            foreach (ChatUser listener in listeners)
+            {
+                try
+                {
+                    lock (listener.Stream)
+                        listener.Stream.Write(message, 0, message.Length);
+                }
+                catch (Exception)
+                {
+                }
+            }
+            Log(string.Format("[server] {0}: handed back to {1} on channel {2} ({3} bytes)", (ushort)CHAT_PROTOCOL.CHAT_MSG, listeners.Count, channel, message.Length));
         }
 
         public void Dispose()
