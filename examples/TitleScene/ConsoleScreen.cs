@@ -48,7 +48,7 @@ public static class ConsoleScreen
         return true;
     }
 
-    /// <summary>The views on screen, front first (nearest the UI camera), each with its active elements.</summary>
+    /// <summary>The views on screen (not faded out), front first (nearest the UI camera), each with its active elements.</summary>
     public static string Show()
     {
         System.Text.StringBuilder text = new System.Text.StringBuilder();
@@ -120,7 +120,8 @@ public static class ConsoleScreen
     static IEnumerable<UIRoot> Views()
     {
         return UnityEngine.Object.FindObjectsOfType(typeof(UIRoot)).Cast<UIRoot>()
-            .Where(root => root.UIElement != null && root.UIElement.IsRoot() && root.gameObject.activeInHierarchy)
+            .Where(root => root.UIElement != null && root.UIElement.IsRoot() && root.gameObject.activeInHierarchy
+                && root.UIElement.UIRenderer.Color.a > 0f)
             .OrderBy(root => root.transform.position.z)
             .ThenBy(root => root.UIElement.IsEnable ? 0 : 1)
             .ThenByDescending(root => OpenedOrder(root.transform));

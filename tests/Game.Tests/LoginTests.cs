@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class LoginTests
 {
-    static string RepoFile(params string[] parts)
+    internal static string RepoFile(params string[] parts)
     {
         for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
@@ -21,7 +21,7 @@ public class LoginTests
     }
 
     /// <summary>Runs the start with the player's data file and the commands; its standard output.</summary>
-    static string RunStart(string playerFile, string commands)
+    internal static string RunStart(string playerFile, string commands)
     {
         string start = Path.Combine(AppContext.BaseDirectory, "TitleScene.dll");
         string phone = Path.Combine(Path.GetTempPath(), "LoginTests" + Guid.NewGuid().ToString("N"));
