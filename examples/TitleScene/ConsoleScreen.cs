@@ -1,6 +1,7 @@
 // The player's screen and touch on the console: `show` prints what is on screen, `tap` touches an
 // element's centre through the engine's input (the game's ScreenDevice and Touchable hit test take
-// it from there), `type` types into the open on-screen keyboard, `wait` runs frames.
+// it from there), `type` types into the open on-screen keyboard, `back` presses the phone's back
+// key, `wait` runs frames.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +36,10 @@ public static class ConsoleScreen
                 Console.WriteLine(EnginePlayer.Type(argument) ? "typed" : "no keyboard is open");
                 step(FramesPerCommand);
                 break;
+            case "back":
+                EnginePlayer.PressKey(KeyCode.Escape);
+                step(FramesPerCommand);
+                break;
             case "wait":
                 int frames;
                 step(int.TryParse(argument, out frames) ? frames : FramesPerCommand);
@@ -42,7 +47,7 @@ public static class ConsoleScreen
             case "quit":
                 return false;
             default:
-                Console.WriteLine("commands: show, tap NAME (or View/Child), type TEXT, wait N, quit");
+                Console.WriteLine("commands: show, tap NAME (or View/Child, NAME#N), type TEXT, back, wait N, quit");
                 break;
         }
         return true;

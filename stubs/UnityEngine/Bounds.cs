@@ -21,5 +21,11 @@ namespace UnityEngine
         {
             return Vector3.Max(min, Vector3.Min(max, point));
         }
+
+        internal bool Intersects(Bounds other)
+        {
+            Vector3 a0 = min, a1 = max, b0 = other.min, b1 = other.max;
+            return a0.x <= b1.x && b0.x <= a1.x && a0.y <= b1.y && b0.y <= a1.y && a0.z <= b1.z && b0.z <= a1.z;
+        }
     }
 }

@@ -93,6 +93,12 @@ namespace UnityEngine
             Input.Press(Vector3.zero, false);
         }
 
+        /// <summary>Presses and releases one of the phone's keys (the back key is KeyCode.Escape) over the next two frames.</summary>
+        public static void PressKey(KeyCode key)
+        {
+            Input.PressKey(key);
+        }
+
         /// <summary>Types the text into the open on-screen keyboard and closes it (done); false when none is open.</summary>
         public static bool Type(string text)
         {

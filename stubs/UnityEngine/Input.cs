@@ -1,4 +1,4 @@
-// Stand-in for the game engine's Input: no keyboard or joystick is pressed; the host presses and releases one finger on the touch screen (EnginePlayer.PressMouse/ReleaseMouse), which the mouse button follows, as on a phone.
+// Stand-in for the game engine's Input: no keyboard or joystick; the host presses the phone's keys (EnginePlayer.PressKey) and and releases one finger on the touch screen (EnginePlayer.PressMouse/ReleaseMouse), which the mouse button follows, as on a phone.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -54,6 +54,7 @@ namespace UnityEngine
         /// <summary>Applies the press or release the host asked for since the last frame.</summary>
         internal static void BeginFrame()
         {
+            BeginKeyFrame();
             s_down = s_pending == true && !s_held;
             s_up = s_pending == false && s_held;
             if (s_pending.HasValue)
@@ -68,11 +69,29 @@ namespace UnityEngine
             s_pending = down;
         }
 
-        public static bool GetKey(KeyCode key) { return false; }
+        static KeyCode s_pendingKey;
+        static KeyCode s_heldKey;
+        static KeyCode s_downKey;
+        static KeyCode s_upKey;
+
+        /// <summary>The phone's key (the back key is Escape) goes down on the next frame and up on the one after.</summary>
+        internal static void PressKey(KeyCode key)
+        {
+            s_pendingKey = key;
+        }
+
+        static void BeginKeyFrame()
+        {
+            s_upKey = s_heldKey;
+            s_heldKey = s_downKey = s_pendingKey;
+            s_pendingKey = KeyCode.None;
+        }
+
+        public static bool GetKey(KeyCode key) { return key != KeyCode.None && key == s_heldKey; }
         public static bool GetKey(string name) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == s_downKey; }
         public static bool GetKeyDown(string name) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
+        public static bool GetKeyUp(KeyCode key) { return key != KeyCode.None && key == s_upKey; }
         public static bool GetKeyUp(string name) { return false; }
         public static bool GetMouseButton(int button) { return button == 0 && s_held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }

@@ -624,6 +624,7 @@ namespace UnityEngine
                             if (mb.m_started && IsRunnable(mb))
                                 Messages.Call(mb, "FixedUpdate");
                         }
+                        Physics.StepTriggers();
                     }
                     Time.s_deltaTime = frameDelta;
                 }
@@ -688,6 +689,7 @@ namespace UnityEngine
             s_quitPending = false;
             s_quitSent = false;
             s_fixedAccumulator = 0f;
+            Physics.Reset();
             AssetLoader.ClearCache();
             Time.Reset();
         }
