@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -12,36 +11,15 @@ public class PatchTests
     /// <summary>Runs the start as shipped with the CDN stand-in's settings and the commands; its standard output.</summary>
     static string RunShipped(string phone, string commands, params string[] cdnSettings)
     {
-        ProcessStartInfo info = new ProcessStartInfo("dotnet")
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-            UseShellExecute = false,
-        };
-        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "TitleScene.dll"));
-        info.ArgumentList.Add("0");
-        info.ArgumentList.Add("--shipped");
-        foreach (string setting in cdnSettings)
-            info.ArgumentList.Add(setting);
-        info.Environment["TMPDIR"] = phone;
-        using (Process process = Process.Start(info))
-        {
-            process.ErrorDataReceived += (sender, e) => { };
-            process.BeginErrorReadLine();
-            process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
-            process.StandardInput.Close();
-            string output = process.StandardOutput.ReadToEnd();
-            Assert.True(process.WaitForExit(120000));
-            return output;
-        }
+        string[] arguments = new string[cdnSettings.Length + 1];
+        arguments[0] = "--shipped";
+        cdnSettings.CopyTo(arguments, 1);
+        return TheStart.Run(phone, commands, arguments);
     }
 
     static string NewPhone()
     {
-        string phone = Path.Combine(Path.GetTempPath(), "PatchTests" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(phone);
-        return phone;
+        return TheStart.NewPhone();
     }
 
     [Fact]

@@ -40,28 +40,7 @@ namespace SharedEngine.Input
                 // NGUI 처럼 없는 땅은 클릭 못하게 해야 함.
                 if (!touchingUI && null != s_projCamera)
                 {
-                    var ray = ScreenPosToRay(UnityEngine.Input.mousePosition);
-
-                    // Trigger and NoneCollision layers are excluded by the inverted mask, so
-                    // clicks pass through those colliders.
-                    var layerMask = 1 << LayerMask.NameToLayer("Trigger");
-                    layerMask |= 1 << LayerMask.NameToLayer("NoneCollision");
-
-                    RaycastHit hitInfo;
-
-                    if (Physics.Raycast(ray, out hitInfo, 5000.0f, ~layerMask))
-                    {
-                        lastTouchedObject = hitInfo.collider.gameObject;
-
-                        if (null != s_noneCallback)
-                        {
-                            s_noneCallback(ray, hitInfo.point, lastTouchedObject);
-                        }
-                    }
-                    else
-                    {
-                        lastTouchedObject = null;
-                    }
+                    TouchGround(UnityEngine.Input.mousePosition);
                 }
             }
             else if (mouseUp)

@@ -184,6 +184,36 @@ namespace SharedEngine.Input
             }
         }
 
+        /// <summary>
+        /// A touch that no UI took goes to the ground or object under it: the none callback gets
+        /// the ray, the point hit and the object.
+        /// </summary>
+        protected static void TouchGround(Vector3 screenPos)
+        {
+            var ray = ScreenPosToRay(screenPos);
+
+            // Trigger and NoneCollision layers are excluded by the inverted mask, so
+            // clicks pass through those colliders.
+            var layerMask = 1 << LayerMask.NameToLayer("Trigger");
+            layerMask |= 1 << LayerMask.NameToLayer("NoneCollision");
+
+            RaycastHit hitInfo;
+
+            if (Physics.Raycast(ray, out hitInfo, 5000.0f, ~layerMask))
+            {
+                lastTouchedObject = hitInfo.collider.gameObject;
+
+                if (null != s_noneCallback)
+                {
+                    s_noneCallback(ray, hitInfo.point, lastTouchedObject);
+                }
+            }
+            else
+            {
+                lastTouchedObject = null;
+            }
+        }
+
         public void Update()
         {
             UpdateDevice();

@@ -78,27 +78,5 @@ namespace SharedEngine.Input
                 touchInfo.PreviousPos = touchInfo.CurrentPos;
             }
         }
-
-        /// <summary>A touch on no UI goes to the ground or object under it, as the mouse's does.</summary>
-        private void TouchGround(Vector2 screenPos)
-        {
-            Ray ray = ScreenPosToRay(screenPos);
-            int layerMask = 1 << LayerMask.NameToLayer("Trigger");
-            layerMask |= 1 << LayerMask.NameToLayer("NoneCollision");
-
-            RaycastHit hitInfo;
-            if (Physics.Raycast(ray, out hitInfo, 5000.0f, ~layerMask))
-            {
-                lastTouchedObject = hitInfo.collider.gameObject;
-                if (null != s_noneCallback)
-                {
-                    s_noneCallback(ray, hitInfo.point, lastTouchedObject);
-                }
-            }
-            else
-            {
-                lastTouchedObject = null;
-            }
-        }
     }
 }
