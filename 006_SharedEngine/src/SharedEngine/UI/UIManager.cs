@@ -462,7 +462,10 @@ namespace SharedEngine.UI
 		public void CloseLastLayer()
 		{
 			UIRoot[] uiRootsToClose = m_layerManager.CloseLastLayer();
-			
+			// The layer manager keeps the first layer and answers null for it: nothing to close.
+			if( null == uiRootsToClose )
+				return;
+
 			foreach( UIRoot rootTo in uiRootsToClose )
 			{
 				rootTo.RequestToRestore();
