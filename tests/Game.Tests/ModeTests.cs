@@ -52,4 +52,27 @@ public class ModeTests
         Assert.Contains("[RaidDetailInfoFrame]", output);
         Assert.Contains("Damage \"120000\"", output);
     }
+
+    [Fact]
+    public void AWorldBossFightEndsAtItsTimeWithItsResult()
+    {
+        string output = VillageTests.FromTheVillage("tap WorldBossButton;wait 30;tap StartButton;tap Yes;wait 2200;show");
+
+        Assert.Contains("[server] " + (int)MR_PROTOCOL.WORLDBOSS_START + ": replied", output);
+        Assert.Contains("[server] " + (int)MR_PROTOCOL.WORLDBOSS_END + ": replied", output);
+        Assert.Contains("[WorldBossResult]", output);
+        Assert.Contains("TotalScoreText \"97000\"", output);
+    }
+
+    [Fact]
+    public void APvpFightInAutoModeEndsWithItsResult()
+    {
+        string output = VillageTests.FromTheVillage("tap PvPButton;wait 30;tap SearchButton;tap Yes;wait 30;show;tap SearchButton;wait 300;show;" +
+            "tap ToggleAutoButton;wait 5000;show");
+
+        Assert.Contains("EnemyNickname \"Tamsin\"", output);
+        Assert.Contains("[DeckPvPHUD]", output);
+        Assert.Contains("[server] " + (int)MR_PROTOCOL.PVP_NORMAL_END + ": replied", output);
+        Assert.Contains("[PVPResultFrame]", output);
+    }
 }
