@@ -731,7 +731,7 @@ public class ActorScript
         }
         catch (Exception e)
         {
-            Debug.Log("exception : " + e.ToString());
+            Debug.Log("exception : " + e.Message);
             Debug.Log("HitTarget Error : " + Actor.name);
             Debug.Break();
         }

@@ -141,8 +141,8 @@ public class MRSort
     /// </summary>
     internal static int GemType(DataBinder lhsDataBinder, DataBinder rhsDataBinder)
     {
-        GemData lhs = lhsDataBinder.Get("Self") as GemData;
-        GemData rhs = rhsDataBinder.Get("Self") as GemData;
+        GemData lhs = lhsDataBinder.Get<GemData>("Self");
+        GemData rhs = rhsDataBinder.Get<GemData>("Self");
         if (lhs.GemType != rhs.GemType)
         {
             return lhs.GemType <= rhs.GemType ? -1 : 1;

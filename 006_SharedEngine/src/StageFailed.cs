@@ -79,7 +79,7 @@ internal class StageFailed
             if (eventInfo != null )
                 isEventMap = true;
         }
-        UIManager.Instance.Open( isEventMap ? "StageRewardLoseFrame02" : "StageRewardLoseFrame");
+        UIManager.Instance.Open( isEventMap ? "StageRewardLoseFrame02" : "StageRewardLoseFrame", isNewLayer: true);
     }
 
     /// <summary>

@@ -125,7 +125,7 @@ internal class StageSuccess
                 isEventMap = true;
         }
         // Stages listed in the active time event preset use the alternate reward frame.
-        UIRoot rewardFrame = UIManager.Instance.Open(isEventMap ? "StageRewardFrame02" : "StageRewardFrame");
+        UIRoot rewardFrame = UIManager.Instance.Open(isEventMap ? "StageRewardFrame02" : "StageRewardFrame", isNewLayer: true);
         ListBox itemList = rewardFrame.FindChild<ListBox>("ItemList");
         foreach (var data in itemList.Children)
         {

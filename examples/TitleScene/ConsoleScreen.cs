@@ -1,7 +1,8 @@
 // The player's screen and touch on the console: `show` prints what is on screen, `tap` touches an
-// element's centre through the engine's input (the game's ScreenDevice and Touchable hit test take
-// it from there), `type` types into the open on-screen keyboard, `back` presses the phone's back
-// key, `wait` runs frames.
+// element's centre, a screen point or the point over a world object through the engine's input
+// (the game's ScreenDevice and Touchable hit test, or its ray into the scene, take it from there),
+// `type` types into the open on-screen keyboard, `back` presses the phone's back key, `wait` runs
+// frames.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -47,7 +48,7 @@ public static class ConsoleScreen
             case "quit":
                 return false;
             default:
-                Console.WriteLine("commands: show, tap NAME (or View/Child, NAME#N), type TEXT, back, wait N, quit");
+                Console.WriteLine("commands: show, tap NAME (or View/Child, NAME#N, X Y, @OBJECT), type TEXT, back, wait N, quit");
                 break;
         }
         return true;
@@ -160,6 +161,9 @@ public static class ConsoleScreen
     /// </summary>
     public static string Tap(string path, Action<int> step)
     {
+        string tappedPoint = TapPoint(path, step);
+        if (tappedPoint != null)
+            return tappedPoint;
         UIElement element = Find(path);
         if (element == null)
             return null;
@@ -168,11 +172,46 @@ public static class ConsoleScreen
         UIRect rect = element.UIRenderer.ClippedRect;
         Vector2 centre = new Vector2(position.x + (rect.XMin + rect.XMax) / 2f, position.y + (rect.YMin + rect.YMax) / 2f);
         GUIScale scale = SingleTon<GUIScale>.Instance;
-        EnginePlayer.PressMouse(centre.x / scale.ScreenWidth * Screen.width, centre.y / scale.ScreenHeight * Screen.height);
+        Touch(centre.x / scale.ScreenWidth * Screen.width, centre.y / scale.ScreenHeight * Screen.height, step);
+        return "tapped " + element.name + " at (" + centre.x + ", " + centre.y + ")";
+    }
+
+    /// <summary>
+    /// `tap X Y`: touches that screen point, in the views' units (1280x720, (0,0) at the bottom
+    /// left); `tap @NAME`: touches the screen point over the world object of that name (its
+    /// collider's centre, else its position) through the main camera, as a finger on the ground
+    /// or a monster. Null when the argument is neither (or no such object is in view).
+    /// </summary>
+    static string TapPoint(string argument, Action<int> step)
+    {
+        string[] xy = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        float x, y;
+        GUIScale scale = SingleTon<GUIScale>.Instance;
+        if (xy.Length == 2 && float.TryParse(xy[0], out x) && float.TryParse(xy[1], out y))
+        {
+            Touch(x / scale.ScreenWidth * Screen.width, y / scale.ScreenHeight * Screen.height, step);
+            return "tapped (" + x + ", " + y + ")";
+        }
+        if (!argument.StartsWith("@") || Camera.main == null)
+            return null;
+        GameObject target = GameObject.Find(argument.Substring(1));
+        if (target == null)
+            return null;
+        Collider collider = target.GetComponent<Collider>();
+        Vector3 viewport = Camera.main.WorldToViewportPoint(collider != null ? collider.bounds.center : target.transform.position);
+        if (viewport.z <= 0f || viewport.x < 0f || viewport.x > 1f || viewport.y < 0f || viewport.y > 1f)
+            return null;
+        Touch(viewport.x * Screen.width, viewport.y * Screen.height, step);
+        return "tapped " + target.name + " at (" + Mathf.RoundToInt(viewport.x * scale.ScreenWidth) + ", " + Mathf.RoundToInt(viewport.y * scale.ScreenHeight) + ")";
+    }
+
+    /// <summary>Finger down at the screen pixel for a frame, then up.</summary>
+    static void Touch(float x, float y, Action<int> step)
+    {
+        EnginePlayer.PressMouse(x, y);
         step(1);
         EnginePlayer.ReleaseMouse();
         step(1);
-        return "tapped " + element.name + " at (" + centre.x + ", " + centre.y + ")";
     }
 
     static UIElement FindNth(string path, int nth)

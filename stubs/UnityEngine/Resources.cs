@@ -474,6 +474,9 @@ namespace UnityEngine
             }
             if (!typeof(ScriptableObject).IsAssignableFrom(target) || target == typeof(ScriptableObject) || target.IsAbstract)
                 return null;
+            // No values (a blank placeholder such as {"$type": "ImageEmpty"}): a fresh instance.
+            if (json.Count == 0)
+                return ScriptableObject.CreateInstance(target);
             try
             {
                 JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, PropertyNameCaseInsensitive = true };

@@ -1,71 +1,12 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using Xunit;
 
-/// <summary>
-/// The stage battle as a player runs it from the village: the start's own program, on a phone of
-/// its own, with the returning player's data file and the stage's start reply.
-/// </summary>
+/// <summary>The stage battle as a player runs it from the returning player's village, on the console.</summary>
 public class BattleTests
 {
-    /// <summary>The stage's start reply (STAGE_START): success, the stage key, the rewards to pick up.</summary>
-    const string StageStart = @"  ""STAGE_START"": [
-    {""result"": 0}, {""remainingGold"": 250000}, {""stageKey"": 900001}, {""stageID"": 101}, {""rewardGold"": 150},
-    {""reward0"": 1}, {""reward1"": 2}, {""reward2"": 0}, {""friendNickName"": """"}, {""ep"": 39}, {""epLeftSec"": 300}
-  ],
-";
-
-    static string RepoFile(params string[] parts)
-    {
-        for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            string path = Path.Combine(dir.FullName, Path.Combine(parts));
-            if (File.Exists(path))
-                return path;
-        }
-        throw new FileNotFoundException(Path.Combine(parts));
-    }
-
     static string RunStart(string commands)
     {
-        string start = Path.Combine(AppContext.BaseDirectory, "TitleScene.dll");
-        string phone = Path.Combine(Path.GetTempPath(), "BattleTests" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(phone);
-        string player = Path.Combine(phone, "player.json");
-        string data = File.ReadAllText(RepoFile("stubs", "GameServer", "ReturningPlayer.json"));
-        if (!data.Contains("\"STAGE_START\""))
-            data = data.Insert(data.IndexOf('{') + 1, "\n" + StageStart);
-        File.WriteAllText(player, data);
-        ProcessStartInfo info = new ProcessStartInfo("dotnet")
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-            UseShellExecute = false,
-        };
-        info.ArgumentList.Add(start);
-        info.ArgumentList.Add("0");
-        info.ArgumentList.Add("--player");
-        info.ArgumentList.Add(player);
-        info.Environment["TMPDIR"] = phone;
-        try
-        {
-            using (Process process = Process.Start(info))
-            {
-                process.ErrorDataReceived += (sender, e) => { };
-                process.BeginErrorReadLine();
-                process.StandardInput.Write(commands.Replace(";", "\n") + "\nquit\n");
-                process.StandardInput.Close();
-                string output = process.StandardOutput.ReadToEnd();
-                Assert.True(process.WaitForExit(180000));
-                return output;
-            }
-        }
-        finally
-        {
-            Directory.Delete(phone, true);
-        }
+        return TheStart.RunAs("ReturningPlayer.json", commands);
     }
 
     [Fact]
@@ -81,5 +22,51 @@ public class BattleTests
         Assert.Contains("StartText \"Stage Start!\"", output);
         Assert.Contains("Level \"18\"", output);
         Assert.Contains("Level \"15\"", output);
+    }
+
+    /// <summary>The village to stage 101 (Forest Road, Normal) and its start.</summary>
+    const string ToStage101 = "tap LoginButton;wait 1500;tap CloseButton;tap CloseButton;tap ExploreButton;wait 30;"
+        + "tap ExploreStageGroupItem(Clone);wait 10;tap StartButton;tap Yes;";
+
+    [Fact]
+    public void TheDeckClearsStage101AndTheResultShowsTheRewardScreen()
+    {
+        string output = RunStart(ToStage101 + "wait 1500;show;tap VillageButton;wait 400;show");
+        // The last monster's death ends the stage: the end request goes out and its reply comes.
+        Assert.Contains("[server] 38: replied", output);
+        // The reward screen: the stage, the deck's actors, the clear time and the reply's gold.
+        Assert.Contains("[StageRewardFrame]", output);
+        Assert.Contains("Name \"Forest Road\"", output);
+        Assert.Contains("Name \"Knight\"", output);
+        Assert.Contains("Name \"Griffin\"", output);
+        Assert.Contains("ClearTime \"00:00:", output);
+        Assert.Contains("AcquireGold \"150\"", output);
+        // Back to the village from the result.
+        Assert.Contains("tapped VillageButton", output);
+        Assert.Contains("[VillageHUD]", output);
+    }
+
+    [Fact]
+    public void TheBossStageIsLostInAutoPlayAndTheLoseScreenShows()
+    {
+        // From stage 101's result to the next group (Forest Keeper, the golem boss); auto play
+        // once the HUD takes touches; the team falls to the boss.
+        string output = RunStart(ToStage101 + "wait 1500;tap NextButton;wait 60;show;tap StartButton;tap Yes;wait 400;"
+            + "tap ToggleAutoButton;wait 10;show;wait 3000;show;tap RetryButton;wait 200;show");
+        Assert.Contains("Name \"Forest Keeper (Boss)\"", output);
+        Assert.Contains("ToggleAutoButton (Auto) [tap]", output);
+        Assert.Contains("[StageRewardLoseFrame]", output);
+        Assert.Contains("Lose \"Stage Failed\"", output);
+        // A retry reopens the stage select for the same group.
+        Assert.Contains("[StageReselectFrame]", output);
+    }
+
+    [Fact]
+    public void ATapOnTheGroundOrAMonsterReachesTheScene()
+    {
+        // A tap on no UI is a ray into the scene: the ground, or the leader the camera follows.
+        string output = RunStart(ToStage101 + "wait 250;tap 640 300;tap @knight_character;show");
+        Assert.Contains("tapped (640, 300)", output);
+        Assert.Contains("tapped knight_character at (", output);
     }
 }

@@ -42,4 +42,12 @@ public class GuildTests
         Assert.Contains("Guild names must be", output);
         Assert.Contains("Guild Silver Dawn created!", output);
     }
+
+    [Fact]
+    public void TheMasterChangesTheGuildsEmblem()
+    {
+        string output = VillageTests.FromTheVillage("tap GuildButton;wait 30;tap ChangeMarkButton;tap GuildMarkItem(Clone)#3;tap ChangeButton;wait 30");
+
+        Assert.Contains("[server] " + (int)MR_PROTOCOL.GUILD_SET_MARK + ": replied", output);
+    }
 }
