@@ -19,9 +19,8 @@ public class PKT_MR_CS_GUILD_DEFENSE_END : MRProtocol_CS
     {
         get
         {
-            // 4 + 8 + 8 + 4 = 24 bytes, while the body writes only 8 + 4 + 4 after the header, 24
-            // bytes in total.
-            return sizeof(UInt32) + sizeof(long) + sizeof(long) + sizeof(int);
+            // 4 + 8 + 8 + 4 + 4 = 28 bytes: sid, userKey, battleKey, season, score.
+            return sizeof(UInt32) + sizeof(long) + sizeof(long) + sizeof(int) + sizeof(int);
         }
     }
 

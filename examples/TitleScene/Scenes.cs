@@ -86,6 +86,10 @@ public static class Scenes
         AddSceneObjects(true);
         AddNativeBinderAndTouch();
         new GameObject("World").AddComponent<World>();
+        // The ground a tap on no UI and no character lands on (the touch devices' ray): flat at y 0.
+        BoxCollider ground = new GameObject("Ground").AddComponent<BoxCollider>();
+        ground.center = new Vector3(0f, -0.5f, 0f);
+        ground.size = new Vector3(200f, 1f, 200f);
     }
 
     /// <summary>A marker the scene's scripts place things at, facing yaw degrees about the y axis.</summary>
@@ -147,10 +151,6 @@ public static class Scenes
         start.type = SpawnObjectType.StartPosition;
         spawnData.m_spawnList.Add(start);
         dungeon.m_spawnData = spawnData;
-        // The ground a tap on no UI and no character lands on (the touch devices' ray): flat at y 0.
-        BoxCollider ground = new GameObject("Ground").AddComponent<BoxCollider>();
-        ground.center = new Vector3(0f, -0.5f, 0f);
-        ground.size = new Vector3(200f, 1f, 200f);
         Activate(dungeon);
     }
 

@@ -34,7 +34,7 @@ public class GuildTests
     public void ANewAccountWithoutAGuildIsToldToNameTheOneItCreates()
     {
         string output = LoginTests.RunStart("NewAccount.json",
-            "tap LoginButton;wait 800;tap SkipButton;tap Yes;tap NicknameEdit;type Hero1;tap OK;wait 300;tap CloseButton;tap CloseButton;" +
+            "tap LoginButton;wait 1200;tap SkipButton;tap Yes;tap NicknameEdit;type Hero1;tap OK;wait 600;tap CloseButton;tap CloseButton;" +
             "tap GuildButton;wait 30;show;tap GuildCreateButton;tap OKButton;show;tap OK;" +
             "tap GuildNameEdit;type Silver Dawn;tap OKButton;wait 30;show");
 

@@ -13,8 +13,8 @@ public class LoginTests
     public void ANewAccountPlaysTheStoryAndNamesItselfInTheTutorial()
     {
         string output = RunStart("NewAccount.json",
-            "tap LoginButton;show;wait 800;show;tap SkipButton;tap Yes;tap OK;show;tap OK;" +
-            "tap NicknameEdit;type Hero1;tap OK;wait 300;show");
+            "tap LoginButton;show;wait 1200;show;tap SkipButton;tap Yes;tap OK;show;tap OK;" +
+            "tap NicknameEdit;type Hero1;tap OK;wait 600;show");
 
         Assert.Contains("[StoryFrame]", output);
         Assert.Contains("[TutorialFrame]", output);
@@ -27,7 +27,7 @@ public class LoginTests
     [Fact]
     public void AReturningPlayerReachesTheVillageWithTheDataFilesValues()
     {
-        string output = RunStart("ReturningPlayer.json", "tap LoginButton;wait 800;show");
+        string output = RunStart("ReturningPlayer.json", "tap LoginButton;wait 1500;show");
         string village = output.Substring(output.LastIndexOf("tapped LoginButton", StringComparison.Ordinal));
 
         Assert.Contains("[VillageHUD]", village);

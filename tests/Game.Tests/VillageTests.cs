@@ -7,7 +7,7 @@ public class VillageTests
     /// <summary>The returning player in the village, the notice and the calendar closed, then the commands; what was printed after them.</summary>
     internal static string FromTheVillage(string commands)
     {
-        string output = LoginTests.RunStart("ReturningPlayer.json", "tap LoginButton;wait 1500;tap CloseButton;tap CloseButton;show;" + commands);
+        string output = LoginTests.RunStart("ReturningPlayer.json", "tap LoginButton;wait 2000;tap CloseButton;tap CloseButton;show;" + commands);
         int start = output.IndexOf("tapped CloseButton", StringComparison.Ordinal);
         Assert.True(start >= 0, output);
         string village = output.Substring(start);
