@@ -59,6 +59,7 @@ public class StatisticsGroup
         {
             m_dataBinderList.AddData(elem.GetDataBinder(type));
         }
+        m_dataBinderList.Notify();
 
         return m_dataBinderList;
     }

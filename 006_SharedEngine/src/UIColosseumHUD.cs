@@ -187,7 +187,7 @@ public class UIColosseumHUD : StateEventScript
 
     public void OpenOptionFrame()
     {
-        UIManager.Instance.Open("OptionFrame");
+        UIManager.Instance.Open("OptionFrame", null, true);
         Time.timeScale = 0.0f;
     }
 

@@ -179,7 +179,7 @@ public class UIDeckPvpHUD : StateEventScript
 	/// </summary>
 	public void OpenOptionFrame()
 	{
-		UIManager.Instance.Open("OptionFrame");
+		UIManager.Instance.Open("OptionFrame", null, true);
 		Time.timeScale = 0f;
 	}
 

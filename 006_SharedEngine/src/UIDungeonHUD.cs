@@ -133,7 +133,7 @@ public class UIDungeonHUD : StateEventScript
 
     public void OpenOptionFrame()
     {
-        UIManager.Instance.Open("OptionFrame");
+        UIManager.Instance.Open("OptionFrame", null, true);
 
         // Gameplay freezes while options are open. OnFocus restores the configured time scale when
         // the HUD regains focus.

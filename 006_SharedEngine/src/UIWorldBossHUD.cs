@@ -86,7 +86,7 @@ public class UIWorldBossHUD : StateEventScript
 
 	public void OpenOptionFrame()
 	{
-		UIManager.Instance.Open("OptionFrame");
+		UIManager.Instance.Open("OptionFrame", null, true);
 		Time.timeScale = 0f;
 	}
 

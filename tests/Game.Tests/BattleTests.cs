@@ -69,4 +69,41 @@ public class BattleTests
         Assert.Contains("tapped (640, 300)", output);
         Assert.Contains("tapped knight_character at (", output);
     }
+
+    [Fact]
+    public void TheTimeEventFromTheHudRunsItsStageToTheEventsResultScreen()
+    {
+        // The data file names a running event (preset 1): the HUD's Event button lists its stages.
+        string output = RunStart("tap LoginButton;wait 1500;tap CloseButton;tap CloseButton;tap TimeEventButton;wait 10;show;"
+            + "tap TimeEventMapItem(Clone);wait 5;tap Yes;wait 1500;show");
+        Assert.Contains("[TimeEventFrame]", output);
+        Assert.Contains("TitleNameID \"Christmas Event\"", output);
+        Assert.Contains("NameID \"Snowy Village\"", output);
+        // Stage 1001 starts and ends; an event stage's result is StageRewardFrame02.
+        Assert.Contains("[server] 38: replied", output);
+        Assert.Contains("[StageRewardFrame02]", output);
+        Assert.Contains("Name \"Snowy Village\"", output);
+    }
+
+    [Fact]
+    public void TheOptionsPauseTheStageTheirCloseResumesItAndTheStatisticsSwitchToHeals()
+    {
+        string output = RunStart(ToStage101 + "wait 100;tap SettingButton;wait 300;show;tap BattleStatsCheckBox;tap CloseButton;"
+            + "wait 1;show;tap ChangeModeButton;wait 1;show;wait 1500;show");
+        int paused = output.IndexOf("tapped SettingButton", StringComparison.Ordinal);
+        int resumed = output.IndexOf("tapped CloseButton", paused, StringComparison.Ordinal);
+        int switched = output.IndexOf("tapped ChangeModeButton", resumed, StringComparison.Ordinal);
+        Assert.True(paused > 0 && resumed > paused && switched > resumed, output);
+        // Nothing moves while the options are open: the stage ends only after their close.
+        Assert.Contains("[OptionFrame]", output.Substring(paused, resumed - paused));
+        Assert.True(output.IndexOf("[server] 38: replied", StringComparison.Ordinal) > resumed);
+        Assert.Contains("[StageRewardFrame]", output.Substring(resumed));
+        // The battle stats option shows the team's damage; the switch shows its heals (none yet).
+        string damage = output.Substring(resumed, switched - resumed);
+        Assert.Contains("StatisticsFrame", damage);
+        Assert.Matches("ValueCurrent \"[1-9][0-9]*\"", damage);
+        string heals = output.Substring(switched, output.IndexOf("[StageRewardFrame]", switched, StringComparison.Ordinal) - switched);
+        Assert.Contains("StatisticsFrame", heals);
+        Assert.DoesNotMatch("ValueCurrent \"[1-9][0-9]*\"", heals);
+    }
 }
