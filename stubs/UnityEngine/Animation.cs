@@ -148,15 +148,7 @@ namespace UnityEngine
         /// <summary>A clip from its JSON file; null when the JSON names another type.</summary>
         internal static AnimationClip Read(byte[] bytes, bool typed)
         {
-            JsonObject json;
-            try
-            {
-                json = JsonNode.Parse(Encoding.UTF8.GetString(bytes)) as JsonObject;
-            }
-            catch (JsonException)
-            {
-                return null;
-            }
+            JsonObject json = Prefab.Parse(bytes);
             if (json == null)
                 return null;
             JsonNode type;

@@ -36,6 +36,7 @@ namespace UnityEngine
             return !json.ContainsKey("$type") && (json.ContainsKey("components") || json.ContainsKey("children"));
         }
 
+        /// <summary>The file's JSON object; null when it is not one.</summary>
         internal static JsonObject Parse(byte[] bytes)
         {
             try

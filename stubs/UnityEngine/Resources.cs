@@ -452,15 +452,7 @@ namespace UnityEngine
         /// </summary>
         static ScriptableObject ReadData(byte[] bytes, Type requested, string path)
         {
-            JsonObject json;
-            try
-            {
-                json = JsonNode.Parse(Encoding.UTF8.GetString(bytes)) as JsonObject;
-            }
-            catch (JsonException)
-            {
-                return null;
-            }
+            JsonObject json = Prefab.Parse(bytes);
             if (json == null)
                 return null;
             Type target = requested;
