@@ -952,7 +952,7 @@ public class MRUtil
     /// </summary>
     public static void RequestJoin(SharedEngine.UI.UIElement button, Shared.Data.DataBinder dataBinder)
     {
-        SharedEngine.UI.UIRoot messageBox = SharedEngine.UI.UIManager.Instance.Open("SelectLoginIPhoneFrame02");
+        SharedEngine.UI.UIRoot messageBox = SharedEngine.UI.UIManager.Instance.Open("SelectLoginIPhoneFrame02", null, true);
         SharedEngine.UI.Button emptyButton = messageBox.GetComponent<SharedEngine.UI.Button>();
         emptyButton.ButtonCallback = OnEmptyClick;
 

@@ -49,6 +49,7 @@ static class Program
         using (StandInServer game = new StandInServer(0, player))
         using (StandInServer chat = new StandInServer(0, player))
         {
+            FB.InvitableFriends = game.Player.InvitableFriends;
             FirstScene.Load(game.Port, chat.Port, !shipped, licence ? Scenes.LicenceScene : FirstScene.Name);
             using (CdnServer cdn = shipped && !licence ? StartCdn(game.Port, chat.Port, cdnSettings) : null)
             {

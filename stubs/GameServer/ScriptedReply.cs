@@ -20,6 +20,8 @@ namespace GameServerStandIn
         public readonly string Path;
         /// <summary>Reply class (e.g. PKT_MR_SC_LOGIN_PLATFORM) → its values, the field names dropped.</summary>
         public readonly Dictionary<Type, List<JsonElement>> Replies = new Dictionary<Type, List<JsonElement>>();
+        /// <summary>The player's Facebook friends ("invitable_friends": a list as the Graph API gives them, for the sign-in stand-in); null if the file names none.</summary>
+        public readonly string InvitableFriends;
 
         /// <summary>
         /// Reads the file: a JSON object keyed by reply name ("LOGIN_PLATFORM" for
@@ -38,6 +40,11 @@ namespace GameServerStandIn
             {
                 foreach (JsonProperty reply in document.RootElement.EnumerateObject())
                 {
+                    if (reply.Name == "invitable_friends")
+                    {
+                        InvitableFriends = reply.Value.GetRawText();
+                        continue;
+                    }
                     Type type = ReplyTypes.ByName(reply.Name);
                     if (type == null)
                         throw new InvalidDataException(string.Format("{0}: no reply class is named {1}", path, reply.Name));

@@ -1,7 +1,8 @@
 // Stand-in for the game server and the chat server: it speaks the client's plain framing
 // ([u16 length][u16 id][body]) on 127.0.0.1 and answers every request with a reply of the same
 // packet id whose body is the session id followed by zero values and empty lists. It holds no game
-// rules; the reply's length is taken from the client's own reply class for that id. Given a data
+// rules; the reply's length is taken from the client's own reply class for that id (the logins
+// other than the platform's are answered by the LOGIN reply, as the client reads them). Given a data
 // file (PlayerData), it answers each reply the file names with the file's values instead, read by
 // the client's own reply class (ScriptedReader); the body is built once, from the file alone.
 // The chat stand-in's one rule: a chat message a client sends is handed back, as the channel's
@@ -25,6 +26,8 @@ namespace GameServerStandIn
         /// <summary>The longest frame the client's socket takes (TcpSocket's buffer).</summary>
         public const int MaxFrame = 20 * 1024;
         const int ChatProtocolBegin = (int)CHAT_PROTOCOL.BEGIN;
+        /// <summary>The requests answered by a reply of another id: the logins other than the platform's, by LOGIN.</summary>
+        static readonly MR_PROTOCOL[] s_answeredByLogin = { MR_PROTOCOL.LOGIN_WELDATO, MR_PROTOCOL.LOGIN_GOOGLE, MR_PROTOCOL.LOGIN_GUEST, MR_PROTOCOL.LOGIN_FACEBOOK, MR_PROTOCOL.LOGIN_JAGUAR };
 
         readonly TcpListener m_listener;
         readonly Dictionary<ushort, int> m_replyBodySize = new Dictionary<ushort, int>();
@@ -165,6 +168,9 @@ namespace GameServerStandIn
                         ushort length = reader.ReadUInt16();
                         ushort packetID = reader.ReadUInt16();
                         byte[] request = reader.ReadBytes(length - 4);
+                        ushort requestID = packetID;
+                        if (packetID < ChatProtocolBegin && Array.IndexOf(s_answeredByLogin, (MR_PROTOCOL)packetID) >= 0)
+                            packetID = (ushort)MR_PROTOCOL.LOGIN;
 
                         if (packetID == (ushort)CHAT_PROTOCOL.CHAT_MSG)
                         {
@@ -188,7 +194,7 @@ namespace GameServerStandIn
                             BitConverter.GetBytes(SessionID).CopyTo(reply, 4);
                         lock (stream)
                             stream.Write(reply, 0, reply.Length);
-                        Log(string.Format("[server] {0}: replied {1} bytes{2}", packetID, reply.Length, scripted != null ? " (data file)" : ""));
+                        Log(string.Format("[server] {0}: replied {1} bytes{2}", requestID == packetID ? packetID.ToString() : requestID + " (" + packetID + ")", reply.Length, scripted != null ? " (data file)" : ""));
 
                         // A chat login: the nickname it names (a 19-byte field) and the channel the
                         // reply gave (its first value).
