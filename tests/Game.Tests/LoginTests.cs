@@ -37,4 +37,16 @@ public class LoginTests
         Assert.Contains("[CalendarFrame]", village);
         Assert.Contains("[NoticeFrame]", village);
     }
+
+    [Fact]
+    public void AFacebookJoinFromTheVillageReloadsItWithTheLoginRepliesNickname()
+    {
+        string output = VillageTests.FromTheVillage("tap JoinButton;tap FacebookLoginButton;wait 2000;show");
+        string join = output.Substring(output.IndexOf("tapped FacebookLoginButton", StringComparison.Ordinal));
+
+        Assert.Contains("[server] " + (int)MR_PROTOCOL.LOGIN_FACEBOOK + " (" + (int)MR_PROTOCOL.LOGIN + "): replied", join);
+        Assert.Contains("[server] " + (int)MR_PROTOCOL.CHARACTER_INFO + ": replied", join);
+        Assert.Contains("[VillageHUD]", join);
+        Assert.Contains("Nickname \"Hero\"", join);
+    }
 }

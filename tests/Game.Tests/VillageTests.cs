@@ -46,6 +46,17 @@ public class VillageTests
     }
 
     [Fact]
+    public void AFacebookFriendIsInvitedAndTheServersReplyCountsIt()
+    {
+        string output = FromTheVillage("tap FriendButton;wait 30;tap FBInviteListTab;tap FacebookConnectButton;wait 60;tap Add#1;wait 60;show");
+
+        Assert.Contains("FBNickname \"Ana Park\"", output);
+        Assert.DoesNotContain("FBNickname \"Cleo Han\"", output);
+        Assert.Contains("[server] " + (int)MR_PROTOCOL.FACEBOOK_FRIEND_INVITE + ": replied", output);
+        Assert.Contains("InviteCount \"Invited: 1\"", output);
+    }
+
+    [Fact]
     public void AChatMessageComesBackIntoTheList()
     {
         string output = FromTheVillage("tap ChatButton;tap ChatEditBox;type hello all;wait 30;show");
