@@ -2,7 +2,8 @@
 // stand-ins on 127.0.0.1. It reads the player's commands from standard input (see ConsoleScreen),
 // running frames between them; when the input ends it runs the frame count given and stops. With
 // --player FILE the game server stand-in answers from that data file (e.g.
-// stubs/GameServer/ReturningPlayer.json, a returning player); without it, from
+// stubs/GameServer/ReturningPlayer.json, a returning player), and the Facebook stand-in lists
+// the file's friends; without it, from
 // stubs/GameServer/NewAccount.json: the login is a new account's.
 // With --shipped it runs as the shipped game (m_isAllAssetIncluded off): Title patches from the
 // CDN stand-in (stubs/Cdn), to which the engine's WWW sends the CDN's host; the CDN stand-in's
