@@ -52,7 +52,8 @@ public static class Scenes
     /// <summary>
     /// Part two, made once Global is there (the native kit CommonNativeBinder.Awake creates asks
     /// GlobalInitializer.IsInitialized, which would otherwise make a blank Global): CommonNativeBinder
-    /// (found by name), the input devices, mouse and touch screen, and NativeMessageReceiver (ScreenDevice.Awake reads Camera.main).
+    /// (found by name), the input devices, mouse, touch screen and the virtual pad (the signal a HUD
+    /// button raises, Button1 for attack, goes to the scene's GameMain), and NativeMessageReceiver (ScreenDevice.Awake reads Camera.main).
     /// </summary>
     internal static void AddNativeBinderAndTouch()
     {
@@ -60,6 +61,7 @@ public static class Scenes
         GameObject input = new GameObject("Input");
         input.AddComponent<SharedEngine.Input.Mouse>();
         input.AddComponent<SharedEngine.Input.TouchScreen>();
+        input.AddComponent<SharedEngine.Input.VirtualInputDevice>().m_signalCodesToUse.Add(SignalCode.Button1);
         // The Java side answers the stores through this object (UnitySendMessage by name).
         new GameObject("NativeMessageReceiver").AddComponent<NativeMessageReceiver>();
     }
