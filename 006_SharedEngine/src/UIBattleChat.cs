@@ -35,7 +35,7 @@ public class UIBattleChat : StateEventScript
 
 	public void OpenChatFrame()
 	{
-		UIManager.Instance.Open("ChatFrame");
+		UIManager.Instance.Open("ChatFrame", null, true);
 	}
 
 	public void Update()

@@ -118,7 +118,7 @@ public class UIDungeonHUD : StateEventScript
 
     public void OpenChatting()
     {
-        UIManager.Instance.Open("ChatFrame");
+        UIManager.Instance.Open("ChatFrame", null, true);
     }
 
     public void ToggleAuto()
