@@ -28,7 +28,8 @@ namespace GameServerStandIn
         /// fills, e.g. {"nickname": "Hero"}; only the values are used, in the object's order. A value
         /// that is a list of objects is taken item by item in its place (a record's fields, grouped).
         /// A list of numbers is the bytes of a ReadBytes call. A time is "now", "now+7d", "now-3h":
-        /// the server's clock, its six parts. // comments are allowed.
+        /// the server's clock, its six parts. // comments are allowed. "base" names another data file
+        /// beside this one whose replies this file's own replace.
         /// </summary>
         public PlayerData(string path)
         {
@@ -38,6 +39,12 @@ namespace GameServerStandIn
             {
                 foreach (JsonProperty reply in document.RootElement.EnumerateObject())
                 {
+                    if (reply.Name == "base")
+                    {
+                        foreach (KeyValuePair<Type, List<JsonElement>> inherited in new PlayerData(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path), reply.Value.GetString())).Replies)
+                            Replies[inherited.Key] = inherited.Value;
+                        continue;
+                    }
                     Type type = ReplyTypes.ByName(reply.Name);
                     if (type == null)
                         throw new InvalidDataException(string.Format("{0}: no reply class is named {1}", path, reply.Name));

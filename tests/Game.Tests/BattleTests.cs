@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>The stage battle as a player runs it from the returning player's village, on the console.</summary>
@@ -59,6 +61,34 @@ public class BattleTests
         Assert.Contains("Lose \"Stage Failed\"", output);
         // A retry reopens the stage select for the same group.
         Assert.Contains("[StageReselectFrame]", output);
+    }
+
+    [Fact]
+    public void TheAttackButtonMakesTheLeaderAttack()
+    {
+        // The boss stage on manual control: the leader (the Knight, the statistics' first row) stands
+        // idle while the cardmons fight; each tap on the attack button is an attack.
+        string output = RunStart("tap LoginButton;wait 1500;tap CloseButton;tap CloseButton;tap ExploreButton;wait 30;"
+            + "tap ExploreStageGroupItem(Clone)#2;wait 10;tap StartButton;tap Yes;wait 300;"
+            + "tap SettingButton;tap BattleStatsCheckBox;tap CloseButton;show;"
+            + string.Concat(Enumerable.Repeat("tap AttackButton;wait 60;", 6)) + "show");
+        MatchCollection leader = Regex.Matches(output, "DamageView\\s+DungeonDamageItem\\(Clone\\)\\s+Icon\\s+ValueCurrent \"([0-9]*)\"");
+        Assert.Equal(2, leader.Count);
+        Assert.Equal("", leader[0].Groups[1].Value);
+        Assert.NotEqual("", leader[1].Groups[1].Value);
+    }
+
+    [Fact]
+    public void AStageThatOpensARaidShowsTheRaidNoticeAndGoesOnToTheVillage()
+    {
+        // The STAGE_END reply of RaidOpeningStage.json opens Hero's raid: the reward's Village
+        // button shows the raid notice first, and its close goes on to the village.
+        string output = TheStart.RunAs("RaidOpeningStage.json", ToStage101 + "wait 1500;tap VillageButton;wait 150;show;"
+            + "tap RaidHappenFrame/CloseButton;wait 400;show");
+        int notice = output.IndexOf("[RaidHappenFrame]", StringComparison.Ordinal);
+        Assert.True(notice > 0, output);
+        Assert.Contains("Discoverer \"Hero\"", output.Substring(notice));
+        Assert.Contains("[VillageHUD]", output.Substring(output.IndexOf("tapped CloseButton", notice, StringComparison.Ordinal)));
     }
 
     [Fact]
