@@ -30,7 +30,8 @@ namespace GameServerStandIn
         /// fills, e.g. {"nickname": "Hero"}; only the values are used, in the object's order. A value
         /// that is a list of objects is taken item by item in its place (a record's fields, grouped).
         /// A list of numbers is the bytes of a ReadBytes call. A time is "now", "now+7d", "now-3h":
-        /// the server's clock, its six parts. // comments are allowed.
+        /// the server's clock, its six parts. // comments are allowed. "base" names another data file
+        /// beside this one whose replies this file's own replace.
         /// </summary>
         public PlayerData(string path)
         {
@@ -43,6 +44,14 @@ namespace GameServerStandIn
                     if (reply.Name == "invitable_friends")
                     {
                         InvitableFriends = reply.Value.GetRawText();
+                        continue;
+                    }
+                    if (reply.Name == "base")
+                    {
+                        PlayerData basis = new PlayerData(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(path), reply.Value.GetString()));
+                        foreach (KeyValuePair<Type, List<JsonElement>> inherited in basis.Replies)
+                            Replies[inherited.Key] = inherited.Value;
+                        InvitableFriends = InvitableFriends ?? basis.InvitableFriends;
                         continue;
                     }
                     Type type = ReplyTypes.ByName(reply.Name);
