@@ -1,8 +1,8 @@
 // The player's screen and touch on the console: `show` prints what is on screen, `tap` touches an
 // element's centre, a screen point or the point over a world object through the engine's input
 // (the game's ScreenDevice and Touchable hit test, or its ray into the scene, take it from there),
-// `type` types into the open on-screen keyboard, `back` presses the phone's back key, `wait` runs
-// frames.
+// `drag` moves a finger from an element to a point the same way, `type` types into the open
+// on-screen keyboard, `back` presses the phone's back key, `wait` runs frames.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,6 +33,11 @@ public static class ConsoleScreen
                 Console.WriteLine(tapped ?? "no element " + argument + " on screen");
                 step(FramesPerCommand);
                 break;
+            case "drag":
+                string dragged = Drag(argument, step);
+                Console.WriteLine(dragged ?? "no element " + argument + " on screen");
+                step(FramesPerCommand);
+                break;
             case "type":
                 Console.WriteLine(EnginePlayer.Type(argument) ? "typed" : "no keyboard is open");
                 step(FramesPerCommand);
@@ -48,7 +53,7 @@ public static class ConsoleScreen
             case "quit":
                 return false;
             default:
-                Console.WriteLine("commands: show, tap NAME (or View/Child, NAME#N, X Y, @OBJECT), type TEXT, back, wait N, quit");
+                Console.WriteLine("commands: show, tap NAME (or View/Child, NAME#N, X Y, @OBJECT), drag NAME X Y, type TEXT, back, wait N, quit");
                 break;
         }
         return true;
@@ -167,13 +172,43 @@ public static class ConsoleScreen
         UIElement element = Find(path);
         if (element == null)
             return null;
-        Vector3 position = Vector3.zero;
-        element.GetAccumulatedLocalPosition(ref position);
-        UIRect rect = element.UIRenderer.ClippedRect;
-        Vector2 centre = new Vector2(position.x + (rect.XMin + rect.XMax) / 2f, position.y + (rect.YMin + rect.YMax) / 2f);
+        Vector2 centre = Centre(element);
         GUIScale scale = SingleTon<GUIScale>.Instance;
         Touch(centre.x / scale.ScreenWidth * Screen.width, centre.y / scale.ScreenHeight * Screen.height, step);
         return "tapped " + element.name + " at (" + centre.x + ", " + centre.y + ")";
+    }
+
+    /// <summary>The element's centre in the views' units.</summary>
+    static Vector2 Centre(UIElement element)
+    {
+        Vector3 position = Vector3.zero;
+        element.GetAccumulatedLocalPosition(ref position);
+        UIRect rect = element.UIRenderer.ClippedRect;
+        return new Vector2(position.x + (rect.XMin + rect.XMax) / 2f, position.y + (rect.YMin + rect.YMax) / 2f);
+    }
+
+    /// <summary>
+    /// `drag NAME X Y`: a finger down on the element's centre for a frame, moved to the screen
+    /// point (the views' units) for a frame, then up. Null when no such element is on screen.
+    /// </summary>
+    static string Drag(string argument, Action<int> step)
+    {
+        string[] words = argument.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        float x, y;
+        if (words.Length < 3 || !float.TryParse(words[words.Length - 2], out x) || !float.TryParse(words[words.Length - 1], out y))
+            return null;
+        UIElement element = Find(string.Join(" ", words, 0, words.Length - 2));
+        if (element == null)
+            return null;
+        Vector2 centre = Centre(element);
+        GUIScale scale = SingleTon<GUIScale>.Instance;
+        EnginePlayer.PressMouse(centre.x / scale.ScreenWidth * Screen.width, centre.y / scale.ScreenHeight * Screen.height);
+        step(1);
+        EnginePlayer.PressMouse(x / scale.ScreenWidth * Screen.width, y / scale.ScreenHeight * Screen.height);
+        step(1);
+        EnginePlayer.ReleaseMouse();
+        step(1);
+        return "dragged " + element.name + " from (" + centre.x + ", " + centre.y + ") to (" + x + ", " + y + ")";
     }
 
     /// <summary>

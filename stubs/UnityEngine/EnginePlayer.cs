@@ -81,7 +81,7 @@ namespace UnityEngine
             WWW.MapHost(host, address);
         }
 
-        /// <summary>The touch screen: a finger goes down at a screen point (pixels, origin bottom left) on the next frame.</summary>
+        /// <summary>The touch screen: a finger goes down at a screen point (pixels, origin bottom left) on the next frame; while it is down, it moves there.</summary>
         public static void PressMouse(float x, float y)
         {
             Input.Press(new Vector3(x, y, 0f), true);
