@@ -672,7 +672,7 @@ public class MRUtil
 					return GemTable.GetIconImage(itemID);
 				}
 
-				return AssetManager.ImageCompositor.Retrieve("mp_ui_coupon09 ");
+				return AssetManager.ImageCompositor.Retrieve("mp_ui_coupon09");
 			case ItemType.VIPPoint:				return AssetManager.ImageCompositor.Retrieve("mp_ui_icon_side_vip01");
 			default:						return AssetManager.ImageCompositor.Retrieve("empty");
         }

@@ -85,6 +85,34 @@ public class VillageTests
     }
 
     [Fact]
+    public void AnUnfinishedMissionsGambleRewardOpensItsTooltip()
+    {
+        string output = FromTheVillage("tap MissionButton;wait 30;tap RewardButton#4;show");
+
+        Assert.Contains("[ItemDescTooltip]", output);
+        Assert.Contains("Message \"Hero draw: grade 3 to 4\"", output);
+    }
+
+    [Fact]
+    public void ADraggedSoundSliderIsSavedInTheConfigWhenTheOptionsClose()
+    {
+        string phone = TheStart.NewPhone();
+        try
+        {
+            TheStart.Run(phone, "tap LoginButton;wait 1500;tap CloseButton;tap CloseButton;tap OptionButton;wait 30;" +
+                "drag SFXSliderBar 700 585;tap OptionFrame/CloseButton;wait 30",
+                "--player", TheStart.RepoFile("stubs", "GameServer", "ReturningPlayer.json"));
+
+            string config = System.IO.File.ReadAllText(System.IO.Path.Combine(phone, "UnityEngineStandIn", "Data", "Config.xml"));
+            Assert.Contains("SFXVolume=\"0.5217391\"", config);
+        }
+        finally
+        {
+            System.IO.Directory.Delete(phone, true);
+        }
+    }
+
+    [Fact]
     public void TheHudBadgesFollowTheDataFile()
     {
         string output = FromTheVillage("wait 10;show");
