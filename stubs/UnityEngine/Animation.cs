@@ -1,8 +1,9 @@
 // Stand-in for the game engine's legacy Animation: clips have a length and events (a clip is read
 // from a JSON file: { "$type": "AnimationClip", "length": s, "wrapMode": "Loop", "events":
-// [ { "time": s, "functionName": "Trigger", "stringParameter": "…" } ] }); a played clip's time
-// runs once a frame (after the scripts' Update) at its state's speed, each event it passes is sent
-// to the object (SendMessage), and a clip that does not loop stops at its end. Nothing is posed.
+// [ { "time": s, "functionName": "Trigger", "stringParameter": "…" } ] }; the inspector's m_clip
+// plays whenever the object becomes active); a played clip's time runs once a frame (after the
+// scripts' Update) at its state's speed, each event it passes is sent to the object
+// (SendMessage), and a clip that does not loop stops at its end. Nothing is posed.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -186,6 +187,8 @@ namespace UnityEngine
     {
         Dictionary<string, AnimationClip> m_clips = new Dictionary<string, AnimationClip>();
         Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
+        /// <summary>The inspector's default clip: it plays whenever the object becomes active.</summary>
+        AnimationClip m_clip = null;
         AnimationCullingType m_cullingType = AnimationCullingType.AlwaysAnimate;
 
         public AnimationCullingType cullingType
@@ -339,6 +342,14 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        internal override void Enabled()
+        {
+            if (m_clip == null)
+                return;
+            AddClip(m_clip, m_clip.name);
+            Play(m_clip.name);
         }
 
         void Send(AnimationEvent evt)

@@ -134,6 +134,11 @@ namespace UnityEngine
     {
         internal bool m_enabled = true;
 
+        /// <summary>Called as OnEnable is sent; engine parts act on it here.</summary>
+        internal virtual void Enabled()
+        {
+        }
+
         /// <summary>Enabled behaviours get Update calls; changing it sends OnEnable/OnDisable.</summary>
         public bool enabled
         {

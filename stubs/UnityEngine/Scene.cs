@@ -152,6 +152,7 @@ namespace UnityEngine
             if (b != null && b.m_enabled && !b.m_enableSent)
             {
                 b.m_enableSent = true;
+                b.Enabled();
                 Messages.Call(c, "OnEnable");
             }
         }
@@ -209,6 +210,7 @@ namespace UnityEngine
             if (value && !b.m_enableSent)
             {
                 b.m_enableSent = true;
+                b.Enabled();
                 Messages.Call(b, "OnEnable");
             }
             else if (!value && b.m_enableSent)

@@ -6,7 +6,7 @@ public class ItemTests
     [Fact]
     public void SellingSeveralHeroesAddsTheirPriceToTheGold()
     {
-        string output = VillageTests.FromTheVillage("tap InvenButton;tap SellButton;tap InvenItem(Clone)#1;tap InvenItem(Clone)#2;tap SellButton;show;tap Yes;wait 30;show");
+        string output = VillageTests.FromTheVillage("tap InvenButton;tap SellButton;tap InvenCharacter_new(Clone)#1;tap InvenCharacter_new(Clone)#2;tap SellButton;show;tap Yes;wait 30;show");
 
         Assert.Contains("[server] " + (int)MR_PROTOCOL.SELL_ITEMS + ": replied", output);
         Assert.Contains("Sold.", output);
@@ -16,7 +16,7 @@ public class ItemTests
     [Fact]
     public void TheDeckShowsItsHeroesAndTakesACardmonForAnEmptySlot()
     {
-        string output = VillageTests.FromTheVillage("tap DeckButton;show;tap CardmonSlot05;show;tap DeckInvenFrame/InvenItem(Clone)#1;wait 30;show");
+        string output = VillageTests.FromTheVillage("tap DeckButton;show;tap CardmonSlot05;show;tap DeckInvenFrame/InvenCharacter_new(Clone)#1;wait 30;show");
 
         Assert.Contains("[DeckSettingFrame]", output);
         Assert.Contains("Name \"Knight\"", output);
@@ -27,8 +27,8 @@ public class ItemTests
     [Fact]
     public void AReinforcedHeroShowsTheSuccessScreen()
     {
-        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenItem(Clone)#5;tap ReinforceButton;wait 30;" +
-            "tap ReinforceFrame/InvenItem(Clone)#3;tap ReinforceFrame/ReinforceButton;tap Yes;wait 400;show");
+        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenCharacter_new(Clone)#5;tap ReinforceButton;wait 30;" +
+            "tap ReinforceFrame/InvenCharacter_new(Clone)#3;tap ReinforceFrame/ReinforceButton;tap Yes;wait 400;show");
 
         Assert.Contains("[server] " + (int)MR_PROTOCOL.REINFORCE + ": replied", output);
         Assert.Contains("[ReinforceSuccessFrame]", output);
@@ -68,7 +68,7 @@ public class ItemTests
     [Fact]
     public void AGemIsEquippedOnAHero()
     {
-        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenItem(Clone)#1;tap GemEquipButton;wait 30;" +
+        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenCharacter_new(Clone)#1;tap GemEquipButton;wait 30;" +
             "tap EquipButton#1;show;tap Yes;wait 30;show");
 
         Assert.Contains("Equip Ruby?", output);
@@ -79,7 +79,7 @@ public class ItemTests
     [Fact]
     public void ALevelFortyHeroIsConverted()
     {
-        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenItem(Clone)#1;tap ConversionButton;wait 30;tap Yes;wait 200;show");
+        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenCharacter_new(Clone)#1;tap ConversionButton;wait 30;tap Yes;wait 200;show");
 
         Assert.Contains("[server] " + (int)MR_PROTOCOL.CONVERSION + ": replied", output);
         Assert.Contains("[ConversionResultFrame]", output);
@@ -88,7 +88,7 @@ public class ItemTests
     [Fact]
     public void AHerosItemSetsAreListed()
     {
-        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenItem(Clone)#1;tap ItemSetButton;wait 10;show");
+        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenCharacter_new(Clone)#1;tap ItemSetButton;wait 10;show");
 
         Assert.Contains("[ItemSetFrame]", output);
         Assert.Contains("Name \"Flame Guard\"", output);
@@ -97,8 +97,8 @@ public class ItemTests
     [Fact]
     public void AHeroAtReinforceLevelFiveIsTranscended()
     {
-        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenItem(Clone)#4;tap ReinforceButton;wait 30;" +
-            "tap TranscendenceFrame/InvenItem(Clone)#1;tap TranscendenceFrame/ReinforceButton;wait 400;show");
+        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenCharacter_new(Clone)#4;tap ReinforceButton;wait 30;" +
+            "tap TranscendenceFrame/InvenCharacter_new(Clone)#1;tap TranscendenceFrame/ReinforceButton;wait 400;show");
 
         Assert.Contains("[server] " + (int)MR_PROTOCOL.REINFORCE + ": replied", output);
         Assert.Contains("[TranscendenceResultFrame]", output);
@@ -126,7 +126,7 @@ public class ItemTests
     [Fact]
     public void AGemOfAClosedSocketsTypeBuysTheSocket()
     {
-        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenItem(Clone)#1;tap GemEquipButton;wait 30;" +
+        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenCharacter_new(Clone)#1;tap GemEquipButton;wait 30;" +
             "tap EquipButton#2;show;tap Yes;wait 30;show");
 
         Assert.Contains("Open a socket for Circle gem for 100 cubic?", output);
@@ -137,7 +137,7 @@ public class ItemTests
     [Fact]
     public void AHeroIsSoldFromItsInfo()
     {
-        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenItem(Clone)#3;tap SellButton;tap Yes;wait 30;show");
+        string output = VillageTests.FromTheVillage("tap InvenButton;tap InventoryFrame/InvenCharacter_new(Clone)#3;tap SellButton;tap Yes;wait 30;show");
 
         Assert.Contains("[server] " + (int)MR_PROTOCOL.SELL + ": replied", output);
         Assert.Contains("Sold.", output);
@@ -147,7 +147,7 @@ public class ItemTests
     [Fact]
     public void ALevelFortySalamanderTransforms()
     {
-        string output = VillageTests.FromTheVillage("tap InvenButton;tap CardmonTab;tap InventoryFrame/InvenItem(Clone)#1;tap TransformButton;wait 10;" +
+        string output = VillageTests.FromTheVillage("tap InvenButton;tap CardmonTab;tap InventoryFrame/InvenCharacter_new(Clone)#1;tap TransformButton;wait 10;" +
             "tap CardmonTransformFrame/TransformButton;wait 200;show");
 
         Assert.Contains("[server] " + (int)MR_PROTOCOL.TRANSFORM + ": replied", output);
