@@ -1002,7 +1002,7 @@ public class MRUtil
         UITutorial.Mode = mode;
         UITutorial.TutorialCallback = callback;
 
-        SharedEngine.UI.UIManager.Instance.Open("TutorialFrame");
+        SharedEngine.UI.UIManager.Instance.Open("TutorialFrame", null, true);
     }
 
     /// <summary>

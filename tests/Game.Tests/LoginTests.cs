@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 /// <summary>The login from the title, as a player runs it on the start's console.</summary>
@@ -22,6 +23,22 @@ public class LoginTests
         Assert.Contains("[server] " + (int)MR_PROTOCOL.TUTORIAL_CLEAR + ": replied", output);
         Assert.Contains("[VillageHUD]", output);
         Assert.Contains("Nickname \"Hero1\"", output);
+    }
+
+    [Fact]
+    public void ANewAccountPlaysTheVillageTutorialThroughWithNext()
+    {
+        // Each tap turns a page or touches what the tutorial points at: the gamble button and item
+        // (a hero's draw, then a cardmon's, 90 frames for the draw's animation), the deck's slots
+        // and items, the closes.
+        Func<int, string> next = pages => string.Concat(Enumerable.Repeat("tap NextButton;wait 30;", pages));
+        string output = RunStart("NewAccount.json", "tap LoginButton;wait 1200;" +
+            next(4) + "tap NextButton;wait 90;" + next(4) + "tap NextButton;wait 90;" + next(12) +
+            "tap NicknameEdit;type Hero1;tap OK;wait 30;" + next(2) + "wait 600;show");
+
+        Assert.Contains("[server] " + (int)MR_PROTOCOL.TUTORIAL_CLEAR + ": replied", output);
+        Assert.Contains("Nickname \"Hero1\"", output);
+        Assert.Contains("[CharacterTag]", output);
     }
 
     [Fact]
