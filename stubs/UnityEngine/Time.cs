@@ -1,6 +1,4 @@
-// Stand-in for the game engine's Time: a frame clock advanced by EnginePlayer.Step in fixed steps of 1/30 s (scaled by timeScale).
-using System.Diagnostics;
-
+// Stand-in for the game engine's Time: a frame clock advanced by EnginePlayer.Step in fixed steps of 1/30 s (scaled by timeScale; the real-time clock unscaled).
 namespace UnityEngine
 {
     public static class Time
@@ -12,7 +10,7 @@ namespace UnityEngine
         internal static int s_frameCount;
         internal static float s_levelLoadTime;
         static float s_timeScale = 1f;
-        static Stopwatch s_clock = Stopwatch.StartNew();
+        static float s_realtime;
 
         /// <summary>Game time in seconds at the start of this frame (sum of the scaled frame times).</summary>
         public static float time
@@ -31,10 +29,10 @@ namespace UnityEngine
             set { s_timeScale = value < 0f ? 0f : value; }
         }
 
-        /// <summary>Real (wall-clock) seconds since the player started or was last reset.</summary>
+        /// <summary>Real seconds since the player started or was last reset: as on a phone, each frame's unscaled time (1/30 s) adds up, whatever timeScale is.</summary>
         public static float realtimeSinceStartup
         {
-            get { return (float)s_clock.Elapsed.TotalSeconds; }
+            get { return s_realtime; }
         }
 
         public static int frameCount
@@ -51,6 +49,7 @@ namespace UnityEngine
         {
             s_deltaTime = FrameTime * s_timeScale;
             s_time += s_deltaTime;
+            s_realtime += FrameTime;
             s_frameCount++;
         }
 
@@ -61,7 +60,7 @@ namespace UnityEngine
             s_frameCount = 0;
             s_levelLoadTime = 0f;
             s_timeScale = 1f;
-            s_clock = Stopwatch.StartNew();
+            s_realtime = 0f;
         }
     }
 }

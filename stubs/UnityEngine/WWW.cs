@@ -93,7 +93,7 @@ namespace UnityEngine
         /// <summary>
         /// Called at the end of each frame: while an http(s) WWW is open (from its start until
         /// Dispose), the frame lasts its 1/30 s of real time, as the phone's frames do, so that a
-        /// download, and the game's real-time waits around it, span frames.
+        /// download spans frames.
         /// </summary>
         internal static void PaceFrame()
         {
