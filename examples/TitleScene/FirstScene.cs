@@ -105,6 +105,9 @@ public static class FirstScene
         new GameObject(Name).AddComponent<Title>();
     }
 
+    /// <summary>The game and chat servers the scene made.</summary>
+    internal static readonly List<NetworkComponent> Servers = new List<NetworkComponent>();
+
     static void AddServer<T>(GameObject global, string name, int port) where T : NetworkComponent
     {
         GameObject child = new GameObject(name);
@@ -115,5 +118,6 @@ public static class FirstScene
         server.m_serverInfo.ip = "127.0.0.1";
         server.m_serverInfo.port = port;
         server.m_serverInfo.isCrypto = false;
+        Servers.Add(server);
     }
 }

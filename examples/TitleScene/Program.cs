@@ -45,7 +45,13 @@ static class Program
         Action<int> step = count =>
         {
             for (int frame = 0; frame < count && !EnginePlayer.QuitRequested; ++frame)
+            {
                 EnginePlayer.Step();
+                // While a server's connect is pending, the frame lasts its 1/30 s of real time, as
+                // a phone's: the connect's timeout (the real-time clock, which counts frames) is real seconds.
+                if (FirstScene.Servers.Exists(server => server != null && server.ConnectState == global::Network.ConnectState.TryConnect))
+                    System.Threading.Thread.Sleep(1000 / 30);
+            }
         };
         using (StandInServer game = new StandInServer(0, player))
         using (StandInServer chat = new StandInServer(0, player))

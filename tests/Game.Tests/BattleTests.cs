@@ -67,11 +67,11 @@ public class BattleTests
     public void TheAttackButtonMakesTheLeaderAttack()
     {
         // The boss stage on manual control: the leader (the Knight, the statistics' first row) stands
-        // idle while the cardmons fight; each tap on the attack button is an attack.
+        // idle while the cardmons fight; a tap on the attack button is an attack once the golem is in reach.
         string output = RunStart("tap LoginButton;wait 1500;tap CloseButton;tap CloseButton;tap ExploreButton;wait 30;"
             + "tap ExploreStageGroupItem(Clone)#2;wait 10;tap StartButton;tap Yes;wait 300;"
             + "tap SettingButton;tap BattleStatsCheckBox;tap CloseButton;show;"
-            + string.Concat(Enumerable.Repeat("tap AttackButton;wait 60;", 6)) + "show");
+            + string.Concat(Enumerable.Repeat("tap AttackButton;wait 60;", 12)) + "show");
         MatchCollection leader = Regex.Matches(output, "DamageView\\s+DungeonDamageItem\\(Clone\\)\\s+Icon\\s+ValueCurrent \"([0-9]*)\"");
         Assert.Equal(2, leader.Count);
         Assert.Equal("", leader[0].Groups[1].Value);
