@@ -67,15 +67,24 @@ public class BattleTests
     public void TheAttackButtonMakesTheLeaderAttack()
     {
         // The boss stage on manual control: the leader (the Knight, the statistics' first row) stands
-        // idle while the cardmons fight; a tap on the attack button is an attack once the golem is in reach.
-        string output = RunStart("tap LoginButton;wait 1500;tap CloseButton;tap CloseButton;tap ExploreButton;wait 30;"
-            + "tap ExploreStageGroupItem(Clone)#2;wait 10;tap StartButton;tap Yes;wait 300;"
-            + "tap SettingButton;tap BattleStatsCheckBox;tap CloseButton;show;"
-            + string.Concat(Enumerable.Repeat("tap AttackButton;wait 60;", 12)) + "show");
-        MatchCollection leader = Regex.Matches(output, "DamageView\\s+DungeonDamageItem\\(Clone\\)\\s+Icon\\s+ValueCurrent \"([0-9]*)\"");
-        Assert.Equal(2, leader.Count);
-        Assert.Equal("", leader[0].Groups[1].Value);
-        Assert.NotEqual("", leader[1].Groups[1].Value);
+        // idle while the cardmons fight; a tap on the attack button is an attack once the golem is in
+        // reach. The golem picks its targets at random and in some fights never comes to the Knight:
+        // such a fight is tried again.
+        string taps = string.Concat(Enumerable.Repeat(string.Concat(Enumerable.Repeat("tap AttackButton;wait 30;", 4)) + "show;", 10));
+        for (int fight = 1; ; ++fight)
+        {
+            string output = RunStart("tap LoginButton;wait 1500;tap CloseButton;tap CloseButton;tap ExploreButton;wait 30;"
+                + "tap ExploreStageGroupItem(Clone)#2;wait 10;tap StartButton;tap Yes;wait 300;"
+                + "tap SettingButton;tap BattleStatsCheckBox;tap CloseButton;show;" + taps);
+            MatchCollection leader = Regex.Matches(output, "DamageView\\s+DungeonDamageItem\\(Clone\\)\\s+Icon\\s+ValueCurrent \"([0-9]*)\"");
+            Assert.True(leader.Count > 1, output);
+            Assert.Equal("", leader[0].Groups[1].Value);
+            if (leader.Cast<Match>().Any(row => row.Groups[1].Value != "") || fight == 4)
+            {
+                Assert.Contains(leader.Cast<Match>(), row => row.Groups[1].Value != "");
+                return;
+            }
+        }
     }
 
     [Fact]
