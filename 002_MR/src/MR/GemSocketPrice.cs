@@ -14,7 +14,7 @@ namespace MR
         {
             get
             {
-                return 9;
+                return 5;
             }
         }
 
