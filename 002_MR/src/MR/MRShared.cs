@@ -414,7 +414,7 @@ namespace MR
         {
             get
             {
-                return 11;
+                return 15;
             }
         }
 
