@@ -48,7 +48,7 @@ namespace MR
         {
             get
             {
-                return 10 + RewardSet.Size;
+                return 13 + RewardSet.Size;
             }
         }
 
