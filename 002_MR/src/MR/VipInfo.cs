@@ -35,7 +35,7 @@ namespace MR
             get
             {
                 // RewardSet.Size * 5 = 7 * 5 = 35 trailing bytes.
-                return 31 + RewardSet.Size * 5;
+                return 33 + RewardSet.Size * 5;
             }
         }
 
