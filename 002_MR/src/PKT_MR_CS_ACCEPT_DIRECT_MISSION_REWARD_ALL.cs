@@ -17,9 +17,9 @@ public class PKT_MR_CS_ACCEPT_DIRECT_MISSION_REWARD_ALL : MRProtocol_CS
     {
         get
         {
-            // Declares only the 12-byte header, although one extra byte for ignoreOverflow is
+            // Declares the 12-byte header plus one extra byte for ignoreOverflow, which is
             // written after it.
-            return (ushort)(sizeof(uint) + sizeof(long));
+            return (ushort)(sizeof(uint) + sizeof(long) + sizeof(byte));
         }
     }
 
