@@ -31,11 +31,13 @@ public class PKT_MR_SC_FRIEND_REQUEST_REFUSAL : MRProtocol
 
 		if ((byte)result == 0)
 		{
-			// The name is NUL-terminated inside 19 bytes. If no NUL is present, IndexOf returns -1
-			// and Substring throws.
+			// The name is NUL-terminated inside 19 bytes. If no NUL is present, all 19 bytes
+			// form the name.
 			byte[] buffer = br.ReadBytes(19);
 			friendNickName = Encoding.UTF8.GetString(buffer);
-			friendNickName = friendNickName.Substring(0, friendNickName.IndexOf('\0'));
+			int nulIndex = friendNickName.IndexOf('\0');
+			if (nulIndex >= 0)
+				friendNickName = friendNickName.Substring(0, nulIndex);
 		}
 	}
 }
