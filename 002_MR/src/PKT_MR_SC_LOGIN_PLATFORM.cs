@@ -63,10 +63,11 @@ public class PKT_MR_SC_LOGIN_PLATFORM : MRProtocol
         nickName = br.ReadBytes(19);
         this.NickName = Encoding.UTF8.GetString(this.nickName);
 
-        // If the 19 bytes contain no zero byte, IndexOf returns -1 and Substring throws.
+        // If the 19 bytes contain no zero byte, IndexOf returns -1 and the whole field is kept.
         int index = this.NickName.IndexOf('\0');
 
-        this.NickName = this.NickName.Substring(0, index);
+        if (index >= 0)
+            this.NickName = this.NickName.Substring(0, index);
 
         gold = br.ReadInt32();        // 골드
         cubic = br.ReadInt32();        // 큐빅
