@@ -134,9 +134,8 @@ namespace Network
 		{
 			try
 			{
-				bool isNeedSend = m_sendPackets.Count > 0;
-
 				m_sendMutex.WaitOne();
+				bool isNeedSend = m_sendPackets.Count > 0;
 				m_sendPackets.Add(data);
 				m_sendMutex.ReleaseMutex();
 
@@ -221,9 +220,10 @@ namespace Network
 
 				m_sendMutex.WaitOne();
 				m_sendPackets.RemoveAt(0);
+				bool hasMore = m_sendPackets.Count > 0;
 				m_sendMutex.ReleaseMutex();
 
-				if (m_sendPackets.Count > 0)
+				if (hasMore)
 					DoSend();
 			}
 			catch (SystemException e)
@@ -278,7 +278,16 @@ namespace Network
 			try
 			{
 				debug_st = DebugState.HandleReadHeader_Start;
-				var ReadSize = m_stream.EndRead(ar);
+				var HeaderRead = m_stream.EndRead(ar);
+				if (HeaderRead == 0)
+					throw new EndOfStreamException("Connection closed");
+				var ReadSize = HeaderRead + m_leftSize;
+				if (ReadSize < 2)
+				{
+					m_leftSize = ReadSize;
+					m_stream.BeginRead(m_recvBuffer, ReadSize, 2 - ReadSize, new AsyncCallback(HandleReadHeader), m_client);
+					return;
+				}
 				var Size = BitConverter.ToUInt16(m_recvBuffer, 0);
 				if (Size < 2 || Size > m_recvBuffer.Length)
 					throw new InvalidDataException("Invalid packet size : " + Size);
@@ -299,6 +308,8 @@ namespace Network
 			{
 				debug_st = DebugState.HandleReadBody_Start;
 				var ReadSize = m_stream.EndRead(ar);
+				if (ReadSize == 0)
+					throw new EndOfStreamException("Connection closed");
 				var Size = BitConverter.ToUInt16(m_recvBuffer, 0);
 				m_leftSize -= ReadSize;
 
