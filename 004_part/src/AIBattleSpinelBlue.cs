@@ -38,10 +38,8 @@ public class AIBattleSpinelBlue : ActorScript, IAIScript {
     // AI 조건에 유효한 스킬을 가져온다
     Skill skill = GetAIAvailableSkill();
     if (skill != null) {
-      // The result of UseSkill is ignored, so the AI suspends even when the skill was not used.
-      UseSkill(skill);
-
-      yield return Suspend.Do();
+      // The AI suspends only when the skill was actually used.
+      if (UseSkill(skill)) yield return Suspend.Do();
     }
 
     m_attackType = m_probability.ThrowDice<AttackType>();
