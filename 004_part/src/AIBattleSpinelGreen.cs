@@ -45,8 +45,8 @@ public class AIBattleSpinelGreen : ActorScript, IAIScript
         var skill = base.GetAIAvailableSkill();
         if (null != skill)
         {
-            base.UseSkill(skill);
-            yield return Suspend.Do();
+            if (base.UseSkill(skill))
+                yield return Suspend.Do();
         }
 
         m_attackType = m_probability.ThrowDice<AttackType>();
