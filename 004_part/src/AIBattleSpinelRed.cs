@@ -42,8 +42,8 @@ public class AIBattleSpinelRed : ActorScript, IAIScript
         // A ready skill is used before the dice roll in the same pass.
         if (null != skill)
         {
-            base.UseSkill(skill);
-            yield return Suspend.Do();
+            if (base.UseSkill(skill))
+                yield return Suspend.Do();
         }
 
         m_attackType = m_probability.ThrowDice<AttackType>();
