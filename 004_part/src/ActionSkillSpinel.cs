@@ -48,13 +48,9 @@ public class ActionSkillSpinel : ActorScript, IActionScript
                 }
                 else
                 {
-                    // With a weapon the array is replaced by a single name each pass, so only the
-                    // last index's name remains.
-                    m_animationNames = new[]
-                        {
-                            string.Format("{0}_{1}_{2}_{3}_{4:00}", 
-                                        BoneBase, Kind, Weapon, m_skill.Script.AnimationName, i + 1)
-                        };
+                    // With a weapon the weapon name is part of each numbered name.
+                    m_animationNames[i] = string.Format("{0}_{1}_{2}_{3}_{4:00}", 
+                                        BoneBase, Kind, Weapon, m_skill.Script.AnimationName, i + 1);
                 }
             }
 
