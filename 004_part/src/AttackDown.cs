@@ -61,9 +61,9 @@ public class AttackDown : ActorScript, ISkillScript
 
         PlaySound(Property.castingSFX);
         HitTarget(currentTarget, p1, HitReason.Skill);
-        // The Down action is set after the hit, and the down time is a fixed 0.5 seconds.
+        // The Down action is set after the hit, and the down time comes from the DownTime table value.
         SetTargetAction(currentTarget, "Down");
-        SetTargetDownTime(currentTarget, 0.5f);
+        SetTargetDownTime(currentTarget, Property.parameters[(int)Index.DownTime]);
         PlayEffect(currentTarget.gameObject, Property.applyFX);
     }
 }
@@ -123,8 +123,13 @@ public class AttackPowerDown : ActorScript, ISkillScript
         // Enemies are searched only after the cast delay and the death check, so the list reflects
         // who is present at that moment.
         var targets = FindEnemies(10f, TargetSort.HP, true);
+        int count = 0;
         foreach (var item in targets) 
+        {
+            if (count++ >= tragetCount)
+                break;
             AddBuff(item, "AttackPowerDown_Buff", Property.parameters);
+        }
     }
 }
 
