@@ -55,7 +55,10 @@ public class DeathMark_Buff : ActorBuffScript, IBuffScript
 		}
 
 		// If no Character is within 30 units, TargetCharacter may be null here.
-		PlayEffect(caster.TargetCharacter.gameObject, "fx_mt_boss_demon_deathmark_02");
+		if (caster.TargetCharacter != null)
+		{
+			PlayEffect(caster.TargetCharacter.gameObject, "fx_mt_boss_demon_deathmark_02");
+		}
 		PlayEffectOnce(Actor.gameObject, "fx_mt_boss_demon_deathmark_03");
 	}
 
