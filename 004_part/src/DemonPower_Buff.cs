@@ -82,6 +82,7 @@ public class DemonPower_Buff : ActorBuffScript, IBuffScript
 			// End can run here and again when the buff expires; restoring the same saved values
 			// twice leaves the same result.
 			End();
+			lifeTime = 0;
 		}
 
 
