@@ -89,11 +89,11 @@ public class Dispell : ActorScript, ISkillScript
 		MRCharacter[] enemies = base.FindEnemies(30f, TargetSort.Distance, true, -1, new MRCharacter[0]);
 		foreach (MRCharacter enemy in enemies)
 		{
-			// Reaching a boss ends the whole loop, so that boss and every enemy farther away keep
-			// their buffs.
+			// A boss is skipped and keeps
+			// its buffs.
 			if (enemy.DynamicProperty["boss"] == 1)
 			{
-				yield break;
+				continue;
 			}
 			base.RemoveBuffAll(enemy);
 			base.PlayEffectOnce(enemy.gameObject, this.Property.applyFX);
