@@ -98,6 +98,11 @@ public class FireSpear : ActorScript, ISkillScript
 
 		yield return Suspend.Do(0.40f);
 
+		if (IsDead())
+		{
+			yield break;
+		}
+
 		SetTargetAction(target, "Down");
 		// Down time is set together with the Down action so the knockdown lasts one second.
 		SetTargetDownTime(target, 1.0f);
