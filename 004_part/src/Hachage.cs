@@ -59,14 +59,19 @@ public class Hachage : ActorScript, ISkillScript
 
 		PlaySound(Property.castingSFX);
 
-		// This death check comes before the wait, so a caster that dies during the wind-up still
-		// spawns the trigger.
+		// Death is checked before and after the wait, so a caster that dies during the wind-up
+		// does not spawn the trigger.
 		if (IsDead())
 		{
 			yield break;
 		}
 
 		yield return Suspend.Do(Property.startTime);
+
+		if (IsDead())
+		{
+			yield break;
+		}
 
 
 		CreateTrigger(Property.trigger, Property.parameters);
