@@ -85,8 +85,9 @@ public class HellFire : ActorScript, ISkillScript
 		base.PlaySound(Property.voiceSFX);
 		if (base.IsDead())
 			yield break;
-		// target is used with no null check, so an enemy must exist within 20 units whenever this
-		// skill is cast.
+		// The zone is only dropped when an enemy was found within 20 units and still exists.
+		if (target == null)
+			yield break;
 		base.PlayEffectOnce(target.gameObject, Property.applyFX);
 		base.CreateTrigger(Property.trigger, target.transform.position, Property.parameters);
 	}
