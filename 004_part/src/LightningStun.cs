@@ -60,8 +60,8 @@ public class LightningStun : ActorScript, ISkillScript
     #region IScript implementation
     public IEnumerator<CoroutinePhase> Coroutine()
     {
-        // Searches a fixed radius of 20, independent of Property.range, and the result is not
-        // null-checked.
+        // Searches a fixed radius of 20, independent of Property.range; a null result ends the
+        // cast before the hit.
         MRCharacter currentTarget = FindRandomEnemy(20f);
 
         PlayEffectOnce(Property.castingFX);
@@ -76,7 +76,7 @@ public class LightningStun : ActorScript, ISkillScript
 
         PlaySound(Property.applySFX);
 
-        if (IsDead())
+        if (IsDead() || currentTarget == null)
             yield break;
 
         int damageRatio = Property.parameters[(int)Index.DamageRatio];
