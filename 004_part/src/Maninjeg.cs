@@ -96,9 +96,13 @@ public class Maninjeg : ActorScript, ISkillScript
 		// The 0.4 s pause comes before startTime, so the hits land 0.4 s plus startTime after the
 		// cast begins.
 		yield return Suspend.Do(0.4f);
+		if( Actor.IsDead )
+			yield break;
 		PlayEffectOnce(Property.applyFX);
 		
 		yield return Suspend.Do(Property.startTime);
+		if( Actor.IsDead )
+			yield break;
 		PlaySound(Property.voiceSFX);
 		
 		int atkRatio = Property.parameters[(int)Index.AtkRatio];
