@@ -69,9 +69,9 @@ public class PotionHeal : ActorScript, ISkillScript
         // Friends are sorted low health first and picked before the wind-up, so the heal goes to
         // whoever was lowest at cast start.
         MRCharacter[] friends = FindFriends(Property.range, TargetSort.HP);
-        // Launch height is read from parameters[2] and added to the caster's y, e.g. 3 puts the
-        // trigger 3 units up.
-        int triggerPosition = Property.parameters[2];
+        // Launch height is read from the TriggerPosition parameter and added to the caster's y,
+        // e.g. 3 puts the trigger 3 units up.
+        int triggerPosition = Property.parameters[(int)Index.TriggerPosition];
 
         Vector3 newPos = Actor.transform.position;
         newPos.y += triggerPosition;
