@@ -73,6 +73,8 @@ public class Shadow : ActorScript, ISkillScript
 		// Held in a local so the warp and facing use this target even if the actor's target
 		// changes during the waits.
 		MRCharacter currentTarget = Actor.TargetCharacter;
+		if (currentTarget == null)
+			yield break;
 		PlayEffectOnce("fx_cm_skill_ninja_01");
 		PlaySound("sfx_pc_ninja_shadowkick_01");
 
