@@ -211,8 +211,18 @@ public class ShurikenMultiple : ActorScript, ISkillScript
             Actor.SetVisible(true);            
             yield return Suspend.Do(0.2f);
 
+            if (IsDead())
+            {
+                yield break;
+            }
+
             CreateTargetTrigger(Property.targetTrigger, Actor, currentTarget, Property.parameters);
             yield return Suspend.Do(0.1f);
+
+            if (IsDead())
+            {
+                yield break;
+            }
 
             multiplier *= -1;
         }
