@@ -108,7 +108,7 @@ class StoneBump_Trigger : ActorScript, ITriggerScript
     /// </summary>
     public void OnEnter(GameObject visitor)
     {
-        int damageRatio = Parameters[2];
+        int damageRatio = Parameters[(int)StoneBump.Index.DamageRatio];
 
         HitTarget(visitor, damageRatio, HitReason.Normal, true);
     }
