@@ -85,12 +85,17 @@ public class SummonMonster : ActorScript, ISkillScript
         }
 
         const int count = 3;
+        int marked = 0;
 
         for (int i = 0; i < count; i++)
         {
             // A random enemy within 20 is picked each time, so the same enemy can be picked more
-            // than once; a null result would throw here.
+            // than once; marking stops when no enemy is found.
             var target = FindRandomEnemy(20f);
+            if (target == null)
+            {
+                break;
+            }
 
             // Positions are stored because the summons appear later at the marked spots, even if
             // the enemies have moved.
@@ -98,6 +103,7 @@ public class SummonMonster : ActorScript, ISkillScript
 
             PlayEffectOnce(target.gameObject, Property.applyFX);
             CreateTrigger(Property.trigger, positions[i], Property.parameters);
+            marked++;
 
             yield return Suspend.Do(0.1f);
         }
@@ -106,7 +112,7 @@ public class SummonMonster : ActorScript, ISkillScript
         // summoned at each spot in the same order.
         yield return Suspend.Do(0.5f);
 
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i < marked; i++)
         {
             SummonMonster(Property.Parameter2, positions[i], "ai_monster_scoutaround");
 
