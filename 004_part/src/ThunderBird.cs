@@ -436,7 +436,7 @@ public class ThunderBird : ActorScript, ISkillScript
 
         MRUtil.ShakeCamera("strong");
 
-        CreateTrigger(Property.trigger, Property.parameters);
+        CreateTrigger(Property.trigger, position, Property.parameters);
 
         // This 0.8 s wait matches the first trigger's lifetime, so the strike starts as that
         // trigger ends.
