@@ -104,7 +104,7 @@ public class Zhouyu_Buff01 : ActorBuffScript, IBuffScript
         hitInfo.CalcCritical();
         hitInfo.hitReason = HitReason.Normal;
 
-        int damageRatio = Parameters[0];
+        int damageRatio = Parameters[(int)Zhouyu.Index.DamageRatio];
 
         HitSelf(hitInfo, damageRatio, true);
     }
