@@ -90,7 +90,7 @@ namespace Shared.Data
         public DataBinder FindData<T>(string propertyName, T value)
         {
             DataBinder data = m_datas.Data.Find(
-                (DataBinder rhs) => rhs.Get<T>(propertyName).Equals(value));
+                (DataBinder rhs) => { T v = rhs.Get<T>(propertyName); return null != v && v.Equals(value); });
             return data;
         }
 
