@@ -181,10 +181,10 @@ namespace Shared.Data
         {
             
             StringProperty property = s_properties.Find((StringProperty rhs) => (rhs.id == id));
-            // Only logs a missing id; the next line still dereferences the result.
+            // Only logs a missing id; the next line returns false for it.
             Log.Error(null != property, String.Format("There isn't property of id " + id + " in StringTable..!"));
 
-            if (0 == property.Parameters.Count)
+            if (null == property || 0 == property.Parameters.Count)
                 return false;
 
 
