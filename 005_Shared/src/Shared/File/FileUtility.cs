@@ -72,7 +72,7 @@ namespace Shared.File
             string[] startDirs = Path.GetFullPath(startPath).Trim(Path.DirectorySeparatorChar).Split(Path.DirectorySeparatorChar);
 
             // 대상 경로를 분할한다
-            string[] destDirs = destPath.Split(Path.DirectorySeparatorChar);
+            string[] destDirs = destPath.Trim(Path.DirectorySeparatorChar).Split(Path.DirectorySeparatorChar);
 
             // 같은 부분을 비교한다
             int index = 0;
