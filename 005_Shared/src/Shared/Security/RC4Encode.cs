@@ -43,9 +43,9 @@ namespace Shared.Security
 
         public static void Swap(ref byte a, ref byte b)
         {
-            a = (byte)(a ^ b);
-            b = (byte)(b ^ a);
-            a = (byte)(a ^ b);
+            byte t = a;
+            a = b;
+            b = t;
         }
     }
 }
