@@ -16,7 +16,7 @@ public sealed class AnimationEventReceiver : MonoBehaviour
     public void Trigger( string triggerName )
     {
         //애니메이션 weight가 1이 아닌경우 블렌딩 되므로 Trigger를 발동시키지 않는다.
-        if (1.0f != m_animationController.CurrentAnimationState.weight)
+        if (null != m_animationController.CurrentAnimationState && 1.0f != m_animationController.CurrentAnimationState.weight)
             return;
 
         SharedEngine.Game.AssetManager.Trigger.Retrieve(triggerName, gameObject);
@@ -33,7 +33,7 @@ public sealed class AnimationEventReceiver : MonoBehaviour
     public void Effect(string effectName)
     {   
         // The effect also plays when there is no current state; a weight below 1 means a blend is
-        // in progress and the event is skipped. The Trigger event does not make this null check.
+        // in progress and the event is skipped. The Trigger event makes the same null check.
         if (null != m_animationController.CurrentAnimationState && 1.0 != m_animationController.CurrentAnimationState.weight)
         {
             return;
