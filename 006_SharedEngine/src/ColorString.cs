@@ -19,8 +19,8 @@ public class ColorString
 
 		colorString = colorString.Replace( "#", "" );		
 
-		// Without anchors this passes if any one hex digit is present.
-		return Regex.IsMatch( colorString, "[a-fA-F0-9]" );
+		// The first six characters left after removing '#' must be hex digits.
+		return Regex.IsMatch( colorString, "^[a-fA-F0-9]{6}" );
 	}
 
 	public static string RemoveColorString( string plain )
