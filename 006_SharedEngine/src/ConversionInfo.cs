@@ -30,6 +30,13 @@ public class ConversionInfo
 		var itemType = GlobalData.SelectedActorData.ActorType == ActorData.TYPE.CHARACTER ? MR.ItemType.CHARACTER : MR.ItemType.CARDMON;
 		// Array.Find returns null when nothing matches, and the field reads below need a match.
 		var conversion = System.Array.Find( GlobalData.Conversions, rhs=>rhs.grade == (int)GlobalData.SelectedActorData.Grade && rhs.type == itemType );
+		if( conversion == null )
+		{
+			SharedEngine.UI.UIManager.Instance.CloseActivityIndicator();
+			MRNetwork.GameServer.Disconnect();
+			s_doneCallback = null;
+			return;
+		}
 
 		packet.itemType = GlobalData.SelectedActorData.ActorType == ActorData.TYPE.CHARACTER ? MR.ItemType.CHARACTER : MR.ItemType.CARDMON;
 		packet.itemUID = GlobalData.SelectedActorData.UID;
