@@ -90,8 +90,7 @@ public class GuildSkill
 	int m_skillLevel;
 
 	/// <summary>
-	/// Repeats the constructor's lookups for a new level but leaves BuffValue unchanged, so
-	/// BuffValue keeps the level this object was built with.
+	/// Repeats the constructor's lookups for a new level, BuffValue included.
 	/// </summary>
 	public void UpdateSkillInfo(int level)
 	{
@@ -101,6 +100,7 @@ public class GuildSkill
 
 		m_skillLevel = level;
 		m_requiredLevel = nextLevelProperty == null ? 0 : nextLevelProperty.requiredLevel;
+		m_buffValue = curLevelProperty.addStatus;
 
 		m_levelImage.Data = MRUtil.GetGuildRelationIcon(curLevelProperty.image);
 		m_icon.Data = MRUtil.GetGuildRelationIcon(skillProperty.image);
