@@ -13,6 +13,7 @@ public class JaguarSDKWrapper : MonoBehaviour
 
     // 싱글톤 객체
     private static JaguarSDKWrapper s_instance = null;
+    private static bool s_webApiInitialized = false;
 
     private Action<bool, string, string, bool> m_loginCallback = null;
 	private Action<bool> m_3rdPaymentCallback = null;
@@ -39,10 +40,14 @@ public class JaguarSDKWrapper : MonoBehaviour
                 
                 // 객체는 파괴되지 않음.
                 DontDestroyOnLoad(s_instance.gameObject);
-
-				// 웹 API 초기화 
-				JaguarWebAPIWrapper.Instance.init(false);
             }
+
+			// 웹 API 초기화 
+			if (!s_webApiInitialized)
+			{
+				s_webApiInitialized = true;
+				JaguarWebAPIWrapper.Instance.init(false);
+			}
 
             return s_instance;
         }
