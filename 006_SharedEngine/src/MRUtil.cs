@@ -889,7 +889,7 @@ public class MRUtil
     {
         if (null == target || target.IsDead == true)
         {
-            MoveTouch(subject, target.transform.position);
+            if (null != target) MoveTouch(subject, target.transform.position);
             return;
         }
 
@@ -1060,11 +1060,11 @@ public class MRUtil
     }
 
     /// <summary>
-    /// Sorts the list in place; same rules as the array overload.
+    /// Sorts the list in place; the Inverse flag is ignored when picking the sort key, then reverses the result.
     /// </summary>
     public static void Sort(List<MRCharacter> src, TargetSort sort, Vector3 origin)
     {
-        switch (sort)
+        switch (sort & ~TargetSort.Inverse)
         {
             case TargetSort.HP:			src.Sort(SortTargetByHP); break;
             case TargetSort.Distance:   src.Sort(new DistanceCompare<MRCharacter>(origin)); break;
