@@ -100,8 +100,10 @@ public class Mission : SingleTon<Mission>
     public void RemoveData(int id, bool isNotify = false)
     {
         MissionData data = m_datas.Find((MissionData rhs) => { return rhs.ID == id; });
-        // Logs an error when the id is unknown, but the code goes on and reads data.Kind anyway.
+        // Logs an error when the id is unknown and returns without touching any list.
         Shared.UnityDebug.Log.Error(null != data, string.Format("없는 미션 Data를 지우려고함. ID : {0}", id));
+        if (null == data)
+            return;
 
         // Only the four known kinds are removed from a list; any other kind is left in the normal
         // list.
