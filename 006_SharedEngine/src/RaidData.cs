@@ -319,7 +319,7 @@ public class RaidData
 		if (record == null)
 		{
 			// A record created from damage starts with a battle count of 1, and the damage passed
-			// here is not stored on it.
+			// here is stored as its score.
 			CreateRecordData(1, damage);
 		}
 		else
@@ -335,7 +335,7 @@ public class RaidData
 		data.nickName = UserData.Instance.Nickname;
 		// Uses the first character slot of the user's deck, so that slot must be filled.
 		data.characterID = (short)UserData.Instance.Deck.CharacterSlots[0].ActorData.OriginalID;
-		data.score = 0;
+		data.score = damage;
 		data.battleCount = battleCount;
 
 		RaidRecordData record = new RaidRecordData(data);
