@@ -127,6 +127,7 @@ namespace SharedEngine.Archive
 		{
 			// An empty list reports success at once without changing the messages.
 			if( 0 == archives.Length ) {
+				m_isLoading = false;
 				action( true );
 				yield break;
 			}
@@ -232,6 +233,7 @@ namespace SharedEngine.Archive
 
 			//모든 처리가 끝났으면 다운로드가 끝났다고 알려줍니다.
 			m_message.Data = CompleteMessage;
+			m_isLoading = false;
 			// Fires once, after every archive has been processed, whether each one succeeded or
 			// not.
 			action( result );
