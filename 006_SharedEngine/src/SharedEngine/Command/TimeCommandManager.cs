@@ -48,7 +48,12 @@ namespace SharedEngine.Command
             {
                 // Every command is updated first and expired ones are removed afterwards, so a
                 // command that expires during a frame still gets that frame's update.
-                m_timeCommandList.ForEach(rhs => rhs.Update());
+                // A command that an earlier one removed this frame is not updated.
+                foreach (TimeCommand command in m_timeCommandList.ToArray())
+                {
+                    if (m_timeCommandList.Contains(command))
+                        command.Update();
+                }
                 m_timeCommandList.RemoveAll(rhs => rhs.IsExpired);
             }
         }
