@@ -57,7 +57,7 @@ namespace SharedEngine.Game
             if(0 != m_pauseTime)            return;
 
             m_pauseTime = pauseTime;
-            animation.enabled = false;
+            TargetAnimation.enabled = false;
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace SharedEngine.Game
             if (null == m_animationState)   return;
 
             m_pauseTime = 0.0f;
-            animation.enabled = true;
+            TargetAnimation.enabled = true;
         }
 
 		/// <summary>
@@ -137,7 +137,7 @@ namespace SharedEngine.Game
                 if( 0.0f > m_pauseTime )
                 {
                     m_pauseTime = 0.0f;
-                    animation.enabled = true;
+                    TargetAnimation.enabled = true;
                 }
             }
 		}
