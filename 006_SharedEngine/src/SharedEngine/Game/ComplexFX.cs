@@ -23,9 +23,8 @@ namespace SharedEngine.Game
 
         public override void Play()
         {   
-            // This zeroes the start time, so ElapsedTime becomes the time since level load and a
-            // nonzero m_lifeTime may already have passed.
-            m_startTime = 0;
+            // The start time is taken from the current level time, so ElapsedTime counts from this call.
+            m_startTime = Time.timeSinceLevelLoad;
             m_particleSystem.Play(true);
             m_animations.ForEach(rhs => rhs.Play(UnityEngine.PlayMode.StopAll));
         }
