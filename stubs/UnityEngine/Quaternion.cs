@@ -166,10 +166,16 @@ namespace UnityEngine
         /// <summary>The rotation that turns Vector3.forward to the given direction, keeping Y up.</summary>
         public static Quaternion LookRotation(Vector3 forward)
         {
+            return LookRotation(forward, Vector3.up);
+        }
+
+        /// <summary>The rotation that turns Vector3.forward to the given direction, with Y as near to upwards as it can be.</summary>
+        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        {
             Vector3 f = forward.normalized;
             if (f.sqrMagnitude < 1e-10f)
                 return identity;
-            Vector3 r = Vector3.Cross(Vector3.up, f);
+            Vector3 r = Vector3.Cross(upwards, f);
             if (r.sqrMagnitude < 1e-10f)
                 r = Vector3.Cross(new Vector3(0f, 0f, f.y > 0f ? -1f : 1f), f);
             r = r.normalized;

@@ -86,9 +86,9 @@ namespace SharedEngine.Game
             // 행렬을 리소스 정보와 동일되게 복원한다.
             transform.localPosition = m_localPos;
             transform.localRotation = m_localRotation;
-            // Assigning forward after localRotation re-aims the object along the forward vector
-            // captured in Awake.
-            transform.forward = m_forward;
+            // Assigning rotation after localRotation re-aims the object along the forward and up
+            // vectors captured in Awake.
+            transform.rotation = Quaternion.LookRotation(m_forward, m_up);
 
             gameObject.SetActive(false);
         }
