@@ -148,6 +148,8 @@ namespace SharedEngine.Game
             // 타겟팅 할 것이 없다면 대충 가자..
             else
             {
+                transform.rotation = m_rotation;
+
                 // 이동..
                 transform.position = transform.position + transform.forward * m_speed * Time.deltaTime;
             }
