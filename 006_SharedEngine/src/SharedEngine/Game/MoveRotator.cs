@@ -112,7 +112,7 @@ namespace SharedEngine.Game
             float interpolationAmount    = Mathf.Min( 1.0f, m_accumTime / m_rotationTime );
 
             Quaternion quat = Quaternion.Lerp( m_currentRotation, m_targetRotation, interpolationAmount );
-            if( quat.eulerAngles != Vector3.zero )
+            if( quat.eulerAngles != Vector3.zero || 1.0f <= interpolationAmount )
                 m_myTransform.rotation = quat;
 
             if( 1.0f <= interpolationAmount )
