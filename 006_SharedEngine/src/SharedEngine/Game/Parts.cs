@@ -50,6 +50,7 @@ namespace SharedEngine.Game
         protected override void OnRestore()
         {
             m_defaultEffects.ForEach(rhs => rhs.Restore());
+            m_defaultEffects.Clear();
             
             // Outside play mode the part is destroyed instead of pooled.
             if (false == Application.isPlaying)
