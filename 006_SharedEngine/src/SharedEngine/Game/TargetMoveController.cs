@@ -139,6 +139,7 @@ namespace SharedEngine.Game
             {
                 m_moveEventList = null;
                 m_nextIndex = 0;
+                m_moveController.StopMoveEvent();
                 return;
             }
 
