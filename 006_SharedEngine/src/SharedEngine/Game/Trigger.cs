@@ -365,6 +365,8 @@ namespace SharedEngine.Game
 					foreach( GameObject visitor in m_reservedVisitors )
 						AddVisitor(visitor);
 					m_reservedVisitors.Clear();
+					if( !gameObject.activeSelf )
+						return;
 				}
 			}
 
