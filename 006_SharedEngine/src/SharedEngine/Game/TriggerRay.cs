@@ -15,6 +15,12 @@ namespace SharedEngine.Game
 						
 		private int		m_rayCastedCount;
 
+		protected override void OnUse()
+		{
+			m_rayCastedCount = 0;
+			base.OnUse();
+		}
+
 		internal override void PreAwake()
 		{
 		}
