@@ -72,13 +72,14 @@ namespace SharedEngine.NativeBinder
 			{
 				path = path + "/CSharpLib/" + filename;	
 			}
-			FileStream dll = new FileStream( path, FileMode.Open );
+			FileStream dll = new FileStream( path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite );
 			Log.Error( null != dll, string.Format( "(EditorNativeToolKit.RequestDllMd5) {0} isn't loaded.", filename ) );
 			
 			// read data using stream
 			BinaryReader reader = new BinaryReader( dll );
 			// Reads the whole file; the cast limits it to int-sized files.
 			byte[] dllData = reader.ReadBytes( (int)dll.Length );
+			reader.Close();
 
 			Log.Info( string.Format( "(EditorNativeToolKit.RequestDllMd5) {0} loaded. length in byte : {1}", filename, dllData.Length ) );
 			
