@@ -1,5 +1,6 @@
 #region Header
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 using Shared.File;
@@ -198,11 +199,11 @@ namespace SharedEngine.Tables
 							continue;
 
 						// A missing or malformed ID or Scale throws here. float.Parse uses the
-						// current culture's decimal separator.
+						// invariant culture's decimal separator.
 						int id = int.Parse(xe.GetAttribute("ID"));
 						string name = xe.GetAttribute("Name");
 						string actor = xe.GetAttribute("Actor");
-						float scale = float.Parse(xe.GetAttribute("Scale"));
+						float scale = float.Parse(xe.GetAttribute("Scale"), CultureInfo.InvariantCulture);
 
 						// Only id, name, actor and scale come from the file. The other fields keep
 						// their defaults.
