@@ -123,7 +123,7 @@ namespace SharedEngine.UI
 			{
 			case InputMode.Alphabet:	text = Regex.Replace(text, "[^a-zA-Z0-9]", "");		break;
 			case InputMode.Number:		text = Regex.Replace(text, "[^0-9]", "");			break;
-			case InputMode.ASCII:		text = Regex.Replace(text, @"[^\0\u0020-\u007e]*$", "");	break;
+			case InputMode.ASCII:		text = Regex.Replace(text, @"[^\u0020-\u007e]", "");	break;
 			}
 
 			// Truncation runs after filtering, so the limit counts kept characters. For example,
