@@ -47,7 +47,7 @@ namespace SharedEngine.UI
         private bool m_isHaveToUpdateMesh = false;
         private bool m_isHaveToUpdateColor = false;
 
-        private Color m_color = Color.black;
+        private Color m_color = Color.white;
 
         /// <summary>
         /// Reused buffers for the single quad, four corners, so mesh updates allocate no new
@@ -170,6 +170,7 @@ namespace SharedEngine.UI
             // Both flags are set so the next LateUpdate writes vertices and colours together.
             m_isHaveToUpdateColor = true;
             m_isHaveToUpdateMesh = true;
+            enabled = true;
         }
 
         public void RegenerateMesh()
