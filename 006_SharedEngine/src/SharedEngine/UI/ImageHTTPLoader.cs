@@ -66,6 +66,12 @@ namespace SharedEngine.UI
                 yield return Suspend.Do(0.1f);
             }
 
+            if (false == string.IsNullOrEmpty(www.error))
+            {
+                Log.Info("LoadFailed : " + imageCompositor.URL + " : " + www.error);
+                yield break;
+            }
+
             Log.Info("LoadDone : " + imageCompositor.URL);
             
             Texture2D texture2D = www.texture;
