@@ -90,8 +90,10 @@ public sealed class NumberEditBox : UIElement
     sealed internal override void OnLateUpdate()
     {
         ExecuteClip();
-        // The component turns itself off after clipping once, so the clip is run one time only.
-        enabled = false;
+        // The component turns itself off after clipping, unless a keyboard is still open and must be read in Update.
+        if (null == m_keyboard) {
+            enabled = false;
+        }
     }
 
     // override UIElement.
@@ -116,6 +118,7 @@ public sealed class NumberEditBox : UIElement
     {
         // The keyboard opens empty rather than with the current value.
         m_keyboard = TouchScreenKeyboard.Open("", TouchScreenKeyboardType.NumberPad, false, false, false);
+        enabled = true;
     }
 
     public bool SetNumberText(int number)
