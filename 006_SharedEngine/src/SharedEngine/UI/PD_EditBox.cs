@@ -203,7 +203,7 @@ namespace SharedEngine.UI
                 break;
 
             case InputMode.ASCII:
-                text = Regex.Replace( text, @"[^\0\u0020-\u007e]*$", "" );
+                text = Regex.Replace( text, @"[^\0\u0020-\u007e]", "" );
                 break;
             }
 
