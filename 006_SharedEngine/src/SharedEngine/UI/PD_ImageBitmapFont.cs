@@ -84,7 +84,7 @@ namespace SharedEngine.UI
             }
             else
             {
-                PD_ResizeTextBox _baseTextBox = uiElement as PD_ResizeTextBox;
+                PD_BaseTextBox _baseTextBox = uiElement as PD_BaseTextBox;
                 int _fontSize = _baseTextBox.m_fontSize == 0 ? m_defaultFontSize : _baseTextBox.m_fontSize;
                 PD_TextSorter.Sort(imageQuads, _baseTextBox.m_buildedText, _baseTextBox.m_scale, _fontSize, _baseTextBox.m_textAlign, rect, true);
             }
