@@ -105,6 +105,12 @@ namespace SharedEngine.UI
                 }
                 yield return Suspend.Do(0.1f);
             }
+            
+            // A failed request leaves the image unloaded so that it can be loaded again later.
+            if( false == string.IsNullOrEmpty(www.error) )
+            {
+                yield break;
+            }
 		
 			Texture2D texture = www.texture;
 		
