@@ -100,6 +100,9 @@ namespace SharedEngine.UI {
 			}
 			// The whole mesh uses the first piece's material; pieces from another material would
 			// still draw with this one.
+			if (m_material != atlasPieces[0].material) {
+				m_isHaveToClearMesh = true;
+			}
 			m_material = atlasPieces[0].material;
 						
 			int quadCnt = atlasPieces.Count;
