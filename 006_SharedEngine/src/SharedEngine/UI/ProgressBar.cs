@@ -31,6 +31,7 @@ namespace SharedEngine.UI
 		public UnityTextBox m_textBox;
 
 		private UIRect		m_originalRect = new UIRect();
+		private bool		m_isRatioPending = false;
 
 		private DataDelegator<int> m_maxDelegator;
 		private DataDelegator<int> m_currentDelegator;
@@ -118,6 +119,16 @@ namespace SharedEngine.UI
 		{
 		}
 
+		// values pushed while inactive are drawn once the bar is shown
+		private void OnEnable()
+		{
+			if( !m_isRatioPending )
+				return;
+
+			m_isRatioPending = false;
+			UpdateRatio();
+		}
+
 		internal override void OnNotifyState(ObserveStateInfo observedStateInfo)
 		{
 		}
@@ -178,7 +189,12 @@ namespace SharedEngine.UI
 		{
 			// no show actually
 			if( !gameObject.activeSelf )
+			{
+				m_isRatioPending = true;
+				// The bar turns itself off after each LateUpdate; on again, it gets OnEnable when shown.
+				enabled = true;
 				return;
+			}
 
 			// divided by zero, drawing is not possible
 			if( 0 == m_max )
