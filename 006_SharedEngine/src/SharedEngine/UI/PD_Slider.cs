@@ -159,6 +159,7 @@ namespace SharedEngine.UI
         private bool SetWeight(float weight)
         {
             Vector3 newLocalPos = m_barImage.transform.localPosition;
+            m_weight = weight;
 
             switch (m_scrollType)
             {
