@@ -173,9 +173,8 @@ public sealed class TextSorter
             
             if (IsLineFeed(text, idx)) {
                 startPos.y -= size * scale * 1.1f;
-                // After an explicit line break x returns to 0, not to rect.XMin, so both agree
-                // only when XMin is 0.
-                startPos.x = 0.0f;
+                // After an explicit line break x returns to rect.XMin.
+                startPos.x = rect.XMin;
                 idx += LineFeedStrLen - 1;
                 continue;
             } 
