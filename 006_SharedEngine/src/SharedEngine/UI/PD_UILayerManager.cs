@@ -173,7 +173,7 @@ namespace SharedEngine.UI
         {
             // The index is clamped to the top index, so the new layer lands at or below the
             // current top. For example, with 3 layers, index 9 becomes 2.
-            layerIndex = Mathf.Clamp(layerIndex, 0, LastLayerIndex);
+            layerIndex = Mathf.Clamp(layerIndex, 0, Mathf.Max(0, LastLayerIndex));
             UILayer insertedLayer = new UILayer();
             insertedLayer.Add(uiRoot);
             m_layerList.Insert(layerIndex, insertedLayer);
