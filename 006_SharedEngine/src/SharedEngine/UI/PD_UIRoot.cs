@@ -62,7 +62,7 @@ namespace SharedEngine.UI
 
 		public PD_HitCallback HitCallback
 		{
-			set { m_uiElement.HitCallback = value; }
+			set { UIElement.HitCallback = value; }
 		}
 
 		public bool IsFocus
