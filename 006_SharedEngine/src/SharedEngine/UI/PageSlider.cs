@@ -184,9 +184,9 @@ namespace SharedEngine.UI
                         // Drags shorter than m_slideEventDistance keep the current page.
                         if( m_slideEventDistance <= distance.magnitude )
                         {
-                            // distance is begin minus current, so a negative value means the
-                            // finger moved down or right, which goes to the previous page.
-                            if( 0 > distance.y )
+                            // distance is begin minus current, so a positive y means the
+                            // finger moved down, which goes to the previous page.
+                            if( 0 < distance.y )
                             {
                                 newPage = m_currentPage - 1;
                             }
@@ -299,7 +299,7 @@ namespace SharedEngine.UI
             {
                 page = m_maxPage - 1;
             }
-            else if (0 > page)
+            if (0 > page)
             {
                 page = 0;
             }
