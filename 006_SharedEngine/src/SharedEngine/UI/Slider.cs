@@ -159,6 +159,7 @@ namespace SharedEngine.UI
 
         bool SetWeight(float weight)
         {
+            m_weight = weight;
             Vector3 pos = m_barImage.transform.localPosition;
             switch (m_scrollType)
             {
@@ -180,8 +181,7 @@ namespace SharedEngine.UI
             // Unchanged positions skip the callback and the clip request.
             if (newPos != m_barImage.transform.localPosition)
             {
-                // The callback gets m_weight, which SetWeight does not update, so a value arriving
-                // from bound data reports the last dragged weight.
+                // The callback gets m_weight, which both Scroll and SetWeight keep current.
                 if (null != m_sliderCallback)
                     m_sliderCallback(this, m_weight);
                 m_barImage.transform.localPosition = newPos;
