@@ -163,6 +163,7 @@ public class UIAnimation
         
         m_currentTime = 0;
         m_weight = 0;
+        m_rotationTime = 0;
         
         // Applying weight 0 right away puts the element at its start pose in the same frame as
         // Play.
@@ -266,8 +267,7 @@ public class UIAnimation
     {
         if (!m_isRotation) return;
 
-        // Rotation keeps its own clock, which Play never resets, so a second Play continues the
-        // rotation from where the earlier run's time left off.
+        // Rotation keeps its own clock, which Play resets to zero along with the main clock.
         m_rotationTime += CalsaNexTimer.DeltaTime;
         float ratio = m_rotationTime / m_playTime;
         m_rotationWeight = m_curve.Evaluate(ratio);
