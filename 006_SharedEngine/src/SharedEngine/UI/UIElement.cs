@@ -183,8 +183,9 @@ namespace SharedEngine.UI
 						break;
 			
 					// The queue can be empty here when Up comes within 0.05 s of the last move but
-					// no Pressed arrived since the last Down; the averages below then divide by
-					// zero.
+					// no Pressed arrived since the last Down; there is then nothing to average.
+					if(0 == m_deltaQueue.Count)
+						break;
 					Vector3[] deltaArray = m_deltaQueue.ToArray();
 					m_deltaQueue.Clear();
 			
@@ -314,12 +315,12 @@ namespace SharedEngine.UI
 
 		internal void InsertChild(int idx, UIElement child)
 		{
-            // An existing child is only moved. The index is not clamped on this path, and the
+            // An existing child is only moved. The index is clamped after the removal, and the
             // owner and transform are left as they are.
             if (m_children.Contains(child))
             {
                 m_children.Remove(child);
-                m_children.Insert(idx, child);
+                m_children.Insert(Mathf.Clamp(idx, 0, m_children.Count), child);
                 return;
             }
 
