@@ -102,8 +102,8 @@ namespace SharedEngine.UI
         internal void InsertNewLayer(int layerIndex, UIRoot uiRoot)
         {
             // With one layer, the clamp to 0 inserts below it; with none, LastLayerIndex is -1 and
-            // the clamp still returns 0.
-            layerIndex = Mathf.Clamp(layerIndex, 0, LastLayerIndex);
+            // the upper bound is held at 0 so the clamp returns 0.
+            layerIndex = Mathf.Clamp(layerIndex, 0, Mathf.Max(LastLayerIndex, 0));
 
             var newLayer = new UILayer();
             newLayer.Add(uiRoot);
