@@ -520,9 +520,17 @@ namespace SharedEngine.UI
 
 			if( 0 == m_indicatorCount ) 
 			{
-				m_indicator.IsActive = false;
+				if( null != m_indicator ) 
+				{
+					m_indicator.IsActive = false;
+				}
 
-				Touchable.EnableTouch();
+				// The loading frame may still be up, in which case touch stays disabled until
+				// CloseLoadingFrame.
+				if( null == m_loadingUI ) 
+				{
+					Touchable.EnableTouch();
+				}
 			}
 		}
 		#endregion
