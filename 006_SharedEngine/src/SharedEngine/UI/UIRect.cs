@@ -121,8 +121,10 @@ namespace SharedEngine.UI
 		{
 			XMin = unityRect.xMin;
 			XMax = unityRect.xMax;
-			YMin = unityRect.yMax;
-			YMax = unityRect.yMin;
+			// The engine's glyph rects run top-down with a negative height; the lower edge becomes
+			// YMin whichever way the rect runs.
+			YMin = Mathf.Min(unityRect.yMin, unityRect.yMax);
+			YMax = Mathf.Max(unityRect.yMin, unityRect.yMax);
 		}
 
 		public void CopyRect(UIRect src)
@@ -250,8 +252,8 @@ namespace SharedEngine.UI
         {
 			x		-= value;
 			y		-= value;
-			width	+= value;
-			height	+= value;
+			width	+= value * 2.0f;
+			height	+= value * 2.0f;
         }
 
 		public void ClampInt()
