@@ -9,9 +9,12 @@ public sealed class TimeScaleManager : SingleTon<TimeScaleManager>
 
 	public void			Pause()
 	{
-		// The scale in force before pausing is saved; calling Pause twice saves 0 and Resume then
-		// stays frozen.
-		m_currentScale = Time.timeScale;
+		// The scale in force before pausing is saved; a repeated Pause keeps the first saved scale.
+		if( false == m_isPaused )
+		{
+			m_currentScale = Time.timeScale;
+			m_isPaused = true;
+		}
 		
 		Time.timeScale = 0.0f;
 		m_isEnable = false;
@@ -20,6 +23,7 @@ public sealed class TimeScaleManager : SingleTon<TimeScaleManager>
 	public void			Resume()
 	{
 		Time.timeScale = m_currentScale;
+		m_isPaused = false;
 		m_isEnable = true;
 	}
 	
@@ -106,4 +110,5 @@ public sealed class TimeScaleManager : SingleTon<TimeScaleManager>
 	
 	private AnimationCurve			m_curve = AnimationCurve.EaseInOut( 0.0f, 0.0f, 1.0f, 1.0f );
 	private float					m_currentScale = 1.0f;	
+	private bool					m_isPaused = false;
 }
