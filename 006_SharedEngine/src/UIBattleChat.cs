@@ -45,13 +45,13 @@ public class UIBattleChat : StateEventScript
 		foreach (ResizeTextBox resizeText in m_chatListBox.Children)
 		{
 			int clippedStringIndex = resizeText.GetClippedStringIndex(1);
-			// Stops at the first message that fits or is too short to trim, so messages after it
-			// are left unchecked.
+			// Skips a message that fits or is too short to trim, and goes on to the messages after
+			// it.
 			if (-1 == clippedStringIndex)
-				return;
+				continue;
 
 			if (0 >= clippedStringIndex - 2)
-				return;
+				continue;
 
 			resizeText.Text = resizeText.Text.Remove(clippedStringIndex - 2);
 			resizeText.Text += "...";
