@@ -87,11 +87,10 @@ public sealed class UIDeckSlotInfo : StateEventScript
 
             int passiveSkill = characterData.Property.passiveSkill;
 
-            // A character without a passive skill returns here, which also skips the reinforce
-            // image update below.
+            // A character without a passive skill clears the passive skill frame.
             if(passiveSkill == 0)
             {
-                return;
+                m_passiveSkillFrame.DataBinder = null;
             }
             else
             {
