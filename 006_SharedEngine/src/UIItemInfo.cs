@@ -50,6 +50,7 @@ public sealed class UIItemInfo : StateEventScript
 		if (actorData.SkillDatas.Length != 0)
 			SetDescSkill(null, actorData.SkillDatas[0].DataBinder);
 
+		m_passiveSkillFrame.DataBinder = null;
 		if (ActorType.Character == actorData.ActorType)
 		{
 			var characterData = actorData as CharacterData;
