@@ -82,12 +82,13 @@ public class UIPartTimeItemInfo : StateEventScript
         if(data.SkillDatas.Length > 0)
             SetDescSkill(null, data.SkillDatas[0].DataBinder);
 
+        m_passiveSkillFrame.DataBinder = null;
         if (data.ActorType == ActorType.Character)
         {
             var characterData = data as CharacterData;
             var skillTableIndex = characterData.Property.passiveSkill;
             // A passive index of zero means no passive buff, so the method returns here and the
-            // passive frame keeps whatever binding it had before.
+            // passive frame stays cleared.
             if (skillTableIndex == 0)
                 return;
             var skillProperty = BuffTable.GetProperty(skillTableIndex);
