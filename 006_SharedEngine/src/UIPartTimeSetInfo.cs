@@ -57,10 +57,11 @@ public class UIPartTimeSetInfo : StateEventScript
         {
             CharacterData characterData = actorData as CharacterData;
             int buff = characterData.Property.passiveSkill;
-            // A passive skill id of 0 means there is none; returning early leaves the passive
-            // frame with the binder from the last actor shown.
+            // A passive skill id of 0 means there is none; the passive frame is cleared of the
+            // binder from the last actor shown before returning early.
             if(0 == buff)
             {
+                m_passiveSkillFrame.DataBinder = null;
                 return;
             }
 
