@@ -34,7 +34,7 @@ public class UIReinforceSuccess : StateEventScript
                 m_dataBinder.SetDelegator("AtkNumber", m_atk.Delegator);
                 m_dataBinder.SetDelegator("DefNumber", m_def.Delegator);
                 m_dataBinder.SetDelegator("HPNumber", m_hp.Delegator);
-                m_dataBinder.SetDelegator("HP2Number", m_def.Delegator);
+                m_dataBinder.SetDelegator("HP2Number", m_hp.Delegator);
                 m_dataBinder.SetDelegator("CriticalDamageNumber", m_criticalDamage.Delegator);
                 m_dataBinder.SetDelegator("CriticalNumber", m_critical.Delegator);
             }
