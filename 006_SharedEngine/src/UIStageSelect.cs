@@ -142,10 +142,10 @@ public class UIStageSelect : SharedEngine.States.StateEventScript
                 break;
         }
 
-        // The icons start from the normal stage whatever difficulty was restored; they change only
-        // when a difficulty button is pressed.
-        m_elementIcon.ChangeImage(normalStage.ElementIcon);
-        m_recommendElementIcon.ChangeImage(normalStage.RecommendElementIcon);
+        // The icons start from the restored stage; they change again when a difficulty button is
+        // pressed.
+        m_elementIcon.ChangeImage(PlayData.SelectedStage.ElementIcon);
+        m_recommendElementIcon.ChangeImage(PlayData.SelectedStage.RecommendElementIcon);
 
         m_rewardItems.DataBinder = m_rewardItemDataBinders.SelfDataBinder;
         UpdateRewardItems();
