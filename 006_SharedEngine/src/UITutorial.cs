@@ -465,9 +465,9 @@ public class UITutorial : StateEventScript
         PKT_MR_CS_TUTORIAL_CLEAR packet = new PKT_MR_CS_TUTORIAL_CLEAR();
         packet.nickName = m_nickname.Data;
         packet.characters = characters;
-        // The packet offers the whole tutorial cardmon list, not only the one drawn, because
-        // m_cardmonID is not sent.
-        packet.cardmons = new List<short>(GlobalData.TutorialInfo.cardmons);
+        // The packet carries the drawn cardmon; a skip, having drawn none, offers the whole
+        // tutorial cardmon list.
+        packet.cardmons = m_cardmonID != 0 ? new List<short> { (short)m_cardmonID } : new List<short>(GlobalData.TutorialInfo.cardmons);
         packet.gems = new List<short>();
 
         MRNetwork.GameServer.Enqueue(packet, delegate ()
