@@ -52,6 +52,7 @@ public class UIVillageHUD : StateEventScript {
 	private Effect									m_worldBossEffect;
 	private Effect									m_colosseumEffect;
 	private Effect									m_timeEventEffect;
+	private Effect[]								m_uiEffects = new Effect[6];
 	
 	public void Awake()
 	{
@@ -544,33 +545,42 @@ public class UIVillageHUD : StateEventScript {
 	}
 	
 	/// <summary>
-	/// These ambient effects are not kept in fields, so each OnEnableUI plays a new set.
+	/// These ambient effects are kept in m_uiEffects, so each OnEnableUI restores the previous set
+	/// before playing a new one.
 	/// </summary>
 	private void EnableUIEffect()
 	{
+		for (int i = 0; i < m_uiEffects.Length; ++i)
+		{
+			if (null != m_uiEffects[i])
+			{
+				m_uiEffects[i].Restore();
+				m_uiEffects[i] = null;
+			}
+		}
 		{
 			var pos = this.m_exploreButton.gameObject.transform.position;
 			// Pushed 10 units back along z so the glow draws behind the button.
 			pos.z  += 10f;
-			EffectPlayer.Play("fx_ui_dungeon_button", pos);
+			m_uiEffects[0] = EffectPlayer.Play("fx_ui_dungeon_button", pos);
 			
 			pos = this.m_pvpButton.gameObject.transform.position;
 			pos.z  += 10f;
-			EffectPlayer.Play("fx_ui_battle_button", pos);
+			m_uiEffects[1] = EffectPlayer.Play("fx_ui_battle_button", pos);
 			
 			pos = this.m_epImageBox.gameObject.transform.position;
 			// Pulled 5 units forward along z so the glow draws in front of the currency icon.
 			pos.z  -= 5;
-			EffectPlayer.Play("fx_ui_glow_shoes_01", pos);
+			m_uiEffects[2] = EffectPlayer.Play("fx_ui_glow_shoes_01", pos);
 			pos = this.m_cubicImageBox.gameObject.transform.position;
 			pos.z  -= 5;
-			EffectPlayer.Play("fx_ui_glow_cubic_01", pos);
+			m_uiEffects[3] = EffectPlayer.Play("fx_ui_glow_cubic_01", pos);
 			pos = this.m_goldImageBox.gameObject.transform.position;
 			pos.z  -= 5;
-			EffectPlayer.Play("fx_ui_glow_coin_01", pos);
+			m_uiEffects[4] = EffectPlayer.Play("fx_ui_glow_coin_01", pos);
 			pos = this.m_socialImageBox.gameObject.transform.position;
 			pos.z  -= 5;
-			EffectPlayer.Play("fx_ui_glow_heart_01", pos);
+			m_uiEffects[5] = EffectPlayer.Play("fx_ui_glow_heart_01", pos);
 		}
 	}
 }
