@@ -15,6 +15,7 @@ internal class UserRaidData
     {
         m_nickName.Data = userRaidInfo.nickName;
         m_totalDamage.Data = userRaidInfo.score;
+        m_self.Data = this;
     }
 
     public string Nickname
@@ -75,8 +76,7 @@ internal class UserRaidData
 
     /// <summary>
     /// Same descending order as the other Compare, but it reads the rows back through the "Self"
-    /// key. The "Self" source starts as null and is never set here, so a binder passed in must have
-    /// that key filled.
+    /// key. The "Self" source is set to the row itself when the row is constructed.
     /// </summary>
     internal static int Compare(DataBinder lhsData, DataBinder rhsData)
     {
