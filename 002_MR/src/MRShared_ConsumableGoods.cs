@@ -67,9 +67,8 @@ public class PKT_MR_SC_FRIEND_REQUEST_CANCEL : MRProtocol
             // result is not SUCCESS, nothing is read and friendNickName stays null.
             byte[] b = br.ReadBytes(MR.Variable.NickNameLength + 1);
             friendNickName = Encoding.UTF8.GetString(b);
-            // This needs at least one zero byte in the block. Without one, IndexOf returns -1 and
-            // Substring throws.
-            friendNickName = friendNickName.Substring(0, friendNickName.IndexOf('\0'));
+            // Without a zero byte in the block, the whole block is the name.
+            friendNickName = friendNickName.Split('\0')[0];
         }
     }
 }
@@ -185,7 +184,7 @@ public class PKT_MR_SC_FRIEND_DELETE : MRProtocol
         if (result == MR.FriendDeleteResult.Success) {
             byte[] b = br.ReadBytes(MR.Variable.NickNameLength + 1);
             friendNickName = Encoding.UTF8.GetString(b);
-            friendNickName = friendNickName.Substring(0, friendNickName.IndexOf('\0'));
+            friendNickName = friendNickName.Split('\0')[0];
         }
     }
 }
@@ -650,11 +649,11 @@ public class PKT_MR_SC_STAGE_START : MRProtocol
             rewards[i] = 0;
             rewards[i] = br.ReadInt16();
         }
-        // Unlike the friend replies, the name block is read whatever the result. It must still
-        // contain a zero byte or Substring throws.
+        // Unlike the friend replies, the name block is read whatever the result. Without a
+        // zero byte, the whole block is the name.
         byte[] b = br.ReadBytes(MR.Variable.NickNameLength + 1);
         friendNickName = Encoding.UTF8.GetString(b);
-        friendNickName = friendNickName.Substring(0, friendNickName.IndexOf('\0'));
+        friendNickName = friendNickName.Split('\0')[0];
         ep = br.ReadInt16();
         epLeftSec = br.ReadInt16();
     }
@@ -853,11 +852,11 @@ public class PKT_MR_SC_SEND_SOCIAL_POINT : MRProtocol
     {
         sid = br.ReadUInt32();
         result = (MR.SendSocialPointResult)br.ReadByte();
-        // The name block is read whatever the result, so it is always present in this reply. It
-        // must contain a zero byte or Substring throws.
+        // The name block is read whatever the result, so it is always present in this reply.
+        // Without a zero byte, the whole block is the name.
         byte[] b = br.ReadBytes(MR.Variable.NickNameLength + 1);
         friendNickName = Encoding.UTF8.GetString(b);
-        friendNickName = friendNickName.Substring(0, friendNickName.IndexOf('\0'));
+        friendNickName = friendNickName.Split('\0')[0];
     }
 }
 

@@ -44,7 +44,7 @@ public class PKT_MR_SC_GUILD_SEARCH : MRProtocol
 		// The nickname field is 19 bytes wide, which allows 18 content bytes plus a NUL.
 		byte[] guildMasterNicknameBuff = br.ReadBytes(19);
         this.guildMasterNickname = Encoding.UTF8.GetString(guildMasterNicknameBuff);
-        this.guildMasterNickname = this.guildMasterNickname.Substring(0, this.guildMasterNickname.IndexOf('\0'));
+        this.guildMasterNickname = this.guildMasterNickname.Split('\0')[0];
         // The notice field is 301 bytes wide, which allows 300 content bytes plus a NUL.
         byte[] guildNotceBuff = br.ReadBytes(301);
         this.guildNotcie = Encoding.UTF8.GetString(guildNotceBuff);
@@ -210,9 +210,8 @@ public class PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT : MRProtocol
         this.result = (PKT_MR_SC_GUILD_JOIN_REQUEST_ACCEPT.Result)br.ReadByte();
 		byte[] nicknameBuff = br.ReadBytes(19);
         this.acceptUserNickname = Encoding.UTF8.GetString(nicknameBuff);
-        // This uses the same NUL cut as the other fixed fields, and throws if the 19 bytes contain
-        // no NUL.
-        this.acceptUserNickname = this.acceptUserNickname.Substring(0, this.acceptUserNickname.IndexOf('\0'));
+        // This is cut at the first NUL, and kept whole if the 19 bytes contain no NUL.
+        this.acceptUserNickname = this.acceptUserNickname.Split('\0')[0];
     }
 }
 
@@ -266,7 +265,7 @@ public class PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL : MRProtocol
         this.result = (PKT_MR_SC_GUILD_JOIN_REQUEST_REFUSAL.Result)br.ReadByte();
 		byte[] nicknameBuff = br.ReadBytes(19);
         this.refusalUserNickname = Encoding.UTF8.GetString(nicknameBuff);
-        this.refusalUserNickname = this.refusalUserNickname.Substring(0, this.refusalUserNickname.IndexOf('\0'));
+        this.refusalUserNickname = this.refusalUserNickname.Split('\0')[0];
     }
 }
 
@@ -510,7 +509,7 @@ public class PKT_MR_SC_GUILD_INFO : MRProtocol
         this.guildNotice = this.guildNotice.Substring(0, this.guildNotice.IndexOf('\0'));
         byte[] guildMasterNicknameBuff = br.ReadBytes(19);
         this.guildMasterNickname = Encoding.UTF8.GetString(guildMasterNicknameBuff);
-        this.guildMasterNickname = this.guildMasterNickname.Substring(0, this.guildMasterNickname.IndexOf('\0'));
+        this.guildMasterNickname = this.guildMasterNickname.Split('\0')[0];
         this.guildMark = br.ReadByte();
         this.guildLevel = br.ReadByte();
         this.guildExp = br.ReadInt32();
@@ -706,7 +705,7 @@ public class PKT_MR_SC_GUILD_SET_POSITION : MRProtocol
         this.result = (PKT_MR_SC_GUILD_SET_POSITION.Result)br.ReadByte();
 		byte[] nicknameBuff = br.ReadBytes(19);
         this.memberNickname = Encoding.UTF8.GetString(nicknameBuff);
-        this.memberNickname = this.memberNickname.Substring(0, this.memberNickname.IndexOf('\0'));
+        this.memberNickname = this.memberNickname.Split('\0')[0];
         // The byte is cast to GuildPosition without any range check, so values the enum does not
         // name pass through unchanged.
         this.position = (MR.GuildPosition)br.ReadByte();
@@ -808,7 +807,7 @@ public class PKT_MR_SC_GUILD_BAN_MEMBER : MRProtocol
         this.result = (PKT_MR_SC_GUILD_BAN_MEMBER.Result)br.ReadByte();
 		byte[] nicknameBuff = br.ReadBytes(19);
         this.memberNickname = Encoding.UTF8.GetString(nicknameBuff);
-        this.memberNickname = this.memberNickname.Substring(0, this.memberNickname.IndexOf('\0'));
+        this.memberNickname = this.memberNickname.Split('\0')[0];
     }
 }
 

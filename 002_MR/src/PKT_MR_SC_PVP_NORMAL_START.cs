@@ -36,9 +36,8 @@ public class PKT_MR_SC_PVP_NORMAL_START : MRProtocol
 
 		byte[] buffer = br.ReadBytes(19);
 		rivalNickName = System.Text.Encoding.UTF8.GetString(buffer);
-		// The rival name is a NUL-terminated 19-byte field, and the parse throws if there is no
-		// NUL.
-		rivalNickName = rivalNickName.Substring(0, rivalNickName.IndexOf('\0'));
+		// The rival name is a NUL-terminated 19-byte field, kept whole if there is no NUL.
+		rivalNickName = rivalNickName.Split('\0')[0];
 
 		rivalScore = br.ReadInt32();
 		rivalRanking = br.ReadInt32();

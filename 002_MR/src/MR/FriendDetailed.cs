@@ -28,11 +28,11 @@ namespace MR
 
         public void FromStream(BinaryReader br)
         {
-            // The 19-byte nickname must contain a NUL terminator, otherwise Substring(0, -1)
-            // throws ArgumentOutOfRangeException.
+            // The 19-byte nickname is cut at its NUL terminator; with none, all 19 bytes form the
+            // name.
             byte[] byNickName = br.ReadBytes(19);
             nickName = Encoding.UTF8.GetString(byNickName);
-            nickName = nickName.Substring(0, nickName.IndexOf('\0'));
+            nickName = nickName.Split('\0')[0];
             isSpecial = br.ReadByte();
 
             // Each of the three time fields is six shorts, 12 bytes, read in the order login,

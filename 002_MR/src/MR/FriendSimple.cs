@@ -25,11 +25,11 @@ namespace MR
 
         public void FromStream(BinaryReader br)
         {
-            // The nickname field is padded with NULs. If none of the 19 bytes is NUL, IndexOf
-            // returns -1 and Substring throws.
+            // The nickname field is padded with NULs. If none of the 19 bytes is NUL, all 19 form
+            // the name.
             byte[] byNickName = br.ReadBytes(19);
             nickName = Encoding.UTF8.GetString(byNickName);
-            nickName = nickName.Substring(0, nickName.IndexOf('\0'));
+            nickName = nickName.Split('\0')[0];
             // Six shorts, always read as six.
             lastLoginTime = new short[6];
             for (int i = 0; i < 6; ++i)

@@ -74,12 +74,12 @@ namespace MR
         {
             type = (WorldRaidBossType)br.ReadByte();
 
-            // The nickname is a fixed 19-byte NUL-terminated field. A field with no NUL makes
-            // Substring throw.
+            // The nickname is a fixed 19-byte NUL-terminated field. A field with no NUL is kept
+            // whole.
             byte[] tmp = br.ReadBytes(19);
             string tmpString;
             tmpString = Encoding.UTF8.GetString(tmp);
-            openerNickName = tmpString.Substring(0, tmpString.IndexOf('\0'));
+            openerNickName = tmpString.Split('\0')[0];
             bossUID = br.ReadInt32();
             bossID = br.ReadInt16();
             bossMaxHP = br.ReadInt32();
@@ -120,7 +120,7 @@ namespace MR
             byte[] tmp = br.ReadBytes(19);
             string tmpString;
             tmpString = Encoding.UTF8.GetString(tmp);
-            nickName = tmpString.Substring(0, tmpString.IndexOf('\0'));
+            nickName = tmpString.Split('\0')[0];
             characterID = br.ReadInt16();
             score = br.ReadInt32();
             battleCount = br.ReadByte();
@@ -189,7 +189,7 @@ namespace MR
             facebookID = tmpString.Substring(0, tmpString.IndexOf('\0'));
             tmp = br.ReadBytes(19);
             tmpString = Encoding.UTF8.GetString(tmp);
-            nickname = tmpString.Substring(0, tmpString.IndexOf('\0'));
+            nickname = tmpString.Split('\0')[0];
 
             // The four time arrays are read in a fixed order: login, sent, summoned, wake-up.
             // Reordering these reads would shift every later field.
@@ -302,7 +302,7 @@ namespace MR
             byte[] tmp = br.ReadBytes(19);
             string tmpString;
             tmpString = Encoding.UTF8.GetString(tmp);
-            name = tmpString.Substring(0, tmpString.IndexOf('\0'));
+            name = tmpString.Split('\0')[0];
 
             position = (GuildPosition)br.ReadByte();
             contributionExp = br.ReadInt32();
@@ -475,7 +475,7 @@ namespace MR
             byte[] tmp = br.ReadBytes(19);
             string tmpString;
             tmpString = Encoding.UTF8.GetString(tmp);
-            nickName = tmpString.Substring(0, tmpString.IndexOf('\0'));
+            nickName = tmpString.Split('\0')[0];
             score = br.ReadInt32();
         }
     }
@@ -851,7 +851,7 @@ public class PKT_MR_SC_LOGIN : MRProtocol
         // The raw 19-byte buffer is kept, and the text is cut at the first NUL for NickName.
         nickName = br.ReadBytes(19);
         NickName = Encoding.UTF8.GetString(nickName);
-        NickName = NickName.Substring(0, NickName.IndexOf('\0'));
+        NickName = NickName.Split('\0')[0];
         // The key buffer (33 bytes) and the array buffer (17 bytes) are kept raw. AesKey and
         // AesArray decode the whole buffer, trailing bytes included.
         aesKey = br.ReadBytes(33);

@@ -29,10 +29,11 @@ namespace MR
             key = br.ReadInt64();
             noteType = (NoteType)br.ReadByte();
 
-            // Both text fields are NUL-padded. A field with no NUL makes Substring(0, -1) throw.
+            // Both text fields are NUL-padded. A message with no NUL makes Substring(0, -1) throw;
+            // a sender with none is kept whole.
             byte[] bySender = br.ReadBytes(19);
             sender = Encoding.UTF8.GetString(bySender);
-            sender = sender.Substring(0, sender.IndexOf('\0'));
+            sender = sender.Split('\0')[0];
 
             byte[] byMessage = br.ReadBytes(101);
             message = Encoding.UTF8.GetString(byMessage);

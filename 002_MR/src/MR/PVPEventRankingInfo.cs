@@ -20,10 +20,10 @@ namespace MR
         public void FromStream(BinaryReader br)
         {
             ranking = br.ReadInt32();
-            // The 19-byte nickname must contain a NUL, otherwise Substring throws.
+            // The 19-byte nickname is cut at its NUL, or kept whole without one.
             byte[] byNickName = br.ReadBytes(19);
             nickName = Encoding.UTF8.GetString(byNickName);
-            nickName = nickName.Substring(0, nickName.IndexOf('\0'));
+            nickName = nickName.Split('\0')[0];
             score = br.ReadInt32();
             battleCount = br.ReadInt16();
             winCount = br.ReadInt16();

@@ -25,10 +25,10 @@ namespace MR
 
         public void FromStream(BinaryReader br)
         {
-            // The nickname must contain a NUL within its 19 bytes, otherwise Substring throws.
+            // The nickname is cut at a NUL within its 19 bytes, or kept whole without one.
             byte[] byNickName = br.ReadBytes(19);
             nickName = Encoding.UTF8.GetString(byNickName);
-            nickName = nickName.Substring(0, nickName.IndexOf('\0'));
+            nickName = nickName.Split('\0')[0];
             score = br.ReadInt32();
             rankUID = br.ReadInt32();
             ranking = br.ReadInt32();

@@ -36,7 +36,7 @@ namespace MR
             // Each decode covers all the fixed bytes, so a multibyte UTF-8 character is safe only
             // when the NUL terminator follows it.
             sender = Encoding.UTF8.GetString(bySender);
-            sender = sender.Substring(0, sender.IndexOf('\0'));
+            sender = sender.Split('\0')[0];
 
             byte[] byMessage = br.ReadBytes(51);
             message = Encoding.UTF8.GetString(byMessage);

@@ -34,11 +34,10 @@ namespace MR
 
         public void FromStream(BinaryReader br)
         {
-            // The opener name must contain a NUL within its 19 bytes, otherwise Substring(0, -1)
-            // throws.
+            // The opener name is cut at a NUL within its 19 bytes, or kept whole without one.
             byte[] byOpenName = br.ReadBytes(19);
             openerName = Encoding.UTF8.GetString(byOpenName);
-            openerName = openerName.Substring(0, openerName.IndexOf('\0'));
+            openerName = openerName.Split('\0')[0];
             bossid = br.ReadInt16();
             bossState = (RaidBossState)br.ReadByte();
             hp = br.ReadInt32();

@@ -25,10 +25,10 @@ namespace MR
 
         public void FromStream(BinaryReader br)
         {
-            // Decoded as UTF-8 and cut at the first NUL. Without one, Substring throws.
+            // Decoded as UTF-8 and cut at the first NUL. Without one, the whole field is kept.
             byte[] byNickName = br.ReadBytes(19);
             nickName = Encoding.UTF8.GetString(byNickName);
-            nickName = nickName.Substring(0, nickName.IndexOf('\0'));
+            nickName = nickName.Split('\0')[0];
             characterID = br.ReadInt16();
             totalDamage = br.ReadInt32();
             attackCount = br.ReadInt16();

@@ -24,10 +24,10 @@ namespace MR
         public void FromStream(BinaryReader br)
         {
             // The 19-byte field is decoded as UTF-8 and cut at the first NUL. Without a NUL it
-            // throws.
+            // is kept whole.
             byte[] byNickName = br.ReadBytes(19);
             nickName = Encoding.UTF8.GetString(byNickName);
-            nickName = nickName.Substring(0, nickName.IndexOf('\0'));
+            nickName = nickName.Split('\0')[0];
             totalScore = br.ReadInt32();
         }
 
