@@ -75,7 +75,7 @@ public class LightningSpearM
 
   public IEnumerator<SharedEngine.Command.CoroutinePhase> Coroutine()
   {
-    // The pick happens before the wait; it can be null if no enemy is in range.
+    // The pick happens before the wait; when no enemy is in range it is null and no strike follows.
     MRCharacter currentTarget = FindRandomEnemy(20.0f, false);
 
     PlayEffectOnce(Property.castingFX);
@@ -87,7 +87,7 @@ public class LightningSpearM
     PlayEffectOnce(Property.castingFX2);
     PlaySound(Property.voiceSFX);
 
-    if (IsDead())
+    if (IsDead() || null == currentTarget)
       yield break;
 
     // Target lightning strike trigger and effects
