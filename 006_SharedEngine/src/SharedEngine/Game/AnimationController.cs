@@ -121,7 +121,7 @@ namespace SharedEngine.Game
                 return;
 
             m_animationState.weight = 1.0f;
-            animation.Sample();
+            TargetAnimation.Sample();
         }
 
 		public void Update()

@@ -78,9 +78,7 @@ namespace SharedEngine.Game
                 return;
 
             Quaternion quat = Quaternion.Lerp( m_currentRotation, m_targetRotation, 1.0f ) ;
-            // A blended rotation whose Euler angles are all zero is never written.
-            if( quat.eulerAngles != Vector3.zero )
-                m_myTransform.rotation = quat;
+            m_myTransform.rotation = quat;
 
             this.enabled=false;
         }

@@ -74,6 +74,7 @@ namespace SharedEngine.UI
 		internal override void ReleaseDataBinder()
 		{
 			m_dataBinder = null;
+			m_isChecked = null;
 		}
 
 		internal override void OnProcessMessage(Message message)

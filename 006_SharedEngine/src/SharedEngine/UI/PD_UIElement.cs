@@ -575,7 +575,7 @@ namespace SharedEngine.UI
 
                     // Fling only if the last move came within 0.05 s of release; a finger that
                     // paused before lifting does not fling.
-                    if (Time.realtimeSinceStartup - m_lastMoveTime <= 0.05f)
+                    if (0 != m_deltaQueue.Count && Time.realtimeSinceStartup - m_lastMoveTime <= 0.05f)
                     {
                         Vector3[] array = m_deltaQueue.ToArray();
                         m_deltaQueue.Clear();
@@ -801,15 +801,15 @@ namespace SharedEngine.UI
         }
 
         /// <summary>
-        /// An existing child is only moved in the list and idx is not clamped there, so it must be
-        /// within range; new children are clamped and placed at zero instead of m_childPos.
+        /// An existing child is only moved in the list, idx clamped after its removal; new
+        /// children are clamped and placed at zero instead of m_childPos.
         /// </summary>
         internal void InsertChild(int idx, PD_UIElement child)
         {
             if (m_children.Contains(child))
             {
                 m_children.Remove(child);
-                m_children.Insert(idx, child);
+                m_children.Insert(Mathf.Clamp(idx, 0, m_children.Count), child);
             }
             else
             {

@@ -213,8 +213,9 @@ namespace SharedEngine.UI
         {
             if (null != m_activityIndicator)
                 m_activityIndicator.IsActive = false;
-            // Touch is enabled again even if the indicator was never created.
-            Touchable.EnableTouch();
+            // Touch stays off while the loading frame is up.
+            if (null == m_loadingUI)
+                Touchable.EnableTouch();
         }
         #endregion
 
