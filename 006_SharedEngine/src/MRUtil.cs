@@ -1043,12 +1043,11 @@ public class MRUtil
     #endregion
 
     /// <summary>
-    /// The switch compares the whole value, so a sort with the Inverse flag set falls through
-    /// without sorting, and the reverse then acts on whatever order the data already had.
+    /// The Inverse flag is ignored when picking the sort key, then reverses the result.
     /// </summary>
     public static void Sort(MRCharacter[] src, TargetSort sort, Vector3 origin)
     {
-        switch (sort)
+        switch (sort & ~TargetSort.Inverse)
         {
             case TargetSort.HP:			Array.Sort(src, SortTargetByHP); break;
             case TargetSort.Distance:	Array.Sort(src, new DistanceCompare<MRCharacter>(origin)); break;
