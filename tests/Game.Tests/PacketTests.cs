@@ -141,4 +141,19 @@ public class PacketTests
         new PKT_CHAT_CS_USER_LOGIN { nickName = new string('x', 19) }.Serialize(out login);
         Assert.Equal(new byte[19], login.Skip(4).ToArray());
     }
+
+    [Fact]
+    public void APeerThatClosesAfterAFrameIsReportedAsADisconnect()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        var closed = new System.Threading.ManualResetEventSlim();
+        var socket = new TcpSocket();
+        socket.AsyncConnect("127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port, () => { }, (from, e) => closed.Set(), to => { });
+        using (var peer = listener.AcceptTcpClient())
+            peer.GetStream().Write(new byte[] { 6, 0, 1, 0, 0, 0 }, 0, 6);
+
+        Assert.True(closed.Wait(2000));
+        listener.Stop();
+    }
 }
