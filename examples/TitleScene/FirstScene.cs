@@ -41,12 +41,12 @@ public static class FirstScene
         Application.LoadLevel(firstScene);
     }
 
-    /// <summary>The repo's 006_SharedEngine/Resources, found from the program's folder upwards.</summary>
+    /// <summary>The repo's Resources, found from the program's folder upwards.</summary>
     public static string FindResources()
     {
         for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
         {
-            string path = Path.Combine(dir.FullName, "006_SharedEngine", "Resources");
+            string path = Path.Combine(dir.FullName, "Resources");
             if (Directory.Exists(path))
                 return path;
         }
