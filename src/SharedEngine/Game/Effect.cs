@@ -39,8 +39,7 @@ namespace SharedEngine.Game
         protected float m_startTime = 0f;
 
         /// <summary>
-        /// Measured from OnUse; Play resets m_startTime to 0, after which this equals the full time
-        /// since level load.
+        /// Measured from OnUse, or from Play where Play takes the level time again (ComplexFX).
         /// </summary>
         public float ElapsedTime { get { return Time.timeSinceLevelLoad - m_startTime; } }
 
