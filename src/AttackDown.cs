@@ -122,14 +122,9 @@ public class AttackPowerDown : ActorScript, ISkillScript
 
         // Enemies are searched only after the cast delay and the death check, so the list reflects
         // who is present at that moment.
-        var targets = FindEnemies(10f, TargetSort.HP, true);
-        int count = 0;
+        var targets = FindEnemies(10f, TargetSort.HP, true, tragetCount);
         foreach (var item in targets) 
-        {
-            if (count++ >= tragetCount)
-                break;
             AddBuff(item, "AttackPowerDown_Buff", Property.parameters);
-        }
     }
 }
 

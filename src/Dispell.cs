@@ -89,8 +89,7 @@ public class Dispell : ActorScript, ISkillScript
 		MRCharacter[] enemies = base.FindEnemies(30f, TargetSort.Distance, true, -1, new MRCharacter[0]);
 		foreach (MRCharacter enemy in enemies)
 		{
-			// A boss is skipped and keeps
-			// its buffs.
+			// A boss is skipped and keeps its buffs.
 			if (enemy.DynamicProperty["boss"] == 1)
 			{
 				continue;

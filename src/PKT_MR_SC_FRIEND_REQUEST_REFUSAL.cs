@@ -35,9 +35,7 @@ public class PKT_MR_SC_FRIEND_REQUEST_REFUSAL : MRProtocol
 			// form the name.
 			byte[] buffer = br.ReadBytes(19);
 			friendNickName = Encoding.UTF8.GetString(buffer);
-			int nulIndex = friendNickName.IndexOf('\0');
-			if (nulIndex >= 0)
-				friendNickName = friendNickName.Substring(0, nulIndex);
+			friendNickName = friendNickName.Split('\0')[0];
 		}
 	}
 }

@@ -63,11 +63,8 @@ public class PKT_MR_SC_LOGIN_PLATFORM : MRProtocol
         nickName = br.ReadBytes(19);
         this.NickName = Encoding.UTF8.GetString(this.nickName);
 
-        // If the 19 bytes contain no zero byte, IndexOf returns -1 and the whole field is kept.
-        int index = this.NickName.IndexOf('\0');
-
-        if (index >= 0)
-            this.NickName = this.NickName.Substring(0, index);
+        // If the 19 bytes contain no zero byte, the whole field is kept.
+        this.NickName = this.NickName.Split('\0')[0];
 
         gold = br.ReadInt32();        // 골드
         cubic = br.ReadInt32();        // 큐빅

@@ -30,8 +30,7 @@ public class PKT_MR_SC_PVP_EVENT_BATTLE_START : MRProtocol
         byte[] rivalNickNameInBytes = br.ReadBytes(19);
         this.rivalNickName = Encoding.UTF8.GetString(rivalNickNameInBytes);
         // Keeps only the text before the first zero character, dropping the padding.
-        int rivalNickNameEnd = rivalNickName.IndexOf('\0');
-        this.rivalNickName = rivalNickNameEnd < 0 ? rivalNickName : rivalNickName.Substring(0, rivalNickNameEnd);
+        this.rivalNickName = rivalNickName.Split('\0')[0];
 
         this.rivalScore = br.ReadInt32();
         // A one-byte count, so at most 255 cards.

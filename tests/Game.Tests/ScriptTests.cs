@@ -7,10 +7,10 @@ using SharedEngine.Tables;
 using UnityEngine;
 using Xunit;
 
-// The skill, buff, trigger and AI scripts as the engine reaches them: through the creation delegates ScriptInitialize
-// installs. A real Monster/Character cannot be built here (its prefabs and table rows are not in
-// the tree), so the buff and skill run on Fighter, an MRCharacter holding a plain Status, wrapped
-// the way BuffManager and the skill action drive them.
+// The skill, buff, trigger and AI scripts as the engine reaches them: through the creation
+// delegates ScriptInitialize installs. A real Monster/Character cannot be built here (its prefabs
+// and table rows are not in the tree), so the buff and skill run on Fighter, an MRCharacter holding
+// a plain Status, wrapped the way BuffManager and the skill action drive them.
 public class ScriptTests
 {
     sealed class Stats : Status
