@@ -28,7 +28,7 @@ public class PKT_MR_CS_LOGIN_JAGUAR : MRProtocol_CS
     {
         get
         {
-            return 98;
+            return 100;
         }
     }
 

@@ -37,6 +37,19 @@ public class PacketTests
     }
 
     [Fact]
+    public void AJaguarLoginFrameHoldsItsWholeBody()
+    {
+        var packet = new PKT_MR_CS_LOGIN_JAGUAR { jaguarSID = "sid" };
+        byte[] stream;
+        packet.Serialize(out stream);
+
+        // sid and key 12, the device, SID and DLL fields 17 + 21 + 17, OS and market 2, platform,
+        // country and device info 5 + 3 + 21, then the 2-byte end mark.
+        Assert.Equal(4 + 100, BitConverter.ToUInt16(stream, 0));
+        Assert.Equal(208, BitConverter.ToInt16(stream, stream.Length - 2));
+    }
+
+    [Fact]
     public void ReplyDecodesListAndFixedWidthNames()
     {
         var body = new MemoryStream();
