@@ -12,13 +12,13 @@ public class Auspice : ActorScript, ISkillScript
     }
 
     /// <summary>
-    /// Use is refused whenever FindFriends returns at least one actor within Property.range; it
-    /// succeeds only when none are found.
+    /// Use is allowed while FindFriends returns at least one actor within Property.range; it is
+    /// refused when none are found.
     /// </summary>
     public Skill.Condition GetCondition()
     {
         var targets = FindFriends(Property.range);
-        if (targets.Length > 0)
+        if (targets.Length == 0)
             return Skill.Condition.NoSituation;
         else
             return Skill.Condition.Available;

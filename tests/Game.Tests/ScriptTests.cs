@@ -146,4 +146,25 @@ public class ScriptTests
         Assert.True(cast.MoveNext());   // the heal: 30% of MaxHP 1000
         Assert.Equal(400, fighter.Status.HP);
     }
+
+    [Fact]
+    public void AuspiceIsCastableOnlyWithAFriendInItsRange()
+    {
+        InstallFactories();
+        new GameObject("World").AddComponent<World>();
+        Sector sector = new GameObject("Sector").AddComponent<OneSector>();
+        Fighter caster = NewFighter(1000, 1000, 200);
+        Fighter friend = NewFighter(1000, 1000, 200);
+        caster.tag = friend.tag = "Cardmon";
+        friend.gameObject.AddComponent<MRSectorObject>();
+        sector.Enter(friend.gameObject);
+        var skill = (Auspice)Skill.CreateSkillScript("Auspice");
+        skill.Property = new SkillProperty { range = 5 };
+        skill.Caster = caster;
+
+        friend.transform.position = new Vector3(2, 0, 0);
+        Assert.Equal(Skill.Condition.Available, skill.GetCondition());
+        friend.transform.position = new Vector3(10, 0, 0);
+        Assert.Equal(Skill.Condition.NoSituation, skill.GetCondition());
+    }
 }
