@@ -62,6 +62,8 @@ public class FramingSphere : ActorScript, ISkillScript
         LookAtTarget();
 
         yield return Suspend.Do(Property.startTime);
+        if (IsDead())
+            yield break;
 
         MRUtil.ShakeCamera("strong");
         CreateTrigger(Property.trigger, Property.parameters);

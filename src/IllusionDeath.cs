@@ -47,6 +47,8 @@ public class IllusionDeath : ActorScript, ISkillScript
 		PlaySound(Property.castingSFX);
 		
 		yield return Suspend.Do(Property.startTime);
+		if (IsDead())
+			yield break;
 
 		PlayEffectOnce(Property.castingFX2);
 		PlaySound(Property.voiceSFX);

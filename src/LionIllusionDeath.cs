@@ -83,6 +83,8 @@ public class LionIllusionDeath
     PlaySound(Property.castingSFX);
 
     yield return SharedEngine.Command.Suspend.Do(Property.startTime);
+    if (IsDead())
+      yield break;
 
     PlayEffectOnce(Property.castingFX2);
 

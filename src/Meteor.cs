@@ -50,6 +50,8 @@ public class Meteor : ActorScript, ISkillScript
 		PlaySound(Property.castingSFX);
 		
 		yield return Suspend.Do(Property.startTime);
+		if (IsDead())
+			yield break;
 		
 		// The target is checked after the wind-up. With none, the trigger is created without a
 		// position; otherwise it is centred where the target stands at release.

@@ -66,6 +66,7 @@ public class NamyPowerAttack : ActorScript, ISkillScript
         // The target is read only after the wind-up, so it follows any retarget during the cast.
         if (IsDead()) yield break;
         MRCharacter currenttarget = Actor.TargetCharacter;
+        if (null == currenttarget) yield break;
         // The whole parameter array goes to BellonePower_Buff, so its layout must agree with this
         // skill's Index.
         AddBuff(currenttarget, "BellonePower_Buff", Property.parameters);

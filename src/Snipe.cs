@@ -99,6 +99,8 @@ public class Snipe : ActorScript, ISkillScript
         lineFX.AddPoints(Actor.WeaponFXNode, new Transform[] { Actor.TargetCharacter.CenterFXNode });
 
         yield return Suspend.Do(Property.startTime);
+        if (IsDead())
+            yield break;
 
         MRUtil.ShakeCamera("strong");
 

@@ -90,6 +90,8 @@ public class WindDebuff : ActorScript, ISkillScript
     PlaySound(Property.castingSFX);
 
     yield return Suspend.Do(Property.startTime);
+    if (IsDead())
+      yield break;
 
     PlaySound(Property.voiceSFX);
 
