@@ -60,6 +60,7 @@ class CardmonStatus : Status
 		m_originProperty = cardmonData.OriginProperty;
 
         m_level.Data = cardmonData.Level;
+        m_nameID.Data = cardmonData.NameID;
 
         MaxHP = cardmonData.MaxHP;
         Atk = cardmonData.Atk;
