@@ -58,7 +58,7 @@ public class GameMenuTable
                     }
                     break;
                 case Locale.CHN:
-                    if (element.isIncludeTaiwan == true)
+                    if (element.isIncludeChina == true)
                     {
                         currentCountryBtns.Add(element);
                     }
@@ -70,7 +70,7 @@ public class GameMenuTable
                     }
                     break;
                 case Locale.TAI:
-                    if (element.isIncludeChina == true)
+                    if (element.isIncludeTaiwan == true)
                     {
                         currentCountryBtns.Add(element);
                     }
