@@ -1093,9 +1093,8 @@ public sealed class GameServer : NetworkComponent
             break;
 
         case PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL.Result.GuildLocked:
-            // GuildLocked enqueues the server-to-client packet type as a request, with no fields
-            // set.
-            MRProtocol[] packets = new MRProtocol[] { new PKT_MR_SC_GUILD_JOIN_REQUEST_CANCEL() };
+            // GuildLocked sends the cancel request again.
+            MRProtocol[] packets = new MRProtocol[] { new PKT_MR_CS_GUILD_JOIN_REQUEST_CANCEL() };
             MRNetwork.GameServer.Enqueue(packets);
             break;
 

@@ -225,6 +225,7 @@ public class UIGuild : StateEventScript
 			// 길드 가입 요청
 			var req = new PKT_MR_CS_GUILD_JOIN_REQUEST_SEND();
 			req.guildName = guildBaseInfo.Name;
+			MRResult.GuildJoinSendNickName = guildBaseInfo.Name;
 			MRNetwork.GameServer.Enqueue(req, () =>
 			{
 				UpdateJoinButtonImage(guildBaseInfo, uiElement as Button);
