@@ -26,6 +26,24 @@ public class UIGuildDefensePrevRanking : StateEventScript
         m_guildRecordListBox.DataBinder = SingleTon<GuildDefenseRecord>.Instance.PrevGuildRankingDataBinder;
         m_guildMemberRecordListBox.DataBinder = SingleTon<GuildDefenseRecord>.Instance.PrevMemberRankingDataBinder;
 
+        // Tap handlers are attached on every open, so a throttled or failed refresh leaves the
+        // lists tappable.
+        m_guildRecordListBox.SelectedCallback = (UIElement selectedUI) =>
+        {
+            PKT_MR_CS_GUILD_SEARCH packet = new PKT_MR_CS_GUILD_SEARCH();
+            packet.guildName = selectedUI.DataBinder.Get<string>("NameTextString");
+            MRNetwork.GameServer.Enqueue(packet, () =>
+            {
+                // The guild view opens only if the search returned a guild with a binder.
+                if (null != SingleTon<Guild>.Instance.SearchGuild && null != SingleTon<Guild>.Instance.SearchGuild.DataBinder)
+                {
+                    UIManager.Instance.Open("GuildViewFrame", SingleTon<Guild>.Instance.SearchGuild.DataBinder, true);
+                }
+            });
+        };
+
+        m_guildMemberRecordListBox.SelectedCallback = OnSelectedMemberRecord;
+
         // Requests are throttled by MRUpdateTime; the timestamp is updated before sending so
         // repeated opens do not queue duplicates.
         if (!SingleTon<MRUpdateTime>.Instance[InfoType.GuildDefenseOldRecord].IsOverTime())
@@ -36,24 +54,6 @@ public class UIGuildDefensePrevRanking : StateEventScript
         {
             m_guildRecordListBox.DataBinder = SingleTon<GuildDefenseRecord>.Instance.PrevGuildRankingDataBinder;
             m_guildMemberRecordListBox.DataBinder = SingleTon<GuildDefenseRecord>.Instance.PrevMemberRankingDataBinder;
-
-            // Selection callbacks are only attached after a successful refresh, so a throttled
-            // open leaves lists without tap handlers.
-            m_guildRecordListBox.SelectedCallback = (UIElement selectedUI) =>
-            {
-                PKT_MR_CS_GUILD_SEARCH packet = new PKT_MR_CS_GUILD_SEARCH();
-                packet.guildName = selectedUI.DataBinder.Get<string>("NameTextString");
-                MRNetwork.GameServer.Enqueue(packet, () =>
-                {
-                    // The guild view opens only if the search returned a guild with a binder.
-                    if (null != SingleTon<Guild>.Instance.SearchGuild && null != SingleTon<Guild>.Instance.SearchGuild.DataBinder)
-                    {
-                        UIManager.Instance.Open("GuildViewFrame", SingleTon<Guild>.Instance.SearchGuild.DataBinder, true);
-                    }
-                });
-            };
-
-            m_guildMemberRecordListBox.SelectedCallback = OnSelectedMemberRecord;
         });
     }
 
