@@ -142,7 +142,7 @@ namespace SharedEngine.UI
                             {
                                 i += imageIndex;
                                 PD_ImageBase image = SharedEngine.Game.AssetManager.Image.Retrieve(imageName);
-                                atlasPiece = image[0];
+                                atlasPiece = new AtlasPiece(imageName, image[0]);
 
                                 // 폰트에서 똑같이 사이즈가 조정되도록 변경
                                 float magnification = size / atlasPiece.vertRect.Height;  // 배율
@@ -150,8 +150,8 @@ namespace SharedEngine.UI
                                 atlasPiece.vertRect.Width = width;
                                 atlasPiece.vertRect.Height = size;
 
-                                // The piece comes from a shared image and is resized in place, so
-                                // every other user of that image sees the new size.
+                                // The piece is a copy of the shared image's, so resizing it
+                                // leaves every other user of that image at its own size.
                                 atlasPiece.advance = size + 3;
                             }
                             else
